@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SkillEffect2 : MonoBehaviour {
+    void Start() {
+
+    }
+
+    void Update() {
+
+    }
+}

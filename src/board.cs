@@ -1,0 +1,277 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class board : MonoBehaviour {
+    
+	public board_list[] list;
+	public board_list[] noticeList;
+	public UIInput writeInput;
+	public GameObject[] obj;
+	public UILabel[] bLabel;
+	
+	public double refreshTimer = 0.0;
+	
+	public UISprite[] selectChampSprite;
+	public UILabel[] selectChampLabel;
+	
+	public GameObject[] sObj;
+	public UILabel[] sLabel;
+	public double[] sTime;
+	
+	public UILabel[] tLabel;
+	public UISprite[] tSprite;
+	
+	public UIPanel scrollPanel;
+	private int testIndex = 0;
+	
+	public GameObject[] bObj;
+	public UISlider bgmSlider;
+	public UILabel bgmLabel;
+	public UILabel graphicLabel;
+	
+	public GameObject[] mapObj;
+	
+	private static board inst = null;
+	public static board GetInst() {
+	    return inst;
+	}
+	
+	void Awake() {
+	    inst = this;
+	    obj[0].active= false;
+	    sObj[0].active = false;
+	}
+	
+	
+	void Start() {
+	    int volum = PlayerPrefs.GetInt("s_volume", 1);
+	    if(volum == 0) {
+	        AudioListener.volume = 0.0f;
+			bgmLabel.text = "사운드 OFF";
+	    } else if(volum == 1) {
+	        AudioListener.volume = 0.4f;
+			bgmLabel.text = "사운드 ON";
+	    } 
+		
+		int quality = PlayerPrefs.GetInt ("s_graphic" ,0);
+		graphicLabel.text = "그래픽 Lv." + quality;
+		if (quality == 0) {
+			mapObj[0].SetActive(true);
+			mapObj[1].SetActive(false);
+		} else if (quality == 1) {
+			mapObj[0].SetActive(false);
+			mapObj[1].SetActive(true);
+		}
+	}
+	
+	
+    public void btn_Volume() {
+        if(PlayerPrefs.GetInt("s_volume", 0) == 0) {
+            PlayerPrefs.SetInt("s_volume", 1);
+            
+            AudioListener.volume = 0.4f;
+			bgmLabel.text = "사운드 ON";
+        } else if(PlayerPrefs.GetInt("s_volume", 0) == 1) {
+            PlayerPrefs.SetInt("s_volume", 0);
+            
+            AudioListener.volume = 0.0f;
+			bgmLabel.text = "사운드 OFF";
+        }
+	}
+		
+	
+	public void btn_Graphic() {
+	    int quality = PlayerPrefs.GetInt("s_graphic", 0);
+		if (quality == 1) {
+			quality = 0;
+			mapObj[0].SetActive(true);
+			mapObj[1].SetActive(false);
+		} else if (quality == 0) {
+			quality = 1;
+			mapObj[0].SetActive(false);
+			mapObj[1].SetActive(true);
+		}
+		PlayerPrefs.SetInt("s_graphic", quality);
+		graphicLabel.text = "그래픽 Lv." + quality;
+	}
+	
+	public void setVolume(float value) {
+	    PlayerPrefs.SetFloat("bgm_volume", value);
+	    bgmSlider.value = value;
+	    AudioListener.volume = 0.4f * bgmSlider.value;
+	}
+	
+	void test() {
+	    for(int i = 0; i < GetInst().tLabel.GetLength(0); i++) {
+			GetInst().tLabel[i].color = mg_g.GetInst().tColor[testIndex];
+		}
+		testIndex++;
+		if(testIndex >= 7) {
+		    testIndex = 0;
+		}
+		Invoke("test", 1);
+	}
+
+	void OnEnable() {
+	    refresh();
+	}
+	
+	public void selectChampInfo() {
+	    for(int i = 0; i < tb.GetInst().ciList.Count; i++) {
+	        string[] temp = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(ui.GetInst().cTemp), "_");
+			string[] temp2 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(ui.GetInst().csTemp), "_");
+	        if(tb.GetInst().ciList[i].bi[0].Equals(mg_b.GetInst().e(temp[0]))) {
+	            selectChampSprite[1].spriteName = mg_b.GetInst().d_string(ui.GetInst().csTemp);
+	            if(System.Convert.ToInt32(temp2[1]) > 0) {
+	                for(int j = 0; j < tb.GetInst().siList.Count; j++) {
+	                    if(tb.GetInst().siList[j].bi[0].Equals(ui.GetInst().csTemp)) {
+	                        selectChampLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().siList[j].bi[1]);
+	                    }
+	                }
+	            } else {
+	                selectChampLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().ciList[i].bi[1]);
+	            }
+	        }
+	    }
+	}
+
+	public void bObjOpen() {
+	    if(tb.GetInst().expList.Count == 0 || System.Convert.ToInt32(tb.GetInst().cul_user_lv(ui.GetInst().info[4])) < 10) {
+	        msg_mg.GetInst().room_base("Lv.10 이상부터 자유 게시판 이용이 가능합니다.", Color.yellow);
+	        return;
+	    }
+	    if(ui.GetInst().bcTime.Length > 0) {
+	        if(mg_b.GetInst().d_int(ui.GetInst().bcTime) > 0) {
+	            msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + mg_b.GetInst().d_int(ui.GetInst().bcTime) + "초)", Color.yellow);
+	            return;
+	        }
+	    }
+	    
+	    if(!bObj[0].active) {
+	        bObj[0].active = true;
+	        Friend.GetInst().obj[0].active = false;
+	        Friend.GetInst().obj[1].active = false;
+	        clan.GetInst().closeAll();
+	        refresh();
+	    } else {
+	        bObj[0].active = false;
+	    }
+	}
+	
+	public void bObjClose() {
+	    bObj[0].active = false;
+	}
+	
+	public void receiveBoard() {
+		int index = 4;
+		if(tb.GetInst().csw[index]) {return;}
+		tb.GetInst().helper.get(index, tb.GetInst().uList[index]);
+		tb.GetInst().csw[index] = true;
+	}
+
+	public void refresh() {
+	    if(PhotonNetwork.time > refreshTimer) {
+			refreshTimer = PhotonNetwork.time + 3.0;
+			receiveBoard();
+		}
+	}
+	
+	public void btn_write() {
+	    if(tb.GetInst().expList.Count == 0 || System.Convert.ToInt32(tb.GetInst().cul_user_lv(ui.GetInst().info[4])) < 10) {
+	        msg_mg.GetInst().room_base("Lv.10 이상부터 게시판 이용이 가능합니다.",Color.yellow);
+	        return;
+	    }
+	    if(ui.GetInst().bcTime.Length > 0) {
+	        if(mg_b.GetInst().d_int(ui.GetInst().bcTime) > 0) {
+	            msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + mg_b.GetInst().d_int(ui.GetInst().bcTime) + "초)", Color.yellow);
+	            return;
+	        }
+	    }
+	    
+		if(writeInput.value.Length == 0) {
+	        msg_mg.GetInst().room_base("등록할 내용이 없습니다.", Color.red);
+			return;
+		}
+		
+	    int index = 5;
+		if(tb.GetInst().csw[index]) {return;}
+		tb.GetInst().csw[index] = true;
+		Dictionary<string, string> post = new Dictionary<string, string>();
+		post.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
+		post.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		post.Add("i3", writeInput.value);
+		tb.GetInst().helper.post(index, tb.GetInst().uList[index], post);
+		tb.GetInst().csw[index] = true;
+		refreshTimer = PhotonNetwork.time + 3.0;
+	    
+	}
+	
+	
+	public void btn_change() {
+	    rl.GetInst().tabManager("1");
+	    profile.GetInst().tabManager("1");
+	}
+	
+    public void rGame() {
+        closeStart();
+        roomlist.GetInst().btn_fight();
+    }
+    
+    public void nGame() {
+		sObjManager(3);
+    }
+    
+	public void openStart() {
+	    sObj[0].active = true;
+	    sObjManager(1);
+	    Friend.GetInst().closeOpen();
+	}
+	public void closeStart() {
+	    sObj[0].active = false;
+	}
+	
+	public void cancelStart() {
+	    sObjManager(1);
+	}
+	
+	public void sObjManager(int value) {
+	    for(int i = 1; i < sObj.GetLength(0); i++) {
+	        if(i == value) {
+	            sObj[i].active = true;
+	        } else {
+	            sObj[i].active = false;
+			}
+		}
+	}
+	
+	
+	public void bOpen() {
+	    if(ui.GetInst().bcTime.Length > 0) {
+	        if(mg_b.GetInst().d_int(ui.GetInst().bcTime) > 0) {
+	            msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + mg_b.GetInst().d_int(ui.GetInst().bcTime) + "초)", Color.yellow);
+	        } else {
+	            if(writeInput.value.Length == 0) {
+			        msg_mg.GetInst().room_base("등록할 내용이 없습니다.", Color.red);
+					return;
+				}
+			    bLabel[0].text = writeInput.value ;
+			    obj[1].active = true;
+	        }
+	    } else {
+	        if(writeInput.value.Length == 0) {
+		        msg_mg.GetInst().room_base("등록할 내용이 없습니다.", Color.red);
+				return;
+			}
+		    bLabel[0].text = writeInput.value ;
+		    obj[1].active = true;
+	    }
+	}
+	
+	public void bClose() {
+	    obj[1].active = false;
+	}
+	
+	public void offer() {
+	    GameObject.Find("UserInfo").SendMessage("viewpop");
+	}
+}

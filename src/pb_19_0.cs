@@ -1,0 +1,141 @@
+using UnityEngine;
+using System.Text.RegularExpressions;
+
+public class pb_19_0 : MonoBehaviour
+{
+	public p_19 p_19;
+	private bool hit = false;
+	public float speed = 10;
+
+	private Vector3 initPos = Vector3.zero;
+	
+	void OnTriggerEnter(Collider coll) {
+
+		if(coll.CompareTag("remover")) {
+			if(coll.GetComponent<pb_10_1>().p_10.p_ctr.team != mg_g.GetInst().p_ctr.team) {
+				AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s1[1],transform.position, 1f);
+				mg_g.GetInst().FuncAddParticle(2,transform.position,true);
+				removeObj();
+			}
+		}
+	
+		// A remover from another team can still take the projectile after it has hit. Anything
+		// else is ignored once hit is set.
+		if(hit == true) return;
+
+		if(coll.CompareTag("player") && p_19.p_ctr != coll.GetComponent<p_ctr>()) 
+		{
+
+			// Only the owner's client computes the hit, so each hit is sent once. Every client
+			// still marks the projectile as hit and removes it.
+			if(p_19 != null && p_19.p_ctr.view.isMine && mg_g.GetInst().roomState == roomState.Playing) {
+				// Team 0 is always hittable. Other players are hit only when they are on a
+				// different team from the local player.
+				if(coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().p_ctr.team != coll.transform.GetComponent<p_ctr>().team) {
+					int num = 0;
+					// With several comma-separated values, the entry is picked by the skill level
+					// in sManager[0] minus one. A single value is used as it is.
+					string[] splitValue = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[num]),",");
+					float tempbaseAtk = 0;
+					if(splitValue.GetLength(0)>1)	tempbaseAtk = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[num]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[num]) - 1 ]);
+					else tempbaseAtk = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[num]),",")[0]);
+					splitValue = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[num]),",");
+					float tempweight = 0;
+					if(splitValue.GetLength(0)>1)	tempweight = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[num]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[num]) - 1 ]);
+					else tempweight = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[num]),",")[0]);
+
+
+					// The damage multiplier grows by 0.5 per unit of distance flown and is capped
+					// at 3. For example, 2 units gives 2 and 6 units gives 3.
+					float distanceW = (1 + Vector3.Distance(initPos, transform.position)*0.5f);
+					if(distanceW > 3) distanceW = 3;
+					// Damage is the base attack plus status[1] scaled by the weight percent, times
+					// the distance multiplier. For example, with base 10, status 50 and weight 20
+					// the sum is 10 + 50*20*0.01 = 20, and at distance 2 this gives 40.
+					string damage = mg_b.GetInst().e((tempbaseAtk + mg_b.GetInst().d_float(p_19.p_ctr.status[1].value[0])*tempweight*0.01f)*distanceW);
+
+					string tempmana = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID , damage, 1, p_19.p_ctr.apply3());
+					
+					// An empty result from SendHitFunc means there is nothing to heal from.
+					// Otherwise the owner heals by status[6] percent of that value.
+					if(tempmana.Length > 0){
+						float tempmanaf = mg_b.GetInst().d_float(tempmana) * mg_b.GetInst().d_float(p_19.p_ctr.status[6].value[0]) / 100;
+						if(tempmanaf > 0) {
+
+							p_19.p_ctr.SendHealFunc(p_19.p_ctr.view.viewID , mg_b.GetInst().e(tempmanaf));
+						}
+					}
+
+					coll.GetComponent<p_ctr>().SendHitSoundFunc(coll.GetComponent<p_ctr>().view.viewID , System.Convert.ToInt32(p_19.p_ctr.pi[0]), "S" , "0",1);
+					
+					
+					p_19.photonView.RPC("SendPassive", PhotonTargets.All, 1 , coll.GetComponent<p_ctr>().view.viewID);
+				}	
+			}
+
+			// The short delay keeps the projectile visible for a moment after impact, before the
+			// 0.6 second lifetime ends.
+			hit = true;
+			Invoke("removeObj",0.1f);
+		}
+
+		else if(coll.CompareTag("Object")) 
+		{
+			if(p_19 != null && p_19.p_ctr.view.isMine) {
+				int num = 0;
+				string[] splitValue = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[num]),",");
+				float tempbaseAtk = 0;
+				if(splitValue.GetLength(0)>1)	tempbaseAtk = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[num]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[num]) - 1 ]);
+				else tempbaseAtk = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[num]),",")[0]);
+				splitValue = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[num]),",");
+				float tempweight = 0;
+				if(splitValue.GetLength(0)>1)	tempweight = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[num]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[num]) - 1]);
+				else tempweight = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[num]),",")[0]);
+				
+				float distanceW = (1 + Vector3.Distance(initPos, transform.position)*0.5f);
+				if(distanceW > 3) distanceW = 3;
+				string damage = mg_b.GetInst().e((tempbaseAtk + mg_b.GetInst().d_float(p_19.p_ctr.status[1].value[0])*tempweight*0.01f)*distanceW);
+				
+				string tempmana = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID , damage, p_19.p_ctr.apply3());
+				
+				if(tempmana.Length > 0){
+					float tempmanaf = mg_b.GetInst().d_float(tempmana) * mg_b.GetInst().d_float(p_19.p_ctr.status[6].value[0]) / 100;
+					if(tempmanaf > 0) {
+
+						p_19.p_ctr.SendHealFunc(p_19.p_ctr.view.viewID , mg_b.GetInst().e(tempmanaf));
+					}
+				}
+				
+				coll.GetComponent<m_ctr>().SendHitSoundFunc(coll.GetComponent<m_ctr>().view.viewID , System.Convert.ToInt32(p_19.p_ctr.pi[0]), "S" , "0",1);
+								
+				p_19.photonView.RPC("SendPassive", PhotonTargets.All, 2 , coll.GetComponent<m_ctr>().view.viewID);
+			}
+
+			hit = true;
+			Invoke("removeObj",0.1f);
+		}
+	}
+
+	private void OnEnable() {
+		Invoke("removeObj",0.6f);
+		hit = false;
+		
+		initPos = Vector3.zero;
+	}
+
+	/// <summary>
+	/// initPos is reset to zero on enable and taken from the first Update, so the distance is
+	/// measured from where the projectile was when it started moving.
+	/// </summary>
+	private void Update() 
+	{
+		if(initPos == Vector3.zero) {
+			initPos = transform.position;
+		}
+		transform.Translate(Vector3.forward * speed * Time.deltaTime);
+	}
+
+	void removeObj() {
+		p_19.pool[1].bulletPool.RemoveItem(gameObject);
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Second-skill effect; only plays its sound.
+/// </summary>
+public class ps_10_1 : MonoBehaviour {
+
+    private p_ctr p_ctr;
+
+    void OnEnable()
+    {
+        if (p_ctr == null)
+        {
+            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+        }
+
+        //skill 1 sound
+        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s1[0], transform.position, 1);
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Third-skill effect; only plays its sound.
+/// </summary>
+public class ps_10_2 : MonoBehaviour {
+
+    private p_ctr p_ctr;
+
+    void OnEnable()
+    {
+        if (p_ctr == null)
+        {
+            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+        }
+
+        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s2[0], transform.position, 1);
+    }
+}

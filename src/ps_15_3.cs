@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Skill effect that only plays one sound shortly after it is enabled.
+/// </summary>
+public class ps_15_3 : MonoBehaviour {
+	private p_ctr p_ctr;
+	
+	private void OnEnable() {
+		if(p_ctr == null) {
+			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+		}
+		Invoke("sound", 0.05f);
+	}
+	
+	private void sound() {
+		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[15].s3[0], transform.position, 1);
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ps_23_3 : MonoBehaviour
+{
+    public p_ctr p_ctr;
+
+    private void OnEnable()
+    {
+        // Two clips are staggered: the second starts 0.15 seconds after the first.
+        Invoke("sound", 0.05f);
+        Invoke("sound2", 0.2f);
+    }
+
+    private void sound()
+    {
+        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[23].s3[0], transform.position, 0.7f);
+    }
+
+    private void sound2()
+    {
+        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[23].s3[1], transform.position, 0.7f);
+    }
+}

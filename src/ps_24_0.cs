@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Skill 0 effect for hero 24; only plays the skill sound shortly after being enabled.
+/// </summary>
+public class ps_24_0 : MonoBehaviour
+{
+    public p_ctr p_ctr;
+
+    void OnEnable()
+    {
+        Invoke("sound", 0.05f);
+    }
+
+    void sound()
+    {
+        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[24].s0[0], transform.position, 1.0f);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Slot 3 effect only plays its sound when enabled.
+/// </summary>
+public class ps_4_3 : MonoBehaviour {
+	private p_ctr p_ctr;
+
+	void OnEnable () {
+		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[4].s3[0], transform.position, 1.0f);
+	}
+}

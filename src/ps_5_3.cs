@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Skill 3 effect: plays the skill sound on enable.
+/// </summary>
+public class ps_5_3 : MonoBehaviour
+{
+	private p_ctr p_ctr;
+
+	private void OnEnable()
+	{
+		if (p_ctr == null)
+		{
+			p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
+		}
+		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[5].s3[0], base.transform.position);
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Skill effect that only plays its sound when enabled.
+/// </summary>
+public class ps_9_2 : MonoBehaviour
+{
+	p_ctr p_ctr;
+	private void OnEnable()
+	{
+        if (p_ctr == null)
+		{
+			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+		}
+		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[9].s2[0], transform.position);
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class ps_9_3 : MonoBehaviour
+{
+
+	p_ctr p_ctr;
+	double timer;
+	/// <summary>
+	/// Resetting the timer lets the first heal happen on the next owner update.
+	/// </summary>
+	private void OnEnable()
+	{
+        if (p_ctr == null)
+		{
+			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+		}
+		timer = 0;
+		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[9].s3[0], transform.position);
+	}
+
+    // Update is called once per frame
+    private void Update()
+	{
+        if (p_ctr.view.isMine)
+        {
+			// Heals once per second of network time while the buff is present.
+			if (PhotonNetwork.time < timer ||
+				p_ctr.bfCheck(bf_type.type_c9_s3).Length == 0)
+				return;
+			timer = PhotonNetwork.time + 1f;
+
+			// Each tick heals 0.083 times the buff value, e.g. a value of 120 heals about 10.
+			string tmpVal = mg_b.GetInst().e(mg_b.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c9_s3)) * 0.083f);
+
+			p_ctr.SendHealFunc(p_ctr.view.viewID, tmpVal);
+		}
+	}
+}

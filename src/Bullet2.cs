@@ -36,9 +36,9 @@ public class Bullet2 : MonoBehaviour
             // Only the owner's client sends hit, heal, sound and cc, so each hit is applied once.
             // Other clients only mark it and remove it.
             if (Owner != null && Owner.controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
-                // TeamSide.None always counts as an enemy. Since view.isMine holds here, the local
+                // TeamSide.none always counts as an enemy. Since view.isMine holds here, the local
                 // team is the owner's team.
-                if (coll.transform.GetComponent<PlayerController>().team == TeamSide.None || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
+                if (coll.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
                     int i = 0;
                     string [] split_num;
                     split_num = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");

@@ -24,7 +24,7 @@ public class ForwardBullet : MonoBehaviour {
 		else if (coll.CompareTag ("player") && !coll.GetComponent<PlayerController>().view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
 			// Targets with no team can always be hit. Any other target must be on a different team
 			// than the local player.
-			if((int)coll.transform.GetComponent<PlayerController>().team == (int)TeamSide.None || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {			
+			if((int)coll.transform.GetComponent<PlayerController>().team == (int)TeamSide.none || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {			
 				if(Owner != null && Owner.Character.view.isMine){
 					int s = (int)skillNum.skill3;
 					// The skill3 table entry is a comma list with one value per skill level,

@@ -48,13 +48,13 @@ public class GameManager : Photon.MonoBehaviour {
 
 	[System.Serializable]
 	public class Effect_Char{
-		public AudioClip[] DeathSounds;
-		public AudioClip[] AttackSounds;
-		public AudioClip[] Skill0Sounds;
-		public AudioClip[] Skill1Sounds;
-		public AudioClip[] Skill2Sounds;
-		public AudioClip[] Skill3Sounds;
-		public AudioClip[] OtherSounds;
+		public AudioClip[] s_die;
+		public AudioClip[] a;
+		public AudioClip[] s0;
+		public AudioClip[] s1;
+		public AudioClip[] s2;
+		public AudioClip[] s3;
+		public AudioClip[] etc;
 	}
 
 	public int sTimeTemp;
@@ -1309,7 +1309,7 @@ public class GameManager : Photon.MonoBehaviour {
 		return pos;
 	}
 
-	public void FuncAddParticle(int index,Vector3 pos,bool poolsw){
+	public void FuncAddParticle(int index,Vector3 pos,bool poolsw = true){
 		photonView.RPC("SendAddParticle",PhotonTargets.All,index,pos.x,pos.y,pos.z,poolsw);
 	}
 

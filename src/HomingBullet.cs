@@ -79,7 +79,7 @@ public class HomingBullet : MonoBehaviour
                         {
                             // Players on no team are always valid; otherwise only players on a
                             // team other than the local player's.
-                            if ((col.transform.GetComponent<PlayerController>().team == TeamSide.None || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team))
+                            if ((col.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team))
                             {
                                 target = col.transform;
                                 // Skips the Object check for a collider already taken as a player

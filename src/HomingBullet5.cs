@@ -58,7 +58,7 @@ public class HomingBullet5 : MonoBehaviour {
                         if (OwnerSkill.stackList[i].stack < 3 && OwnerSkill.stackList[i].target == target)
                         {
                             OwnerSkill.stackList[i].stack++;
-                            OwnerSkill.stackList[i].set();
+                            OwnerSkill.stackList[i].UpdateStackVisuals();
                             OwnerSkill.photonView.RPC("SendSkill_2_stack", PhotonTargets.All, OwnerSkill.stackList[i].code, OwnerSkill.stackList[i].stack);
                         }
                     }
@@ -87,7 +87,7 @@ public class HomingBullet5 : MonoBehaviour {
                     if (OwnerSkill.stackList[i].stack < 3 && OwnerSkill.stackList[i].target == target)
                     {
                         OwnerSkill.stackList[i].stack++;
-                        OwnerSkill.stackList[i].set();
+                        OwnerSkill.stackList[i].UpdateStackVisuals();
                         OwnerSkill.photonView.RPC("SendSkill_2_stack", PhotonTargets.All, OwnerSkill.stackList[i].code, OwnerSkill.stackList[i].stack);
                     }
                 }

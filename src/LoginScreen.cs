@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using Photon;
 
 using System.Collections.Generic;
 

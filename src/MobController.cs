@@ -662,7 +662,7 @@ public class MobController : Photon.MonoBehaviour {
 		}
 	}
 
-	public void SendHitSoundFunc (int viewid, int value1, string value2, string value3, int value4) {
+	public void SendHitSoundFunc (int viewid, int value1, string value2, string value3 = "", int value4 = 1) {
 		if(GameManager.GetInst().roomState != roomState.Playing){
 			return;
 		}

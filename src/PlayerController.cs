@@ -399,7 +399,7 @@ public class PlayerController : Photon.MonoBehaviour {
             return;
         
         UIFollowTarget tFollow = bar_hp.GetComponent<UIFollowTarget>();
-        if(GameManager.GetInst().roomState==roomState.Ready || this.team==TeamSide.empty) {
+        if(GameManager.GetInst().roomState==roomState.ReadyState || this.team==TeamSide.none) {
             positionSprite.color = Color.white;
             tFollow.hpbarSprite.color = Color.white;
         }else{
@@ -575,7 +575,7 @@ public class PlayerController : Photon.MonoBehaviour {
             GameManager.GetInst().dCountLabel.enabled = false;
         }
 
-        if(this.team == TeamSide.empty && mg_gate.GetInst().playTimeTemp > tcTimeTemp) {
+        if(this.team == TeamSide.none && mg_gate.GetInst().playTimeTemp > tcTimeTemp) {
             //0팀이면 3초 후 팀 배정
             int greenCount = 0;
             int redCount = 0;
@@ -1314,7 +1314,7 @@ public class PlayerController : Photon.MonoBehaviour {
         }
     }
     //맞는 소리 메소드
-    public void SendHitSoundFunc(int viewid, int value1, string value2,string value3,int value4) {
+    public void SendHitSoundFunc(int viewid, int value1, string value2,string value3 = "",int value4 = 1) {
         if(GameManager.GetInst().roomState!=roomState.Playing)
             return;
         
@@ -1518,8 +1518,8 @@ public class PlayerController : Photon.MonoBehaviour {
             float temp = DataConverter.GetInst().d_float(GameInfo[1]);
             string lv = DataConverter.GetInst().lvFunc(GameInfo[1]);
             string nextValue = TableManager.GetInst().liList[Convert.ToInt32(lv)-1].nx;
-            float value = DataConverter.GetInst().d_float(nextValue);
-            float value2 = temp -value;
+            float value1 = DataConverter.GetInst().d_float(nextValue);
+            float value2 = temp -value1;
             float value3 = DataConverter.GetInst().d_float(TableManager.GetInst().liList[Convert.ToInt32(DataConverter.GetInst().lvFunc(GameInfo[1]))].nx)-DataConverter.GetInst().d_float(TableManager.GetInst().liList[Convert.ToInt32(DataConverter.GetInst().lvFunc(GameInfo[1]))-1].nx);
             GameManager.GetInst().mpBar[0].value= value2/value3;
         }
@@ -1934,7 +1934,7 @@ public class PlayerController : Photon.MonoBehaviour {
                 float tempDistance = Vector3.Distance(new Vector3(transform.position.x,0,transform.position.z),new Vector3(col.transform.position.x,0,col.transform.position.z));
                 if(tempDistance <=value && tempDistance<lengthTemp) {
                     if(col.transform.tag=="player" && !col.transform.GetComponent<PlayerController>().view.isMine && GameManager.GetInst().roomState ==roomState.Playing) {
-                        if(col.transform.GetComponent<PlayerController>().team==TeamSide.empty || team !=col.transform.GetComponent<PlayerController>().team ) {
+                        if(col.transform.GetComponent<PlayerController>().team==TeamSide.none || team !=col.transform.GetComponent<PlayerController>().team ) {
                             bool raCheck = false;
                             Vector3 rStart = transform.position;
                             rStart.y = 0;
@@ -2031,7 +2031,7 @@ public class PlayerController : Photon.MonoBehaviour {
     }
     [PunRPC]
     void Sendkl(string value1, string value2, string value3,string value4, int team,string count, PhotonMessageInfo info) {
-        KillLog.GetInst().setLog(value1,value2,value3,value4,team,count);
+        KillLog.GetInst().setLog(value1,value2,value3,value4,(TeamSide)team,count);
     }
 
     public void position_excute() {

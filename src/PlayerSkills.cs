@@ -587,7 +587,7 @@ public class PlayerSkills : Photon.MonoBehaviour {
 		for (int i = 0 ; i < cols.Length; i++) {
 			if(cols[i].CompareTag("player") && !cols[i].transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing)
 			{
-				if(cols[i].transform.GetComponent<PlayerController>().team == TeamSide.None || GameManager.GetInst().LocalPlayerController.team != cols[i].transform.GetComponent<PlayerController>().team)
+				if(cols[i].transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != cols[i].transform.GetComponent<PlayerController>().team)
 				{
 					int sSlot = 2;
 					string[] inArr1 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sSlot]), ",");

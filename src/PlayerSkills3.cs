@@ -476,7 +476,7 @@ public class PlayerSkills3 : Photon.MonoBehaviour {
 					GameManager.GetInst().roomState == roomState.Playing){
 					// A target on team NONE counts as an enemy, and so does any target on a
 					// different team.
-					if(hitColliders[i].transform.GetComponent<PlayerController>().team == TeamSide.NONE
+					if(hitColliders[i].transform.GetComponent<PlayerController>().team == TeamSide.none
 						||GameManager.GetInst().LocalPlayerController.team != hitColliders[i].transform.GetComponent<PlayerController>().team){
 						checkPassive(hitColliders[i].transform);
 						hitSW = true;
@@ -678,7 +678,7 @@ public class PlayerSkills3 : Photon.MonoBehaviour {
 				if(hitColliders[i].CompareTag("player")&&
 					!hitColliders[i].transform.GetComponent<PhotonView>().isMine&&
 					GameManager.GetInst().roomState == roomState.Playing){
-					if(hitColliders[i].transform.GetComponent<PlayerController>().team == TeamSide.NONE
+					if(hitColliders[i].transform.GetComponent<PlayerController>().team == TeamSide.none
 						||GameManager.GetInst().LocalPlayerController.team != hitColliders[i].transform.GetComponent<PlayerController>().team){
 						
 						

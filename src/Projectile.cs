@@ -35,7 +35,7 @@ public class Projectile : MonoBehaviour
                 {
                     // Players with no team (NONE) can always be hit. Others can be hit only if
                     // they are on a team other than the local player's.
-                    if ((int)coll.transform.GetComponent<PlayerController>().team == (int)TeamSide.NONE || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team))
+                    if ((int)coll.transform.GetComponent<PlayerController>().team == (int)TeamSide.none || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team))
                     {
                         if (Owner != null)
                         {

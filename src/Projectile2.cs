@@ -32,7 +32,7 @@ public class Projectile2 : MonoBehaviour {
 				
 				if(GameManager.GetInst().roomState == roomState.Playing){
 					//target 체크
-					if(coll.transform.GetComponent<PlayerController>().team == TeamSide.None || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team){
+					if(coll.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team){
 						//dmAdd
 						int w = 0;
 						string[] list = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[w]),",");

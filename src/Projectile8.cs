@@ -38,9 +38,9 @@ public class Projectile8 : MonoBehaviour {
         foreach (Collider c in cArray) {
             //체력회복 본인처리 및 공격자 유효판단.
             if (c.CompareTag("player") && !c.GetComponent<PlayerController>().view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
-                // TeamSide.NONE counts as hostile; otherwise the player must be on a team other
+                // TeamSide.none counts as hostile; otherwise the player must be on a team other
                 // than the local player's.
-                if (c.transform.GetComponent<PlayerController>().team == TeamSide.NONE || GameManager.GetInst().LocalPlayerController.team != c.transform.GetComponent<PlayerController>().team) {
+                if (c.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != c.transform.GetComponent<PlayerController>().team) {
                     // Only the caster's client sends damage, so each victim is hit once across all
                     // clients.
                     if (Caster != null && Caster.playerController.view.isMine) {

@@ -38,9 +38,9 @@ public class Skill17WildAttack : MonoBehaviour {
 							// Players take no damage unless the room is in the Playing state. The
 							// Object branch has no such check.
 							if(GameManager.GetInst().roomState != roomState.Playing) continue;
-							// A target on TeamSide.NONE always counts as hostile. Otherwise only
+							// A target on TeamSide.none always counts as hostile. Otherwise only
 							// targets on a different team than the local player are hit.
-							if(target.transform.GetComponent<PlayerController>().team == TeamSide.NONE || GameManager.GetInst().LocalPlayerController.team != target.transform.GetComponent<PlayerController>().team){
+							if(target.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != target.transform.GetComponent<PlayerController>().team){
 								// Index 1 selects this skill's table entries and its level,
 								// sManager[1].
 								int a0i = 1;
@@ -151,7 +151,7 @@ public class Skill17WildAttack : MonoBehaviour {
 						if(target.CompareTag("player")){
 							if(target.transform.GetComponent<PhotonView>().isMine) continue;
 							if(GameManager.GetInst().roomState != roomState.Playing) continue;
-							if(target.transform.GetComponent<PlayerController>().team == TeamSide.NONE || GameManager.GetInst().LocalPlayerController.team != target.transform.GetComponent<PlayerController>().team){
+							if(target.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != target.transform.GetComponent<PlayerController>().team){
 								int a0i = 1;
 								var nums = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[a0i]), ",");
 								float a0= 0;

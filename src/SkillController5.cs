@@ -286,7 +286,7 @@ public class SkillController5 : Photon.MonoBehaviour {
 				}
 				if(!swTemp && Vector3.Distance(transform.position, col.transform.position) < min) {
 					if(col.transform.tag == "player" && !col.transform.GetComponent<PlayerController>().view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
-						if(col.transform.GetComponent<PlayerController>().team == TeamSide.None || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team) {
+						if(col.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team) {
 							bool wObject = false;
 							Vector3 pos0 = transform.position;
 							pos0.y = 0;

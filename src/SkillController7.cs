@@ -449,7 +449,7 @@ public class SkillController7 : Photon.MonoBehaviour
 					#region team
 					// Only players with no team or on the other team count as enemies.
 					if(
-							(pList[tempInt].target.transform.GetComponent<PlayerController>().team == TeamSide.normal || GameManager.GetInst().LocalPlayerController.team 
+							(pList[tempInt].target.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team 
 							!= pList[tempInt].target.transform.GetComponent<PlayerController>().team )
 							)
 					{
@@ -1069,7 +1069,7 @@ public class SkillController7 : Photon.MonoBehaviour
 					&& GameManager.GetInst().roomState == roomState.Playing)
 				{
 					PlayerController tempCtr = hit.transform.GetComponent<PlayerController>();
-					if(tempCtr.team == TeamSide.normal || GameManager.GetInst().LocalPlayerController.team != tempCtr.team)
+					if(tempCtr.team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != tempCtr.team)
 					{
 						var charInfo = TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])];
 						float tempF = skillValue(charInfo.sv4[1], 1);
@@ -1180,7 +1180,7 @@ public class SkillController7 : Photon.MonoBehaviour
 					&& GameManager.GetInst().roomState == roomState.Playing)
 				{
 					PlayerController tempCtr = hit.transform.GetComponent<PlayerController>();
-					if(tempCtr.team == TeamSide.normal || GameManager.GetInst().LocalPlayerController.team != tempCtr.team)
+					if(tempCtr.team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != tempCtr.team)
 					{
 						string tempDmg = DataConverter.GetInst().e(skillValue(charInfo.sv2[3], 3)
 							+ DataConverter.GetInst().d_float(Controller.cur_d2()) * skillValue(charInfo.sv3[3], 3) * 0.01f);

@@ -41,7 +41,7 @@ public class SphereBlastBullet : MonoBehaviour {
                 if(hitC.CompareTag("player") && !hitC.GetComponent<PlayerController>().view.isMine && GameManager.GetInst().roomState == roomState.Playing) {                    
                     // Players on TEAM_NONE are always hit; others only when their team differs
                     // from the local player's.
-                    if(hitC.transform.GetComponent<PlayerController>().team == TeamSide.TEAM_NONE || GameManager.GetInst().LocalPlayerController.team != hitC.transform.GetComponent<PlayerController>().team) {
+                    if(hitC.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != hitC.transform.GetComponent<PlayerController>().team) {
                         //攻?
                         if(Owner != null) {
                             // Only the shooter's client sends damage, heal and the type_2 stun, so

@@ -74,7 +74,7 @@ public class WolfProjectile : MonoBehaviour {
 				for(int i=0;i<caster.stackList.Count;i++) {
 					if(caster.stackList[i].stack < 3 && caster.stackList[i].target == target) {
 						caster.stackList[i].stack++;
-						caster.stackList[i].set();
+						caster.stackList[i].UpdateStackVisuals();
 						caster.photonView.RPC("SendSkill_2_stack",PhotonTargets.All,caster.stackList[i].code,caster.stackList[i].stack);
 					}
 				}
@@ -123,7 +123,7 @@ public class WolfProjectile : MonoBehaviour {
 				for(int i=0;i<caster.stackList.Count;i++) {
 					if(caster.stackList[i].stack < 3 && caster.stackList[i].target == target) {
 						caster.stackList[i].stack++;
-						caster.stackList[i].set();
+						caster.stackList[i].UpdateStackVisuals();
 						caster.photonView.RPC("SendSkill_2_stack",PhotonTargets.All,caster.stackList[i].code,caster.stackList[i].stack);
 					}
 				}

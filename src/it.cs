@@ -160,15 +160,15 @@ public class it : MonoBehaviour
             {
                 // The purchase needs points equal to or above the price; the price is sent as a
                 // negative point change.
-                if (mg_b.GetInst().d_float(mg_g.GetInst().p_ctr.gi[0]) >= mg_b.GetInst().d_float(tb.GetInst().iiList[i].bi[2]))
+                if (mg_b.GetInst().d_float(mg_g.GetInst().LocalPlayerController.GameInfo[0]) >= mg_b.GetInst().d_float(tb.GetInst().iiList[i].bi[2]))
                 {
-                    mg_g.GetInst().p_ctr.SendPointFunc(mg_b.GetInst().e("-" + mg_b.GetInst().d_float(tb.GetInst().iiList[i].bi[2]).ToString("#0")));
+                    mg_g.GetInst().LocalPlayerController.SendPointFunc(mg_b.GetInst().e("-" + mg_b.GetInst().d_float(tb.GetInst().iiList[i].bi[2]).ToString("#0")));
                     ui.GetInst().ivList[index].info[0] = mg_b.GetInst().e(value);
                     // A new purchase always takes quantity 1.
                     ui.GetInst().ivList[index].info[1] = mg_b.GetInst().e("1");
                     GetInst().obj[1].active = false;
                     iv.GetInst().receive_inven();
-                    mg_g.GetInst().p_ctr.statusSync();
+                    mg_g.GetInst().LocalPlayerController.statusSync();
                     msg_mg.GetInst().detail_info("구입 완료.", Color.white);
                     AudioSource.PlayClipAtPoint(mg_g.GetInst().baseSound[5], mg_g.GetInst().player.transform.position, 1f);
                 }
@@ -204,8 +204,8 @@ public class it : MonoBehaviour
                     {
                         // The refund is the price divided by 5 and rounded; a 250 price returns
                         // 50.
-                        mg_g.GetInst().p_ctr.SendPointFunc(mg_b.GetInst().e((mg_b.GetInst().d_float(tb.GetInst().iiList[j].bi[2]) / 5f).ToString("#0")));
-                        mg_g.GetInst().p_ctr.statusSync();
+                        mg_g.GetInst().LocalPlayerController.SendPointFunc(mg_b.GetInst().e((mg_b.GetInst().d_float(tb.GetInst().iiList[j].bi[2]) / 5f).ToString("#0")));
+                        mg_g.GetInst().LocalPlayerController.statusSync();
                         msg_mg.GetInst().detail_info("판매 완료.", Color.white);
                         AudioSource.PlayClipAtPoint(mg_g.GetInst().baseSound[6], mg_g.GetInst().player.transform.position, 1f);
                     }

@@ -70,7 +70,7 @@ public class kl : MonoBehaviour
         }
     }
 
-    public void setLog(string value1, string value2, string value3, string value4, int team, string count)
+    public void setLog(string value1, string value2, string value3, string value4, TeamSide team, string count)
     {
         // Sound index layout: 1 to 12 for enemy streaks, 13 to 24 for own-team streaks, 0 for the
         // first kill.
@@ -98,16 +98,16 @@ public class kl : MonoBehaviour
             list[index].sprite[0].spriteName = value2;
             list[index].sprite[1].spriteName = value4;
 
-            if (team == mg_g.GetInst().p_ctr.team)
+            if (team == mg_g.GetInst().LocalPlayerController.team)
             {
                 list[index].sprite[2].color = new Color(0, 1, 0, 0.2f);
             }
-            else if (team != mg_g.GetInst().p_ctr.team)
+            else if (team != mg_g.GetInst().LocalPlayerController.team)
             {
                 list[index].sprite[2].color = new Color(1, 0, 0, 0.2f);
             }
 
-            if (team == mg_g.GetInst().p_ctr.team)
+            if (team == mg_g.GetInst().LocalPlayerController.team)
             {
                 if (mg_b.GetInst().d_int(count) > 1)
                 {
@@ -139,7 +139,7 @@ public class kl : MonoBehaviour
                     first = true;
                 }
             }
-            else if (team != mg_g.GetInst().p_ctr.team)
+            else if (team != mg_g.GetInst().LocalPlayerController.team)
             {
                 if (mg_b.GetInst().d_int(count) > 1)
                 {
@@ -185,16 +185,16 @@ public class kl : MonoBehaviour
             list[index].sprite[0].spriteName = value2;
             list[index].sprite[1].spriteName = value4;
 
-            if (team == mg_g.GetInst().p_ctr.team)
+            if (team == mg_g.GetInst().LocalPlayerController.team)
             {
                 list[index].sprite[2].color = new Color(0, 1, 0, 0.2f);
             }
-            else if (team != mg_g.GetInst().p_ctr.team)
+            else if (team != mg_g.GetInst().LocalPlayerController.team)
             {
                 list[index].sprite[2].color = new Color(1, 0, 0, 0.2f);
             }
 
-            if (team == mg_g.GetInst().p_ctr.team)
+            if (team == mg_g.GetInst().LocalPlayerController.team)
             {
                 if (mg_b.GetInst().d_int(count) > 1)
                 {
@@ -224,7 +224,7 @@ public class kl : MonoBehaviour
                     first = true;
                 }
             }
-            else if (team != mg_g.GetInst().p_ctr.team)
+            else if (team != mg_g.GetInst().LocalPlayerController.team)
             {
                 if (mg_b.GetInst().d_int(count) > 1)
                 {

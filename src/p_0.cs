@@ -40,8 +40,8 @@ public class p_0 : Photon.MonoBehaviour
 		if(p_ctr.anim != null && skinSW == true) {
 			animFuncManager(0);
 		}
-		if(skinSW == false && p_ctr.pi[4].Length>0) {
-			setSkin(System.Convert.ToInt32(p_ctr.pi[4]));
+		if(skinSW == false && p_ctr.PlayerInfo[4].Length>0) {
+			setSkin(System.Convert.ToInt32(p_ctr.PlayerInfo[4]));
 		}
 		bool sw0 = false;
 		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.attack")
@@ -78,18 +78,18 @@ public class p_0 : Photon.MonoBehaviour
 		key.GetInst().keyValue = string.Empty;
 		bool sw1 = false; bool sw2 = false;
 		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.attack")) {
-			if(p_ctr.jsw == false) { sw1 = true; }
+			if(p_ctr.PendingSwitch == false) { sw1 = true; }
 			if(target != null) { transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z)); }
 		} else
 		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_0")) {
 			sw2 = true;
 		} else
 		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_1")) {
-			if(p_ctr.jsw == false) { sw1 = true; }
+			if(p_ctr.PendingSwitch == false) { sw1 = true; }
 			if(target != null) { transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z)); }
 		} else
 		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_3")) {
-			if(p_ctr.jsw == false) { sw1 = true; }
+			if(p_ctr.PendingSwitch == false) { sw1 = true; }
 			if(target != null) { transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z)); }
 		}
 		p_ctr.bLock[0] = sw1; p_ctr.bLock[1] = sw2;
@@ -202,10 +202,10 @@ public class p_0 : Photon.MonoBehaviour
 			}
 		}
 		if(p_ctr.state == st_type.state_attack) { p_ctr.state = st_type.state_idle; }
-		if(p_ctr.jsw == false) { p_ctr.bLock[2] = false; }
+		if(p_ctr.PendingSwitch == false) { p_ctr.bLock[2] = false; }
 	}
 	public void s_J() {
-		if(p_ctr.jsw == false) {
+		if(p_ctr.PendingSwitch == false) {
 			if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.idle")
 			|| p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.run")) {
 				p_ctr.rigid.velocity = new Vector3(p_ctr.rigid.velocity.x, 7.0f, p_ctr.rigid.velocity.z); 
@@ -237,10 +237,10 @@ public class p_0 : Photon.MonoBehaviour
 			{
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 1;
-				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",");
-				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[0]); }
-				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",");
-				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",")[0]); }
+				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
+				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
+				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
 				string value0 = mg_b.GetInst().e(num0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * num1 * 0.01f);
 				string value = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, value0, 1, p_ctr.apply3());
 				if(value.Length > 0) {
@@ -254,10 +254,10 @@ public class p_0 : Photon.MonoBehaviour
 			else if(target.transform.tag == "Object") {
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 1;
-				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",");
-				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[0]); }
-				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",");
-				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",")[0]); }
+				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
+				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
+				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
 				string value0 = mg_b.GetInst().e(num0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * num1 * 0.01f);
 				string value = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, value0, p_ctr.apply3());
 				if(value.Length > 0) {
@@ -268,14 +268,14 @@ public class p_0 : Photon.MonoBehaviour
 			}
 		}
 		if(p_ctr.state == st_type.state_skill_1) { p_ctr.state = st_type.state_idle; }
-		if(p_ctr.jsw == false) { p_ctr.bLock[2] = false; }
+		if(p_ctr.PendingSwitch == false) { p_ctr.bLock[2] = false; }
 	}
 	
 	public void s_2()
 	{
 		int in0 = 2;
-		string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",");
-		double num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[0]); }
+		string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+		double num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
 	
 		photonView.RPC("SendSkill_2", PhotonTargets.All, PhotonNetwork.time + num0);
 		p_ctr.skillCool(2);
@@ -302,10 +302,10 @@ public class p_0 : Photon.MonoBehaviour
 			{
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 3;
-				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",");
-				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[0]); }
-				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",");
-				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",")[0]); }
+				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
+				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
+				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
 				string value0 = mg_b.GetInst().e(num0 + (mg_b.GetInst().d_float(target.GetComponent<p_ctr>().max_value0()) - mg_b.GetInst().d_float(target.GetComponent<p_ctr>().status[0].value[0])) * num1 * 0.01f);
 				string value = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, value0, 1, p_ctr.apply3());
 				if(value.Length > 0) {
@@ -318,10 +318,10 @@ public class p_0 : Photon.MonoBehaviour
 			else if(target.transform.tag == "Object") {
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 3;
-				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",");
-				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[in0]),",")[0]); }
-				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",");
-				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[in0]),",")[0]); }
+				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
+				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
+				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
 				string value0 = mg_b.GetInst().e(num0 + (mg_b.GetInst().d_float(target.GetComponent<m_ctr>().max_value0()) - mg_b.GetInst().d_float(target.GetComponent<m_ctr>().status[0].value[0])) * num1 * 0.01f);
 				if(mg_b.GetInst().d_float(value0) > 2000.0f) { value0 = mg_b.GetInst().e("2000"); }
 				string value = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, value0, p_ctr.apply3());
@@ -334,7 +334,7 @@ public class p_0 : Photon.MonoBehaviour
 			}
 		}
 		if(p_ctr.state == st_type.state_skill_3) { p_ctr.state = st_type.state_idle; }
-		if(p_ctr.jsw == false) { p_ctr.bLock[2] = false; }
+		if(p_ctr.PendingSwitch == false) { p_ctr.bLock[2] = false; }
 	}
     public Transform target;
 }

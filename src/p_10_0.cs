@@ -71,7 +71,7 @@ public class ps_10_0 : MonoBehaviour {
 		foreach( Collider c in col) {
 			if(c.CompareTag("player") && !c.transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState == roomState.Playing){
                 //team mode attack
-                if(c.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().p_ctr.team != c.transform.GetComponent<p_ctr>().team)
+                if(c.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != c.transform.GetComponent<p_ctr>().team)
                 {
 
                     timer = 0.5f;
@@ -86,25 +86,25 @@ public class ps_10_0 : MonoBehaviour {
                     int level = 0;
                     // Levels above 1 pick the entry at index sManager[level] - 1; a single-value
                     // row applies to all levels.
-                    string[] total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[level]), ",");
+                    string[] total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",");
                     float q1 = 0f;
                     if (total.GetLength(0) > 1)
                     {
-                        q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[level]) - 1]);
+                        q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[level]) - 1]);
                     }
                     else
                     {
-                        q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[level]), ",")[0]);
+                        q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[0]);
                     }
-                    total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[level]), ",");
+                    total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",");
                     float q2 = 0f;
                     if (total.GetLength(0) > 1)
                     {
-                        q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[level]) - 1]);
+                        q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[level]) - 1]);
                     }
                     else
                     {
-                        q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[level]), ",")[0]);
+                        q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[0]);
                     }
                     // Damage is base value plus stat times percent, e.g. q1 = 10, stat 200, q2 =
                     // 50 gives 10 + 200 * 50 * 0.01 = 110.
@@ -120,7 +120,7 @@ public class ps_10_0 : MonoBehaviour {
                     // targets silent.
                     if (hitSound)
                     {
-                        c.GetComponent<p_ctr>().SendHitSoundFunc(c.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_ctr.pi[0]), "S", "0", 3);
+                        c.GetComponent<p_ctr>().SendHitSoundFunc(c.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0", 3);
                         hitSound = false;
                     }
 
@@ -147,25 +147,25 @@ public class ps_10_0 : MonoBehaviour {
 
                 //attack power
                 int level = 0;
-                string[] total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[level]), ",");
+                string[] total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",");
                 float q1 = 0f;
                 if (total.GetLength(0) > 1)
                 {
-                    q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[level]) - 1]);
+                    q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[level]) - 1]);
                 }
                 else
                 {
-                    q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[level]), ",")[0]);
+                    q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[0]);
                 }
-                total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[level]), ",");
+                total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",");
                 float q2 = 0f;
                 if (total.GetLength(0) > 1)
                 {
-                    q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[level]) - 1]);
+                    q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[level]) - 1]);
                 }
                 else
                 {
-                    q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[level]), ",")[0]);
+                    q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[0]);
                 }
                 string q = mg_b.GetInst().e(q1 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * q2 * 0.01f);
 
@@ -177,7 +177,7 @@ public class ps_10_0 : MonoBehaviour {
 
                 if (hitSound)
                 {
-                    c.GetComponent<m_ctr>().SendHitSoundFunc(c.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_ctr.pi[0]), "S", "0", 3);
+                    c.GetComponent<m_ctr>().SendHitSoundFunc(c.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0", 3);
                     hitSound = false;
                 }
 

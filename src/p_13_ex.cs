@@ -29,43 +29,43 @@ public class pp_13_3 : MonoBehaviour {
 		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[13].s3[3], transform.position, 0.7f); 
 		// Only the owning client applies damage, so each hit is sent once across the room; the
 		// sounds still play on every client.
-		if(p_13.p_ctr.view.isMine && target != null){
+		if(p_13.Controller.view.isMine && target != null){
 			if(target.transform.tag == "player" && !target.transform.GetComponent<p_ctr>().view.isMine){
 				int sk = 3;
 				string[] split_temp;
 
 				float skill_0=0;
-				// Skill tables are looked up with the local player's pi[0] and sManager, not the
+				// Skill tables are looked up with the local player's PlayerInfo[0] and sManager, not the
 				// caster held in p_13; the view.isMine check above keeps these the same player.
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sk]), ",");
+				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
 				// With more than one comma-separated value, the entry is picked by the skill level
 				// read from sManager, so level 1 takes index 0; a single value applies to every
 				// level.
-				if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+				if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 				float skill_1=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sk]), ",");
-				if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
+				if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_1 = System.Convert.ToSingle(split_temp[0]); }
 
 				float skill_2=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[sk]), ",");
-				if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sk]), ",");
+				if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_2 = System.Convert.ToSingle(split_temp[0]); }
 				// Damage is a flat base plus two percentages: e.g. base 50, cur_d 200 at 30%,
 				// stored 100 at 40% gives 50 + 60 + 40 = 150. dmgTemp is the damage the area hits
 				// in ps_13_2 added to this mark.
-				string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_13.p_ctr.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
+				string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_13.Controller.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
 
-				string temp2 = target.transform.GetComponent<p_ctr>().SendHitFunc(target.transform.GetComponent<p_ctr>().view.viewID, temp, 1, p_13.p_ctr.apply3());
+				string temp2 = target.transform.GetComponent<p_ctr>().SendHitFunc(target.transform.GetComponent<p_ctr>().view.viewID, temp, 1, p_13.Controller.apply3());
 				if(temp2.Length > 0){
 					// Heal equals the dealt damage times status[6] as a percent, e.g. 150 dealt
 					// with value 20 heals 30. An empty result from SendHitFunc means no heal is
 					// sent.
-					float l = mg_b.GetInst().d_float(temp2) * mg_b.GetInst().d_float(p_13.p_ctr.status[6].value[0]) / 100;
+					float l = mg_b.GetInst().d_float(temp2) * mg_b.GetInst().d_float(p_13.Controller.status[6].value[0]) / 100;
 					if(l > 0){
-						p_13.p_ctr.SendHealFunc(p_13.p_ctr.view.viewID, mg_b.GetInst().e(l));
+						p_13.Controller.SendHealFunc(p_13.Controller.view.viewID, mg_b.GetInst().e(l));
 					}
 				}
 			}else if(target.transform.tag == "Object"){
@@ -73,26 +73,26 @@ public class pp_13_3 : MonoBehaviour {
 				string[] split_temp;
 
 				float skill_0=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sk]), ",");
-				if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
+				if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 				float skill_1=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sk]), ",");
-				if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
+				if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_1 = System.Convert.ToSingle(split_temp[0]); }
 
 				float skill_2=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[sk]), ",");
-				if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sk]), ",");
+				if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_2 = System.Convert.ToSingle(split_temp[0]); }
-				string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_13.p_ctr.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
+				string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_13.Controller.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
 
-				string temp2 = target.transform.GetComponent<m_ctr>().SendHitFunc(target.transform.GetComponent<m_ctr>().view.viewID, temp, p_13.p_ctr.apply3());
+				string temp2 = target.transform.GetComponent<m_ctr>().SendHitFunc(target.transform.GetComponent<m_ctr>().view.viewID, temp, p_13.Controller.apply3());
 				if(temp2.Length > 0){
-					float l = mg_b.GetInst().d_float(temp2) * mg_b.GetInst().d_float(p_13.p_ctr.status[6].value[0]) / 100;
+					float l = mg_b.GetInst().d_float(temp2) * mg_b.GetInst().d_float(p_13.Controller.status[6].value[0]) / 100;
 					if(l > 0){
-						p_13.p_ctr.SendHealFunc(p_13.p_ctr.view.viewID, mg_b.GetInst().e(l));
+						p_13.Controller.SendHealFunc(p_13.Controller.view.viewID, mg_b.GetInst().e(l));
 					}
 				}
 			}
@@ -125,20 +125,20 @@ public class ps_13_2 : MonoBehaviour {
 		// Expects this effect to sit three levels below the caster holding p_ctr and p_13.
 		p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
 		Invoke("sound", 0.08f);
-		for(int i=0; i<p_ctr.GetComponent<p_13>().shadow_1.Count; i++){
-			p_ctr.GetComponent<p_13>().shadow_1[i].sObj[0].active = false;
+		for(int i=0; i<p_ctr.GetComponent<p_13>().SkillOneShadows.Count; i++){
+			p_ctr.GetComponent<p_13>().SkillOneShadows[i].sObj[0].active = false;
 		}
-		for(int i=0; i<p_ctr.GetComponent<p_13>().shadow_3.Count; i++){
-			p_ctr.GetComponent<p_13>().shadow_3[i].sObj[0].active = false;
+		for(int i=0; i<p_ctr.GetComponent<p_13>().SkillThreeShadows.Count; i++){
+			p_ctr.GetComponent<p_13>().SkillThreeShadows[i].sObj[0].active = false;
 		}
 	}
 	void sound(){
 		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[13].s2[0], transform.position, 0.7f);
-		for(int i=0; i<p_ctr.GetComponent<p_13>().shadow_1.Count; i++){
-			p_ctr.GetComponent<p_13>().shadow_1[i].skill_2();
+		for(int i=0; i<p_ctr.GetComponent<p_13>().SkillOneShadows.Count; i++){
+			p_ctr.GetComponent<p_13>().SkillOneShadows[i].CastSkill2();
 		}
-		for(int i=0; i<p_ctr.GetComponent<p_13>().shadow_3.Count; i++){
-			p_ctr.GetComponent<p_13>().shadow_3[i].skill_2();
+		for(int i=0; i<p_ctr.GetComponent<p_13>().SkillThreeShadows.Count; i++){
+			p_ctr.GetComponent<p_13>().SkillThreeShadows[i].CastSkill2();
 		}
 		if(p_ctr.view.isMine){
 			// Damage is applied only by the owner; the shadow calls above run on every client.
@@ -149,18 +149,18 @@ public class ps_13_2 : MonoBehaviour {
 						if(mg_g.GetInst().roomState == roomState.Playing){
 							// Players with no team are always hit; others only when on a different
 							// team from the local player.
-							if(h.transform.GetComponent<p_ctr>().team == teamState.none || mg_g.GetInst().p_ctr.team != h.transform.GetComponent<p_ctr>().team){
+							if(h.transform.GetComponent<p_ctr>().team == teamState.none || mg_g.GetInst().LocalPlayerController.team != h.transform.GetComponent<p_ctr>().team){
 								int sk = 2;
 								string[] split_temp;
 
 								float skill_0=0;
-								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sk]), ",");
-								if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
+								if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 								else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 								float skill_1=0;
-								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sk]), ",");
-								if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
+								if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 								else{ skill_1 = System.Convert.ToSingle(split_temp[0]); }
 
 								string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_ctr.cur_d()) * skill_1 * 0.01f);
@@ -183,13 +183,13 @@ public class ps_13_2 : MonoBehaviour {
 								// skill_0 is reused here for the control value from sv2; sv3 gives
 								// the second value, sent together as "a/b".
 								skill_0=0;
-								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[sk]), ",");
-								if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sk]), ",");
+								if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 								else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 								float skill_2=0;
-								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[sk]), ",");
-								if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sk]), ",");
+								if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 								else{ skill_2 = System.Convert.ToSingle(split_temp[0]); }
 
 								h.transform.GetComponent<p_ctr>().SendccFunc(h.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, skill_0 +"/"+ skill_2);
@@ -204,13 +204,13 @@ public class ps_13_2 : MonoBehaviour {
 					string[] split_temp;
 
 					float skill_0=0;
-					split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sk]), ",");
-					if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+					split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
+					if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 					else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 					float skill_1=0;
-					split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sk]), ",");
-					if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sk]) - 1]); }
+					split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
+					if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 					else{ skill_1 = System.Convert.ToSingle(split_temp[0]); }
 
 					string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_ctr.cur_d()) * skill_1 * 0.01f);

@@ -75,14 +75,14 @@ public class p_5 : Photon.MonoBehaviour
     void Update()
 	{
 		if (p_ctr.anim != null && skinSW) {
-			animFuncManager (System.Convert.ToInt32(p_ctr.pi[0]));
+			animFuncManager (System.Convert.ToInt32(p_ctr.PlayerInfo[0]));
 		}
 
-		// The skin is applied once, when pi[4] first holds a value; skinSW then stays true, so
-		// later changes to pi[4] are ignored and the animation/sound handling in line 82 only
+		// The skin is applied once, when PlayerInfo[4] first holds a value; skinSW then stays true, so
+		// later changes to PlayerInfo[4] are ignored and the animation/sound handling in line 82 only
 		// starts after this.
-		if (!skinSW && p_ctr.pi[4].Length > 0) {
-			setSkin(System.Convert.ToInt32(p_ctr.pi[4]));
+		if (!skinSW && p_ctr.PlayerInfo[4].Length > 0) {
+			setSkin(System.Convert.ToInt32(p_ctr.PlayerInfo[4]));
 		}
 
 		// Everything above runs on every client so remote copies show the same skin, effects and
@@ -115,35 +115,35 @@ public class p_5 : Photon.MonoBehaviour
 		bool bLock0 = false;
 		bool bLock1 = false;
 		if (p_ctr.anim.GetCurrentAnimatorStateInfo (0).nameHash == Animator.StringToHash ("Base Layer.attack")) {		//평타
-			// Movement is locked only on the ground; while jsw is set the player keeps air control
+			// Movement is locked only on the ground; while PendingSwitch is set the player keeps air control
 			// during the attack.
-			if (!p_ctr.jsw) {
+			if (!p_ctr.PendingSwitch) {
 				bLock0 = true;
 			}
 			if(target != null){transform.LookAt (new Vector3(target.transform.position.x,transform.position.y,target.transform.position.z));}
 		} else if (p_ctr.anim.GetCurrentAnimatorStateInfo (0).nameHash == Animator.StringToHash ("Base Layer.skill_0")) {//스킬0 돌격 돌진(거리별)
-			if (!p_ctr.jsw) {
+			if (!p_ctr.PendingSwitch) {
 				bLock0 = true;
 			}
 			if(target != null){transform.LookAt (new Vector3(target.transform.position.x,transform.position.y,target.transform.position.z));}
 		} else if (p_ctr.anim.GetCurrentAnimatorStateInfo (0).nameHash == Animator.StringToHash ("Base Layer.skill_0_1")) {//스킬0_1 돌격
-			if (!p_ctr.jsw) {
+			if (!p_ctr.PendingSwitch) {
 				bLock0 = true;
 			}
 			if(target != null){transform.LookAt (new Vector3(target.transform.position.x,transform.position.y,target.transform.position.z));}
 		} else if (p_ctr.anim.GetCurrentAnimatorStateInfo (0).nameHash == Animator.StringToHash ("Base Layer.skill_1")) {//스킬1 수류탄
-			if (!p_ctr.jsw) {
+			if (!p_ctr.PendingSwitch) {
 				bLock0 = true;
 			}
 			// Only skill_1 raises the skill lock, and it does so even in the air.
 			bLock1 = true;
 		} else if (p_ctr.anim.GetCurrentAnimatorStateInfo (0).nameHash == Animator.StringToHash ("Base Layer.skill_2")) {//스킬2 비기/질풍난무
-			if (!p_ctr.jsw) {
+			if (!p_ctr.PendingSwitch) {
 				bLock0 = true;
 			}
 			if(target != null){transform.LookAt (new Vector3(target.transform.position.x,transform.position.y,target.transform.position.z));}
 		} else if (p_ctr.anim.GetCurrentAnimatorStateInfo (0).nameHash == Animator.StringToHash ("Base Layer.skill_3")) {//스킬3 시간가속기
-			if (!p_ctr.jsw) {
+			if (!p_ctr.PendingSwitch) {
 				bLock0 = true;
 			}
 		}
@@ -154,7 +154,7 @@ public class p_5 : Photon.MonoBehaviour
 
 	}
 	/// <summary>
-	/// Runs on every client. index is the character number from pi[0] and selects this character's
+	/// Runs on every client. index is the character number from PlayerInfo[0] and selects this character's
 	/// sound set.
 	/// </summary>
 	void animFuncManager(int index){
@@ -253,7 +253,7 @@ public class p_5 : Photon.MonoBehaviour
 					// gives 50 + 1000*2*0.01 = 70.
 					if(p_ctr.bfCheck(bf_type.type_c5_s3).Length>0){
 						hit = mg_b.GetInst().e(mg_b.GetInst().d_float(p_ctr.status[1].value[0])+(mg_b.GetInst().d_float(target.GetComponent<p_ctr>().max_value0())*mg_b.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
-						target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.pi[0]),"S","3",1);
+						target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"S","3",1);
 						// s_3 sets the count to 3, so empowered hits land at counts 3, 2, 1 and 0;
 						// the fourth consumes the buff, provided it has not expired first.
 						if(s_3_count <= 0){
@@ -262,7 +262,7 @@ public class p_5 : Photon.MonoBehaviour
 							s_3_count -= 1;
 						}
 					}else{
-						target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.pi[0]),"A","",1);
+						target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"A","",1);
                     
 					}
 					string effect = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, hit, 1,p_ctr.apply3());
@@ -283,14 +283,14 @@ public class p_5 : Photon.MonoBehaviour
                     string hit = p_ctr.status[1].value[0];
 					if(p_ctr.bfCheck(bf_type.type_c5_s3).Length>0){
 						hit = mg_b.GetInst().e(mg_b.GetInst().d_float(p_ctr.status[1].value[0])+(mg_b.GetInst().d_float(target.GetComponent<m_ctr>().max_value0())*mg_b.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
-						target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.pi[0]),"S","3",1);
+						target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"S","3",1);
 						if(s_3_count <= 0){
 							p_ctr.bfRemove(bf_type.type_c5_s3);
 						}else{
 							s_3_count -= 1;
 						}
 					}else{
-						target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.pi[0]),"A","",1);
+						target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"A","",1);
 					}
 					string effect = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, hit,p_ctr.apply3());
 					if(effect.Length>0){
@@ -303,11 +303,11 @@ public class p_5 : Photon.MonoBehaviour
             }
 		// Also releases bLock[2] on the ground; in the air it is left for other code to clear.
 		if(p_ctr.state == 2)p_ctr.state = 0;
-		if(!p_ctr.jsw)p_ctr.bLock[2] = false;
+		if(!p_ctr.PendingSwitch)p_ctr.bLock[2] = false;
 	}   
     public void s_J()       //점핑
     {
-		if (!p_ctr.jsw) {
+		if (!p_ctr.PendingSwitch) {
 			//점프
 			if (p_ctr.anim.GetCurrentAnimatorStateInfo (0).nameHash == Animator.StringToHash ("Base Layer.idle") || p_ctr.anim.GetCurrentAnimatorStateInfo (0).nameHash == Animator.StringToHash ("Base Layer.run")) {
 				// Only vertical speed is replaced, keeping horizontal momentum; a jump during an
@@ -390,27 +390,27 @@ public class p_5 : Photon.MonoBehaviour
                 int sIndex = 2;
                 // Skill values are comma-separated per-level lists; with several entries the level
                 // from sManager picks one (level 1 is index 0), with a single entry it applies at
-                // every level. Values come from the local player's pi[0], so only the owner
+                // every level. Values come from the local player's PlayerInfo[0], so only the owner
                 // reaches this.
-                String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",");
+                String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
                 float sTempValue0 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[0]);
+                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
                 }
-                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",");
+                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
                 float sTempValue1 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[0]);
+                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
                 }
                 // Damage is flat value plus a percentage of status[1]. Example: sv0 100, sv1 50,
                 // status[1] 80 gives 100 + 80*50*0.01 = 140.
@@ -426,26 +426,26 @@ public class p_5 : Photon.MonoBehaviour
 				
 				// The hit sound is sent after damage here, unlike the basic attack, which sends it
 				// first.
-				target.GetComponent<p_ctr> ().SendHitSoundFunc (target.GetComponent<p_ctr> ().view.viewID, System.Convert.ToInt32 (p_ctr.pi [0]), "S", "2", 1);
-                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[sIndex]), ",");
+				target.GetComponent<p_ctr> ().SendHitSoundFunc (target.GetComponent<p_ctr> ().view.viewID, System.Convert.ToInt32 (p_ctr.PlayerInfo [0]), "S", "2", 1);
+                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",");
                 float sTempValue2 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+                    sTempValue2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[sIndex]), ",")[0]);
+                    sTempValue2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[0]);
                 }
-                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[sIndex]), ",");
+                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",");
                 float sTempValue3 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+                    sTempValue3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[sIndex]), ",")[0]);
+                    sTempValue3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[0]);
                 }
 
                 // The crowd control amount is passed as "sv2/sv3" text; turrets in the branch
@@ -455,25 +455,25 @@ public class p_5 : Photon.MonoBehaviour
 				//환경판별(포탑)
 				transform.LookAt (new Vector3 (target.transform.position.x, transform.position.y, target.transform.position.z));
 				int sIndex = 2;
-                String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",");
+                String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
                 float sTempValue0 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[0]);
+                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
                 }
-                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",");
+                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
                 float sTempValue1 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[0]);
+                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
                 }
                 string hit = mg_b.GetInst().e(sTempValue0 + (mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * sTempValue1 * 0.01f));
                 string effect = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, hit,true);
@@ -483,11 +483,11 @@ public class p_5 : Photon.MonoBehaviour
 						p_ctr.SendHealFunc(p_ctr.view.viewID,mg_b.GetInst().e(heal));
 					}
 				}
-				target.GetComponent<m_ctr> ().SendHitSoundFunc (target.GetComponent<m_ctr> ().view.viewID, System.Convert.ToInt32 (p_ctr.pi [0]), "S", "2", 1);
+				target.GetComponent<m_ctr> ().SendHitSoundFunc (target.GetComponent<m_ctr> ().view.viewID, System.Convert.ToInt32 (p_ctr.PlayerInfo [0]), "S", "2", 1);
 			}
 		}
 		if(p_ctr.state == 12)p_ctr.state = 0;
-		if(!p_ctr.jsw)p_ctr.bLock[2] = false;
+		if(!p_ctr.PendingSwitch)p_ctr.bLock[2] = false;
 	}
 	public void s_3()		//스킬3 시간가속기(공격속도 강화)
 	{
@@ -515,25 +515,25 @@ public class p_5 : Photon.MonoBehaviour
             p_ctr.bfList.Add(bf_type.type_c5_s3);					//버프타입
             p_ctr.bfTimeList.Add(value);			//버프시간
             int sIndex = 3;
-            String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",");
+            String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
             double sTempValue0 = 0;
             if (sTemp.GetLength(0) > 1)
             {
-                sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+                sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
             }
             else
             {
-                sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[0]);
+                sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
             }
-            sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",");
+            sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
             double sTempValue1 = 0;
             if (sTemp.GetLength(0) > 1)
             {
-                sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+                sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
             }
             else
             {
-                sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[0]);
+                sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
             }
             // The buff holds flat + percent of status[1]; the constant equals 0.01 as a float, so
             // it matches the 0.01 used elsewhere. Example: sv0 5, sv1 2, status[1] 100 gives 7.
@@ -551,7 +551,7 @@ public class p_5 : Photon.MonoBehaviour
         // ends. It must be started as a coroutine; nothing here starts it.
         yield return new WaitForSeconds(0.75f);
         // The sound plays at the player's position on every client; index 5 is a fixed character
-        // slot, not pi[0].
+        // slot, not PlayerInfo[0].
         AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[5].a[0], transform.position);
         if (p_ctr.view.isMine)
         {
@@ -561,59 +561,59 @@ public class p_5 : Photon.MonoBehaviour
 				// which go through p_ctr.view.
 				if(target.CompareTag("player") && !target.transform.GetComponent<PhotonView>().isMine){
 					int sIndex = 1;
-					String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",");
+					String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
 					float sInfo0 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[0]);
+						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
 					}
-					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",");
+					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
 					float sInfo1 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[0]);
+						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
 					}
 					string dTemp0 = mg_b.GetInst().e(sInfo0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * sInfo1 * 0.01f);
 					target.transform.GetComponent<p_ctr>().SendHitFunc(target.transform.GetComponent<p_ctr>().view.viewID, dTemp0,1,p_ctr.apply3());
 					target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,5,"S","1",1);
-					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[sIndex]), ",");
+					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",");
 					float sInfo2 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+						sInfo2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[sIndex]), ",")[0]);
+						sInfo2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[0]);
 					}
-					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[sIndex]), ",");
+					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",");
 					float sInfo3 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+						sInfo3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[sIndex]), ",")[0]);
+						sInfo3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[0]);
 					}
 					target.transform.GetComponent<p_ctr>().SendccFunc(target.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, sInfo2 + "/" + sInfo3);
 				}else if(target.CompareTag("Object")){
 					int sIndex = 1;
-					String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",");
+					String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
 					float sInfo0 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[sIndex]), ",")[0]);
+						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
 					}
-					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",");
+					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
 					float sInfo1 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[sIndex]) - 1]);
+						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[sIndex]), ",")[0]);
+						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
 					}
 					string dTemp0 = mg_b.GetInst().e(sInfo0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * sInfo1 * 0.01f);
 					target.transform.GetComponent<m_ctr>().SendHitFunc(target.transform.GetComponent<m_ctr>().view.viewID, dTemp0,p_ctr.apply3());

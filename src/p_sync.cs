@@ -36,7 +36,7 @@ public class p_sync : Photon.MonoBehaviour
             stream.SendNext(anim.state);
             // This item-id test must stay identical to the one on the read side, or every value
             // read after it shifts by one slot.
-            if (anim.pi[0].Equals("10") || anim.pi[0].Equals("11") || anim.pi[0].Equals("13") || anim.pi[0].Equals("15") || anim.pi[0].Equals("18") || anim.pi[0].Equals("22") || anim.pi[0].Equals("23") || anim.pi[0].Equals("24") || anim.pi[0].Equals("25"))
+            if (anim.PlayerInfo[0].Equals("10") || anim.PlayerInfo[0].Equals("11") || anim.PlayerInfo[0].Equals("13") || anim.PlayerInfo[0].Equals("15") || anim.PlayerInfo[0].Equals("18") || anim.PlayerInfo[0].Equals("22") || anim.PlayerInfo[0].Equals("23") || anim.PlayerInfo[0].Equals("24") || anim.PlayerInfo[0].Equals("25"))
             {
                 if (anim.anim != null && anim.anim.gameObject.GetActive())
                 {
@@ -58,7 +58,7 @@ public class p_sync : Photon.MonoBehaviour
             // Reads must follow the exact order of the writes: state, optional skill value,
             // position, yaw.
             anim.state = (int)stream.ReceiveNext();
-            if (anim.pi[0].Equals("10") || anim.pi[0].Equals("11") || anim.pi[0].Equals("13") || anim.pi[0].Equals("15") || anim.pi[0].Equals("18") || anim.pi[0].Equals("22") || anim.pi[0].Equals("23") || anim.pi[0].Equals("24") || anim.pi[0].Equals("25"))
+            if (anim.PlayerInfo[0].Equals("10") || anim.PlayerInfo[0].Equals("11") || anim.PlayerInfo[0].Equals("13") || anim.PlayerInfo[0].Equals("15") || anim.PlayerInfo[0].Equals("18") || anim.PlayerInfo[0].Equals("22") || anim.PlayerInfo[0].Equals("23") || anim.PlayerInfo[0].Equals("24") || anim.PlayerInfo[0].Equals("25"))
             {
                 float first = (float)stream.ReceiveNext();
                 if (anim.anim != null && anim.anim.gameObject.GetActive())

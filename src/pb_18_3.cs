@@ -21,7 +21,7 @@ public class pb_18_3 : MonoBehaviour {
 	{
 		// Blockers tagged "remover" destroy the projectile only when their owner's team differs
 		// from the local player's team; friendly blockers are ignored.
-		if(coll.CompareTag("remover") && coll.GetComponent<pb_10_1> ().p_10.p_ctr.team != mg_g.GetInst().p_ctr.team){
+		if(coll.CompareTag("remover") && coll.GetComponent<pb_10_1> ().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team){
 			AudioSource.PlayClipAtPoint( mg_g.GetInst().effectChar[10].s1[1] , transform.position , 1f );
 			mg_g.GetInst().FuncAddParticle (2, transform.position, true);
 
@@ -30,80 +30,80 @@ public class pb_18_3 : MonoBehaviour {
 		else if (coll.CompareTag("player")) {
 			// Only the caster's own client applies damage, and only while the room is playing, so
 			// each hit is sent over the network once.
-			if(p_18 != null && p_18.p_ctr.view.isMine && mg_g.GetInst().roomState == roomState.Playing){
+			if(p_18 != null && p_18.playerController.view.isMine && mg_g.GetInst().roomState == roomState.Playing){
 				// Team 0 targets are hit regardless of team; otherwise only players of another
 				// team are hit.
-				if(coll.transform.GetComponent<p_ctr> ().team == 0 || mg_g.GetInst().p_ctr.team != coll.transform.GetComponent<p_ctr> ().team)
+				if(coll.transform.GetComponent<p_ctr> ().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr> ().team)
 				{
 					int setv = 3;
 					float base0 = 0f;
 					float rate1 = 0f;
 					// With more than one comma-separated entry, the value is picked by skill
 					// level, so level 1 reads index 0; a single entry applies to every level.
-					if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[setv]),",").GetLength(0) > 1){
-						base0 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[setv]) - 1]);
+					if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",").GetLength(0) > 1){
+						base0 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[setv]) - 1]);
 					}
 					else{
-						base0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[setv]),",")[0]);
+						base0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[0]);
 					}
 
-					if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[setv]),",").GetLength(0) > 1){
-						rate1 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[setv]) - 1]);
+					if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",").GetLength(0) > 1){
+						rate1 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[setv]) - 1]);
 					}
 					else{
-						rate1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[setv]),",")[0]);
+						rate1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[0]);
 					}
 					// Damage is base0 plus the caster's status[1] scaled by rate1 percent, e.g.
 					// 100 + 200 * 50 * 0.01 = 200.
-					float dd0 = mg_b.GetInst().d_float (p_18.p_ctr.status [1].value [0]) * (float)rate1 * 0.01f;
+					float dd0 = mg_b.GetInst().d_float (p_18.playerController.status [1].value [0]) * (float)rate1 * 0.01f;
 					float dd = (float)base0 + dd0;
 
-					string hit = coll.GetComponent<p_ctr> ().SendHitFunc (coll.GetComponent<p_ctr> ().view.viewID, mg_b.GetInst().e(dd), 1, p_18.p_ctr.apply3());
+					string hit = coll.GetComponent<p_ctr> ().SendHitFunc (coll.GetComponent<p_ctr> ().view.viewID, mg_b.GetInst().e(dd), 1, p_18.playerController.apply3());
 
 					if(hit.Length > 0) {
 						// Healing is the damage returned by the hit times status[6] percent, e.g.
 						// 200 * 10 / 100 = 20; an empty result means no heal.
-						float rr = mg_b.GetInst().d_float(hit) * mg_b.GetInst().d_float(p_18.p_ctr.status[6].value[0]) / 100f;
+						float rr = mg_b.GetInst().d_float(hit) * mg_b.GetInst().d_float(p_18.playerController.status[6].value[0]) / 100f;
 						if(rr > 0f) {
-							p_18.p_ctr.SendHealFunc (p_18.p_ctr.view.viewID, mg_b.GetInst().e(rr));
+							p_18.playerController.SendHealFunc (p_18.playerController.view.viewID, mg_b.GetInst().e(rr));
 						}
 					}
-					coll.GetComponent<p_ctr> ().SendHitSoundFunc (coll.GetComponent<p_ctr> ().view.viewID, Convert.ToInt32(p_18.p_ctr.pi[0]), "S", "3", 2);
+					coll.GetComponent<p_ctr> ().SendHitSoundFunc (coll.GetComponent<p_ctr> ().view.viewID, Convert.ToInt32(p_18.playerController.PlayerInfo[0]), "S", "3", 2);
 					p_18.s_3_excute_1 ();
 				}
 			}
 		}
 		else if (coll.CompareTag("Object")) {
-			if(p_18 != null && p_18.p_ctr.view.isMine) {
+			if(p_18 != null && p_18.playerController.view.isMine) {
 				int setv = 3;
 				float base0 = 0f;
 				float rate1 = 0f;
-				if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[setv]),",").GetLength(0) > 1){
-					base0 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[setv]) - 1]);
+				if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",").GetLength(0) > 1){
+					base0 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[setv]) - 1]);
 				}
 				else{
-					base0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[setv]),",")[0]);
+					base0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[0]);
 				}
 
-				if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[setv]),",").GetLength(0) > 1){
-					rate1 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[setv]) - 1]);
+				if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",").GetLength(0) > 1){
+					rate1 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[setv]) - 1]);
 				}
 				else{
-					rate1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[setv]),",")[0]);
+					rate1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[0]);
 				}
 
-				float dd0 = mg_b.GetInst().d_float (p_18.p_ctr.status [1].value [0]) * (float)rate1 * 0.01f;
+				float dd0 = mg_b.GetInst().d_float (p_18.playerController.status [1].value [0]) * (float)rate1 * 0.01f;
 				float dd = (float)base0 + dd0;
-				string hit = coll.GetComponent<m_ctr> ().SendHitFunc (coll.GetComponent<m_ctr> ().view.viewID, mg_b.GetInst().e(dd), p_18.p_ctr.apply3());
+				string hit = coll.GetComponent<m_ctr> ().SendHitFunc (coll.GetComponent<m_ctr> ().view.viewID, mg_b.GetInst().e(dd), p_18.playerController.apply3());
 
 				if(hit.Length > 0) {
-					float rr = mg_b.GetInst().d_float(hit) * mg_b.GetInst().d_float(p_18.p_ctr.status[6].value[0]) / 100f;
+					float rr = mg_b.GetInst().d_float(hit) * mg_b.GetInst().d_float(p_18.playerController.status[6].value[0]) / 100f;
 					if(rr > 0f) {
-						p_18.p_ctr.SendHealFunc (p_18.p_ctr.view.viewID, mg_b.GetInst().e(rr));
+						p_18.playerController.SendHealFunc (p_18.playerController.view.viewID, mg_b.GetInst().e(rr));
 					}
 				}
 
-				coll.GetComponent<m_ctr> ().SendHitSoundFunc (coll.GetComponent<m_ctr> ().view.viewID, Convert.ToInt32(p_18.p_ctr.pi[0]), "S", "3", 2);
+				coll.GetComponent<m_ctr> ().SendHitSoundFunc (coll.GetComponent<m_ctr> ().view.viewID, Convert.ToInt32(p_18.playerController.PlayerInfo[0]), "S", "3", 2);
 			}
 		}
 	}
@@ -142,7 +142,7 @@ public class pb_18_3 : MonoBehaviour {
 				// Arrival runs once: back becomes 1, so later frames keep moving forward without
 				// re-aiming until backsw switches to the return phase.
 				if(back == 0){
-					p_18.s3sw = false;
+					p_18.skillThreeActive = false;
 					back = 1;
 					Invoke("backsw", 0.15f);
 					// The collider is off during the 0.15 s pause, so nothing is hit twice at the
@@ -154,8 +154,8 @@ public class pb_18_3 : MonoBehaviour {
 		else if(back == 2){
 			// The return leg re-aims at the caster every frame, so it follows a moving caster and
 			// is pooled once within 0.4 units on the XZ plane.
-			if(Vector3.Distance (new Vector3(transform.position.x, 0, transform.position.z), new Vector3 (p_18.p_ctr.transform.position.x, 0, p_18.p_ctr.transform.position.z)) > 0.4f){
-				transform.LookAt (new Vector3 (p_18.p_ctr.transform.position.x, 0, p_18.p_ctr.transform.position.z));
+			if(Vector3.Distance (new Vector3(transform.position.x, 0, transform.position.z), new Vector3 (p_18.playerController.transform.position.x, 0, p_18.playerController.transform.position.z)) > 0.4f){
+				transform.LookAt (new Vector3 (p_18.playerController.transform.position.x, 0, p_18.playerController.transform.position.z));
 				transform.Translate (Vector3.forward * speed0 * Time.deltaTime);
 			}
 			else{

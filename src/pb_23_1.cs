@@ -46,21 +46,21 @@ public class pb_23_1 : MonoBehaviour {
 
 		// Only the owner's client applies the slow, using skill slot 1, to non-local enemies
 		// within 2.5 units.
-		if (p_23.p_ctr != null && p_23.p_ctr.view.isMine) {
+		if (p_23.Controller != null && p_23.Controller.view.isMine) {
 			Collider[] overlaps = Physics.OverlapSphere (transform.position, 2.5f);
 			foreach (Collider coll in overlaps) {
 				if(coll.CompareTag("player")){
 					if (!coll.transform.GetComponent<PhotonView> ().isMine && mg_g.GetInst ().roomState == roomState.Playing) {
 
-						if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().p_ctr.team != coll.transform.GetComponent<p_ctr>().team) {
+						if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
 
 							int i = 1;
-							string[] sv_sp2 = Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().p_ctr.pi [0])].sv1 [i]), ",");
+							string[] sv_sp2 = Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",");
 							float value2 = 0f;
 							if (sv_sp2.GetLength (0) > 1) {
-								value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().p_ctr.pi [0])].sv1 [i]), ",") [mg_b.GetInst ().d_int (mg_g.GetInst ().p_ctr.sManager [i]) - 1]);
+								value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [mg_b.GetInst ().d_int (mg_g.GetInst ().LocalPlayerController.sManager [i]) - 1]);
 							} else {
-								value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().p_ctr.pi [0])].sv1 [i]), ",") [0]);
+								value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [0]);
 							}
 							coll.transform.GetComponent<p_ctr>().SendccFunc(coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_8, mg_b.GetInst().e(- value2));
 						}
@@ -72,7 +72,7 @@ public class pb_23_1 : MonoBehaviour {
 
 	private void sound3(){
 		// Only the owner's client searches.
-		if (p_23.p_ctr.view.isMine) {
+		if (p_23.Controller.view.isMine) {
 			search = true;
 		}
 	}

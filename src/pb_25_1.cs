@@ -16,7 +16,7 @@ public class pb_25_1 : MonoBehaviour
     {
         // An enemy "remover" destroys the projectile; a hostile check runs even if it has already
         // hit.
-        if (coll.CompareTag("remover") && coll.GetComponent<pb_10_1>().p_10.p_ctr.team != mg_g.GetInst().p_ctr.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<pb_10_1>().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team)
         {
             AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
             mg_g.GetInst().FuncAddParticle(2, transform.position, true);
@@ -30,15 +30,15 @@ public class pb_25_1 : MonoBehaviour
             return;
         }
 
-        if (coll.CompareTag("player") && p_25.p_ctr != coll.GetComponent<p_ctr>())
+        if (coll.CompareTag("player") && p_25.controller != coll.GetComponent<p_ctr>())
         {
             // Set on every client so the projectile stops, while only the owner sends the RPC.
             hit = true;
             Invoke("removeObj2", 0.05f);
 
-            if (p_25 != null && p_25.p_ctr.view.isMine && mg_g.GetInst().roomState == roomState.Playing)
+            if (p_25 != null && p_25.controller.view.isMine && mg_g.GetInst().roomState == roomState.Playing)
             {
-                if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().p_ctr.team != coll.transform.GetComponent<p_ctr>().team)
+                if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
                 {
                     p_25.photonView.RPC("SendSkill_1_hit", PhotonTargets.All, transform.position.x, transform.position.y, transform.position.z, transform.eulerAngles.y);
                 }
@@ -49,7 +49,7 @@ public class pb_25_1 : MonoBehaviour
             hit = true;
             Invoke("removeObj2", 0.05f);
 
-            if (p_25 != null && p_25.p_ctr.view.isMine)
+            if (p_25 != null && p_25.controller.view.isMine)
             {
                 p_25.photonView.RPC("SendSkill_1_hit", PhotonTargets.All, transform.position.x, transform.position.y, transform.position.z, transform.eulerAngles.y);
             }
@@ -80,7 +80,7 @@ public class pb_25_1 : MonoBehaviour
     {
         // On timeout with no hit, the owner still fires the hit effect at the last position, so
         // the skill always produces one.
-        if (hit == false && p_25.p_ctr.view.isMine)
+        if (hit == false && p_25.controller.view.isMine)
         {
             hit = true;
             p_25.photonView.RPC("SendSkill_1_hit", PhotonTargets.All, transform.position.x, transform.position.y, transform.position.z, transform.eulerAngles.y);

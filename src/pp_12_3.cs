@@ -48,7 +48,7 @@ public class pp_12_3 : MonoBehaviour {
 						
 						// Team 0 counts as hostile to everyone; otherwise only players on a
 						// different team than the local player are hit.
-						if( col.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().p_ctr.team != col.transform.GetComponent<p_ctr>().team ) {
+						if( col.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team ) {
 
 							// Row 3 of the per-skill tables holds this skill's values.
 							int k = 3;
@@ -56,20 +56,20 @@ public class pp_12_3 : MonoBehaviour {
 							// A comma list holds one value per skill level, picked with the level
 							// from sManager minus one; a single entry applies at every level. For
 							// example "10,20,30" at level 2 gives 20.
-							string[] strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv0[k]), "," );
+							string[] strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
 							float dd = 0;
 							if( strs.GetLength (0) > 1 ) {
-								dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[k]) - 1)]);
+								dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv0[k]), "," ) [0]);
+								dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
 							}
 
-							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv1[k]), "," );
+							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
 							float pp = 0;
 							if( strs.GetLength (0) > 1 ) {
-								pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[k]) - 1)]);
+								pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv1[k]), "," ) [0]);
+								pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
 							}
 
 							// Damage is the flat value plus pp percent of the caster's cur_d
@@ -82,20 +82,20 @@ public class pp_12_3 : MonoBehaviour {
 							col.transform.GetComponent<p_ctr>().SendccFunc( col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_1, "" );
 
 
-							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv2[k]), "," );
+							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," );
 							float ss = 0;
 							if( strs.GetLength (0) > 1 ) {
-								ss = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv2[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[k]) - 1)]);
+								ss = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								ss = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv2[k]), "," ) [0]);
+								ss = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [0]);
 							}
 
-							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv3[k]), "," );
+							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," );
 							float dt = 0;
 							if( strs.GetLength (0) > 1 ) {
-								dt = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv3[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[k]) - 1)]);
+								dt = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								dt = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv3[k]), "," ) [0]);
+								dt = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," ) [0]);
 							}
 
 							col.transform.GetComponent<p_ctr>().SendccFunc( col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, ss+"/"+dt );
@@ -111,20 +111,20 @@ public class pp_12_3 : MonoBehaviour {
 
 					int k = 3;
 
-					string[] strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv0[k]), "," );
+					string[] strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
 					float dd = 0;
 					if( strs.GetLength (0) > 1 ) {
-						dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[k]) - 1)]);
+						dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 					} else {
-						dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv0[k]), "," ) [0]);
+						dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
 					}
 
-					strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv1[k]), "," );
+					strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
 					float pp = 0;
 					if( strs.GetLength (0) > 1 ) {
-						pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[k]) - 1)]);
+						pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 					} else {
-						pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().p_ctr.pi[0]) ].sv1[k]), "," ) [0]);
+						pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
 					}
 
 					string sp = mg_b.GetInst().e ( dd + (mg_b.GetInst().d_float(p_ctr.cur_d()) * pp * 0.01f) );

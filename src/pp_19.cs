@@ -43,7 +43,7 @@ public class pp_19_1 : MonoBehaviour
 
         // Remote copies of the projectile never apply damage, so each hit is sent once, from the
         // caster's client.
-        if (p_19 == null || !p_19.p_ctr.view.isMine) { return; }
+        if (p_19 == null || !p_19.Controller.view.isMine) { return; }
 
         Collider[] col = Physics.OverlapSphere(transform.position, 0.5f);
         for (int i = 0; i < col.Length; i++) {
@@ -54,7 +54,7 @@ public class pp_19_1 : MonoBehaviour
             // Valid player target: not our own view, room in Playing state, and either teamless or
             // on a different team from the local player.
             if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState == roomState.Playing)&&(
-                col[i].transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().p_ctr.team != col[i].transform.GetComponent<p_ctr>().team)) {
+                col[i].transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<p_ctr>().team)) {
                 int skillIndex = 1;
                 string[] tSplit;
                 float f0 = 0;
@@ -62,26 +62,26 @@ public class pp_19_1 : MonoBehaviour
                 // Table values are comma lists, one entry per upgrade level; sManager[1] is a
                 // 1-based level, so level 1 reads entry 0. A single-entry list is used for every
                 // level.
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[skillIndex]) - 1]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[0]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                 }
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                 float f1 = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[skillIndex]) - 1]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[0]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                 }
 
                 // Damage = base value + attack * ratio / 100; e.g. f0 = 50, attack 200, f1 = 30
                 // gives 50 + 60 = 110. The result is encoded with e() before sending.
-                sString = mg_b.GetInst().e(f0 + mg_b.GetInst().d_float(p_19.p_ctr.status[1].value[0]) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
-                string health = col[i].transform.GetComponent<p_ctr>().SendHitFunc(col[i].transform.GetComponent<p_ctr>().view.viewID, sString, 1, p_19.p_ctr.apply3()); // dmgType
+                sString = mg_b.GetInst().e(f0 + mg_b.GetInst().d_float(p_19.Controller.status[1].value[0]) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
+                string health = col[i].transform.GetComponent<p_ctr>().SendHitFunc(col[i].transform.GetComponent<p_ctr>().view.viewID, sString, 1, p_19.Controller.apply3()); // dmgType
                 if (hitSound) {
-                    col[i].GetComponent<p_ctr>().SendHitSoundFunc(col[i].GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_19.p_ctr.pi[0]), "S", "1", 2);
+                    col[i].GetComponent<p_ctr>().SendHitSoundFunc(col[i].GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S", "1", 2);
                     // Effects and the mark are sent to all clients; type 1 in SendPassive marks a
                     // player, type 2 below marks an object.
                     p_19.photonView.RPC("SendSkill_1_hit", PhotonTargets.All, transform.position.x, transform.position.z);
@@ -101,24 +101,24 @@ public class pp_19_1 : MonoBehaviour
                 string[] tSplit;
                 float f0 = 0;
                 string sString;
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[skillIndex]) - 1]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[0]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                 }
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                 float f1 = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[skillIndex]) - 1]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[0]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                 }
 
-                sString = mg_b.GetInst().e( f0 + mg_b.GetInst().d_float(p_19.p_ctr.status[1].value[0]) * f1 * 0.01f ); // 원본 강화치 + 공격력 * 강화지 * 0.01
-                string health = col[i].transform.GetComponent<m_ctr>().SendHitFunc(col[i].transform.GetComponent<m_ctr>().view.viewID, sString, p_19.p_ctr.apply3()); // dmgType
+                sString = mg_b.GetInst().e( f0 + mg_b.GetInst().d_float(p_19.Controller.status[1].value[0]) * f1 * 0.01f ); // 원본 강화치 + 공격력 * 강화지 * 0.01
+                string health = col[i].transform.GetComponent<m_ctr>().SendHitFunc(col[i].transform.GetComponent<m_ctr>().view.viewID, sString, p_19.Controller.apply3()); // dmgType
                 if (hitSound) {
-                    col[i].GetComponent<m_ctr>().SendHitSoundFunc(col[i].GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_19.p_ctr.pi[0]), "S", "1", 2);
+                    col[i].GetComponent<m_ctr>().SendHitSoundFunc(col[i].GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S", "1", 2);
                     hitSound = false;
                     p_19.photonView.RPC("SendSkill_1_hit", PhotonTargets.All, transform.position.x, transform.position.z);
                     p_19.photonView.RPC("SendPassive", PhotonTargets.All, 2, col[i].GetComponent<m_ctr>().view.viewID);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Photon;
 
 /// <summary>
 /// One rune slot. temp holds the item info, and op holds the encoded stat values by stat index.

@@ -64,23 +64,23 @@ public class ps_15_0 : MonoBehaviour {
                 // The player check reads ownership from the collider's PhotonView, not from
                 // p_ctr.view.
                 if (coll.CompareTag( "player" ) && (!coll.transform.GetComponent<PhotonView>().isMine) && (mg_g.GetInst().roomState == roomState.Playing)) {
-                    if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (mg_g.GetInst().p_ctr.team != coll.transform.GetComponent<p_ctr>().team)) {
+                    if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)) {
                         {
                             int idx = 0;
-                            string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," );
+                            string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
                             float value0 = 0.0f;
                             if (dv0.GetLength( 0 ) > 1) {
-                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().p_ctr.sManager[idx] ) - 1] );
+                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                             } else {
-                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," )[0] );
+                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
                             }
 
-                            dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," );
+                            dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
                             float value1 = 0.0f;
                             if (dv0.GetLength( 0 ) > 1) {
-                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().p_ctr.sManager[idx] ) - 1] );
+                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                             } else {
-                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," )[0] );
+                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
                             }
 
                             string damage = mg_b.GetInst().e( value0 + mg_b.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
@@ -95,9 +95,9 @@ public class ps_15_0 : MonoBehaviour {
                             // The hit sound variant depends on the stage. Any stage other than
                             // exactly 0.2 or 0.3 sends no hit sound, though damage is still dealt.
                             if (p_ctr.anim.GetFloat( "skill_0_count" ) == 0.2f) {
-                                coll.GetComponent<p_ctr>().SendHitSoundFunc( coll.GetComponent<p_ctr>().view.viewID, Convert.ToInt32( p_ctr.pi[0] ), "S", "0", 1 );
+                                coll.GetComponent<p_ctr>().SendHitSoundFunc( coll.GetComponent<p_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 1 );
                             } else if (p_ctr.anim.GetFloat( "skill_0_count" ) == 0.3f) {
-                                coll.GetComponent<p_ctr>().SendHitSoundFunc( coll.GetComponent<p_ctr>().view.viewID, Convert.ToInt32( p_ctr.pi[0] ), "S", "0", 3 );
+                                coll.GetComponent<p_ctr>().SendHitSoundFunc( coll.GetComponent<p_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
                             }
 
                             // Only the targets that pass the checks are recorded. Allies and
@@ -111,20 +111,20 @@ public class ps_15_0 : MonoBehaviour {
                 if (coll.CompareTag( "Object" )) {
                     {
                         int idx = 0;
-                        string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," );
+                        string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
                         float value0 = 0.0f;
                         if (dv0.GetLength( 0 ) > 1) {
-                            value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().p_ctr.sManager[idx] ) - 1] );
+                            value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                         } else {
-                            value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," )[0] );
+                            value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
                         }
 
-                        dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," );
+                        dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
                         float value1 = 0.0f;
                         if (dv0.GetLength( 0 ) > 1) {
-                            value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().p_ctr.sManager[idx] ) - 1] );
+                            value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                         } else {
-                            value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," )[0] );
+                            value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
                         }
 
                         string damage = mg_b.GetInst().e( value0 + mg_b.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
@@ -137,9 +137,9 @@ public class ps_15_0 : MonoBehaviour {
                         }
 
                         if (p_ctr.anim.GetFloat( "skill_0_count" ) == 0.2f) {
-                            coll.GetComponent<m_ctr>().SendHitSoundFunc( coll.GetComponent<m_ctr>().view.viewID, Convert.ToInt32( p_ctr.pi[0] ), "S", "0", 1 );
+                            coll.GetComponent<m_ctr>().SendHitSoundFunc( coll.GetComponent<m_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 1 );
                         } else if (p_ctr.anim.GetFloat( "skill_0_count" ) == 0.3f) {
-                            coll.GetComponent<m_ctr>().SendHitSoundFunc( coll.GetComponent<m_ctr>().view.viewID, Convert.ToInt32( p_ctr.pi[0] ), "S", "0", 3 );
+                            coll.GetComponent<m_ctr>().SendHitSoundFunc( coll.GetComponent<m_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
                         }
 
                         hitObj.Add( coll.gameObject );

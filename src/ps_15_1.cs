@@ -32,23 +32,23 @@ public class ps_15_1 : MonoBehaviour {
                 Collider[] hitColliders = Physics.OverlapSphere( transform.position, 2.20f );
                 foreach (Collider coll in hitColliders) {
                     if (coll.CompareTag( "player" ) && (!coll.transform.GetComponent<PhotonView>().isMine) && (mg_g.GetInst().roomState == roomState.Playing)) {
-                        if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (mg_g.GetInst().p_ctr.team != coll.transform.GetComponent<p_ctr>().team)) {
+                        if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)) {
                             {
                                 int idx = 1;
-                                string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," );
+                                string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
                                 float value0 = 0.0f;
                                 if (dv0.GetLength( 0 ) > 1) {
-                                    value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().p_ctr.sManager[idx] ) - 1] );
+                                    value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                                 } else {
-                                    value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," )[0] );
+                                    value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
                                 }
 
-                                dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," );
+                                dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
                                 float value1 = 0.0f;
                                 if (dv0.GetLength( 0 ) > 1) {
-                                    value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().p_ctr.sManager[idx] ) - 1] );
+                                    value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                                 } else {
-                                    value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," )[0] );
+                                    value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
                                 }
 
                                 // Base + attack × value1%. For example, value0 50 with attack 200
@@ -71,20 +71,20 @@ public class ps_15_1 : MonoBehaviour {
                     if (coll.CompareTag( "Object" )) {
                         {
                             int idx = 1;
-                            string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," );
+                            string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
                             float value0 = 0.0f;
                             if (dv0.GetLength( 0 ) > 1) {
-                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().p_ctr.sManager[idx] ) - 1] );
+                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                             } else {
-                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv0[idx] ), "," )[0] );
+                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
                             }
 
-                            dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," );
+                            dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
                             float value1 = 0.0f;
                             if (dv0.GetLength( 0 ) > 1) {
-                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().p_ctr.sManager[idx] ) - 1] );
+                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                             } else {
-                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().p_ctr.pi[0] )].sv1[idx] ), "," )[0] );
+                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
                             }
 
                             string damage = mg_b.GetInst().e( value0 + mg_b.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );

@@ -31,21 +31,21 @@ public class ps_15_2 : MonoBehaviour {
 		// heal it again.
 		if(p_ctr.view.isMine) {
 			int fd = 2;
-			string[] str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[fd]), ",");
+			string[] str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",");
 			float a = 0;
 			// A single-entry list applies to every skill level; otherwise the entry at skill level
 			// minus one is used, so level 1 reads index 0.
 			if(str.GetLength(0) > 1) {
-				a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[fd]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[fd])-1]);
+				a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[fd])-1]);
 			}else {
-				a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[fd]), ",")[0]);
+				a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[0]);
 			}
-			str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[fd]), ",");
+			str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",");
 			float b = 0;
 			if(str.GetLength(0) > 1) {
-				b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[fd]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[fd])-1]);
+				b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[fd])-1]);
 			}else {
-				b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[fd]), ",")[0]);
+				b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[0]);
 			}
 			// b is a percent of cur_d2: with a = 50, cur_d2 = 200 and b = 10, the heal is 50 + 200
 			// * 10 * 0.01 = 70.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sound for skill 0; s3sw selects the empowered clip set. The 0.05 s delay lets the effect take
+/// Sound for skill 0; skin3Active selects the empowered clip set. The 0.05 s delay lets the effect take
 /// its position before playing.
 /// </summary>
 public class ps_19_0 : MonoBehaviour
@@ -16,7 +16,7 @@ public class ps_19_0 : MonoBehaviour
     }
 
     void sound() {
-        if (!p_ctr.GetComponent<p_19>().s3sw) { 
+        if (!p_ctr.GetComponent<p_19>().skin3Active) { 
             AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s0[0], transform.position, 1);
             AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s0[2], transform.position, 0.3f);
         } else {
@@ -26,7 +26,7 @@ public class ps_19_0 : MonoBehaviour
 }
 
 /// <summary>
-/// Area strike of skill 1. Normal mode only plays sound; when s3sw is on, a second step 0.35 s
+/// Area strike of skill 1. Normal mode only plays sound; when skin3Active is on, a second step 0.35 s
 /// later deals damage and heals the attacker.
 /// </summary>
 public class ps_19_1 : MonoBehaviour
@@ -49,7 +49,7 @@ public class ps_19_1 : MonoBehaviour
     }
 
     void sound() {
-        if (!p_ctr.GetComponent<p_19>().s3sw) {
+        if (!p_ctr.GetComponent<p_19>().skin3Active) {
             AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s1[1], transform.position, 1);
             AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s1[5], transform.position, 0.3f);
         } else {
@@ -62,8 +62,8 @@ public class ps_19_1 : MonoBehaviour
     }
 
     void sound2() {
-        if (!p_ctr.GetComponent<p_19>().s3sw) {
-            // Without s3sw the strike deals no damage at all; only the empowered version reaches
+        if (!p_ctr.GetComponent<p_19>().skin3Active) {
+            // Without skin3Active the strike deals no damage at all; only the empowered version reaches
             // the overlap check.
             return;
         }
@@ -81,25 +81,25 @@ public class ps_19_1 : MonoBehaviour
             Collider[] col = Physics.OverlapSphere(transform.position, 1.3f);
             for (int i = 0; i < col.Length; i++) {
                 if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState == roomState.Playing) && (
-                   col[i].transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().p_ctr.team != col[i].transform.GetComponent<p_ctr>().team)) {
+                   col[i].transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<p_ctr>().team)) {
                     int skillIndex = 1;
                     string[] tSplit;
                     float f0 = 0;
                     string sString;
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
                         // Values come from row 1 of the table but the upgrade level from
                         // sManager[3], so the empowered strike scales with that slot's level.
-                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[0]);
+                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                     }
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                     float f1 = 0;
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[0]);
+                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                     }
 
                     // Uses cur_d2() for the attack term, where the projectile reads status[1]
@@ -116,7 +116,7 @@ public class ps_19_1 : MonoBehaviour
                             p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healF));
                         }
                     }
-                    col[i].GetComponent<p_ctr>().SendHitSoundFunc(col[i].GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.pi[0]), "S", "1", 6);
+                    col[i].GetComponent<p_ctr>().SendHitSoundFunc(col[i].GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "1", 6);
                 }
 
                 if (col[i].CompareTag("Object")) { // 스킬별 강화
@@ -124,18 +124,18 @@ public class ps_19_1 : MonoBehaviour
                     string[] tSplit;
                     float f0 = 0;
                     string sString;
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[0]);
+                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                     }
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                     float f1 = 0;
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[0]);
+                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                     }
 
                     sString = mg_b.GetInst().e( f0 + mg_b.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f ); // 원본 강화치 + 공격력 * 강화지 * 0.01
@@ -146,7 +146,7 @@ public class ps_19_1 : MonoBehaviour
                             p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healF));
                         }
                     }
-                    col[i].GetComponent<m_ctr>().SendHitSoundFunc(col[i].GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.pi[0]), "S", "1", 6);
+                    col[i].GetComponent<m_ctr>().SendHitSoundFunc(col[i].GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "1", 6);
                 }
             }
         }
@@ -154,7 +154,7 @@ public class ps_19_1 : MonoBehaviour
 }
 
 /// <summary>
-/// Skill 2. Normal mode heals the caster at once; with s3sw it enables a trigger field that
+/// Skill 2. Normal mode heals the caster at once; with skin3Active it enables a trigger field that
 /// damages, heals by part of the damage, and shortens skill 1's cooldown on marked targets.
 /// </summary>
 public class ps_19_2 : MonoBehaviour
@@ -167,7 +167,7 @@ public class ps_19_2 : MonoBehaviour
         // Trigger events on remote copies are ignored so each hit is applied by the caster only.
         if (!p_ctr.view.isMine) { return; }
         if (col.CompareTag("player") && !col.transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState == roomState.Playing) {
-            if ((col.transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().p_ctr.team != col.transform.GetComponent<p_ctr>().team)) {
+            if ((col.transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)) {
                 bool isPassive = false;
                 // isPassive is true when the target is in the owner's mark list filled by the
                 // projectile's SendPassive.
@@ -180,20 +180,20 @@ public class ps_19_2 : MonoBehaviour
                 string[] tSplit;
                 float f0 = 0;
                 string sString;
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
                     // Empowered field uses row 2 values with the level in sManager[3], while the
                     // normal heal below uses sManager[2].
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
                 } else {
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[0]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                 }
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                 float f1 = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
                 } else {
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[0]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                 }
 
                 sString = mg_b.GetInst().e(f0 + mg_b.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
@@ -204,17 +204,17 @@ public class ps_19_2 : MonoBehaviour
                         p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healF));
                     }
                 }
-                col.GetComponent<p_ctr>().SendHitSoundFunc(col.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.pi[0]), "S", "2", 2);
+                col.GetComponent<p_ctr>().SendHitSoundFunc(col.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 2);
 
                 // The mark is only read here; this code does not clear it, so the same marked
                 // target can shorten the cooldown on each new trigger entry.
                 if (isPassive) {
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv4[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",");
                     float coolTimeF = 0;
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                        coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv4[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                        coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv4[skillIndex]), ",")[0]);
+                        coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[0]);
                     }
                     // Only shortens a cooldown still running; the timer may drop below the current
                     // time, which only means the skill is ready.
@@ -239,18 +239,18 @@ public class ps_19_2 : MonoBehaviour
             string[] tSplit;
             float f0 = 0;
             string sString;
-            tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",");
+            tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
             if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
             } else {
-                f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[0]);
+                f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
             }
-            tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",");
+            tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
             float f1 = 0;
             if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
             } else {
-                f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[0]);
+                f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
             }
 
             sString = mg_b.GetInst().e(f0 + mg_b.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
@@ -261,15 +261,15 @@ public class ps_19_2 : MonoBehaviour
                     p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healF));
                 }
             }
-            col.GetComponent<m_ctr>().SendHitSoundFunc(col.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.pi[0]), "S", "2", 2);
+            col.GetComponent<m_ctr>().SendHitSoundFunc(col.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 2);
 
             if (isPassive) {
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv4[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",");
                 float coolTimeF = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv4[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[3]) - 1]);
+                    coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
                 } else {
-                    coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv4[skillIndex]), ",")[0]);
+                    coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[0]);
                 }
                 if (PhotonNetwork.time < p_ctr.skill[1].sTImer) { // 패시브 적중시 스킬 쿨감
                     p_ctr.skill[1].sTImer = p_ctr.skill[1].sTImer - coolTimeF;
@@ -298,7 +298,7 @@ public class ps_19_2 : MonoBehaviour
     }
 
     void sound() {
-        if (!p_ctr.GetComponent<p_19>().s3sw) {
+        if (!p_ctr.GetComponent<p_19>().skin3Active) {
             AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s2[0], transform.position, 1);
 
             // Self-heal runs only for the owner: base value + cur_d() * ratio / 100, e.g. 40 + 300
@@ -308,18 +308,18 @@ public class ps_19_2 : MonoBehaviour
                 string[] tSplit;
                 float f0 = 0;
                 string sString;
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[skillIndex]) - 1]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[skillIndex]), ",")[0]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                 }
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                 float f1 = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[skillIndex]) - 1]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[skillIndex]), ",")[0]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                 }
 
                 // The existing comment's "heal amount" refers to cur_d(), which differs from the

@@ -24,34 +24,34 @@ public class ps_22_2 : MonoBehaviour {
             if(!coll.GetComponent<p_ctr>().view.isMine) {
                 if(mg_g.GetInst().roomState == roomState.Playing) {
                     // Team None counts as hostile to everyone; otherwise only other teams are hit.
-                    if(coll.transform.GetComponent<p_ctr>().team == team.None || mg_g.GetInst().p_ctr.team != coll.transform.GetComponent<p_ctr>().team) {
+                    if(coll.transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
                         if(p_22 != null) {
                             if(p_22.p_ctr.view.isMine) {
                                 // Row 2 of the skill tables belongs to this skill.
                                 int _i = 2;
                                 // A table cell holds one value per skill level separated by
                                 // commas, or one value for every level.
-                                string[] ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[_i]),
+                                string[] ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
                                     ",");
                                 float damage_a = 0;
                                 if(ss0.GetLength(0) > 1) {
                                     // Skill level is 1-based, so level 3 of "10,20,30" picks 30; a
                                     // level past the list length throws.
-                                    damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[_i]), ",")
-                                        [mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[_i]) - 1]);
+                                    damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                                        [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                                 }
                                 else {
-                                    damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[_i]), ",")
+                                    damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
                                         [0]);
                                 }
-                                ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[_i]), ",");
+                                ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
                                 float damage_b = 0;
                                 if(ss0.GetLength(0) > 1) {
-                                    damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[_i]), ",")
-                                        [mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[_i]) - 1]);
+                                    damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                                        [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                                 }
                                 else {
-                                    damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[_i]), ",")
+                                    damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
                                         [0]);
                                 }
 
@@ -70,7 +70,7 @@ public class ps_22_2 : MonoBehaviour {
                                     }
                                 }
                                 coll.GetComponent<p_ctr>().SendHitSoundFunc(coll.GetComponent<p_ctr>().view.viewID,
-                                    Convert.ToInt32(p_22.p_ctr.pi[0]), "A", string.Empty, 1);
+                                    Convert.ToInt32(p_22.p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
                                 // hitsw limits the follow-up change to the first hit of each cast,
                                 // even if several targets are struck.
                                 if(!hitsw) {
@@ -100,25 +100,25 @@ public class ps_22_2 : MonoBehaviour {
                 // is checked here.
                 if(p_22.p_ctr.view.isMine) {
                     int _i = 2;
-                    string[] ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[_i]),
+                    string[] ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
                         ",");
                     float damage_a = 0;
                     if(ss0.GetLength(0) > 1) {
-                        damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[_i]), ",")
-                            [mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[_i]) - 1]);
+                        damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                            [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                     }
                     else {
-                        damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[_i]), ",")
+                        damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
                             [0]);
                     }
-                    ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[_i]), ",");
+                    ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
                     float damage_b = 0;
                     if(ss0.GetLength(0) > 1) {
-                        damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[_i]), ",")
-                            [mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[_i]) - 1]);
+                        damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                            [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                     }
                     else {
-                        damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[_i]), ",")
+                        damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
                             [0]);
                     }
 
@@ -131,7 +131,7 @@ public class ps_22_2 : MonoBehaviour {
                         }
                     }
                     coll.GetComponent<m_ctr>().SendHitSoundFunc(coll.GetComponent<m_ctr>().view.viewID,
-                        Convert.ToInt32(p_22.p_ctr.pi[0]), "A", string.Empty, 1);
+                        Convert.ToInt32(p_22.p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
                     if(!hitsw) {
                         hitsw = true;
                         if(p_22.s2more.Equals(mg_b.GetInst().e("1"))) {

@@ -85,29 +85,29 @@ public class ps_4_0 : MonoBehaviour {
 				// Each table cell is a comma list with one value per skill level; sManager[ii] is
 				// a 1-based level, so level 3 reads element 2. A single value is used at every
 				// level.
-				string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",");
+				string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
 				float tap = 0;
 				if(pArray.GetLength(0)>1){
-					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[0]);
+					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
 				}
-				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",");
+				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
 				float pap = 0;
 				if(pArray.GetLength(0)>1){
-					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[0]);
+					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
 				}
-				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[ii]), ",");
+				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
 				float tt = 0;
 				if(pArray.GetLength(0)>1){
-					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[ii]), ",")[0]);
+					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
 				}
 				// Damage is flat value plus pap percent of status[1] plus tt percent of the
 				// target's missing hp. Example: tap 50, status 200, pap 30, missing 400, tt 10
@@ -127,36 +127,36 @@ public class ps_4_0 : MonoBehaviour {
 					}
 				} 
 
-				target.GetComponent<p_ctr>().SendHitSoundFunc( target.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.pi[0]), "S", "0" , 3 );
+				target.GetComponent<p_ctr>().SendHitSoundFunc( target.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0" , 3 );
 				 
 			}
 			else if(target.CompareTag("Object") && target.GetComponent<m_ctr>().bar_hp.value>0f) {
 			 
 				int ii = 0;
 				 
-				string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",");
+				string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
 				float tap = 0;
 				if(pArray.GetLength(0)>1){
-					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[0]);
+					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
 				}
-				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",");
+				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
 				float pap = 0;
 				if(pArray.GetLength(0)>1){
-					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[0]);
+					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
 				}
-				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[ii]), ",");
+				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
 				float tt = 0;
 				if(pArray.GetLength(0)>1){
-					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[ii]), ",")[0]);
+					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
 				}
 				string demage = mg_b.GetInst().e( tap + mg_b.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f + (mg_b.GetInst().d_float(target.GetComponent<m_ctr>().max_value0())-mg_b.GetInst().d_float(target.GetComponent<m_ctr>().status[0].value[0]))*tt*.01f );
 
@@ -170,7 +170,7 @@ public class ps_4_0 : MonoBehaviour {
 					}
 				}
 
-				target.GetComponent<m_ctr>().SendHitSoundFunc( target.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.pi[0]), "S", "0", 3 );
+				target.GetComponent<m_ctr>().SendHitSoundFunc( target.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0", 3 );
 			}
 
 			// Clearing the target first stops this branch from running again next frame.

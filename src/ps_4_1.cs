@@ -17,21 +17,21 @@ public class ps_4_1 : MonoBehaviour {
 	 	
 		if(p_ctr.view.isMine) {
 			int ii = 1;
-			string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",");
+			string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
 			float tap = 0;
 			if(pArray.GetLength(0)>1){
-				tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+				tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 			}
 			else {
-				tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[0]);
+				tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
 			}
-			pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",");
+			pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
 			float pap = 0;
 			if(pArray.GetLength(0)>1){
-				pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+				pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 			}
 			else {
-				pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[0]);
+				pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
 			}
 			// Heal is a flat value plus pap percent of status[1]; e.g. tap 80, status 200, pap 25
 			// gives 130.

@@ -40,28 +40,28 @@ public class ps_4_2 : MonoBehaviour {
 				    if(!hit.transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState==roomState.Playing) {
 						// Team 0 counts as hostile to everyone; otherwise only players on other
 						// teams are hit, and only while the room is playing.
-						if(hit.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().p_ctr.team != hit.transform.GetComponent<p_ctr>().team)
+						if(hit.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != hit.transform.GetComponent<p_ctr>().team)
 				        {
 							// Every collider found in the same frame is still processed, so all
 							// targets in range are hit in that one pass.
 							timer = .5f;
 				        	
 							int ii = 2;
-							string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",");
+							string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
 							float tap = 0;
 							if(pArray.GetLength(0)>1){
-								tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+								tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 							}
 							else {
-								tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[0]);
+								tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
 							}
-							pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",");
+							pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
 							float pap = 0;
 							if(pArray.GetLength(0)>1){
-								pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+								pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 							}
 							else {
-								pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[0]);
+								pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
 							}
 
 							// Damage is a flat value plus pap percent of status[1]; e.g. tap 40,
@@ -71,21 +71,21 @@ public class ps_4_2 : MonoBehaviour {
 							hit.transform.GetComponent<p_ctr>().SendHitFunc( hit.transform.GetComponent<p_ctr>().view.viewID,  demage, 1, p_ctr.apply3() );
 							hit.GetComponent<p_ctr>().SendHitSoundFunc( hit.GetComponent<p_ctr>().view.viewID, 4, "S", "2" , 1 );
 
-							pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[ii]), ",");
+							pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
 							float ccTimer = 0;
 							if(pArray.GetLength(0)>1){
-								ccTimer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+								ccTimer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 							}
 							else {
-								ccTimer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[ii]), ",")[0]);
+								ccTimer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
 							}
-							pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[ii]), ",");
+							pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[ii]), ",");
 							float movePer = 0;
 							if(pArray.GetLength(0)>1){
-								movePer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+								movePer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 							}
 							else {
-								movePer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv3[ii]), ",")[0]);
+								movePer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[ii]), ",")[0]);
 							}
 							// The slow is sent as "duration/percent" text, e.g. "1.5/30", under
 							// type_11.
@@ -100,21 +100,21 @@ public class ps_4_2 : MonoBehaviour {
 
 					int ii = 2;
 				        	
-					string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",");
+					string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
 					float tap = 0;
 					if(pArray.GetLength(0)>1){
-						tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+						tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 					}
 					else {
-						tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[ii]), ",")[0]);
+						tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
 					}
-					pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",");
+					pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
 					float pap = 0;
 					if(pArray.GetLength(0)>1){
-						pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[ii])-1]);
+						pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
 					}
 					else {
-						pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[ii]), ",")[0]);
+						pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
 					}
 
 					string demage = mg_b.GetInst().e( tap + mg_b.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f );

@@ -56,12 +56,12 @@ public class ps_5_0 : MonoBehaviour
 					timer = 0.5f;
 					// Each table entry is a comma list per skill level; with one entry it applies
 					// to every level, otherwise the level from sManager[0] picks it, 1-based.
-					string[] array2 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[0]), ",");
+					string[] array2 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",");
 					float num = 0f;
-					num = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[0]) - 1]));
-					array2 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[0]), ",");
+					num = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
+					array2 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",");
 					float num2 = 0f;
-					num2 = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[0]) - 1]));
+					num2 = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
 					// Damage is base plus a percentage of stat 1: base 100, stat 50, ratio 80
 					// gives 100 + 50 * 80 * 0.01 = 140.
 					string text = mg_b.GetInst().e(num + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * num2 * 0.01f);
@@ -82,9 +82,9 @@ public class ps_5_0 : MonoBehaviour
 							value = 0.6000000238418579;
 						}
 					}
-					string[] array3 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sc[0]), ",");
+					string[] array3 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",");
 					double num3 = 0.0;
-					num3 = ((array3.GetLength(0) <= 1) ? Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sc[0]), ",")[0]) : Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sc[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[0]) - 1]));
+					num3 = ((array3.GetLength(0) <= 1) ? Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[0]) : Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
 					// Cooldown ends on the shared network clock, at 40% of the scaled cooldown: 10
 					// s with factor 0.75 gives 3 s.
 					p_ctr.skill[0].sTImer = PhotonNetwork.time + num3 * value * 0.4000000059604645;
@@ -97,12 +97,12 @@ public class ps_5_0 : MonoBehaviour
 						continue;
 					}
 					timer = 0.5f;
-					string[] array4 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[0]), ",");
+					string[] array4 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",");
 					float num4 = 0f;
-					num4 = ((array4.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[0]) - 1]));
-					array4 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[0]), ",");
+					num4 = ((array4.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
+					array4 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",");
 					float num5 = 0f;
-					num5 = ((array4.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[0]) - 1]));
+					num5 = ((array4.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
 					string text2 = mg_b.GetInst().e(num4 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * num5 * 0.01f);
 					// Objects take the same damage through m_ctr, whose hit call has no extra
 					// count argument.
@@ -120,9 +120,9 @@ public class ps_5_0 : MonoBehaviour
 							value2 = 0.6000000238418579;
 						}
 					}
-					string[] array5 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sc[0]), ",");
+					string[] array5 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",");
 					double num6 = 0.0;
-					num6 = ((array5.GetLength(0) <= 1) ? Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sc[0]), ",")[0]) : Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sc[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[0]) - 1]));
+					num6 = ((array5.GetLength(0) <= 1) ? Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[0]) : Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
 					p_ctr.skill[0].sTImer = PhotonNetwork.time + num6 * value2 * 0.4000000059604645;
 				}
 			}

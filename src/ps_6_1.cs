@@ -44,22 +44,22 @@ public class ps_6_1 : MonoBehaviour
 						{
 							// Players with no team are always valid targets; otherwise only
 							// players on a different team from the local player.
-							if (col.transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().p_ctr.team != col.transform.GetComponent<p_ctr>().team)
+							if (col.transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
 							{
 								// Any hit restarts the 0.3 s cooldown, but the rest of this
 								// frame's colliders are still processed.
 								timer = 0.3f;
 								int lv = 1;
-								string[] valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[lv]), ",");
+								string[] valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",");
 								float value0 = 0;
 								// A comma list is indexed by skill level from sManager, one-based,
 								// so level 1 reads entry 0; a single value applies to every level.
-								if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[lv]) - 1]);
-								else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[lv]), ",")[0]);
-								valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[lv]), ",");
+								if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+								else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[0]);
+								valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",");
 								float value1 = 0;
-								if (valueStr.GetLength(0) > 1) value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[lv]) - 1]);
-								else value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[lv]), ",")[0]);
+								if (valueStr.GetLength(0) > 1) value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+								else value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[0]);
 								// Damage per tick is (flat + max_value0 × percent / 100) / 6, for
 								// example (60 + 1000 × 12 / 100) / 6 = 30.
 								string sendData = mg_b.GetInst().e((value0 + (mg_b.GetInst().d_float(p_ctr.max_value0()) * value1 * 0.01f)) / 6);
@@ -68,10 +68,10 @@ public class ps_6_1 : MonoBehaviour
 								// sent.
 								if (bleeding.Length > 0)
 								{
-									valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[lv]), ",");
+									valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",");
 									value0 = 0;
-									if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[lv]) - 1]);
-									else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[lv]), ",")[0]);
+									if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+									else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[0]);
 									// Heal is the returned amount times the sv2 percentage, for
 									// example 30 × 20 / 100 = 6.
 									sendData = mg_b.GetInst().e(mg_b.GetInst().d_float(bleeding) * value0 * 0.01f);
@@ -79,7 +79,7 @@ public class ps_6_1 : MonoBehaviour
 								}
 								if (hitSound)
 								{
-									col.GetComponent<p_ctr>().SendHitSoundFunc(col.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_ctr.pi[0]), "A", string.Empty, 1);
+									col.GetComponent<p_ctr>().SendHitSoundFunc(col.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
 									hitSound = false;
 								}
 							}
@@ -91,28 +91,28 @@ public class ps_6_1 : MonoBehaviour
 				{
 					timer = 0.3f;
 					int lv = 1;
-					string[] valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[lv]), ",");
+					string[] valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",");
 					float value0 = 0;
-					if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[lv]) - 1]);
-					else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[lv]), ",")[0]);
-					valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[lv]), ",");
+					if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+					else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[0]);
+					valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",");
 					float value1 = 0;
-					if (valueStr.GetLength(0) > 1) value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[lv]) - 1]);
-					else value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[lv]), ",")[0]);
+					if (valueStr.GetLength(0) > 1) value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+					else value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[0]);
 					string sendData = mg_b.GetInst().e((value0 + (mg_b.GetInst().d_float(p_ctr.max_value0()) * value1 * 0.01f)) / 6);
 					string bleeding = col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, sendData, p_ctr.apply3());
 					if (bleeding.Length > 0)
 					{
-						valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[lv]), ",");
+						valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",");
 						value0 = 0;
-						if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[lv]) - 1]);
-						else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv2[lv]), ",")[0]);
+						if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+						else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[0]);
 						sendData = mg_b.GetInst().e(mg_b.GetInst().d_float(bleeding) * value0 * 0.01f);
 						p_ctr.SendHealFunc(p_ctr.view.viewID, sendData);
 					}
 					if (hitSound)
 					{
-						col.GetComponent<m_ctr>().SendHitSoundFunc(col.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_ctr.pi[0]), "A", string.Empty, 1);
+						col.GetComponent<m_ctr>().SendHitSoundFunc(col.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
 						hitSound = false;
 					}
 				}

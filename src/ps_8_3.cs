@@ -20,25 +20,25 @@ public class ps_8_3 : MonoBehaviour
 		{
 			// Same heal rule as skill 1, but read from the skill 3 columns and skill 3 level.
 			int num = 3;
-			string[] strArrays = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[num]), ",");
+			string[] strArrays = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]), ",");
 			float single = 0f;
 			if (strArrays.GetLength(0) <= 1)
 			{
-				single = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[num]), ",")[0]);
+				single = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]), ",")[0]);
 			}
 			else
 			{
-				single = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv0[num]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[num]) - 1]);
+				single = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num]) - 1]);
 			}
-			strArrays = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[num]), ",");
+			strArrays = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",");
 			float single1 = 0f;
 			if (strArrays.GetLength(0) <= 1)
 			{
-				single1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[num]), ",")[0]);
+				single1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",")[0]);
 			}
 			else
 			{
-				single1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().p_ctr.pi[0])].sv1[num]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().p_ctr.sManager[num]) - 1]);
+				single1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num]) - 1]);
 			}
 			float single2 = 1f;
 			// At or below 40% of max health the heal is multiplied by 1.4, e.g. 70 becomes 98.

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -33,11 +34,16 @@ public static class GameScene
 	static readonly HashSet<string> SetByCode = new HashSet<string>(("CharmTarget anim anim2 bar_hp controller doorTemp frontDoor " +
 		"hitPosition obj player positionSprite rigid rootObj s0Target skin target view").Split(' '));
 
-	// Arrays are given this many blank elements, or more where the code indexes further.
+	// Arrays are given this many blank elements, or the length the code needs ("Class.field").
 	const int ArrayLength = 16;
-	static readonly Dictionary<string, int> LongArrays = new Dictionary<string, int> {
-		{ "baseSound", 18 }, { "battleSound", 25 }, { "effectChar", 26 }, { "effectObject", 26 }, { "addParticle", 48 }, { "addPool", 48 },
+	static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int> {
+		{ "GameManager.baseSound", 18 }, { "GameManager.battleSound", 25 }, { "GameManager.effectChar", 26 }, { "GameManager.effectObject", 26 },
+		{ "GameManager.addParticle", 48 }, { "GameManager.addPool", 48 }, { "GameManager.tColor", 7 }, { "pr.label", 10 },
+		{ "clan.memberList", 35 },
 	};
+
+	// Panels that the scene starts with hidden.
+	static readonly HashSet<string> Hidden = new HashSet<string> { "UiManager.lobbyObj", "LoginScreen.obj[1]" };
 
 	// Inspector objects that the code instantiates or looks components up on: the components they carry, by "Class.field".
 	static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]> {
@@ -66,7 +72,7 @@ public static class GameScene
 	{
 		Scene.Clear();
 		new GameObject("UI Root");
-		new GameObject("UserInfo");
+		new GameObject("UserInfo").AddComponent<UnityEngine.Advertisements.UserInfoStandIn>();
 		List<GameObject> objects = new List<GameObject>();
 		foreach (Type type in Managers) {
 			GameObject go = new GameObject(type.Name);
@@ -77,6 +83,8 @@ public static class GameScene
 		((GameManager)Scene[typeof(GameManager)]).chObj = CharacterPrefabs();
 		foreach (KeyValuePair<Type, Component> entry in Scene)
 			Fill(entry.Value, entry.Value.transform, 0);
+		foreach (string name in Hidden)
+			Object(name).SetActive(false);
 		foreach (GameObject go in objects)
 			go.SetActive(true);
 	}
@@ -114,7 +122,7 @@ public static class GameScene
 			Type type = field.FieldType;
 			if (type.IsArray) {
 				Type element = type.GetElementType();
-				int length = LongArrays.TryGetValue(field.Name, out int n) ? n : ArrayLength;
+				int length = ArrayLengths.TryGetValue(target.GetType().Name + "." + field.Name, out int n) ? n : ArrayLength;
 				Array array = Array.CreateInstance(element, length);
 				for (int i = 0; i < length; i++)
 					array.SetValue(Blank(element, field.Name + "[" + i + "]", parent, depth, Carried(target, field)), i);
@@ -171,6 +179,18 @@ public static class GameScene
 			return value;
 		}
 		return type.IsValueType ? Activator.CreateInstance(type) : null;
+	}
+
+	// The scene object of an inspector field, "Class.field" or "Class.field[i]".
+	static GameObject Object(string name)
+	{
+		string[] parts = name.Split('.');
+		Component owner = Scene.Values.First(c => c.GetType().Name == parts[0]);
+		string field = parts[1].Split('[')[0];
+		object value = owner.GetType().GetField(field).GetValue(owner);
+		if (parts[1].EndsWith("]"))
+			value = ((Array)value).GetValue(int.Parse(parts[1].Split('[')[1].TrimEnd(']')));
+		return value is Component c2 ? c2.gameObject : (GameObject)value;
 	}
 
 	static GameObject Child(string name, Transform parent)

@@ -1,6 +1,7 @@
 // Stand-in for Unity Ads 2.x (UnityEngine.Advertisements): never ready and reports Skipped, unless a test sets
 // Advertisement.StandInReady / Advertisement.StandInResult (Engine.Reset restores both).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
@@ -25,5 +26,15 @@ namespace UnityEngine.Advertisements
 		{
 			if (options != null && options.resultCallback != null) options.resultCallback(StandInResult);
 		}
+	}
+
+	// The script on the scene's "UserInfo" object (ads and offers) is not in the game's code: this stand-in receives
+	// its three messages (hide, viewpop, fullfn) and records them.
+	public class UserInfoStandIn : MonoBehaviour
+	{
+		public readonly List<string> Received = new List<string>();
+		void hide() { Received.Add("hide"); }
+		void viewpop() { Received.Add("viewpop"); }
+		void fullfn() { Received.Add("fullfn"); }
 	}
 }

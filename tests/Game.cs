@@ -9,12 +9,14 @@ public sealed class Game : IDisposable
 	public readonly GameServer.Server Server = new GameServer.Server();
 	public readonly string Prefs;
 
-	public Game(string prefs = null)
+	// A game on a new server; run: false leaves the frames to the test.
+	public Game(string prefs = null, bool run = true)
 	{
 		Prefs = prefs ?? Directory.CreateTempSubdirectory("prefs").FullName;
 		Server.Start(0);
 		GameScene.Start(Server.BaseUrl, Prefs);
-		Engine.Run(3f);
+		if (run)
+			Engine.Run(3f);
 	}
 
 	// Typed lines, as a person gives them to the start; half a second passes after each.
@@ -35,6 +37,7 @@ public sealed class Game : IDisposable
 
 	public void Dispose()
 	{
+		Engine.Output = System.Console.WriteLine;
 		Server.Stop();
 	}
 }

@@ -43,6 +43,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started, onEnabled;
+		internal int frameMask = -1;
 
 		// Awake at first activation; OnEnable/OnDisable as the behaviour becomes live or stops being live.
 		internal void SyncState()

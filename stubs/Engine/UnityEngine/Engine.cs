@@ -146,15 +146,35 @@ namespace UnityEngine
 			for (int pass = 0; pass < 100; pass++)
 			{
 				bool any = false;
-				foreach (MonoBehaviour b in behaviours.ToArray())
+				for (int i = 0, n = behaviours.Count; i < n && i < behaviours.Count; i++)
+				{
+					MonoBehaviour b = behaviours[i];
 					if (!b.started && Live(b)) { b.started = true; any = true; Send(b, "Start", NoArgs); }
+				}
 				if (!any) return;
 			}
 		}
+		// The frame messages go only to behaviours whose type has the method (most of a scene's widgets have none).
+		static readonly string[] frameMessages = { "FixedUpdate", "Update", "LateUpdate" };
 		static void Message(string method)
 		{
-			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.started && Live(b)) Send(b, method, NoArgs);
+			int bit = 1 << Array.IndexOf(frameMessages, method);
+			// By index: behaviours only leave the list in RunDestroys and scene loads, never during a message.
+			for (int i = 0, n = behaviours.Count; i < n && i < behaviours.Count; i++)
+			{
+				MonoBehaviour b = behaviours[i];
+				if ((FrameMask(b) & bit) != 0 && b.started && Live(b)) Send(b, method, NoArgs);
+			}
+		}
+		static int FrameMask(MonoBehaviour b)
+		{
+			if (b.frameMask < 0)
+			{
+				b.frameMask = 0;
+				for (int i = 0; i < frameMessages.Length; i++)
+					if (FindMethod(b.GetType(), frameMessages[i], 0) != null) b.frameMask |= 1 << i;
+			}
+			return b.frameMask;
 		}
 
 		// ---- messages by reflection (any access level, inherited; cached per type) ----

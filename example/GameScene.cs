@@ -182,7 +182,7 @@ public static class GameScene
 	}
 
 	// The scene object of an inspector field, "Class.field" or "Class.field[i]".
-	static GameObject Object(string name)
+	public static GameObject Object(string name)
 	{
 		string[] parts = name.Split('.');
 		Component owner = Scene.Values.First(c => c.GetType().Name == parts[0]);

@@ -6,6 +6,7 @@
 //   quit
 // After each line the labels that changed are printed.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -107,17 +108,28 @@ public static class Program
 		throw new ArgumentException("no " + typeName + " in the scene");
 	}
 
-	// Prints each label whose text changed since the last call, as "object: text".
+	// The screens whose showing or hiding is printed, by their inspector field.
+	static readonly string[] Screens = { "LoginScreen.obj[0]", "LoginScreen.obj[1]", "UiManager.lobbyObj" };
+	static readonly Dictionary<string, bool> shown = new Dictionary<string, bool>();
+
+	// Prints each screen shown or hidden and each label whose text changed since the last call, as "object: text".
 	public static void PrintChanges(TextWriter output)
 	{
+		foreach (string screen in Screens) {
+			GameObject go = GameScene.Scene.Count == 0 ? null : GameScene.Object(screen);
+			bool now = go != null && go.activeInHierarchy;
+			if (shown.TryGetValue(screen, out bool before) && before != now || !shown.ContainsKey(screen) && now)
+				output.WriteLine("  [" + screen + (now ? " shown]" : " hidden]"));
+			shown[screen] = now;
+		}
 		foreach ((UILabel label, string text) in UILabel.TakeChanges())
 			output.WriteLine("  " + ObjectPath(label.transform) + ": " + text);
 	}
 
 	static string ObjectPath(Transform t)
 	{
-		if (t == null)
-			return "(closed)";
-		return t.parent == null ? t.name : ObjectPath(t.parent) + "/" + t.name;
+		if ((object)t == null)
+			return "";
+		return (object)t.parent == null ? t.name : ObjectPath(t.parent) + "/" + t.name;
 	}
 }

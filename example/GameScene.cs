@@ -33,23 +33,53 @@ public static class GameScene
 	// Single inspector fields that the game's code assigns itself: the scene leaves them empty.
 	static readonly HashSet<string> SetByCode = new HashSet<string>(("CharmTarget anim anim2 bar_hp controller doorTemp frontDoor " +
 		"hitPosition obj player positionSprite rigid rootObj s0Target skin target view").Split(' '));
+	// Fields of those names that the inspector does fill in these classes ("Class.field"), e.g. a projectile's spinning mesh.
+	static readonly HashSet<string> InspectorSet = new HashSet<string> { "Bullet2.obj", "HomingBullet.obj", "ps_19_2.obj" };
 
 	// Arrays are given this many blank elements, or the length the code needs ("Class.field").
 	const int ArrayLength = 16;
 	static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int> {
 		{ "GameManager.baseSound", 18 }, { "GameManager.battleSound", 25 }, { "GameManager.effectChar", 26 }, { "GameManager.effectObject", 26 },
 		{ "GameManager.addParticle", 48 }, { "GameManager.addPool", 48 }, { "GameManager.tColor", 7 }, { "pr.label", 10 },
-		{ "clan.memberList", 35 },
+		{ "clan.memberList", 35 }, { "ranking.clist", 26 },
+		{ "rCraft.cSprite", 5 }, { "rCraft.cnSprite", 5 },
+		// Shop rows and bag slots hold the item table's 8 stat options and 1 unique-effect line.
+		{ "it_list.op", 8 }, { "it_list.uop", 1 }, { "iv_list.op", 8 }, { "iv_list.uop", 1 },
 	};
 
 	// Panels that the scene starts with hidden.
-	static readonly HashSet<string> Hidden = new HashSet<string> { "UiManager.lobbyObj", "LoginScreen.obj[1]" };
+	static readonly HashSet<string> Hidden = new HashSet<string> { "UiManager.lobbyObj", "LoginScreen.obj[1]",
+		"clan.obj[0]", "clan.obj[1]", "clan.tabObj[0]", "clan.tabObj[1]",
+		"board.bObj[0]", "board.obj[1]", "swad.obj[0]", "noticeManager.noticeObj", "entry.obj[0]", "DataConverter.menuObj",
+		"adpop.obj", "rTime.obj[1]", "rTime.r_obj[1]", "ReportManager.obj[0]",
+		"GameManager.plObj[0]", "GameManager.entryPanel" };
 
 	// Inspector objects that the code instantiates or looks components up on: the components they carry, by "Class.field".
 	static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]> {
 		{ "rl.rlObj", new[] { typeof(rl_l) } }, { "bm.listObj", new[] { typeof(bm_list) } }, { "piv.listObj", new[] { typeof(pivList) } },
 		{ "clan.memberObj", new[] { typeof(clan_member_list) } }, { "ch_list.sprite", new[] { typeof(UISprite), typeof(UIEventTrigger) } },
 		{ "GameManager.rew_list", new[] { typeof(rew_list), typeof(UISprite) } },
+		{ "rCraft.cSprite", new[] { typeof(UISprite), typeof(rCraft_list) } },
+		// Spawn (PlayerController.createBar): the HP bar prefab and the minimap dot the code clones.
+		{ "PlayerController.barObj", new[] { typeof(UIProgressBar), typeof(UIFollowTarget) } },
+		{ "GameManager.positionObj", new[] { typeof(UISprite), typeof(minimapPoint) } },
+		// Character 9's skill-0 projectile (PlayerSkills9.SendSkill_0).
+		{ "PlayerSkills9.bullet[0]", new[] { typeof(Bullet2), typeof(BoxCollider) } },
+		// Character 10: the third strike's projectile (skill 0) and the wall that removes enemy projectiles (skill 1).
+		{ "SkillController.bullet[0]", new[] { typeof(DirectBullet), typeof(BoxCollider) } },
+		{ "SkillController.bullet[1]", new[] { typeof(TargetedBullet), typeof(BoxCollider) } },
+		// Character 18: homing axe (attack), stocked axe (attack with stock), straight shot (skill 2), returning blade (skill 3),
+		// and the axe that arcs off a stocked hit (GameManager pool 23).
+		{ "SkillController4.bullet[0]", new[] { typeof(HomingProjectile2), typeof(SphereCollider) } },
+		{ "SkillController4.bullet[1]", new[] { typeof(Skill18Bullet), typeof(SphereCollider) } },
+		{ "SkillController4.bullet[2]", new[] { typeof(Projectile), typeof(SphereCollider) } },
+		{ "SkillController4.bullet[3]", new[] { typeof(pb_18_3), typeof(CapsuleCollider) } },
+		{ "GameManager.addParticle[23]", new[] { typeof(ArcParticle) } },
+		// Character 19: the attack's bullet, the skill-0 shot, the skill-1 trap and the passive mark (GameManager pool 27).
+		{ "PlayerSkills2.bullet[0]", new[] { typeof(Bullet), typeof(SphereCollider) } },
+		{ "PlayerSkills2.bullet[1]", new[] { typeof(pb_19_0), typeof(SphereCollider) } },
+		{ "PlayerSkills2.bullet[2]", new[] { typeof(pp_19_1) } },
+		{ "GameManager.addParticle[27]", new[] { typeof(pp_19_passive) } },
 	};
 
 	public static readonly Dictionary<Type, Component> Scene = new Dictionary<Type, Component>();
@@ -61,6 +91,12 @@ public static class GameScene
 		Engine.PrefsFolder = prefsFolder;
 		TableManager.server = serverBase;
 		Engine.RegisterScene("Game (2)", BuildGame);
+		Engine.RegisterScene("Game", BuildIntro);   // the intro scene, which menu.reset loads again
+		BuildIntro();
+	}
+
+	static void BuildIntro()
+	{
 		GameObject intro = new GameObject("intro");
 		intro.SetActive(false);
 		introScript script = intro.AddComponent<introScript>();
@@ -80,11 +116,33 @@ public static class GameScene
 			Scene[type] = go.AddComponent(type);
 			objects.Add(go);
 		}
+		// GameManager's RPCs (gStart, chatStore, StoreRoomInfo, ...) go through the scene view on its object.
+		Scene[typeof(GameManager)].gameObject.AddComponent<PhotonView>();
 		((GameManager)Scene[typeof(GameManager)]).chObj = CharacterPrefabs();
+		// The team coin total that ends a match (GameManager.updateScore0 -> ReportManager.rsOpen2): the start's choice.
+		((GameManager)Scene[typeof(GameManager)]).endScore = "30";
+		// The countdown from the start (gStart) to the battle, in seconds: the start's choice (messages at <=10 and <=5 s).
+		((GameManager)Scene[typeof(GameManager)]).wTime = 10;
 		foreach (KeyValuePair<Type, Component> entry in Scene)
 			Fill(entry.Value, entry.Value.transform, 0);
+		// The RP top-up popup: a scene object, though its field's name is one SetByCode leaves empty elsewhere.
+		adpop topUp = (adpop)Scene[typeof(adpop)];
+		topUp.obj = Child("obj", topUp.transform);
+		// The joystick's thumb is the direction the player walks in (key.rotObj[1], read by PlayerController.FixedUpdate).
+		((UIJoystick)Scene[typeof(UIJoystick)]).target = ((key)Scene[typeof(key)]).rotObj[1];
 		foreach (string name in Hidden)
 			Object(name).SetActive(false);
+		MatchPlaces();
+		// The result window fades in (GameManager.btn_ready resets its tween).
+		Object("ReportManager.obj[0]").AddComponent<TweenAlpha>();
+		// Each champion ranking icon is named after its champion index: view_champ_rank sends that name.
+		ranking champRanking = (ranking)Scene[typeof(ranking)];
+		for (int i = 0; i < champRanking.clist.Length; i++)
+			champRanking.clist[i].gameObject.name = i.ToString();
+		// The five craft slots are named by their index, which rCraft_list.unset passes to rCraft.craftOUT.
+		rCraft craft = (rCraft)Scene[typeof(rCraft)];
+		for (int i = 0; i < craft.cSprite.Length; i++)
+			craft.cSprite[i].gameObject.name = i.ToString();
 		foreach (GameObject go in objects)
 			go.SetActive(true);
 	}
@@ -94,11 +152,83 @@ public static class GameScene
 	{
 		GameObject[] prefabs = new GameObject[Controllers.Length];
 		for (int i = 0; i < Controllers.Length; i++) {
-			GameObject go = Prefab("ch_" + i, typeof(PhotonView), typeof(PlayerController), typeof(p_sync), Controllers[i]);
+			GameObject go = Prefab("ch_" + i, typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider), typeof(PlayerController), typeof(p_sync), Controllers[i]);
 			go.tag = "player";
+			PlayerValues(go, i);
+			PlaceEffects(go.GetComponent(Controllers[i]));
 			prefabs[i] = go;
 		}
+		// Character 10's skill-1 wall is a "remover": the projectiles of an enemy team that touch it are removed.
+		prefabs[10].GetComponent<SkillController>().bullet[1].tag = "remover";
 		return prefabs;
+	}
+
+	// A character's skill effects (its controller's sObj[i]) start hidden, three levels below the character (character/skin/
+	// anchor/effect), as their scripts walk transform.parent.parent.parent up to it; Effects gives an effect its scripts
+	// ("Class.sObj[i]"; a collider among them is a trigger).
+	static readonly Dictionary<string, Type[]> Effects = new Dictionary<string, Type[]> {
+		{ "PlayerSkills9.sObj[1]", new[] { typeof(ps_9_1) } }, { "PlayerSkills9.sObj[2]", new[] { typeof(ps_9_2) } },
+		{ "PlayerSkills9.sObj[3]", new[] { typeof(ps_9_3) } },
+		// Character 0: the spin's hit check (skill 0) and the guard's sound (skill 2).
+		{ "p_0.sObj[0]", new[] { typeof(ps_0_0) } }, { "p_0.sObj[2]", new[] { typeof(ps_0_2) } },
+		{ "SkillController.sObj[0]", new[] { typeof(ps_10_0) } }, { "SkillController.sObj[1]", new[] { typeof(ps_10_1) } },
+		{ "SkillController.sObj[2]", new[] { typeof(ps_10_2) } }, { "SkillController.sObj[3]", new[] { typeof(ps_10_3) } },
+		// Character 19: the transformed skill-1 strike and the skill-2 heal / transformed damage field.
+		{ "PlayerSkills2.sObj[1]", new[] { typeof(ps_19_1) } }, { "PlayerSkills2.sObj[2]", new[] { typeof(BoxCollider), typeof(ps_19_2) } },
+	};
+
+	static void PlaceEffects(Component controller)
+	{
+		FieldInfo field = controller.GetType().GetField("sObj");
+		if (field == null || field.FieldType != typeof(GameObject[]))
+			return;
+		Transform skin = Child("skin", controller.transform).transform;
+		Transform anchor = Child("anchor", skin).transform;
+		// setSkin moves each effect under its skin's anchor (positionList[k].position[i]): those sit on the skin too.
+		if (controller.GetType().GetField("positionList")?.GetValue(controller) is Array places)
+			foreach (object place in places)
+				foreach (GameObject spot in (GameObject[])place.GetType().GetField("position").GetValue(place))
+					spot.transform.parent = skin;
+		GameObject[] effects = (GameObject[])field.GetValue(controller);
+		for (int i = 0; i < effects.Length; i++) {
+			effects[i].transform.parent = anchor;
+			effects[i].SetActive(false);
+			if (Effects.TryGetValue(controller.GetType().Name + ".sObj[" + i + "]", out Type[] types))
+				foreach (Type t in types)
+					Fill(effects[i].AddComponent(t), effects[i].transform, 2);
+			foreach (Collider c in effects[i].GetComponents<Collider>())
+				c.isTrigger = true;
+		}
+	}
+
+	// The inspector values of a character prefab's PlayerController and p_sync: its own view, body and collider, the
+	// character number (PlayerInfo[0]), 8 stats of 4 values (current, level base, items, runes), the basic attack and
+	// 4 skills, 6 player and 6 match info slots, the kill reward (P, XP) and the points and XP paid every second.
+	// The amounts are the start's choice: the scene that held them is not in src/.
+	static void PlayerValues(GameObject go, int charNo)
+	{
+		PlayerController pc = go.GetComponent<PlayerController>();
+		pc.view = go.GetComponent<PhotonView>();
+		pc.rigid = go.GetComponent<Rigidbody>();
+		pc.collider = go.GetComponent<CapsuleCollider>();
+		pc.status = new PlayerController.Status[8];
+		for (int i = 0; i < pc.status.Length; i++)
+			pc.status[i] = new PlayerController.Status { value = new[] { "", "", "", "" } };
+		pc.attack = new PlayerController.Skill { sTime = "" };
+		pc.skill = new PlayerController.Skill[4];
+		for (int i = 0; i < pc.skill.Length; i++)
+			pc.skill[i] = new PlayerController.Skill { sTime = "" };
+		pc.sManager = new string[4];
+		pc.PlayerInfo = new[] { charNo.ToString(), "", "", "", "", "" };
+		pc.GameInfo = new[] { "", "", "", "", "", "" };
+		pc.Rewards = new PlayerController.Reward { list = new[] { "300", "100" } };
+		pc.tPoint = "10";
+		pc.xPoint = "5";
+		pc.pointGap = 1;
+		pc.xpGap = 1;
+		p_sync sync = go.GetComponent<p_sync>();
+		sync.rigidbody = pc.rigid;
+		sync.anim = pc;
 	}
 
 	// A prefab asset (not in the scene) carrying these components, their fields filled.
@@ -117,6 +247,10 @@ public static class GameScene
 		if (depth > 3)
 			return;
 		foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+			// An array the class creates with its length (new GameObject[2]) holds the inspector's objects: blank ones.
+			if (field.GetValue(target) is Array made && made.Length > 0 && made.GetValue(0) == null && typeof(UnityEngine.Object).IsAssignableFrom(made.GetType().GetElementType()))
+				for (int i = 0; i < made.Length; i++)
+					made.SetValue(Blank(made.GetType().GetElementType(), field.Name + "[" + i + "]", parent, depth, Carried(target, field, i)), i);
 			if (field.GetValue(target) != null || field.IsInitOnly)
 				continue;
 			Type type = field.FieldType;
@@ -125,21 +259,24 @@ public static class GameScene
 				int length = ArrayLengths.TryGetValue(target.GetType().Name + "." + field.Name, out int n) ? n : ArrayLength;
 				Array array = Array.CreateInstance(element, length);
 				for (int i = 0; i < length; i++)
-					array.SetValue(Blank(element, field.Name + "[" + i + "]", parent, depth, Carried(target, field)), i);
+					array.SetValue(Blank(element, field.Name + "[" + i + "]", parent, depth, Carried(target, field, i)), i);
 				field.SetValue(target, array);
 			} else if (type == typeof(string)) {
 				field.SetValue(target, string.Empty);
 			} else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
 				field.SetValue(target, Activator.CreateInstance(type));
-			} else if (!SetByCode.Contains(field.Name)) {
+			} else if (!SetByCode.Contains(field.Name) || InspectorSet.Contains(target.GetType().Name + "." + field.Name)) {
 				field.SetValue(target, Blank(type, field.Name, parent, depth, Carried(target, field)));
 			}
 		}
 	}
 
 	// A blank object for one field: a scene manager is linked, engine objects are made empty, plain serialized classes filled.
-	static Type[] Carried(object target, FieldInfo field)
+	// An array element's own entry ("Class.field[i]") comes before the array's ("Class.field").
+	static Type[] Carried(object target, FieldInfo field, int index = -1)
 	{
+		if (index >= 0 && Carries.TryGetValue(target.GetType().Name + "." + field.Name + "[" + index + "]", out Type[] one))
+			return one;
 		Carries.TryGetValue(target.GetType().Name + "." + field.Name, out Type[] types);
 		return types;
 	}
@@ -148,11 +285,16 @@ public static class GameScene
 	{
 		if (Scene.TryGetValue(type, out Component manager))
 			return manager;
+		if (type == typeof(string))
+			return string.Empty;   // a serialized string array holds "" elements, never null
 		if (carries != null) {
 			GameObject carrier = type == typeof(GameObject) ? Prefab(parent.name + "." + name, carries) : Child(name, parent);
 			if (type != typeof(GameObject))
 				foreach (Type t in carries)
 					Fill(carrier.GetComponent(t) ?? carrier.AddComponent(t), carrier.transform, depth + 1);
+			// A carried collider is a projectile's or effect's trigger (the code reacts in OnTriggerEnter).
+			foreach (Collider c in carrier.GetComponents<Collider>())
+				c.isTrigger = true;
 			return type == typeof(GameObject) ? carrier : (object)carrier.GetComponent(type);
 		}
 		if (type == typeof(GameObject))
@@ -163,6 +305,9 @@ public static class GameScene
 			// A single field of one of the game's own components is a reference the code sets; array elements are rows.
 			if (type.IsAbstract || type.Assembly != typeof(GameObject).Assembly && !name.EndsWith("]"))
 				return null;
+			// A component the object itself carries (e.g. an effect's own trigger collider) is the one its field names.
+			if (!name.EndsWith("]") && parent.GetComponent(type) is Component own)
+				return own;
 			GameObject go = Child(name, parent);
 			Component c = go.AddComponent(type);
 			Fill(c, go.transform, depth + 1);
@@ -191,6 +336,33 @@ public static class GameScene
 		if (parts[1].EndsWith("]"))
 			value = ((Array)value).GetValue(int.Parse(parts[1].Split('[')[1].TrimEnd(']')));
 		return value is Component c2 ? c2.gameObject : (GameObject)value;
+	}
+
+	// The battle map's places the match code walks into (their spots are the start's choice; the map is not in src/):
+	// the shop's trigger (tag "Store") and the two warp portals (GameManager.portalObj[0] and [1], tag "portal").
+	static void MatchPlaces()
+	{
+		Trigger(new GameObject("store"), "Store", new Vector3(0, 0, 30), 4);
+		// The stacking penalty by how many copies of an item the 6 bag slots hold: one counts fully, each more 10 % less.
+		((GameManager)Scene[typeof(GameManager)]).dupPanelty = new[] { 0f, 1f, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f };
+		GameObject[] portals = ((GameManager)Scene[typeof(GameManager)]).portalObj;
+		Trigger(portals[0], "portal", new Vector3(-30, 0, 0), 1);
+		Trigger(portals[1], "portal", new Vector3(30, 0, 0), 1);
+		// Each dropped coin (GameManager.crList) is picked up by touching its child tagged "Core".
+		foreach (CapturePoint coin in ((GameManager)Scene[typeof(GameManager)]).crList) {
+			Trigger(Child("core", coin.transform), "Core", coin.transform.position, 0.5f);
+			coin.gameObject.SetActive(false);
+		}
+	}
+
+	static Collider Trigger(GameObject go, string tag, Vector3 position, float size)
+	{
+		go.tag = tag;
+		go.transform.position = position;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(size, 2, size);
+		box.isTrigger = true;
+		return box;
 	}
 
 	static GameObject Child(string name, Transform parent)

@@ -768,6 +768,13 @@ public class GameManager : Photon.MonoBehaviour {
 	}
 
 
+	// 방 입장(생성 포함): 대기 상태로 시작하고 로딩을 닫은 뒤 캐릭터를 생성한다.
+	void OnJoinedRoom(){
+		this.roomState = roomState.ReadyState;
+		loading.GetInst().off();
+		InitRewardPanel();
+	}
+
 	void OnPhotonPlayerConnected(PhotonPlayer player){
 		if(this.LocalPlayerController != null){
 			this.LocalPlayerController.SendPointFunc(DataConverter.GetInst().e("0"));
@@ -1265,7 +1272,7 @@ public class GameManager : Photon.MonoBehaviour {
 		}
 	}
 
-	void pStore(){
+	public void pStore(){
 
 		if(TableManager.GetInst().csw[20] == true){
 			return;

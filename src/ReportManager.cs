@@ -72,7 +72,7 @@ public class ReportManager : MonoBehaviour {
 
 		obj[0].active = true;
 
-		GameManager.GetInst().gameObject.SendMessage("pStore");
+		GameManager.GetInst().pStore();
 	}
 
 	public void close(){

@@ -132,6 +132,8 @@ public class TableManager : MonoBehaviour {
 		switch (id) {
 		case 2: UiManager.GetInst().func_login_result(json); break;
 		case 3: UiManager.GetInst().func_join_result(json); break;
+		case 4: board.GetInst().func_board_list(json); break;
+		case 5: board.GetInst().func_board_write(json); break;
 		case 7: UiManager.GetInst().func_login_check(json); break;
 		case 8: func_table_result(json); break;
 		case 9: ranking.GetInst().func_ranking(json); break;

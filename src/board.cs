@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using LitJson;
 
 public class board : MonoBehaviour {
     
@@ -66,12 +67,12 @@ public class board : MonoBehaviour {
 	
 	
     public void btn_Volume() {
-        if(PlayerPrefs.GetInt("s_volume", 0) == 0) {
+        if(PlayerPrefs.GetInt("s_volume", 1) == 0) {
             PlayerPrefs.SetInt("s_volume", 1);
             
             AudioListener.volume = 0.4f;
 			bgmLabel.text = "사운드 ON";
-        } else if(PlayerPrefs.GetInt("s_volume", 0) == 1) {
+        } else if(PlayerPrefs.GetInt("s_volume", 1) == 1) {
             PlayerPrefs.SetInt("s_volume", 0);
             
             AudioListener.volume = 0.0f;
@@ -167,6 +168,38 @@ public class board : MonoBehaviour {
 		if(tb.GetInst().csw[index]) {return;}
 		tb.GetInst().helper.get(index, tb.GetInst().uList[index]);
 		tb.GetInst().csw[index] = true;
+	}
+
+	// Reply 4: the newest posts, rows [post id, nickname, text, LP, date]; rows past the reply are hidden.
+	public void func_board_list(JsonData json) {
+	    for(int i = 0; i < list.GetLength(0); i++) {
+	        if(i < json.Count) {
+	            JsonData jd = json[i];
+	            list[i].temp[0] = jd[0].ToString();
+	            list[i].temp[1] = string.Empty;
+	            list[i].label[0].text = mg_b.GetInst().d_string(jd[2].ToString());
+	            list[i].label[1].text = mg_b.GetInst().d_string(jd[1].ToString());
+	            list[i].label[2].text = mg_b.GetInst().d_string(jd[4].ToString());
+	            list[i].sprite[0].spriteName = tb.GetInst().tierCode(jd[3].ToString());
+	            list[i].gameObject.active = true;
+	        } else {
+	            list[i].gameObject.active = false;
+	        }
+	    }
+	}
+
+	// Reply 5: "ok" (posted: the preview closes and the list is fetched again) or "ban/<seconds left>".
+	public void func_board_write(JsonData json) {
+	    string[] code = System.Text.RegularExpressions.Regex.Split(json[0][0].ToString(), "/");
+	    if(code[0].Equals("ok")) {
+	        writeInput.value = string.Empty;
+	        obj[1].active = false;
+	        receiveBoard();
+	    } else if(code[0].Equals("ban")) {
+	        msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + code[1] + "초)", Color.yellow);
+	    } else {
+	        msg_mg.GetInst().room_base("Error 5", Color.red);
+	    }
 	}
 
 	public void refresh() {

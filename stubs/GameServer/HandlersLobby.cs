@@ -9,7 +9,7 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		public const int BoardLevel = 10, BoardRows = 10, HistoryRows = 10;
+		public const int BoardRows = 10, HistoryRows = 10;
 		public const int AttendIP = 100, ReviewIP = 500, MatchExp = 100;
 		public const int RewardWaitSeconds = 1800, MailWaitSeconds = 60;
 
@@ -19,15 +19,13 @@ namespace GameServer
 			handlers[4] = f => State.Posts.OrderByDescending(p => p.Id).Take(BoardRows)
 				.Select(p => new[] { S(p.Id), p.Nickname, p.Text, S(p.LP), p.At.ToString("yyyy-MM-dd HH:mm") }).ToList();
 
-			// 5: cred, i3 text. Codes: content (empty), lv/<level> (account level too low),
-			// ban/<seconds> (chat ban), ok.
+			// 5: cred, i3 text (the client checks the level and the empty text). Codes: ban/<seconds>
+			// (chat ban), ok.
 			handlers[5] = f =>
 			{
 				Account a = Auth(f);
 				if (a == null) return Code("fail");
 				string text = F(f, "i3");
-				if (text.Length == 0) return Code("content");
-				if (Tables.UserLevel(a.Exp) < BoardLevel) return Code("lv/" + BoardLevel);
 				long ban = (long)(a.ChatBanUntil - Now()).TotalSeconds;
 				if (ban > 0) return Code("ban/" + ban);
 				State.Posts.Add(new Post { Id = State.NextId++, Nickname = a.Nickname, Text = text, LP = a.LP, At = Now() });

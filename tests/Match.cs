@@ -1,0 +1,33 @@
+// A started match for the skill tests: alice with the champion under test in her own room, and bob, a second client added
+// through the Photon stand-in, with his champion one unit beside her; alice starts and the countdown runs as in the game.
+using UnityEngine;
+
+public static class Match
+{
+	static string U { get { return DataConverter.GetInst().unit[0]; } }
+
+	public static PlayerController Start(Game game, int champion, int enemyChampion, out PlayerController enemy, out PhotonPlayer bob)
+	{
+		game.Do("LoginScreen.btn_open", "LoginScreen.rgInput[0] = alice", "LoginScreen.rgInput[1] = pw", "LoginScreen.rgInput[2] = pw",
+			"LoginScreen.rgInput[3] = 앨리스", "LoginScreen.btn_rg", "LoginScreen.lgInput[0] = alice", "LoginScreen.lgInput[1] = pw",
+			"LoginScreen.btn_lg", "wait 1", "ch_mg.select " + champion, "roomlist.nameInput = 방", "roomlist.createRoom", "wait 1");
+		bob = PhotonStandIn.AddPlayer("bob");
+		enemy = PhotonStandIn.InstantiateFor(bob, "ch_" + enemyChampion, new Vector3(3, 0, 0), Quaternion.identity).GetComponent<PlayerController>();
+		game.Do("wait 1");
+		PhotonStandIn.RpcFrom(bob, enemy.view, "Sendi0", "600" + U + "600" + U + "0" + U + "0");
+		PhotonStandIn.RpcFrom(bob, enemy.view, "SendSkin", "0");
+		PhotonStandIn.RpcFrom(bob, enemy.view, "SendLP", "0");
+		game.Do("GameManager.sBtn_excute", "wait 6");
+		Engine.RunUntil(() => GameManager.GetInst().roomState == roomState.Playing, 30);
+		PlayerController me = GameManager.GetInst().LocalPlayerController;
+		// bob's client streams his character's state, position and yaw (p_sync): one unit in front of alice.
+		PhotonStandIn.QueueSerialized(enemy.view, 0, me.transform.position + me.transform.forward, 0f);
+		Engine.Run(0.2f);
+		return me;
+	}
+
+	public static float Hp(PlayerController p)
+	{
+		return DataConverter.GetInst().d_float(p.status[0].value[0]);
+	}
+}

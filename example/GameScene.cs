@@ -34,7 +34,7 @@ public static class GameScene
 	static readonly HashSet<string> SetByCode = new HashSet<string>(("CharmTarget anim anim2 bar_hp controller doorTemp frontDoor " +
 		"hitPosition obj player positionSprite rigid rootObj s0Target skin target view").Split(' '));
 	// Fields of those names that the inspector does fill in these classes ("Class.field"), e.g. a projectile's spinning mesh.
-	static readonly HashSet<string> InspectorSet = new HashSet<string> { "Bullet2.obj", "HomingBullet.obj", "ps_19_2.obj" };
+	static readonly HashSet<string> InspectorSet = new HashSet<string> { "Bullet2.obj", "HomingBullet.obj", "ps_19_2.obj", "ps_21_wolf.anim" };
 
 	// Arrays are given this many blank elements, or the length the code needs ("Class.field").
 	const int ArrayLength = 16;
@@ -63,8 +63,19 @@ public static class GameScene
 		// Spawn (PlayerController.createBar): the HP bar prefab and the minimap dot the code clones.
 		{ "PlayerController.barObj", new[] { typeof(UIProgressBar), typeof(UIFollowTarget) } },
 		{ "GameManager.positionObj", new[] { typeof(UISprite), typeof(minimapPoint) } },
+		// The mob/map buff effect a player wears (PlayerController.SendMBuff).
+		{ "PlayerController.mbObj", new[] { typeof(bf_effect) } },
 		// Character 9's skill-0 projectile (PlayerSkills9.SendSkill_0).
 		{ "PlayerSkills9.bullet[0]", new[] { typeof(Bullet2), typeof(BoxCollider) } },
+		// Character 3: the attack's homing fire and the skill-1 shot.
+		{ "PlayerSkills5.bullet[0]", new[] { typeof(ParticleSkillBullet), typeof(SphereCollider) } },
+		{ "PlayerSkills5.bullet[1]", new[] { typeof(SkillBullet3), typeof(SphereCollider) } },
+		// Character 4: the skill-0 shot that marks its target.
+		{ "PlayerSkills6.bullet[0]", new[] { typeof(Projectile2), typeof(SphereCollider) } },
+		// Character 6: the attack's and skill 2's homing shots and the bomb skill 3 plants on its targets.
+		{ "PlayerSkills7.bullet[0]", new[] { typeof(BulletHitOne), typeof(SphereCollider) } },
+		{ "PlayerSkills7.bullet[1]", new[] { typeof(BulletHitTwo), typeof(SphereCollider) } },
+		{ "PlayerSkills7.bullet[2]", new[] { typeof(pb_6_3) } },
 		// Character 10: the third strike's projectile (skill 0) and the wall that removes enemy projectiles (skill 1).
 		{ "SkillController.bullet[0]", new[] { typeof(DirectBullet), typeof(BoxCollider) } },
 		{ "SkillController.bullet[1]", new[] { typeof(TargetedBullet), typeof(BoxCollider) } },
@@ -80,6 +91,19 @@ public static class GameScene
 		{ "PlayerSkills2.bullet[1]", new[] { typeof(pb_19_0), typeof(SphereCollider) } },
 		{ "PlayerSkills2.bullet[2]", new[] { typeof(pp_19_1) } },
 		{ "GameManager.addParticle[27]", new[] { typeof(pp_19_passive) } },
+		// Character 20: the bouncing skill-0 blade, the skill-3 sphere's homing hits and the skill-0 mark (GameManager pool 29).
+		{ "SkillController5.bullet[0]", new[] { typeof(HomingProjectileA), typeof(SphereCollider) } },
+		{ "SkillController5.bullet[1]", new[] { typeof(HomingProjectileB), typeof(SphereCollider) } },
+		{ "GameManager.addParticle[29]", new[] { typeof(ParticleRemover) } },
+		// Character 21: the attack's bullet, the skill-0 strikes, the skill-2 bolt, the wolf strike, the healing wisp, the
+		// skill-2 mark (GameManager pool 31) and the skill-3 barrier (pool 32).
+		{ "SkillController6.bullet[0]", new[] { typeof(HomingBullet5), typeof(SphereCollider) } },
+		{ "SkillController6.bullet[1]", new[] { typeof(DamageProjectile2), typeof(SphereCollider) } },
+		{ "SkillController6.bullet[2]", new[] { typeof(ControlProjectile), typeof(SphereCollider) } },
+		{ "SkillController6.bullet[3]", new[] { typeof(WolfProjectile), typeof(SphereCollider) } },
+		{ "SkillController6.bullet[4]", new[] { typeof(HealProjectile), typeof(SphereCollider) } },
+		{ "GameManager.addParticle[31]", new[] { typeof(StackEffect) } },
+		{ "GameManager.addParticle[32]", new[] { typeof(Skill3Effect), typeof(BoxCollider) } },
 	};
 
 	public static readonly Dictionary<Type, Component> Scene = new Dictionary<Type, Component>();
@@ -130,6 +154,14 @@ public static class GameScene
 		topUp.obj = Child("obj", topUp.transform);
 		// The joystick's thumb is the direction the player walks in (key.rotObj[1], read by PlayerController.FixedUpdate).
 		((UIJoystick)Scene[typeof(UIJoystick)]).target = ((key)Scene[typeof(key)]).rotObj[1];
+		// The crowd-control border over the screen starts unseen; its fade (GameManager.ccBorderTA) is the tween on it.
+		GameManager game = (GameManager)Scene[typeof(GameManager)];
+		game.ccBorder.alpha = 0;
+		game.ccBorderTA = game.ccBorder.gameObject.AddComponent<TweenAlpha>();
+		game.ccBorderTA.enabled = false;
+		// Character 21's barrier (pool 32) is a 3-unit area tagged "p21_3_board", which SendHitFunc looks for.
+		game.addParticle[32].tag = "p21_3_board";
+		game.addParticle[32].GetComponent<BoxCollider>().size = new Vector3(3, 1, 3);
 		foreach (string name in Hidden)
 			Object(name).SetActive(false);
 		MatchPlaces();
@@ -160,6 +192,15 @@ public static class GameScene
 		}
 		// Character 10's skill-1 wall is a "remover": the projectiles of an enemy team that touch it are removed.
 		prefabs[10].GetComponent<SkillController>().bullet[1].tag = "remover";
+		// Character 21's wolves (wolfObj[k], one a skin): network objects of their own that know their owner, go back to her
+		// and guard the skill-1 zone while she stays within 8 units of it (SkillRange: the start's choice).
+		SkillController6 wolves = prefabs[21].GetComponent<SkillController6>();
+		foreach (ps_21_wolf wolf in wolves.wolfObj) {
+			wolf.gameObject.AddComponent<PhotonView>();
+			wolf.skillController = wolves;
+			wolf.basePos = wolves.transform;
+			wolf.SkillRange = 8;
+		}
 		return prefabs;
 	}
 
@@ -171,10 +212,28 @@ public static class GameScene
 		{ "PlayerSkills9.sObj[3]", new[] { typeof(ps_9_3) } },
 		// Character 0: the spin's hit check (skill 0) and the guard's sound (skill 2).
 		{ "p_0.sObj[0]", new[] { typeof(ps_0_0) } }, { "p_0.sObj[2]", new[] { typeof(ps_0_2) } },
+		// Character 1: the area hit (skill 0), the dash's hit (skill 1), the heal (skill 2) and the sound of skill 3.
+		{ "PlayerSkillController.sObj[0]", new[] { typeof(Skill0AreaEffect) } }, { "PlayerSkillController.sObj[1]", new[] { typeof(Skill1TargetEffect) } },
+		{ "PlayerSkillController.sObj[2]", new[] { typeof(HealSkillEffect) } }, { "PlayerSkillController.sObj[3]", new[] { typeof(SkillSoundEffect) } },
+		// Character 2: the area hit that heals (skill 0) and the sounds of skills 2 and 3.
+		{ "PlayerSkillController3.sObj[0]", new[] { typeof(Skill0AreaDamage) } }, { "PlayerSkillController3.sObj[2]", new[] { typeof(Skill2SoundPlayer) } },
+		{ "PlayerSkillController3.sObj[3]", new[] { typeof(Skill3SoundPlayer) } },
+		// Character 4: the follow-up dash of skill 0, the heal of skill 1, the slowing area of skill 2 and the sound of skill 3.
+		{ "PlayerSkills6.sObj[0]", new[] { typeof(ps_4_0) } }, { "PlayerSkills6.sObj[1]", new[] { typeof(ps_4_1) } },
+		{ "PlayerSkills6.sObj[2]", new[] { typeof(ps_4_2) } }, { "PlayerSkills6.sObj[3]", new[] { typeof(ps_4_3) } },
+		// Character 5: the charge's hit (skill 0), the grenade (skill 1) and the sounds of skills 2 and 3.
+		{ "p_5.sObj[0]", new[] { typeof(ps_5_0) } }, { "p_5.sObj[1]", new[] { typeof(ps_5_1) } },
+		{ "p_5.sObj[2]", new[] { typeof(ps_5_2) } }, { "p_5.sObj[3]", new[] { typeof(ps_5_3) } },
+		// Character 6: the sound of skill 0, the spin (skill 1), the sound of skill 2 and the area that plants bombs (skill 3),
+		// which sends its RPCs through its own view.
+		{ "PlayerSkills7.sObj[0]", new[] { typeof(EffectSoundPlayer) } }, { "PlayerSkills7.sObj[1]", new[] { typeof(ps_6_1) } },
+		{ "PlayerSkills7.sObj[2]", new[] { typeof(ps_6_2) } }, { "PlayerSkills7.sObj[3]", new[] { typeof(PhotonView), typeof(AreaSkillEffect) } },
 		{ "SkillController.sObj[0]", new[] { typeof(ps_10_0) } }, { "SkillController.sObj[1]", new[] { typeof(ps_10_1) } },
 		{ "SkillController.sObj[2]", new[] { typeof(ps_10_2) } }, { "SkillController.sObj[3]", new[] { typeof(ps_10_3) } },
 		// Character 19: the transformed skill-1 strike and the skill-2 heal / transformed damage field.
 		{ "PlayerSkills2.sObj[1]", new[] { typeof(ps_19_1) } }, { "PlayerSkills2.sObj[2]", new[] { typeof(BoxCollider), typeof(ps_19_2) } },
+		// Character 20: the skill-3 sphere that pulses hits around her.
+		{ "SkillController5.sObj[3]", new[] { typeof(Char20SphereHitter) } },
 	};
 
 	static void PlaceEffects(Component controller)
@@ -352,6 +411,46 @@ public static class GameScene
 		foreach (CapturePoint coin in ((GameManager)Scene[typeof(GameManager)]).crList) {
 			Trigger(Child("core", coin.transform), "Core", coin.transform.position, 0.5f);
 			coin.gameObject.SetActive(false);
+		}
+		// A map buff pickup (tag "Buff"): buff 21 (+20 damage) for 90 s.
+		Trigger(new GameObject("buff"), "Buff", new Vector3(0, 0, -30), 1).gameObject.AddComponent<Buff>().type = 21;
+		Mobs();
+	}
+
+	// Three mobs (tag "Object", a scene PhotonView with MobController and m_sync), one of each type, under a parent as on
+	// the map (the code walks to transform.parent): HP (current, max) 200, attack 20, armour 0, a kill pays 100 P and 50 XP.
+	static void Mobs()
+	{
+		GameObject parent = new GameObject("mobs");
+		// The HP bar the mobs clone (MobController.createBar reads the name label from its second child).
+		GameObject bar = new GameObject("mob bar");
+		bar.SetActive(false);
+		bar.AddComponent<UIProgressBar>();
+		Child("back", bar.transform);
+		Child("name", bar.transform).AddComponent<UILabel>();
+		Fill(bar.AddComponent<UIFollowTarget>(), bar.transform, 1);
+		for (int i = 0; i < 3; i++) {
+			GameObject go = Child("mob" + i, parent.transform);
+			go.SetActive(false);
+			go.tag = "Object";
+			go.transform.position = new Vector3(-20 + 6 * i, 0, 20);
+			go.AddComponent<PhotonView>();
+			go.AddComponent<Rigidbody>();
+			go.AddComponent<Animator>();
+			MobController mob = go.AddComponent<MobController>();
+			mob.mName = "mob" + i;
+			mob.mType = (MobType)i;
+			mob.barObj = bar;
+			mob.colliderTemp = go.AddComponent<CapsuleCollider>();
+			mob.status = new[] { new MobController.Status { value = new[] { "200", "200" } },
+				new MobController.Status { value = new[] { "20" } }, new MobController.Status { value = new[] { "0" } } };
+			mob.RewardData = new MobController.Reward { list = new[] { "100", "50" } };
+			mob.rootObj = Child("root", go.transform);   // where hit particles show
+			Fill(mob, go.transform, 1);
+			m_sync sync = go.AddComponent<m_sync>();
+			sync.rigid = go.GetComponent<Rigidbody>();
+			sync.anim = mob;
+			go.SetActive(true);
 		}
 	}
 

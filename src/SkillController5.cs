@@ -463,6 +463,7 @@ public class SkillController5 : Photon.MonoBehaviour {
 		this.controller.anim.Play("skill_1");
 		this.controller.state = 11;
 		Invoke ("s_1_excute", 0.2f);
+		Invoke ("s_1_speed", 0.2f);
 		this.controller.skillCool(1);
 	}
 	private void s_1_excute() {

@@ -34,7 +34,7 @@ public static class GameScene
 	static readonly HashSet<string> SetByCode = new HashSet<string>(("CharmTarget anim anim2 bar_hp controller doorTemp frontDoor " +
 		"hitPosition obj player positionSprite rigid rootObj s0Target skin target view").Split(' '));
 	// Fields of those names that the inspector does fill in these classes ("Class.field"), e.g. a projectile's spinning mesh.
-	static readonly HashSet<string> InspectorSet = new HashSet<string> { "Bullet2.obj", "HomingBullet.obj", "ps_19_2.obj", "ps_21_wolf.anim" };
+	static readonly HashSet<string> InspectorSet = new HashSet<string> { "Bullet2.obj", "HomingBullet.obj", "ps_19_2.obj", "ps_21_wolf.anim", "pb_23_0.anim", "pp_24_passive.anim", "ExplosionTrap.obj", "pp_12_3.anim" };
 
 	// Arrays are given this many blank elements, or the length the code needs ("Class.field").
 	const int ArrayLength = 16;
@@ -43,6 +43,8 @@ public static class GameScene
 		{ "GameManager.addParticle", 48 }, { "GameManager.addPool", 48 }, { "GameManager.tColor", 7 }, { "pr.label", 10 },
 		{ "clan.memberList", 35 }, { "ranking.clist", 26 },
 		{ "rCraft.cSprite", 5 }, { "rCraft.cnSprite", 5 },
+		{ "SkillThreeHitEffect.pieces", 1 },   // character 15's skill-3 strike: one piece flies out
+		{ "Skill1Effect.pObj", 3 },   // character 16's three orbs (skill 1)
 		// Shop rows and bag slots hold the item table's 8 stat options and 1 unique-effect line.
 		{ "it_list.op", 8 }, { "it_list.uop", 1 }, { "iv_list.op", 8 }, { "iv_list.uop", 1 },
 	};
@@ -52,7 +54,9 @@ public static class GameScene
 		"clan.obj[0]", "clan.obj[1]", "clan.tabObj[0]", "clan.tabObj[1]",
 		"board.bObj[0]", "board.obj[1]", "swad.obj[0]", "noticeManager.noticeObj", "entry.obj[0]", "DataConverter.menuObj",
 		"adpop.obj", "rTime.obj[1]", "rTime.r_obj[1]", "ReportManager.obj[0]",
-		"GameManager.plObj[0]", "GameManager.entryPanel" };
+		"GameManager.plObj[0]", "GameManager.entryPanel",
+		// Pooled prefabs saved inactive: their pool activates each copy once, so OnEnable arms its timed blast once.
+		"GameManager.addParticle[7]", "GameManager.addParticle[10]", "GameManager.addParticle[15]", "GameManager.addParticle[16]" };
 
 	// Inspector objects that the code instantiates or looks components up on: the components they carry, by "Class.field".
 	static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]> {
@@ -76,9 +80,45 @@ public static class GameScene
 		{ "PlayerSkills7.bullet[0]", new[] { typeof(BulletHitOne), typeof(SphereCollider) } },
 		{ "PlayerSkills7.bullet[1]", new[] { typeof(BulletHitTwo), typeof(SphereCollider) } },
 		{ "PlayerSkills7.bullet[2]", new[] { typeof(pb_6_3) } },
+		// Character 7: the attack's dart, the skill-0 dart that silences, the trap of skill 3 and the blast it leaves.
+		{ "PlayerSkills8.bullet[0]", new[] { typeof(Projectile3), typeof(SphereCollider) } },
+		{ "PlayerSkills8.bullet[1]", new[] { typeof(SkillBullet4), typeof(SphereCollider) } },
+		{ "PlayerSkills8.bullet[2]", new[] { typeof(ExplosionTrap) } }, { "ExplosionTrap.particle", new[] { typeof(TrapParticle) } },
+		// Character 8: the attack's homing bolt, the skill-0 bolt that bursts around its target and the skill-2 orb, with the
+		// blasts they leave.
+		{ "PlayerCombat.bullet[0]", new[] { typeof(HomingBullet7), typeof(SphereCollider) } },
+		{ "PlayerCombat.bullet[1]", new[] { typeof(Projectile8), typeof(SphereCollider) } },
+		{ "PlayerCombat.bullet[2]", new[] { typeof(SphereBlastBullet) } },
+		{ "Projectile8.particle", new[] { typeof(Skill0BulletAutoRemove) } }, { "SphereBlastBullet.particle", new[] { typeof(Skill2BulletAutoRemove) } },
 		// Character 10: the third strike's projectile (skill 0) and the wall that removes enemy projectiles (skill 1).
 		{ "SkillController.bullet[0]", new[] { typeof(DirectBullet), typeof(BoxCollider) } },
 		{ "SkillController.bullet[1]", new[] { typeof(TargetedBullet), typeof(BoxCollider) } },
+		// Character 12: the homing shot of skill 3 and the blast it leaves on the target (GameManager pool 7).
+		{ "PlayerSkills.bullet[0]", new[] { typeof(HomingBullet), typeof(BoxCollider) } },
+		{ "GameManager.addParticle[7]", new[] { typeof(pp_12_3) } },
+		// Character 13: the shadow bolt (skill 0), the two shadows (skills 1 and 3) and the mark skill 3 hangs on its target (pool 10).
+		{ "SkillController3.bullet[0]", new[] { typeof(ShadowBullet), typeof(BoxCollider) } },
+		{ "SkillController3.bullet[1]", new[] { typeof(ShadowUnitOne) } }, { "SkillController3.bullet[2]", new[] { typeof(ShadowUnitThree) } },
+		{ "GameManager.addParticle[10]", new[] { typeof(pp_13_3) } },
+		// Character 14: the homing sword of the attack, the straight and piercing swords (skills 0 and 1), the homing sword
+		// after the blink (skill 2), the great sword (skill 3), and the blink's trail (pool 13).
+		{ "PlayerSkillController2.bullet[0]", new[] { typeof(HomingBullet3), typeof(BoxCollider) } },
+		{ "PlayerSkillController2.bullet[1]", new[] { typeof(StraightBullet), typeof(BoxCollider) } },
+		{ "PlayerSkillController2.bullet[2]", new[] { typeof(NonOwnerBullet), typeof(BoxCollider) } },
+		{ "PlayerSkillController2.bullet[3]", new[] { typeof(HomingBullet2), typeof(BoxCollider) } },
+		{ "PlayerSkillController2.bullet[4]", new[] { typeof(ForwardBullet), typeof(BoxCollider) } },
+		{ "GameManager.addParticle[13]", new[] { typeof(TargetFollower) } },
+		// Character 15: the last strike of skill 0 (pool 15) and the skill-3 follow-up strike with its flying piece (pool 16).
+		{ "GameManager.addParticle[15]", new[] { typeof(SkillZeroHitEffect) } }, { "GameManager.addParticle[16]", new[] { typeof(SkillThreeHitEffect) } },
+		// Character 16: the attack's bolt, the returning orb (skill 0), the orbs' homing shots (skill 1), the piercing bolt
+		// (skill 2) and the homing bolts of the dashes (skill 3).
+		{ "CharacterSkills.bullet[0]", new[] { typeof(StatusProjectile), typeof(BoxCollider) } },
+		{ "CharacterSkills.bullet[1]", new[] { typeof(pb_16_0), typeof(CapsuleCollider) } },
+		{ "CharacterSkills.bullet[2]", new[] { typeof(HomingBullet4), typeof(BoxCollider) } },
+		{ "CharacterSkills.bullet[3]", new[] { typeof(DamageProjectile), typeof(BoxCollider) } },
+		{ "CharacterSkills.bullet[4]", new[] { typeof(HomingProjectile), typeof(BoxCollider) } },
+		// Character 17: the thrown blade of skill 2.
+		{ "CharacterSkillController.bullet[0]", new[] { typeof(SkillBullet), typeof(BoxCollider) } },
 		// Character 18: homing axe (attack), stocked axe (attack with stock), straight shot (skill 2), returning blade (skill 3),
 		// and the axe that arcs off a stocked hit (GameManager pool 23).
 		{ "SkillController4.bullet[0]", new[] { typeof(HomingProjectile2), typeof(SphereCollider) } },
@@ -104,6 +144,27 @@ public static class GameScene
 		{ "SkillController6.bullet[4]", new[] { typeof(HealProjectile), typeof(SphereCollider) } },
 		{ "GameManager.addParticle[31]", new[] { typeof(StackEffect) } },
 		{ "GameManager.addParticle[32]", new[] { typeof(Skill3Effect), typeof(BoxCollider) } },
+		// Character 22: the skill-0 thorn (on foot) and hook (mounted).
+		{ "CharacterSkills2.bullet[0]", new[] { typeof(Skill0Bullet2), typeof(SphereCollider) } },
+		{ "CharacterSkills2.bullet[1]", new[] { typeof(Skill0TrackingBullet), typeof(SphereCollider) } },
+		// Character 23: the returning blade (skill 0; its own collider is collTemp), the rune (skill 1), the skill-3 mark on
+		// the ground and the passive mark (GameManager pool 38).
+		{ "SkillController7.bullet[0]", new[] { typeof(CapsuleCollider), typeof(pb_23_0) } },
+		{ "SkillController7.bullet[1]", new[] { typeof(pb_23_1) } },
+		{ "SkillController7.bullet[2]", new[] { typeof(pb_23_3) } },
+		{ "GameManager.addParticle[38]", new[] { typeof(pp_23_passive) } },
+		// Character 24: the attack's bolt, the skill-0 bolt, the bolt at a marked target and the mark (GameManager pool 43).
+		{ "PlayerSkills3.bullet[0]", new[] { typeof(BulletController), typeof(SphereCollider) } },
+		{ "PlayerSkills3.bullet[1]", new[] { typeof(pb_24_0), typeof(SphereCollider) } },
+		{ "PlayerSkills3.bullet[2]", new[] { typeof(PassiveBulletController), typeof(SphereCollider) } },
+		{ "GameManager.addParticle[43]", new[] { typeof(pp_24_passive) } },
+		// Character 25: the attack's bullet, the skill-0 zone (its own collider is collTemp), the skill-1 shell, the rapid-fire
+		// bullets (skill 3) and the shell's blast (GameManager pool 46).
+		{ "PlayerSkills4.bullet[0]", new[] { typeof(HomingBullet6), typeof(SphereCollider) } },
+		{ "PlayerSkills4.bullet[1]", new[] { typeof(BoxCollider), typeof(pb_25_0) } },
+		{ "PlayerSkills4.bullet[2]", new[] { typeof(pb_25_1), typeof(SphereCollider) } },
+		{ "PlayerSkills4.bullet[3]", new[] { typeof(pb_25_3), typeof(SphereCollider) } },
+		{ "GameManager.addParticle[46]", new[] { typeof(PlayerParticle1) } },
 	};
 
 	public static readonly Dictionary<Type, Component> Scene = new Dictionary<Type, Component>();
@@ -164,6 +225,9 @@ public static class GameScene
 		game.addParticle[32].GetComponent<BoxCollider>().size = new Vector3(3, 1, 3);
 		foreach (string name in Hidden)
 			Object(name).SetActive(false);
+		// Character 15's skill-3 strike: its piece hits what it flies into (a trigger).
+		foreach (pp_15_3_piece piece in Object("GameManager.addParticle[16]").GetComponent<SkillThreeHitEffect>().pieces)
+			piece.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 		MatchPlaces();
 		// The result window fades in (GameManager.btn_ready resets its tween).
 		Object("ReportManager.obj[0]").AddComponent<TweenAlpha>();
@@ -192,6 +256,10 @@ public static class GameScene
 		}
 		// Character 10's skill-1 wall is a "remover": the projectiles of an enemy team that touch it are removed.
 		prefabs[10].GetComponent<SkillController>().bullet[1].tag = "remover";
+		// Character 7's trap is found by its tag when it goes off (PlayerSkills8.SendRemove).
+		prefabs[7].GetComponent<PlayerSkills8>().bullet[2].tag = "teemo_trap";
+		// Character 6's bomb is saved inactive: its OnEnable sets the blast's timer, once, when the pool hands it out.
+		prefabs[6].GetComponent<PlayerSkills7>().bullet[2].SetActive(false);
 		// Character 21's wolves (wolfObj[k], one a skin): network objects of their own that know their owner, go back to her
 		// and guard the skill-1 zone while she stays within 8 units of it (SkillRange: the start's choice).
 		SkillController6 wolves = prefabs[21].GetComponent<SkillController6>();
@@ -201,6 +269,8 @@ public static class GameScene
 			wolf.basePos = wolves.transform;
 			wolf.SkillRange = 8;
 		}
+		// Character 24's lunge (sObj[2]) moves her own character.
+		prefabs[24].GetComponent<PlayerSkills3>().sObj[2].GetComponent<ps_24_2>().p_ctr = prefabs[24].GetComponent<PlayerController>();
 		return prefabs;
 	}
 
@@ -228,12 +298,36 @@ public static class GameScene
 		// which sends its RPCs through its own view.
 		{ "PlayerSkills7.sObj[0]", new[] { typeof(EffectSoundPlayer) } }, { "PlayerSkills7.sObj[1]", new[] { typeof(ps_6_1) } },
 		{ "PlayerSkills7.sObj[2]", new[] { typeof(ps_6_2) } }, { "PlayerSkills7.sObj[3]", new[] { typeof(PhotonView), typeof(AreaSkillEffect) } },
+		// Character 7: the sounds of skills 0, 1 and 3.
+		{ "PlayerSkills8.sObj[0]", new[] { typeof(SkillSound0) } }, { "PlayerSkills8.sObj[1]", new[] { typeof(SkillSound1) } },
+		{ "PlayerSkills8.sObj[3]", new[] { typeof(SkillSound3) } },
+		// Character 8: the sounds of skills 0 and 2 and the heals of skills 1 and 3.
+		{ "PlayerCombat.sObj[0]", new[] { typeof(SkillSoundPlayer) } }, { "PlayerCombat.sObj[1]", new[] { typeof(ps_8_1) } },
+		{ "PlayerCombat.sObj[2]", new[] { typeof(ps_8_2) } }, { "PlayerCombat.sObj[3]", new[] { typeof(ps_8_3) } },
 		{ "SkillController.sObj[0]", new[] { typeof(ps_10_0) } }, { "SkillController.sObj[1]", new[] { typeof(ps_10_1) } },
 		{ "SkillController.sObj[2]", new[] { typeof(ps_10_2) } }, { "SkillController.sObj[3]", new[] { typeof(ps_10_3) } },
+		{ "SkillController2.sObj[0]", new[] { typeof(BeamSoundFollower) } }, { "SkillController2.sObj[1]", new[] { typeof(BeamHealer), typeof(AudioSource) } },
+		{ "SkillController2.sObj[2]", new[] { typeof(OneShotSound) } }, { "SkillController2.sObj[3]", new[] { typeof(SkillAnimator) } },
+		{ "PlayerSkills.sObj[0]", new[] { typeof(ps_12_0) } }, { "PlayerSkills.sObj[1]", new[] { typeof(ps_12_1) } },
+		{ "PlayerSkills.sObj[2]", new[] { typeof(ps_12_2) } }, { "PlayerSkills.sObj[3]", new[] { typeof(ps_12_3) } },
+		{ "SkillController3.sObj[0]", new[] { typeof(ps_13_0) } }, { "SkillController3.sObj[1]", new[] { typeof(ps_13_1) } },
+		{ "SkillController3.sObj[2]", new[] { typeof(ps_13_2) } }, { "SkillController3.sObj[3]", new[] { typeof(ps_13_3) } },
+		{ "PlayerSkillController2.sObj[0]", new[] { typeof(SwordEffectSoundOne) } }, { "PlayerSkillController2.sObj[1]", new[] { typeof(SwordEffectSoundTwo) } },
+		{ "PlayerSkillController2.sObj[2]", new[] { typeof(SwordHitSoundEffect) } }, { "PlayerSkillController2.sObj[3]", new[] { typeof(SwordTimedEffect) } },
+		{ "Character15Controller.sObj[0]", new[] { typeof(ps_15_0) } }, { "Character15Controller.sObj[1]", new[] { typeof(ps_15_1) } },
+		{ "Character15Controller.sObj[2]", new[] { typeof(ps_15_2) } }, { "Character15Controller.sObj[3]", new[] { typeof(ps_15_3) } },
+		{ "CharacterSkills.sObj[0]", new[] { typeof(Skill0Effect) } }, { "CharacterSkills.sObj[1]", new[] { typeof(Skill1Effect) } },
+		{ "CharacterSkills.sObj[2]", new[] { typeof(Skill2Effect) } }, { "CharacterSkills.sObj[3]", new[] { typeof(Skill3Effect2) } },
+		{ "CharacterSkillController.sObj[0]", new[] { typeof(Skill17StartSound) } }, { "CharacterSkillController.sObj[1]", new[] { typeof(Skill17WildAttack) } },
+		{ "CharacterSkillController.sObj[2]", new[] { typeof(Skill17SecondSound) } }, { "CharacterSkillController.sObj[3]", new[] { typeof(Skill17LoopEffect) } },
 		// Character 19: the transformed skill-1 strike and the skill-2 heal / transformed damage field.
 		{ "PlayerSkills2.sObj[1]", new[] { typeof(ps_19_1) } }, { "PlayerSkills2.sObj[2]", new[] { typeof(BoxCollider), typeof(ps_19_2) } },
 		// Character 20: the skill-3 sphere that pulses hits around her.
 		{ "SkillController5.sObj[3]", new[] { typeof(Char20SphereHitter) } },
+		// Character 22: the mounted charge's hit area (skill 2) and the shadow that leaps at a target (skill 3).
+		{ "CharacterSkills2.sObj[2]", new[] { typeof(BoxCollider), typeof(ps_22_2) } }, { "CharacterSkills2.sObj[3]", new[] { typeof(ps_22_3) } },
+		// Character 24: the skill-2 lunge at the target.
+		{ "PlayerSkills3.sObj[2]", new[] { typeof(ps_24_2) } },
 	};
 
 	static void PlaceEffects(Component controller)
@@ -389,16 +483,19 @@ public static class GameScene
 	public static GameObject Object(string name)
 	{
 		string[] parts = name.Split('.');
-		Component owner = Scene.Values.First(c => c.GetType().Name == parts[0]);
-		string field = parts[1].Split('[')[0];
-		object value = owner.GetType().GetField(field).GetValue(owner);
-		if (parts[1].EndsWith("]"))
-			value = ((Array)value).GetValue(int.Parse(parts[1].Split('[')[1].TrimEnd(']')));
+		object value = Scene.Values.First(c => c.GetType().Name == parts[0]);
+		// Each further part is a field, maybe indexed: "clan.studyList[0].input[0]".
+		for (int i = 1; i < parts.Length; i++) {
+			value = value.GetType().GetField(parts[i].Split('[')[0]).GetValue(value);
+			if (parts[i].EndsWith("]"))
+				value = ((Array)value).GetValue(int.Parse(parts[i].Split('[')[1].TrimEnd(']')));
+		}
 		return value is Component c2 ? c2.gameObject : (GameObject)value;
 	}
 
 	// The battle map's places the match code walks into (their spots are the start's choice; the map is not in src/):
-	// the shop's trigger (tag "Store") and the two warp portals (GameManager.portalObj[0] and [1], tag "portal").
+	// the shop's trigger (tag "Store"), the two warp portals (GameManager.portalObj[0] and [1], tag "portal"), the coins'
+	// pickups, a map buff, a fog zone, the ground, the main camera and the mobs.
 	static void MatchPlaces()
 	{
 		Trigger(new GameObject("store"), "Store", new Vector3(0, 0, 30), 4);
@@ -414,11 +511,26 @@ public static class GameScene
 		}
 		// A map buff pickup (tag "Buff"): buff 21 (+20 damage) for 90 s.
 		Trigger(new GameObject("buff"), "Buff", new Vector3(0, 0, -30), 1).gameObject.AddComponent<Buff>().type = 21;
+		// A fog zone (a collider tagged "Fog"; its parent's name tells zones apart): 6 x 6 units.
+		Trigger(Child("fog", new GameObject("fog0").transform), "Fog", new Vector3(0, 0, -15), 6);
+		// The ground: layer 8 (PlayerController.manager_shadow's ground check, mp's click raycast), its top at y = 0.
+		GameObject ground = new GameObject("ground");
+		ground.layer = 8;
+		ground.transform.position = new Vector3(0, -0.5f, 0);
+		ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+		((mp)Scene[typeof(mp)]).layer = 1 << 8;
+		// The main camera on the rig that follows the player (CameraController.trans[0]), 10 units up, looking down.
+		GameObject eye = Child("Main Camera", ((CameraController)Scene[typeof(CameraController)]).trans[0]);
+		eye.tag = "MainCamera";
+		eye.AddComponent<Camera>();
+		eye.transform.localPosition = new Vector3(0, 10, 0);
+		eye.transform.rotation = Quaternion.Euler(90, 0, 0);
 		Mobs();
 	}
 
-	// Three mobs (tag "Object", a scene PhotonView with MobController and m_sync), one of each type, under a parent as on
-	// the map (the code walks to transform.parent): HP (current, max) 200, attack 20, armour 0, a kill pays 100 P and 50 XP.
+	// Three mobs (tag "Object", a scene PhotonView with MobController and m_sync), one of each type, away from the spawn points,
+	// under a parent as on the map (the code walks to transform.parent): HP (current, max) 200, attack 20, armour 0, a kill
+	// pays 100 P and 50 XP.
 	static void Mobs()
 	{
 		GameObject parent = new GameObject("mobs");
@@ -433,7 +545,7 @@ public static class GameScene
 			GameObject go = Child("mob" + i, parent.transform);
 			go.SetActive(false);
 			go.tag = "Object";
-			go.transform.position = new Vector3(-20 + 6 * i, 0, 20);
+			go.transform.position = new Vector3(-20 + 6 * i, 0, 35);
 			go.AddComponent<PhotonView>();
 			go.AddComponent<Rigidbody>();
 			go.AddComponent<Animator>();

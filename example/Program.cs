@@ -1,5 +1,6 @@
 // The start: runs the game headless with the web server stand-in, driven by typed lines.
-//   LoginScreen.btn_lg                 press a button (calls that public method; an argument may follow: ranking.tabManager 1)
+//   LoginScreen.btn_lg                 press a button (calls that public method; an argument may follow: ranking.tabManager 1,
+//                                      or a scene object the button passes: clan.btn_clan_study_donate_0 clan.studyList[0].input[0])
 //   LoginScreen.lgInput[0] = alice     type into an input (or set a label / text field)
 //   key Q                              press a key for one frame (Q W E R A S, UpArrow ...)
 //   wait 2                             let 2 seconds of game time pass
@@ -69,9 +70,18 @@ public static class Program
 		Component component = Find(target.Substring(0, dot));
 		MethodInfo method = component.GetType().GetMethods().First(m => m.Name == target.Substring(dot + 1)
 			&& m.GetParameters().Length == (argument == null ? 0 : 1));
+		Type parameter = argument == null ? null : method.GetParameters()[0].ParameterType;
 		object[] values = argument == null ? new object[0]
-			: new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+			: typeof(UnityEngine.Object).IsAssignableFrom(parameter) ? new object[] { SceneObject(argument, parameter) }
+			: new[] { Convert.ChangeType(argument, parameter, System.Globalization.CultureInfo.InvariantCulture) };
 		method.Invoke(component, values);
+	}
+
+	// A button that passes a scene object ("Class.field[i]"), as an NGUI button set up in the scene would.
+	static object SceneObject(string path, Type type)
+	{
+		GameObject go = GameScene.Object(path);
+		return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
 	}
 
 	// Typing into an input field (or setting a label's or a string field's text).

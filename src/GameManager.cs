@@ -768,7 +768,7 @@ public class GameManager : Photon.MonoBehaviour {
 	}
 
 
-	// 방 입장(생성 포함): 대기 상태로 시작하고 로딩을 닫은 뒤 캐릭터를 생성한다.
+	// Joining a room (creating one too): the waiting state, the loading overlay closed, then the character is created.
 	void OnJoinedRoom(){
 		this.roomState = roomState.ReadyState;
 		loading.GetInst().off();

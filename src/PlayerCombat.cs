@@ -293,6 +293,7 @@ public class PlayerCombat : Photon.MonoBehaviour {
     //스킬 1
     public void Skill1()
     {
+        playerController.anim.Play("skill_1");
         playerController.state = state_.SKILL_1;
         Invoke("s_1_excute", 0.19f);
         playerController.skillCool(1);
@@ -352,6 +353,7 @@ public class PlayerCombat : Photon.MonoBehaviour {
     //스킬 3
     public void Skill3()
     {
+        playerController.anim.Play("skill_3");
         playerController.state = state_.SKILL_3;
         Invoke("s_3_excute", 0.3f);
         playerController.skillCool(3);

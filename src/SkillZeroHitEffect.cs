@@ -29,7 +29,7 @@ public class SkillZeroHitEffect : MonoBehaviour
                     {
                         // A player is hit when on the red team or on a different team from the
                         // local player, and only while the room is playing.
-                        if (c[i].transform.GetComponent<PlayerController>().team == TeamSide.red || GameManager.GetInst().LocalPlayerController.team != c[i].transform.GetComponent<PlayerController>().team)
+                        if (c[i].transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != c[i].transform.GetComponent<PlayerController>().team)
                         {
                             int j = 0;
                             string[] str_j = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[j]), ",");

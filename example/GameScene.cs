@@ -268,10 +268,37 @@ public static class GameScene
 			wolf.skillController = wolves;
 			wolf.basePos = wolves.transform;
 			wolf.SkillRange = 8;
+			// The zone is found by its tag (SkillController6.UseSkillZero); its collider (coll) spans the 4.3 the wolf guards.
+			wolf.zoneObj.tag = "p21_1_board";
+			wolf.coll = wolf.zoneObj.gameObject.AddComponent<SphereCollider>();
+			wolf.coll.isTrigger = true;
+			wolf.coll.radius = 4.3f;
+			wolf.coll.enabled = false;
 		}
+		foreach (KeyValuePair<int, RuntimeAnimatorController> states in AnimatorStates)
+			SetController(prefabs[states.Key].transform, states.Value);
 		// Character 24's lunge (sObj[2]) moves her own character.
 		prefabs[24].GetComponent<PlayerSkills3>().sObj[2].GetComponent<ps_24_2>().p_ctr = prefabs[24].GetComponent<PlayerController>();
 		return prefabs;
+	}
+
+	// The characters' animator controllers (assets not in src/) name the states whose clips the code lets run on.
+	static readonly Dictionary<int, RuntimeAnimatorController> AnimatorStates = new Dictionary<int, RuntimeAnimatorController> {
+		// character 6's spin runs until s_1_exit plays skill_1_1, 2 s on
+		{ 6, new RuntimeAnimatorController().State("skill_1", 1, "skill_1") },
+		// character 11's beam lasts as long as her state 11 and her damage reduction: 4 s
+		{ 11, new RuntimeAnimatorController().State("skill_1", 4) },
+		// character 20's sphere runs until its hitter's 14th pulse plays idle
+		{ 20, new RuntimeAnimatorController().State("skill_3", 1, "skill_3") },
+		// character 22's cast leads into her run, which goes on until the second press or the shadow's 8 s end it
+		{ 22, new RuntimeAnimatorController().State("skill_3", 1, "skill_3_1").State("skill_3_1", 1, "skill_3_1") },
+	};
+	static void SetController(Transform t, RuntimeAnimatorController states)
+	{
+		foreach (Animator animator in t.GetComponents<Animator>())
+			animator.runtimeAnimatorController = states;
+		for (int i = 0; i < t.childCount; i++)
+			SetController(t.GetChild(i), states);
 	}
 
 	// A character's skill effects (its controller's sObj[i]) start hidden, three levels below the character (character/skin/

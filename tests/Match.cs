@@ -1,5 +1,6 @@
 // A started match for the skill tests: alice with the champion under test in her own room, and bob, a second client added
 // through the Photon stand-in, with his champion one unit beside her; alice starts and the countdown runs as in the game.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Match
@@ -29,5 +30,19 @@ public static class Match
 	public static float Hp(PlayerController p)
 	{
 		return DataConverter.GetInst().d_float(p.status[0].value[0]);
+	}
+}
+
+// Records the crowd control that alice's client sends to bob's character (what bob's own client acts on).
+public class RpcLog : MonoBehaviour
+{
+	public readonly List<string> Calls = new List<string>();
+	public readonly List<int> Types = new List<int>();
+
+	[PunRPC]
+	void Sendcc(int viewid, int type, string value)
+	{
+		Types.Add(type);
+		Calls.Add(type + " " + DataConverter.GetInst().d_string(value));
 	}
 }

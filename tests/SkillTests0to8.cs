@@ -7,22 +7,14 @@ public class SkillTests0to8
 
 	// A started match with alice's champion at in-match level 7 (XP as from kills and mobs), skills 0-3 learned once,
 	// no crits (her crit chance 0), and a recorder of the crowd control her client sends to bob's character.
-	static PlayerController Start(Game game, int champion, out PlayerController enemy, out PhotonPlayer bob, out CcSent cc)
+	static PlayerController Start(Game game, int champion, out PlayerController enemy, out PhotonPlayer bob, out RpcLog cc)
 	{
 		PlayerController me = Match.Start(game, champion, 1, out enemy, out bob);
 		me.SendxpFunc(D.e("950"));
 		game.Do("key.btn_sp 0", "key.btn_sp 1", "key.btn_sp 2", "key.btn_sp 3");
 		me.status[3].value[0] = D.e("0");
-		cc = enemy.gameObject.AddComponent<CcSent>();
+		cc = enemy.gameObject.AddComponent<RpcLog>();
 		return me;
-	}
-
-	// What alice's client sends to bob's character as crowd control (RPC Sendcc: view id, ccType, parameter).
-	public class CcSent : MonoBehaviour
-	{
-		public readonly List<int> types = new List<int>();
-		[PunRPC]
-		void Sendcc(int viewid, int value1, string value2, PhotonMessageInfo info) { types.Add(value1); }
 	}
 
 	// bob's hits left alice this much HP (her copy's HP as his client sends it).
@@ -39,18 +31,34 @@ public class SkillTests0to8
 		Engine.Run(0.2f);
 	}
 
+	// Skills on a mob: Leon's knock-up hits it without the silence, his last strike takes 10 % of its missing HP.
+	[Fact]
+	public void LeonsKnockUpAndLastStrikeHitAMob()
+	{
+		using Game game = new Game();
+		PlayerController me = Start(game, 0, out _, out PhotonPlayer bob, out RpcLog cc);
+		MobController mob = GameObject.Find("mob0").GetComponent<MobController>();
+		PhotonStandIn.RpcFrom(bob, mob.view, "Sendi0", "1000" + D.unit[0] + "2000");   // bob's client reports it at 1000 of 2000 HP
+		me.transform.position = mob.transform.position + new Vector3(1, 0, 0);
+		game.Do("key W");
+		Assert.Equal(920.4, D.d_float(mob.status[0].value[0]), 1);   // 50 + 40 % of attack 74
+		Assert.Empty(cc.Types);
+		game.Do("wait 1", "key R");
+		Assert.Equal(662.44, D.d_float(mob.status[0].value[0]), 1);   // 150 + 10 % of its 1079.6 missing HP
+	}
+
 	[Fact]
 	public void LeonsAttackAndSkillsHitBobSilenceHimAndShieldLeon()
 	{
 		using Game game = new Game();
-		PlayerController me = Start(game, 0, out PlayerController bob, out _, out CcSent cc);
+		PlayerController me = Start(game, 0, out PlayerController bob, out _, out RpcLog cc);
 		game.Do("key A");
 		Assert.Equal(526, Match.Hp(bob));   // attack 74 at level 7
 		game.Do("wait 1", "key Q", "wait 1");
 		Assert.Equal(317.2, Match.Hp(bob), 1);   // the spin hits 3 times in its second: 40 + 40 % of attack each
 		game.Do("key W");
 		Assert.Equal(237.6, Match.Hp(bob), 1);   // 50 + 40 % of attack, and silence
-		Assert.Equal(new[] { (int)ccType.type_2 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_2 }, cc.Types);
 		game.Do("wait 1", "key E");
 		Assert.Equal(new[] { bf_type.type_dr }, me.bfList);   // 20 % less damage taken for 3 s
 		Assert.Equal("20", me.bfValueList[0]);
@@ -62,14 +70,14 @@ public class SkillTests0to8
 	public void AriasAttackAndSkillsHitBobHealAriaAndRaiseHerAttack()
 	{
 		using Game game = new Game();
-		PlayerController me = Start(game, 1, out PlayerController bob, out PhotonPlayer bobPlayer, out CcSent cc);
+		PlayerController me = Start(game, 1, out PlayerController bob, out PhotonPlayer bobPlayer, out RpcLog cc);
 		game.Do("key A");
 		Assert.Equal(526, Match.Hp(bob));   // attack 74 at level 7
 		game.Do("wait 1", "key Q", "wait 1");
 		Assert.Equal(452.4, Match.Hp(bob), 1);   // the area hits once: 44 + 40 % of attack, and knocks up
 		game.Do("key W", "wait 0.5");
 		Assert.Equal(367.8, Match.Hp(bob), 1);   // the dash hits: 55 + 40 % of attack, and pushes
-		Assert.Equal(new[] { (int)ccType.type_1, (int)ccType.type_0 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_1, (int)ccType.type_0 }, cc.Types);
 		HurtTo(me, bobPlayer, "100");
 		game.Do("wait 1", "key E");
 		Assert.Equal(199.3, Match.Hp(me), 1);   // heals 66 + 45 % of attack
@@ -83,7 +91,7 @@ public class SkillTests0to8
 	public void KaisAttackAndSkillsHitBobHealKaiAndPullAndSlowBob()
 	{
 		using Game game = new Game();
-		PlayerController me = Start(game, 2, out PlayerController bob, out PhotonPlayer bobPlayer, out CcSent cc);
+		PlayerController me = Start(game, 2, out PlayerController bob, out PhotonPlayer bobPlayer, out RpcLog cc);
 		game.Do("key A");
 		Assert.Equal(526, Match.Hp(bob));   // attack 74 at level 7
 		HurtTo(me, bobPlayer, "100");
@@ -92,19 +100,19 @@ public class SkillTests0to8
 		Assert.Equal(100 + (D.d_float(me.max_value0()) - 100) * 0.1, Match.Hp(me), 1);   // and heals 10 % of the missing HP
 		game.Do("key W");
 		Assert.Equal(460.4, Match.Hp(bob), 1);   // pulls and slows, no damage
-		Assert.Equal(new[] { (int)ccType.type_3, (int)ccType.type_11 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_3, (int)ccType.type_11 }, cc.Types);
 		game.Do("wait 1", "key E");
 		Assert.Equal(373.1, Match.Hp(bob), 1);   // 54 + 45 % of attack, and slows
 		game.Do("wait 1", "key R");
 		Assert.Equal(193.7, Match.Hp(bob), 1);   // 135 + 60 % of attack
-		Assert.Equal(new[] { (int)ccType.type_3, (int)ccType.type_11, (int)ccType.type_11 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_3, (int)ccType.type_11, (int)ccType.type_11 }, cc.Types);
 	}
 
 	[Fact]
 	public void LunasFireHitsBobHarderAfterTheDashOnEveryThirdHitAndInTheUltimate()
 	{
 		using Game game = new Game();
-		PlayerController me = Start(game, 3, out PlayerController bob, out _, out CcSent cc);
+		PlayerController me = Start(game, 3, out PlayerController bob, out _, out RpcLog cc);
 		game.Do("key A");
 		Assert.Equal(526, Match.Hp(bob));   // attack 74 at level 7, the fire flies to bob
 		game.Do("wait 1", "key Q");
@@ -116,7 +124,7 @@ public class SkillTests0to8
 		Assert.DoesNotContain(bf_type.type_c3_s0, me.bfList);
 		game.Do("wait 1", "key W");
 		Assert.Equal(347.6, Match.Hp(bob), 1);   // the shot: 60 + 40 % of attack, and a push
-		Assert.Equal(new[] { (int)ccType.type_0 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_0 }, cc.Types);
 		game.Do("wait 1", "key A");
 		Assert.Equal(261.6, Match.Hp(bob), 1);   // the third hit burns 2 % of bob's 600 HP more (skill 2)
 		game.Do("wait 1", "key R", "wait 1", "key A");
@@ -128,7 +136,7 @@ public class SkillTests0to8
 	public void ZerosShotMarksBobForTheFollowUpDashAndHisSkillsHealSlowAndPush()
 	{
 		using Game game = new Game();
-		PlayerController me = Start(game, 4, out PlayerController bob, out PhotonPlayer bobPlayer, out CcSent cc);
+		PlayerController me = Start(game, 4, out PlayerController bob, out PhotonPlayer bobPlayer, out RpcLog cc);
 		game.Do("key A");
 		Assert.Equal(526, Match.Hp(bob));   // attack 74 at level 7
 		game.Do("wait 1", "key Q");
@@ -145,7 +153,7 @@ public class SkillTests0to8
 		Assert.Equal(293.4, Match.Hp(bob), 1);   // the area: 57 + 45 % of attack, and slows
 		game.Do("wait 1", "key R");
 		Assert.Equal(107.0, Match.Hp(bob), 1);   // 142 + 60 % of attack, and a push
-		Assert.Equal(new[] { (int)ccType.type_11, (int)ccType.type_0 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_11, (int)ccType.type_0 }, cc.Types);
 	}
 
 	[Fact]
@@ -165,7 +173,7 @@ public class SkillTests0to8
 	public void MikasChargeGrenadeAndFlurryHitBobAndTheTimeAcceleratorAddsHisMaxHp()
 	{
 		using Game game = new Game();
-		PlayerController me = Start(game, 5, out PlayerController bob, out _, out CcSent cc);
+		PlayerController me = Start(game, 5, out PlayerController bob, out _, out RpcLog cc);
 		game.Do("key A");
 		Assert.Equal(526, Match.Hp(bob));   // attack 74 at level 7
 		game.Do("wait 1", "key Q");
@@ -177,7 +185,7 @@ public class SkillTests0to8
 		Assert.Equal(376.8, Match.Hp(bob), 1);   // the grenade goes off: 50 + 40 % of attack, and slows
 		game.Do("wait 1", "key E");
 		Assert.Equal(190.2, Match.Hp(bob), 1);   // the flurry always crits: (60 + 45 % of attack) x 2, and slows
-		Assert.Equal(new[] { (int)ccType.type_11, (int)ccType.type_11 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_11, (int)ccType.type_11 }, cc.Types);
 		game.Do("wait 1", "key R");
 		Assert.Contains(bf_type.type_c5_s3, me.bfList);   // 4 attacks add 150 + 60 % of attack, in % of bob's max HP
 		game.Do("wait 1", "key A");
@@ -210,28 +218,28 @@ public class SkillTests0to8
 		Assert.Equal(115.8, Match.Hp(me), 1);   // heals 1 + 20 % of attack
 		game.Do("wait 1", "key W");
 		Assert.Contains(bf_type.type_c5_s1, me.bfList);   // untouchable while spinning
-		game.Do("wait 1");
-		// every 0.3 s of the spin's clip (1 s here), a sixth of 55 + 5 % of Thor's max HP
-		double spin = (55 + D.d_float(me.max_value0()) * 0.05) / 6;
-		Assert.Equal(452.4 - 3 * spin, Match.Hp(bob), 1);
+		game.Do("wait 2");
+		// 7 hits, every 0.3 s of the 2 s spin, each a sixth of 55 + 5 % of Thor's max HP
+		double spin = 7 * (55 + D.d_float(me.max_value0()) * 0.05) / 6;
+		Assert.Equal(452.4 - spin, Match.Hp(bob), 1);
 		game.Do("wait 2", "key E");
-		Assert.Equal(378.4 - 3 * spin, Match.Hp(bob), 1);   // skill 2's shot: the attack's damage
+		Assert.Equal(378.4 - spin, Match.Hp(bob), 1);   // skill 2's shot: the attack's damage
 		game.Do("wait 1", "key R");
-		Assert.Equal(378.4 - 3 * spin, Match.Hp(bob), 1);
+		Assert.Equal(378.4 - spin, Match.Hp(bob), 1);
 		game.Do("wait 5");
-		Assert.Equal(169.0 - 3 * spin, Match.Hp(bob), 1);   // the bomb goes off after 4.9 s: 165 + 60 % of attack
+		Assert.Equal(169.0 - spin, Match.Hp(bob), 1);   // the bomb goes off after 4.9 s: 165 + 60 % of attack
 	}
 
 	[Fact]
 	public void SerasDartsHitAndSilenceBobHerRushSpeedsHerAndHerTrapGoesOffUnderBob()
 	{
 		using Game game = new Game();
-		PlayerController me = Start(game, 7, out PlayerController bob, out _, out CcSent cc);
+		PlayerController me = Start(game, 7, out PlayerController bob, out _, out RpcLog cc);
 		game.Do("key A");
 		Assert.Equal(438.7, Match.Hp(bob), 1);   // attack 74 at level 7, and skill 2 (learned) adds 54 + 45 % of attack
 		game.Do("wait 1", "key Q");
 		Assert.Equal(373.1, Match.Hp(bob), 1);   // the dart: 36 + 40 % of attack, and a silence
-		Assert.Equal(new[] { (int)ccType.type_2 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_2 }, cc.Types);
 		game.Do("key W");
 		Assert.Contains(bf_type.TimedBuff, me.bfList);   // 20 % faster for 3 s
 		game.Do("key R");   // the trap, a third of a unit in front of her: under bob, who stands there
@@ -239,7 +247,7 @@ public class SkillTests0to8
 		Assert.Equal(373.1, Match.Hp(bob), 1);
 		game.Do("wait 1");   // it arms after a second and goes off
 		Assert.Equal(373.1 - 135 - D.d_float(me.max_value0()) * 0.04, Match.Hp(bob), 1);   // 135 + 4 % of Sera's max HP, and slows
-		Assert.Equal(new[] { (int)ccType.type_2, (int)ccType.type_11 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_2, (int)ccType.type_11 }, cc.Types);
 		Assert.Empty(GameObject.FindGameObjectsWithTag("teemo_trap"));
 	}
 
@@ -247,7 +255,7 @@ public class SkillTests0to8
 	public void BellsBoltsAndOrbHitBobAndHerHealsMendHerMoreWhenLow()
 	{
 		using Game game = new Game();
-		PlayerController me = Start(game, 8, out PlayerController bob, out PhotonPlayer bobPlayer, out CcSent cc);
+		PlayerController me = Start(game, 8, out PlayerController bob, out PhotonPlayer bobPlayer, out RpcLog cc);
 		game.Do("key A");
 		Assert.Equal(526, Match.Hp(bob));   // attack 74 at level 7, the bolt flies to bob
 		game.Do("wait 1", "key Q");
@@ -257,7 +265,7 @@ public class SkillTests0to8
 		Assert.Equal(189.6, Match.Hp(me), 1);   // heals 60 + 40 % of attack
 		game.Do("key E");
 		Assert.Equal(343.1, Match.Hp(bob), 1);   // the orb: 72 + 45 % of attack, and a silence
-		Assert.Equal(new[] { (int)ccType.type_2 }, cc.types);
+		Assert.Equal(new[] { (int)ccType.type_2 }, cc.Types);
 		game.Do("key R");
 		Assert.Equal(189.6 + 224.4 * 1.4, Match.Hp(me), 1);   // heals 180 + 60 % of attack, 40 % more at 40 % HP or less
 	}

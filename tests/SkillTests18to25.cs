@@ -156,10 +156,9 @@ public class SkillTests18to25
 		Assert.Equal(60 + atk * 0.45f, Hit(game, enemy, "key E", "wait 1"), 2);  // she blinks behind bob and strikes
 		Assert.Equal(behind.x, me.transform.position.x, 1);
 		Assert.Equal(behind.z, me.transform.position.z, 1);
-		float sphere = Hit(game, enemy, "key R", "wait 2");                      // each pulse of the sphere: a twelfth of 150 + 60 % of attack
-		int pulses = c.sObj[3].GetComponent<Char20SphereHitter>().hitCount;
-		Assert.InRange(pulses, 4, 14);
-		Assert.Equal(pulses * (150 + atk * 0.6f) / 12, sphere, 1);
+		// the sphere pulses 14 times, 0.2 s apart, each a twelfth of 150 + 60 % of attack; then she stands again
+		Assert.Equal(14 * (150 + atk * 0.6f) / 12, Hit(game, enemy, "key R", "wait 3.5"), 1);
+		Assert.Equal(0, me.state);
 	}
 
 	[Fact]
@@ -173,6 +172,16 @@ public class SkillTests18to25
 		game.Do("key A", "wait 1");
 		Assert.True(Match.Hp(enemy) <= 0);
 		Assert.Equal(before.Select(t => t - 15), me.skill.Select(s => s.sTImer));
+	}
+
+	[Fact]
+	public void Char21sDashInsideHerZoneCoolsDownInTwoSeconds()
+	{
+		using Game game = new Game();
+		PlayerController me = Learned(game, 21, out _, out _, out _);
+		game.Do("key W");   // her zone lasts 1 s
+		Program.Do("key Q");
+		Assert.Equal(2, me.skill[0].sTImer - PhotonNetwork.time, 1);
 	}
 
 	[Fact]
@@ -232,10 +241,11 @@ public class SkillTests18to25
 		BobAt(me, enemy, 2);
 		Assert.Equal(54 + atk * 0.45f, Hit(game, enemy, "key E", "wait 0.5"), 2);
 		Assert.Equal("0", D.d_string(c.s2more));
-		float z = me.transform.position.z;
-		game.Do("key R");                                                        // the shadow rises and she runs on
+		BobAt(me, enemy, 5);
+		game.Do("key R", "wait 0.3");                                            // the shadow rises and she runs on
 		Assert.True(c.sObj[3].activeSelf);
-		Assert.NotEqual(z, me.transform.position.z);
+		// the second press: she leaps at bob for (8 + 2 % of attack) % of his max HP
+		Assert.Equal(80 + atk * 0.2f, Hit(game, enemy, "key R", "wait 1"), 2);
 	}
 
 	[Fact]
@@ -352,17 +362,5 @@ public class SkillTests18to25
 		float bullet = 150 + atk * 0.6f;
 		Assert.InRange(volley / bullet, 20, 30);
 		Assert.Equal(System.Math.Round(volley / bullet), volley / bullet, 3);
-	}
-}
-
-// Records the crowd control that alice's client sends to bob's character (what bob's own client acts on).
-public class RpcLog : MonoBehaviour
-{
-	public readonly List<string> Calls = new List<string>();
-
-	[PunRPC]
-	void Sendcc(int viewid, int type, string value)
-	{
-		Calls.Add(type + " " + DataConverter.GetInst().d_string(value));
 	}
 }

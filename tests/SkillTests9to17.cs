@@ -18,17 +18,6 @@ public class SkillTests9to17
 		return me;
 	}
 
-	// What bob's client is told (the RPCs his character receives): crowd control as "type value".
-	class Received : MonoBehaviour
-	{
-		public readonly List<string> cc = new List<string>();
-		[PunRPC]
-		void Sendcc(int viewid, int type, string value)
-		{
-			cc.Add(type + " " + value);
-		}
-	}
-
 	// bob's client reports his HP (Sendi0: current, base, items, runes).
 	static void BobHp(PlayerController enemy, PhotonPlayer bob, int hp)
 	{
@@ -59,13 +48,13 @@ public class SkillTests9to17
 	{
 		using Game game = new Game();
 		PlayerController me = Start(game, 9, out PlayerController enemy, out PhotonPlayer bob);
-		Received got = enemy.gameObject.AddComponent<Received>();
+		RpcLog got = enemy.gameObject.AddComponent<RpcLog>();
 		BobHp(enemy, bob, 5000);
 		Press("A", 0.5f);
 		Assert.Equal(5000 - 74, Match.Hp(enemy));   // attack 74 at level 6
 		Press("Q", 0.5f);   // the blade: 6 % of bob's 5000 HP, and a 1 s slow of 20 %
 		Assert.Equal(5000 - 74 - 300, Match.Hp(enemy));
-		Assert.Equal(new[] { "12 1/20" }, got.cc);
+		Assert.Equal(new[] { "12 1/20" }, got.Calls);
 		Press("E", 0.5f);   // +20 attack for 5 s, and 4 % of alice's own max HP
 		Assert.Equal(20, Buff(me, bf_type.type_c9_s2));
 		float hit = MaxHp(me) * 0.04f;
@@ -102,7 +91,7 @@ public class SkillTests9to17
 		using Game game = new Game();
 		PlayerController me = Start(game, 10, out PlayerController enemy, out PhotonPlayer bob);
 		SkillController c = me.GetComponent<SkillController>();
-		Received got = enemy.gameObject.AddComponent<Received>();
+		RpcLog got = enemy.gameObject.AddComponent<RpcLog>();
 		BobHp(enemy, bob, 5000);
 		float hp = 5000;
 		hp -= Attack(me);
@@ -117,7 +106,7 @@ public class SkillTests9to17
 			Assert.Equal(i == 2, c.skill0StackEffect.activeSelf);
 			Engine.Run(7.5f);   // the level-1 cooldown of 8 s
 		}
-		Assert.Equal(new[] { "2 " }, got.cc);
+		Assert.Equal(new[] { "2 " }, got.Calls);
 		// skill 1: a wall glides 2 units ahead and stands for 4 s
 		Vector3 ahead = me.transform.position + me.transform.forward * 2;
 		Press("W", 1);
@@ -141,7 +130,7 @@ public class SkillTests9to17
 		Press("R", 1);
 		Assert.True(Vector3.Distance(behind, me.transform.position) < 0.1f);
 		Assert.Equal(hp, Match.Hp(enemy), 2);
-		Assert.Equal(new[] { "2 ", "2 4", "2 4", "2 -10" }, got.cc);
+		Assert.Equal(new[] { "2 ", "2 4", "2 4", "2 -10" }, got.Calls);
 	}
 
 	[Fact]
@@ -166,11 +155,11 @@ public class SkillTests9to17
 		Assert.Equal(0, Buff(me, bf_type.type_c5_s1));
 		Assert.Contains(bf_type.type_c5_s1, me.bfList);
 		Engine.Run(1);
-		// skill 1: damage reduction for 4 s and a heal of 55 + 40 % of attack
+		// skill 1: damage reduction for 4 s and, each second of it, a heal of 55 + 40 % of attack
 		float mine = Match.Hp(me);
-		Press("W", 1);
+		Press("W", 2);
 		Assert.Equal(1, Buff(me, bf_type.type_dr));
-		Assert.Equal(mine + 55 + Attack(me) * 0.4f, Match.Hp(me), 2);
+		Assert.Equal(mine + 2 * (55 + Attack(me) * 0.4f), Match.Hp(me), 2);
 		// skill 2: for 5 s each attack adds 66 + 45 % of attack
 		Press("E", 0.5f);
 		Assert.Contains(bf_type.type_c11_s2, me.bfList);
@@ -192,7 +181,7 @@ public class SkillTests9to17
 	{
 		using Game game = new Game();
 		PlayerController me = Start(game, 12, out PlayerController enemy, out PhotonPlayer bob);
-		Received got = enemy.gameObject.AddComponent<Received>();
+		RpcLog got = enemy.gameObject.AddComponent<RpcLog>();
 		BobHp(enemy, bob, 5000);
 		float hp = 5000 - Attack(me);
 		Press("A", 0.5f);
@@ -215,7 +204,7 @@ public class SkillTests9to17
 		hp -= 54 + Attack(me) * 0.45f;
 		Engine.Run(0.7f);
 		Assert.Equal(hp, Match.Hp(enemy), 2);
-		Assert.Equal(new[] { "12 1/20" }, got.cc);
+		Assert.Equal(new[] { "12 1/20" }, got.Calls);
 		// skill 3: a homing shot leaves a blast on bob that goes off 1.3 s later: 135 + 60 % of attack, knock-up and slow
 		BobAt(enemy, me.transform.position + me.transform.forward * 2, 0);
 		hp -= 135 + Attack(me) * 0.6f;
@@ -223,7 +212,7 @@ public class SkillTests9to17
 		Assert.Equal(hp + 135 + Attack(me) * 0.6f, Match.Hp(enemy), 2);
 		Engine.Run(0.5f);
 		Assert.Equal(hp, Match.Hp(enemy), 2);
-		Assert.Equal(new[] { "12 1/20", "2 ", "12 1.5/30" }, got.cc);
+		Assert.Equal(new[] { "12 1/20", "2 ", "12 1.5/30" }, got.Calls);
 	}
 
 	[Fact]
@@ -232,7 +221,7 @@ public class SkillTests9to17
 		using Game game = new Game();
 		PlayerController me = Start(game, 13, out PlayerController enemy, out PhotonPlayer bob);
 		SkillController3 c = me.GetComponent<SkillController3>();
-		Received got = enemy.gameObject.AddComponent<Received>();
+		RpcLog got = enemy.gameObject.AddComponent<RpcLog>();
 		BobHp(enemy, bob, 5000);
 		float hp = 5000 - Attack(me);
 		Press("A", 0.5f);
@@ -245,7 +234,7 @@ public class SkillTests9to17
 		hp -= 72 + Attack(me) * 0.45f;
 		Press("E", 0.5f);
 		Assert.Equal(hp, Match.Hp(enemy), 2);
-		Assert.Equal(new[] { "12 1/20" }, got.cc);
+		Assert.Equal(new[] { "12 1/20" }, got.Calls);
 		// skill 1: a shadow walks 3.5 units ahead; pressed again, alice swaps places with it
 		Vector3 ahead = me.transform.position + me.transform.forward * 3.5f;
 		Press("W", 1);
@@ -274,7 +263,7 @@ public class SkillTests9to17
 	{
 		using Game game = new Game();
 		PlayerController me = Start(game, 14, out PlayerController enemy, out PhotonPlayer bob);
-		Received got = enemy.gameObject.AddComponent<Received>();
+		RpcLog got = enemy.gameObject.AddComponent<RpcLog>();
 		BobHp(enemy, bob, 5000);
 		float hp = 5000 - Attack(me);
 		Press("A", 1);   // the attack is a homing sword
@@ -296,7 +285,7 @@ public class SkillTests9to17
 		hp -= 142 + Attack(me) * 0.6f;
 		Press("R", 2);
 		Assert.Equal(hp, Match.Hp(enemy), 2);
-		Assert.Empty(got.cc);
+		Assert.Empty(got.Calls);
 	}
 
 	[Fact]
@@ -304,7 +293,7 @@ public class SkillTests9to17
 	{
 		using Game game = new Game();
 		PlayerController me = Start(game, 15, out PlayerController enemy, out PhotonPlayer bob);
-		Received got = enemy.gameObject.AddComponent<Received>();
+		RpcLog got = enemy.gameObject.AddComponent<RpcLog>();
 		BobHp(enemy, bob, 5000);
 		float hp = 5000 - Attack(me);
 		Press("A", 0.5f);
@@ -316,13 +305,13 @@ public class SkillTests9to17
 			Press("Q", 1);
 			Assert.Equal(hp, Match.Hp(enemy), 2);
 		}
-		Assert.Equal(new[] { "2 7" }, got.cc);
+		Assert.Equal(new[] { "2 7" }, got.Calls);
 		// skill 1: a stunning blow around her for 50 + 40 % of attack
 		BobAt(enemy, me.transform.position + me.transform.forward, 0);
 		hp = Match.Hp(enemy) - 50 - Attack(me) * 0.4f;
 		Press("W", 0.5f);
 		Assert.Equal(hp, Match.Hp(enemy), 2);
-		Assert.Equal("5 1", got.cc.Last());
+		Assert.Equal("5 1", got.Calls.Last());
 		// skill 2: a dash that heals her 60 + 45 % of attack
 		float mine = Match.Hp(me) + 60 + Attack(me) * 0.45f;
 		Press("E", 0.5f);
@@ -345,7 +334,7 @@ public class SkillTests9to17
 	{
 		using Game game = new Game();
 		PlayerController me = Start(game, 16, out PlayerController enemy, out PhotonPlayer bob);
-		Received got = enemy.gameObject.AddComponent<Received>();
+		RpcLog got = enemy.gameObject.AddComponent<RpcLog>();
 		BobHp(enemy, bob, 5000);
 		float hp = 5000 - Attack(me);
 		Press("A", 1);   // the attack is a bolt
@@ -365,7 +354,7 @@ public class SkillTests9to17
 		hp -= 66 + Attack(me) * 0.45f;
 		Press("E", 1);
 		Assert.Equal(hp, Match.Hp(enemy), 2);
-		Assert.Equal(new[] { "6 1" }, got.cc);
+		Assert.Equal(new[] { "6 1" }, got.Calls);
 		// skill 3: a dash, then two more within 10 s, each sending a homing bolt at everyone within 3 units: 165 + 60 % of attack
 		for (int i = 0; i < 3; i++) {
 			BobAt(enemy, me.transform.position + me.transform.forward, 0);

@@ -88,6 +88,18 @@ namespace UnityEngine
 
 	// No animator controller asset exists: the current state is what Play set (initially "idle"). A state other than "idle"
 	// or "run" returns to "idle" after ClipLength seconds, as a one-shot clip with an exit transition would.
+	// An animator controller asset: for each state the start names, its clip's length and the state that follows when the
+	// clip ends (the state itself for a loop). Other states last Animator.ClipLength and go back to idle; idle and run loop.
+	public class RuntimeAnimatorController : Object
+	{
+		internal readonly Dictionary<string, KeyValuePair<float, string>> states = new Dictionary<string, KeyValuePair<float, string>>();
+		public RuntimeAnimatorController State(string name, float length, string next = "idle")
+		{
+			states[name] = new KeyValuePair<float, string>(length, next);
+			return this;
+		}
+	}
+
 	public class Animator : Behaviour
 	{
 		public const float ClipLength = 1f;
@@ -95,6 +107,7 @@ namespace UnityEngine
 		double since;
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
 		// As Unity's Play(name): playing the current state again does not restart it.
 		public void Play(string stateName)
@@ -102,15 +115,21 @@ namespace UnityEngine
 			GetCurrentAnimatorStateInfo(0);
 			if (state != stateName) { state = stateName; since = Engine.now; }
 		}
+		KeyValuePair<float, string> Clip(string name)
+		{
+			KeyValuePair<float, string> clip;
+			if (runtimeAnimatorController != null && runtimeAnimatorController.states.TryGetValue(name, out clip)) return clip;
+			return new KeyValuePair<float, string>(ClipLength, name == "idle" || name == "run" ? name : "idle");
+		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			float elapsed = (float)(Engine.now - since);
-			if (state != "idle" && state != "run" && elapsed >= ClipLength - 1e-5f) { state = "idle"; since += ClipLength; elapsed = (float)(Engine.now - since); }
+			KeyValuePair<float, string> clip = Clip(state);
+			while (clip.Value != state && Engine.now - since >= clip.Key - 1e-5f) { since += clip.Key; state = clip.Value; clip = Clip(state); }
 			AnimatorStateInfo info = new AnimatorStateInfo();
 			info.nameHash = info.fullPathHash = StringToHash("Base Layer." + state);
 			info.shortNameHash = StringToHash(state);
-			info.length = ClipLength;
-			info.normalizedTime = elapsed / ClipLength;
+			info.length = clip.Key;
+			info.normalizedTime = (float)(Engine.now - since) / clip.Key;
 			return info;
 		}
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }

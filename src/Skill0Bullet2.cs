@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 
 /// <summary>
 /// Character 22's skill 0 wave when not mounted (CharacterSkills2.SendSkill_0 takes it from pool[0]
@@ -29,49 +28,17 @@ public class Skill0Bullet2 : MonoBehaviour {
 			// Team 0 is hostile to everyone; otherwise only other teams are hit.
 			if(coll.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.GetComponent<PlayerController>().team) {
 				hitList.Add(coll.gameObject);
-				string damage = damageValue();
+				string damage = SkillRow.Damage(p_22.p_ctr, 0);
 				string dealt = coll.GetComponent<PlayerController>().SendHitFunc(coll.GetComponent<PlayerController>().view.viewID, damage, 1, p_22.p_ctr.apply3());
-				heal(dealt);
+				SkillRow.Heal(p_22.p_ctr, dealt);
 				coll.GetComponent<PlayerController>().SendHitSoundFunc(coll.GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32(p_22.p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
 			}
 		}else if(coll.CompareTag("Object")) {
 			hitList.Add(coll.gameObject);
-			string damage = damageValue();
+			string damage = SkillRow.Damage(p_22.p_ctr, 0);
 			string dealt = coll.GetComponent<MobController>().SendHitFunc(coll.GetComponent<MobController>().view.viewID, damage, p_22.p_ctr.apply3());
-			heal(dealt);
+			SkillRow.Heal(p_22.p_ctr, dealt);
 			coll.GetComponent<MobController>().SendHitSoundFunc(coll.GetComponent<MobController>().view.viewID, System.Convert.ToInt32(p_22.p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
-		}
-	}
-
-	/// <summary>
-	/// A skill table cell holds one value per skill level separated by commas, picked by the 1-based
-	/// level in sManager[index], or one value for every level.
-	/// </summary>
-	float svValue(string cell, int index) {
-		string[] list = Regex.Split(DataConverter.GetInst().d_string(cell), ",");
-		if(list.GetLength(0) > 1) {
-			return System.Convert.ToSingle(list[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
-		}
-		return System.Convert.ToSingle(list[0]);
-	}
-
-	/// <summary>
-	/// Skill 0 damage: sv0[0] plus status[1] times sv1[0] percent (20 + 150 * 40 * 0.01 = 80).
-	/// </summary>
-	string damageValue() {
-		int index = 0;
-		float value0 = svValue(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index], index);
-		float value1 = svValue(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index], index);
-		return DataConverter.GetInst().e(value0 + DataConverter.GetInst().d_float(p_22.p_ctr.status[1].value[0]) * value1 * 0.01f);
-	}
-
-	void heal(string dealt) {
-		// An empty result means no damage was dealt, so nothing is healed.
-		if(dealt.Length > 0) {
-			float value = DataConverter.GetInst().d_float(dealt) * DataConverter.GetInst().d_float(p_22.p_ctr.status[6].value[0]) / 100f;
-			if(value > 0) {
-				p_22.p_ctr.SendHealFunc(p_22.p_ctr.view.viewID, DataConverter.GetInst().e(value));
-			}
 		}
 	}
 

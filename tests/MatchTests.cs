@@ -320,7 +320,7 @@ public class MatchTests
 		WalkInto(me, coins[0].transform.position);
 		Engine.Run(0.5f);
 		Assert.Equal(6, DataConverter.GetInst().d_int(me.GameInfo[2]));   // 3 coins of 2
-		Assert.Empty(GameManager.GetInst().crList.Where(c => c.gameObject.activeSelf));
+		Assert.DoesNotContain(GameManager.GetInst().crList, c => c.gameObject.activeSelf);
 		game.Do("wait 31");
 		Assert.False(Feed.list[0].gameObject.activeSelf);   // the row expires after 30 s
 	}

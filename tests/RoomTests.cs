@@ -277,17 +277,22 @@ public class RoomTests
 		Assert.Equal("점수판(1)", Manager.eLabel.text);
 	}
 
-	[Fact]
-	public void TheFirstTeamToTheEndScoreWinsAndTheRecordIsStored()
+	// alice's room with Bob, started; Bob's team reaches the end score, 30.
+	static void Finished(Game game)
 	{
-		using Game game = new Game();
 		Lobby(game);
 		CreateRoom(game);
 		PlayerController bob = Join("Bob");
 		game.Do("GameManager.sBtn_excute", "wait 16");
 		PhotonStandIn.RpcFrom(bob.view.owner, bob.view, "SendCR", "30");
 		game.Do("wait 1");
+	}
 
+	[Fact]
+	public void TheFirstTeamToTheEndScoreWinsAndTheRecordIsStored()
+	{
+		using Game game = new Game();
+		Finished(game);
 		ReportManager result = Game.Get<ReportManager>();
 		Assert.Equal(roomState.End, Manager.roomState);
 		Assert.True(result.obj[0].activeSelf);
@@ -303,12 +308,7 @@ public class RoomTests
 	public void ReportingAPlayerOnTheResultScreenGreysTheirButton()
 	{
 		using Game game = new Game();
-		Lobby(game);
-		CreateRoom(game);
-		PlayerController bob = Join("Bob");
-		game.Do("GameManager.sBtn_excute", "wait 16");
-		PhotonStandIn.RpcFrom(bob.view.owner, bob.view, "SendCR", "30");
-		game.Do("wait 1");
+		Finished(game);
 		ReportManager result = Game.Get<ReportManager>();
 		result.rList[0].reportOpen();
 		Assert.Equal(Color.red, result.rList[0].btnLabel[0].color);

@@ -3,13 +3,13 @@ using UnityEngine;
 
 public class LoginTests
 {
-	public static void SignUp(Game game, string id, string password, string nickname)
+	internal static void SignUp(Game game, string id, string password, string nickname)
 	{
 		game.Do("LoginScreen.btn_open", "LoginScreen.rgInput[0] = " + id, "LoginScreen.rgInput[1] = " + password,
 			"LoginScreen.rgInput[2] = " + password, "LoginScreen.rgInput[3] = " + nickname, "LoginScreen.btn_rg");
 	}
 
-	public static void LogIn(Game game, string id, string password)
+	internal static void LogIn(Game game, string id, string password)
 	{
 		game.Do("LoginScreen.lgInput[0] = " + id, "LoginScreen.lgInput[1] = " + password, "LoginScreen.btn_lg");
 	}

@@ -1,4 +1,4 @@
-// A started match for the skill tests: alice with the champion under test in her own room, and bob, a second client added
+// A started match for the match and skill tests: alice with the champion under test in her own room, and bob, a second client added
 // through the Photon stand-in, with his champion one unit beside her; alice starts and the countdown runs as in the game.
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +9,18 @@ public static class Match
 
 	public static PlayerController Start(Game game, int champion, int enemyChampion, out PlayerController enemy, out PhotonPlayer bob)
 	{
+		PlayerController me = EnterRoom(game, champion, enemyChampion, out enemy, out bob);
+		Begin(game);
+		// bob's client streams his character's state, position and yaw (p_sync): one unit in front of alice.
+		PhotonStandIn.QueueSerialized(enemy.view, 0, me.transform.position + me.transform.forward, 0f);
+		Engine.Run(0.2f);
+		return me;
+	}
+
+	// Up to the room before the start: alice's character spawned, bob's joined; his client sends what his own copy sets up
+	// (PlayerController.initi: HP 600 of 600, skin 0, LP 0).
+	public static PlayerController EnterRoom(Game game, int champion, int enemyChampion, out PlayerController enemy, out PhotonPlayer bob)
+	{
 		game.Do("LoginScreen.btn_open", "LoginScreen.rgInput[0] = alice", "LoginScreen.rgInput[1] = pw", "LoginScreen.rgInput[2] = pw",
 			"LoginScreen.rgInput[3] = 앨리스", "LoginScreen.btn_rg", "LoginScreen.lgInput[0] = alice", "LoginScreen.lgInput[1] = pw",
 			"LoginScreen.btn_lg", "wait 1", "ch_mg.select " + champion, "roomlist.nameInput = 방", "roomlist.createRoom", "wait 1");
@@ -18,13 +30,14 @@ public static class Match
 		PhotonStandIn.RpcFrom(bob, enemy.view, "Sendi0", "600" + U + "600" + U + "0" + U + "0");
 		PhotonStandIn.RpcFrom(bob, enemy.view, "SendSkin", "0");
 		PhotonStandIn.RpcFrom(bob, enemy.view, "SendLP", "0");
+		return GameManager.GetInst().LocalPlayerController;
+	}
+
+	// alice presses start, and the 5 s player check and the countdown run as in the game.
+	public static void Begin(Game game)
+	{
 		game.Do("GameManager.sBtn_excute", "wait 6");
 		Engine.RunUntil(() => GameManager.GetInst().roomState == roomState.Playing, 30);
-		PlayerController me = GameManager.GetInst().LocalPlayerController;
-		// bob's client streams his character's state, position and yaw (p_sync): one unit in front of alice.
-		PhotonStandIn.QueueSerialized(enemy.view, 0, me.transform.position + me.transform.forward, 0f);
-		Engine.Run(0.2f);
-		return me;
 	}
 
 	public static float Hp(PlayerController p)

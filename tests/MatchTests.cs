@@ -6,29 +6,12 @@ public class MatchTests
 	static string U { get { return DataConverter.GetInst().unit[0]; } }
 
 	// A started match: alice (champion 0) in her own room with bob (champion 1 unless told), a second client added through the
-	// Photon stand-in, who sends what his own copy sets up (PlayerController.initi: HP 600 of 600, skin 0, LP 0); alice
-	// presses start, and the 5 s player check and the countdown run as in the game.
+	// Photon stand-in, three units beside her.
 	static PlayerController StartMatch(Game game, out PlayerController enemy, out PhotonPlayer bob, int bobsChampion = 1)
 	{
-		PlayerController me = EnterRoom(game, out enemy, out bob, bobsChampion);
-		game.Do("GameManager.sBtn_excute", "wait 6");
-		Engine.RunUntil(() => GameManager.GetInst().roomState == roomState.Playing, 30);
+		PlayerController me = Match.EnterRoom(game, 0, bobsChampion, out enemy, out bob);
+		Match.Begin(game);
 		return me;
-	}
-
-	// Up to the room before the start: alice's character spawned, bob's joined.
-	static PlayerController EnterRoom(Game game, out PlayerController enemy, out PhotonPlayer bob, int bobsChampion = 1)
-	{
-		game.Do("LoginScreen.btn_open", "LoginScreen.rgInput[0] = alice", "LoginScreen.rgInput[1] = pw", "LoginScreen.rgInput[2] = pw",
-			"LoginScreen.rgInput[3] = 앨리스", "LoginScreen.btn_rg", "LoginScreen.lgInput[0] = alice", "LoginScreen.lgInput[1] = pw",
-			"LoginScreen.btn_lg", "wait 1", "ch_mg.select 0", "roomlist.nameInput = 방", "roomlist.createRoom", "wait 1");
-		bob = PhotonStandIn.AddPlayer("bob");
-		enemy = PhotonStandIn.InstantiateFor(bob, "ch_" + bobsChampion, new Vector3(3, 0, 0), Quaternion.identity).GetComponent<PlayerController>();
-		game.Do("wait 1");
-		PhotonStandIn.RpcFrom(bob, enemy.view, "Sendi0", "600" + U + "600" + U + "0" + U + "0");
-		PhotonStandIn.RpcFrom(bob, enemy.view, "SendSkin", "0");
-		PhotonStandIn.RpcFrom(bob, enemy.view, "SendLP", "0");
-		return GameManager.GetInst().LocalPlayerController;
 	}
 
 	// Holds a key for that many seconds of game time.
@@ -214,7 +197,7 @@ public class MatchTests
 	public void ThePotionNeedsAStartedMatchEnoughPointsAndItsCooldown()
 	{
 		using Game game = new Game();
-		PlayerController me = EnterRoom(game, out _, out _);
+		PlayerController me = Match.EnterRoom(game, 0, 1, out _, out _);
 		game.Do("key.hBtn");
 		Assert.Equal("게임시작시 사용 가능", Game.Get<msg_mg>().detailLabel.text);
 		game.Do("GameManager.sBtn_excute", "wait 6");
@@ -284,7 +267,7 @@ public class MatchTests
 	public void ThePortalWorksOnlyInTheMatchAndEveryThirtySeconds()
 	{
 		using Game game = new Game();
-		PlayerController me = EnterRoom(game, out _, out _);
+		PlayerController me = Match.EnterRoom(game, 0, 1, out _, out _);
 		game.Do("wait 1");
 		me.portalMove(1);
 		Assert.Equal("전투중 이용 가능", Game.Get<msg_mg>().detailLabel.text);

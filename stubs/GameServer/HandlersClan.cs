@@ -14,10 +14,13 @@ namespace GameServer
 		Clan ClanOf(Account a) { return State.FindClan(a.Clan); }
 		static ClanMember MemberOf(Clan c, Account a) { return c.Members.Find(m => m.Account == a); }
 
-		// The common checks of the leader's commands with a target nickname (66, 71, 76).
-		List<string[]> LeaderCheck(Account a, string nick, out Clan c)
+		// The common checks of the leader's commands with a target nickname (66, 71, 76): cred, i3 nickname.
+		List<string[]> LeaderCheck(Dictionary<string, string> f, out Account a, out string nick, out Clan c)
 		{
 			c = null;
+			nick = F(f, "i3");
+			a = Auth(f);
+			if (a == null) return Code("fail");
 			if (nick.Length == 0) return Code("target");
 			c = ClanOf(a);
 			if (c == null) return Code("noClan");
@@ -80,11 +83,10 @@ namespace GameServer
 			// invite (already invited), full, ok.
 			handlers[66] = f =>
 			{
-				Account a = Auth(f);
-				if (a == null) return Code("fail");
-				string nick = F(f, "i3");
+				Account a;
+				string nick;
 				Clan c;
-				List<string[]> fail = LeaderCheck(a, nick, out c);
+				List<string[]> fail = LeaderCheck(f, out a, out nick, out c);
 				if (fail != null) return fail;
 				Account t = State.FindNick(nick);
 				if (t == null) return Code("noexist");
@@ -143,11 +145,10 @@ namespace GameServer
 			// 71: cred, i3 nickname: target, noClan, noMaster, me, noexist (not a member), ok.
 			handlers[71] = f =>
 			{
-				Account a = Auth(f);
-				if (a == null) return Code("fail");
-				string nick = F(f, "i3");
+				Account a;
+				string nick;
 				Clan c;
-				List<string[]> fail = LeaderCheck(a, nick, out c);
+				List<string[]> fail = LeaderCheck(f, out a, out nick, out c);
 				if (fail != null) return fail;
 				ClanMember m = c.Members.Find(x => x.Account.Nickname == nick);
 				if (m == null) return Code("noexist");
@@ -210,11 +211,10 @@ namespace GameServer
 			// target leads, the old leader becomes a manager).
 			handlers[76] = f =>
 			{
-				Account a = Auth(f);
-				if (a == null) return Code("fail");
-				string nick = F(f, "i3");
+				Account a;
+				string nick;
 				Clan c;
-				List<string[]> fail = LeaderCheck(a, nick, out c);
+				List<string[]> fail = LeaderCheck(f, out a, out nick, out c);
 				if (fail != null) return fail;
 				ClanMember m = c.Members.Find(x => x.Account.Nickname == nick);
 				if (m == null) return Code("noexist");

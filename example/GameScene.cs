@@ -202,12 +202,13 @@ public static class GameScene
 			objects.Add(go);
 		}
 		// GameManager's RPCs (gStart, chatStore, StoreRoomInfo, ...) go through the scene view on its object.
-		Scene[typeof(GameManager)].gameObject.AddComponent<PhotonView>();
-		((GameManager)Scene[typeof(GameManager)]).chObj = CharacterPrefabs();
+		GameManager game = (GameManager)Scene[typeof(GameManager)];
+		game.gameObject.AddComponent<PhotonView>();
+		game.chObj = CharacterPrefabs();
 		// The team coin total that ends a match (GameManager.updateScore0 -> ReportManager.rsOpen2): the start's choice.
-		((GameManager)Scene[typeof(GameManager)]).endScore = "30";
+		game.endScore = "30";
 		// The countdown from the start (gStart) to the battle, in seconds: the start's choice (messages at <=10 and <=5 s).
-		((GameManager)Scene[typeof(GameManager)]).wTime = 10;
+		game.wTime = 10;
 		foreach (KeyValuePair<Type, Component> entry in Scene)
 			Fill(entry.Value, entry.Value.transform, 0);
 		// The RP top-up popup: a scene object, though its field's name is one SetByCode leaves empty elsewhere.
@@ -216,7 +217,6 @@ public static class GameScene
 		// The joystick's thumb is the direction the player walks in (key.rotObj[1], read by PlayerController.FixedUpdate).
 		((UIJoystick)Scene[typeof(UIJoystick)]).target = ((key)Scene[typeof(key)]).rotObj[1];
 		// The crowd-control border over the screen starts unseen; its fade (GameManager.ccBorderTA) is the tween on it.
-		GameManager game = (GameManager)Scene[typeof(GameManager)];
 		game.ccBorder.alpha = 0;
 		game.ccBorderTA = game.ccBorder.gameObject.AddComponent<TweenAlpha>();
 		game.ccBorderTA.enabled = false;
@@ -525,14 +525,14 @@ public static class GameScene
 	// pickups, a map buff, a fog zone, the ground, the main camera and the mobs.
 	static void MatchPlaces()
 	{
+		GameManager game = (GameManager)Scene[typeof(GameManager)];
 		Trigger(new GameObject("store"), "Store", new Vector3(0, 0, 30), 4);
 		// The stacking penalty by how many copies of an item the 6 bag slots hold: one counts fully, each more 10 % less.
-		((GameManager)Scene[typeof(GameManager)]).dupPanelty = new[] { 0f, 1f, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f };
-		GameObject[] portals = ((GameManager)Scene[typeof(GameManager)]).portalObj;
-		Trigger(portals[0], "portal", new Vector3(-30, 0, 0), 1);
-		Trigger(portals[1], "portal", new Vector3(30, 0, 0), 1);
+		game.dupPanelty = new[] { 0f, 1f, 0.9f, 0.8f, 0.7f, 0.6f, 0.5f };
+		Trigger(game.portalObj[0], "portal", new Vector3(-30, 0, 0), 1);
+		Trigger(game.portalObj[1], "portal", new Vector3(30, 0, 0), 1);
 		// Each dropped coin (GameManager.crList) is picked up by touching its child tagged "Core".
-		foreach (CapturePoint coin in ((GameManager)Scene[typeof(GameManager)]).crList) {
+		foreach (CapturePoint coin in game.crList) {
 			Trigger(Child("core", coin.transform), "Core", coin.transform.position, 0.5f);
 			coin.gameObject.SetActive(false);
 		}

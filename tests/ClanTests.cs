@@ -47,13 +47,19 @@ public class ClanTests
 		return game;
 	}
 
+	// Bob (level 5) founds "Wolves" and invites Alice.
+	static void BobInvitesAlice(Game game)
+	{
+		Account(game, "bob", "Bob", Lv5);
+		Other(game, "bob", 65, "Wolves");
+		Other(game, "bob", 66, "Alice");
+	}
+
 	// Bob leads "Wolves" with Alice as a member; the clan panel is open.
 	static Game AliceInBobsClan()
 	{
 		Game game = AliceInLobby();
-		Account(game, "bob", "Bob", Lv5);
-		Other(game, "bob", 65, "Wolves");
-		Other(game, "bob", 66, "Alice");
+		BobInvitesAlice(game);
 		Other(game, "alice", 67, "Wolves");
 		game.Do("clan.myClanInfo");
 		return game;
@@ -74,9 +80,7 @@ public class ClanTests
 	public void WithoutAClanThePanelListsThePendingInvitations()
 	{
 		using Game game = AliceInLobby();
-		Account(game, "bob", "Bob", Lv5);
-		Other(game, "bob", 65, "Wolves");
-		Other(game, "bob", 66, "Alice");
+		BobInvitesAlice(game);
 
 		game.Do("clan.myClanInfo");
 		Assert.True(Clan.obj[0].activeSelf);
@@ -143,9 +147,7 @@ public class ClanTests
 	public void AcceptingAnInvitationJoinsTheClan()
 	{
 		using Game game = AliceInLobby();
-		Account(game, "bob", "Bob", Lv5);
-		Other(game, "bob", 65, "Wolves");
-		Other(game, "bob", 66, "Alice");
+		BobInvitesAlice(game);
 		game.Do("clan.myClanInfo", "clan_invite_list.btn_ok");
 		Assert.Equal("클랜에 가입했습니다.", Game.Banner);
 		Assert.True(Clan.obj[1].activeSelf);
@@ -157,9 +159,7 @@ public class ClanTests
 	public void RejectingAnInvitationRemovesIt()
 	{
 		using Game game = AliceInLobby();
-		Account(game, "bob", "Bob", Lv5);
-		Other(game, "bob", 65, "Wolves");
-		Other(game, "bob", 66, "Alice");
+		BobInvitesAlice(game);
 		game.Do("clan.myClanInfo", "clan_invite_list.btn_reject");
 		Assert.Equal("클랜 초대를 거절했습니다.", Game.Banner);
 		Assert.True(Clan.obj[0].activeSelf);
@@ -361,9 +361,7 @@ public class ClanTests
 	public void AcceptingIsRefusedWhenTheInvitingClanIsFull()
 	{
 		using Game game = AliceInLobby();
-		Account(game, "bob", "Bob", Lv5);
-		Other(game, "bob", 65, "Wolves");
-		Other(game, "bob", 66, "Alice");
+		BobInvitesAlice(game);
 		for (int i = 0; i < 9; i++) {
 			Account(game, "m" + i, "M" + i);
 			Other(game, "bob", 66, "M" + i);

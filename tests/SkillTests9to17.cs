@@ -1,5 +1,4 @@
 // Characters 9 to 17 in a started match: each one's basic attack and skills 0-3 fired at bob, and the rules they rest on.
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 

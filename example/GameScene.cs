@@ -56,7 +56,8 @@ public static class GameScene
 		"adpop.obj", "rTime.obj[1]", "rTime.r_obj[1]", "ReportManager.obj[0]",
 		"GameManager.plObj[0]", "GameManager.entryPanel",
 		// Pooled prefabs saved inactive: their pool activates each copy once, so OnEnable arms its timed blast once.
-		"GameManager.addParticle[7]", "GameManager.addParticle[10]", "GameManager.addParticle[15]", "GameManager.addParticle[16]" };
+		"GameManager.addParticle[7]", "GameManager.addParticle[10]", "GameManager.addParticle[15]", "GameManager.addParticle[16]",
+		"GameManager.addParticle[46]" };
 
 	// Inspector objects that the code instantiates or looks components up on: the components they carry, by "Class.field".
 	static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]> {

@@ -345,9 +345,7 @@ public class SkillTests18to25
 		Assert.Equal(2 * atk, Hit(game, enemy, "key A", "wait 1"), 2);
 		Assert.False(c.passive);
 		BobAt(me, enemy, 2);
-		// the shell bursts on bob for 50 + 40 % of attack; a shell new to the pool bursts twice (its creation and its
-		// hand-out each schedule the burst, and deactivation cancels neither)
-		Assert.Equal(2 * (50 + atk * 0.4f), Hit(game, enemy, "key W", "wait 1"), 2);
+		Assert.Equal(50 + atk * 0.4f, Hit(game, enemy, "key W", "wait 1"), 2);   // the shell bursts once on bob: 50 + 40 % of attack
 		Vector3 start = me.transform.position;
 		Assert.Equal(0, Hit(game, enemy, "key E", "wait 0.3"));                  // the dash
 		Assert.True(Vector3.Distance(start, me.transform.position) > 1);

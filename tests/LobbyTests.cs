@@ -229,10 +229,9 @@ public class LobbyTests
 	[Fact]
 	public void AWatchedAdClaimsTheExplorationReward()
 	{
-		using Game game = InLobby(setUp: a => Advertisement.StandInReady = true);
+		using Game game = InLobby();
 		rTime rt = Game.Get<rTime>();
 		Assert.True(rt.obj[0].activeSelf);
-		Advertisement.StandInResult = ShowResult.Finished;
 		game.Do("rTime.onad");
 		GameServer.Item found = Alice(game).Items.Single();
 		Assert.Equal("1", found.Kind);
@@ -246,7 +245,8 @@ public class LobbyTests
 	[Fact]
 	public void ASkippedAdFindsNothing()
 	{
-		using Game game = InLobby(setUp: a => Advertisement.StandInReady = true);
+		using Game game = InLobby();
+		Advertisement.StandInResult = ShowResult.Skipped;
 		game.Do("rTime.onad");
 		Assert.Equal("아무것도 발견하지 못했습니다.[sub]1", Game.Banner);
 		Assert.Empty(Alice(game).Items);
@@ -255,7 +255,7 @@ public class LobbyTests
 	[Fact]
 	public void WhileExploringTheClaimWaitsForTheCountdown()
 	{
-		using Game game = InLobby(setUp: a => a.NextRewardAt = now.AddSeconds(60));
+		using Game game = InLobby(setUp: a => { a.NextRewardAt = now.AddSeconds(60); Advertisement.StandInReady = false; });
 		rTime rt = Game.Get<rTime>();
 		Assert.Equal("휴식중", rt.timeLabel.text);
 		game.Do("rTime.onad");
@@ -271,8 +271,7 @@ public class LobbyTests
 	[Fact]
 	public void ARewardTakenElsewhereShowsNothingFoundYet()
 	{
-		using Game game = InLobby(setUp: a => Advertisement.StandInReady = true);
-		Advertisement.StandInResult = ShowResult.Finished;
+		using Game game = InLobby();
 		Alice(game).NextRewardAt = now.AddSeconds(600);
 		game.Do("rTime.onad");
 		Assert.Equal("아직 아무것도 발견하지 못했습니다.[sub]0", Game.Banner);

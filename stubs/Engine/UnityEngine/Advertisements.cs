@@ -1,5 +1,6 @@
-// Stand-in for Unity Ads 2.x (UnityEngine.Advertisements): never ready and reports Skipped, unless a test sets
-// Advertisement.StandInReady / Advertisement.StandInResult (Engine.Reset restores both).
+// Stand-in for Unity Ads 2.x (UnityEngine.Advertisements): an ad service, neither billing nor a licence. Once initialized it is
+// ready, and a shown ad is watched to its end (ShowResult.Finished). A test may set Advertisement.StandInReady = false or
+// Advertisement.StandInResult to Skipped or Failed to reach the caller's refusal paths (Engine.Reset restores both).
 using System;
 using System.Collections.Generic;
 
@@ -14,13 +15,13 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool StandInReady;
-		public static ShowResult StandInResult = ShowResult.Skipped;
-		internal static void Clear() { StandInReady = false; StandInResult = ShowResult.Skipped; }
+		public static bool StandInReady = true;
+		public static ShowResult StandInResult = ShowResult.Finished;
+		static bool initialized;
+		internal static void Clear() { initialized = false; StandInReady = true; StandInResult = ShowResult.Finished; }
 
-		public static void Initialize(string gameId, bool testMode) { }
-		public static bool IsReady() { return StandInReady; }
-		public static bool IsReady(string placementId) { return StandInReady; }
+		public static void Initialize(string gameId, bool testMode) { initialized = true; }
+		public static bool IsReady() { return initialized && StandInReady; }
 		// The ad "plays" at once: the callback gets StandInResult.
 		public static void Show(string placementId, ShowOptions options)
 		{

@@ -172,10 +172,8 @@ public class ClanTests
 	{
 		using Game game = AliceInBobsClan();
 		game.Server.State.Find("alice").RP = 1500;
-		game.Do("clan.tabManager_info 0", "clan_study_list.input[0] = 1200");
 		// The donate button passes its amount field.
-		Clan.btn_clan_study_donate_0(Clan.studyList[0].input[0]);
-		game.Do("wait 0.5");
+		game.Do("clan.tabManager_info 0", "clan.studyList[0].input[0] = 1200", "clan.btn_clan_study_donate_0 clan.studyList[0].input[0]");
 		Assert.Equal("기부하였습니다.", Game.Banner);
 		Assert.Equal("", Clan.studyList[0].input[0].value);
 		Assert.Equal("Lv.2", Clan.mainLabel[2].text);

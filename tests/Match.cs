@@ -1,35 +1,29 @@
-// A started match for the match and skill tests: alice with the champion under test in her own room, and bob, a second client added
-// through the Photon stand-in, with his champion one unit beside her; alice starts and the countdown runs as in the game.
+// A started match for the match and skill tests: alice with the champion under test in her own room, and bob, a second client that
+// joins through the start's line, with his champion one unit in front of her; alice starts and the countdown runs as in the game.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Match
 {
-	static string U { get { return DataConverter.GetInst().unit[0]; } }
-
 	public static PlayerController Start(Game game, int champion, int enemyChampion, out PlayerController enemy, out PhotonPlayer bob)
 	{
 		PlayerController me = EnterRoom(game, champion, enemyChampion, out enemy, out bob);
 		Begin(game);
-		// bob's client streams his character's state, position and yaw (p_sync): one unit in front of alice.
-		PhotonStandIn.QueueSerialized(enemy.view, 0, me.transform.position + me.transform.forward, 0f);
-		Engine.Run(0.2f);
 		return me;
 	}
 
-	// Up to the room before the start: alice's character spawned, bob's joined; his client sends what his own copy sets up
-	// (PlayerController.initi: HP 600 of 600, skin 0, LP 0).
+	// Up to the room before the start: alice's character spawned, bob's joined through the start's line (his client sends what
+	// his own copy sets up: HP 600 of 600, skin 0, LP 0).
 	public static PlayerController EnterRoom(Game game, int champion, int enemyChampion, out PlayerController enemy, out PhotonPlayer bob)
 	{
 		game.Do("LoginScreen.btn_open", "LoginScreen.rgInput[0] = alice", "LoginScreen.rgInput[1] = pw", "LoginScreen.rgInput[2] = pw",
 			"LoginScreen.rgInput[3] = 앨리스", "LoginScreen.btn_rg", "LoginScreen.lgInput[0] = alice", "LoginScreen.lgInput[1] = pw",
-			"LoginScreen.btn_lg", "wait 1", "ch_mg.select " + champion, "roomlist.nameInput = 방", "roomlist.createRoom", "wait 1");
-		bob = PhotonStandIn.AddPlayer("bob");
-		enemy = PhotonStandIn.InstantiateFor(bob, "ch_" + enemyChampion, new Vector3(3, 0, 0), Quaternion.identity).GetComponent<PlayerController>();
-		game.Do("wait 1");
-		PhotonStandIn.RpcFrom(bob, enemy.view, "Sendi0", "600" + U + "600" + U + "0" + U + "0");
-		PhotonStandIn.RpcFrom(bob, enemy.view, "SendSkin", "0");
-		PhotonStandIn.RpcFrom(bob, enemy.view, "SendLP", "0");
+			"LoginScreen.btn_lg", "wait 1", "ch_mg.select " + champion, "roomlist.nameInput = 방", "roomlist.createRoom", "wait 1",
+			"join bob " + enemyChampion);
+		PhotonPlayer joined = PhotonNetwork.playerList.Single(p => p.name == "bob");
+		bob = joined;
+		enemy = GameManager.GetInst().pObjList.Single(p => p.view.owner == joined);
 		return GameManager.GetInst().LocalPlayerController;
 	}
 

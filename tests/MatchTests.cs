@@ -5,29 +5,18 @@ public class MatchTests
 {
 	static string U { get { return DataConverter.GetInst().unit[0]; } }
 
-	// A started match: alice (champion 0) in her own room with bob (champion 1 unless told), a second client added through the
-	// Photon stand-in, three units beside her.
+	// A started match: alice (champion 0) in her own room with bob (champion 1 unless told) one unit in front of her.
 	static PlayerController StartMatch(Game game, out PlayerController enemy, out PhotonPlayer bob, int bobsChampion = 1)
 	{
-		PlayerController me = Match.EnterRoom(game, 0, bobsChampion, out enemy, out bob);
-		Match.Begin(game);
-		return me;
-	}
-
-	// Holds a key for that many seconds of game time.
-	static void Hold(KeyCode code, float seconds)
-	{
-		Input.SetKey(code, true);
-		Engine.Run(seconds);
-		Input.SetKey(code, false);
-		Engine.Step();
+		return Match.Start(game, 0, bobsChampion, out enemy, out bob);
 	}
 
 	// bob's client streams his character's state, position and yaw (p_sync): one unit beside alice's character.
 	static void BobBeside(PlayerController me, PlayerController enemy)
 	{
-		PhotonStandIn.QueueSerialized(enemy.view, 0, me.transform.position + new Vector3(1, 0, 0), 0f);
-		Engine.Run(0.2f);
+		Vector3 spot = me.transform.position + new Vector3(1, 0, 0);
+		PhotonStandIn.QueueSerialized(enemy.view, 0, spot, 0f);
+		Engine.RunUntil(() => Vector3.Distance(enemy.transform.position, spot) < 0.05f, 2);
 	}
 
 	static float Hp(PlayerController p)
@@ -50,7 +39,7 @@ public class MatchTests
 	{
 		me.transform.position = spot - new Vector3(2, 0, 0);
 		Engine.Step();
-		Hold(KeyCode.RightArrow, 1);
+		Program.Do("key RightArrow 1");
 	}
 
 	static kl Feed { get { return Game.Get<kl>(); } }
@@ -71,7 +60,7 @@ public class MatchTests
 		using Game game = new Game();
 		PlayerController me = StartMatch(game, out _, out _);
 		Vector3 start = me.transform.position;
-		Hold(KeyCode.RightArrow, 1);
+		Program.Do("key RightArrow 1");
 		Assert.InRange(me.transform.position.x - start.x, 2f, 2.6f);   // 2.4 units a second (speed 240 / 100)
 		Assert.Equal(start.z, me.transform.position.z, 2);
 		game.Do("wait 0.5");
@@ -87,10 +76,10 @@ public class MatchTests
 		PhotonStandIn.RpcFrom(bob, me.view, "Sendcc", me.view.viewID, 5, "2");
 		Assert.Equal("기절", Game.Get<msg_mg>().detailLabel.text);
 		Vector3 start = me.transform.position;
-		Hold(KeyCode.UpArrow, 1);
+		game.Do("key UpArrow 1");
 		Assert.Equal(start, me.transform.position);
 		game.Do("wait 1");
-		Hold(KeyCode.UpArrow, 0.5f);
+		game.Do("key UpArrow 0.5");
 		Assert.True(me.transform.position.z > start.z + 0.5f);
 	}
 
@@ -234,7 +223,7 @@ public class MatchTests
 		Assert.Equal("판매 완료.", Game.Get<msg_mg>().detailLabel.text);
 		Assert.Equal(string.Empty, Game.Get<iv>().store_list[0].label[0].text);
 		Assert.Equal(50, DataConverter.GetInst().d_float(me.status[1].value[0]));
-		Hold(KeyCode.RightArrow, 2);   // out of the trigger
+		game.Do("key RightArrow 2");   // out of the trigger
 		Assert.False(Shop.obj[0].activeSelf);
 	}
 
@@ -288,7 +277,6 @@ public class MatchTests
 		PlayerController me = StartMatch(game, out PlayerController enemy, out PhotonPlayer bob);
 		PhotonStandIn.RpcFrom(bob, enemy.view, "Sendi0", "40" + U + "600" + U + "0" + U + "0");   // bob is hurt
 		PhotonStandIn.RpcFrom(bob, enemy.view, "SendCR", "3");   // and carries 3 coins
-		BobBeside(me, enemy);
 		float points = Points(me);
 		game.Do("key A");
 		Assert.Equal("+100 XP   +300 P", Game.Get<msg_mg>().detailLabel.text);
@@ -319,7 +307,7 @@ public class MatchTests
 		Assert.True(me.deadsw);
 		Assert.Equal("9", GameManager.GetInst().dCountLabel.text);
 		Vector3 at = me.transform.position;
-		Hold(KeyCode.RightArrow, 1);
+		game.Do("key RightArrow 1");
 		Assert.Equal(at, me.transform.position);   // the dead don't walk
 		game.Do("wait 9");
 		Assert.False(me.deadsw);
@@ -338,11 +326,11 @@ public class MatchTests
 		Assert.Equal(150, MobHp(mob));
 		Assert.Equal(new[] { "50" }, mob.bar_hp.GetComponent<UIFollowTarget>().text.list.Select(e => e.text).ToArray());
 		Assert.Same(me.transform, mob.controller);
-		Hold(KeyCode.RightArrow, 1);
+		game.Do("key RightArrow 1");
 		game.Do("wait 2");
 		Assert.True(mob.transform.position.x > home.x + 1);   // it follows
 		Assert.True(Hp(me) < 600);                             // and bites (attack 20 against armour 20)
-		Hold(KeyCode.RightArrow, 3);
+		game.Do("key RightArrow 3");
 		game.Do("wait 1");
 		Assert.Equal(home, mob.transform.position);            // more than 7 units from home: back it goes
 		Assert.Null(mob.controller);
@@ -397,7 +385,7 @@ public class MatchTests
 		WalkInto(me, new Vector3(-1, 0, -15));   // alice walks in too: her screen darkens and she sees him
 		Assert.True(Game.Get<CameraController>().obj[0].activeSelf);
 		Assert.True(enemy.skin.activeSelf);
-		Hold(KeyCode.RightArrow, 3);   // and out again
+		game.Do("key RightArrow 3");   // and out again
 		Assert.False(Game.Get<CameraController>().obj[0].activeSelf);
 		Assert.False(enemy.skin.activeSelf);
 	}
@@ -408,13 +396,9 @@ public class MatchTests
 		using Game game = new Game();
 		PlayerController me = StartMatch(game, out _, out _);
 		mp marker = Game.Get<mp>();
-		UICamera.hoveredObject = GameObject.Find("UI Root");   // the pointer is over the bare map, not a button
-		Input.SetMouse(0, true, new Vector3(640, 360, 0));     // the screen centre: the player's own spot
-		Engine.Run(0.5f);
+		game.Do("click 640 360");     // the screen centre: the player's own spot
 		Assert.False(marker.particle.isPlaying);
-		Input.SetMouse(0, true, new Vector3(1280, 360, 0));    // the right edge
-		Engine.Run(0.2f);
-		Input.SetMouse(0, false, new Vector3(1280, 360, 0));
+		game.Do("click 1280 360");    // the right edge
 		Assert.True(marker.particle.isPlaying);
 		Assert.Equal(0, marker.transform.position.y, 3);
 		Assert.InRange(marker.transform.position.x - me.transform.position.x, 9f, 11.5f);

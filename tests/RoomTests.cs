@@ -35,14 +35,11 @@ public class RoomTests
 			"roomlist.createRoom", "wait 1");
 	}
 
-	// Another client joins the room and spawns champion 1; its client sends its LP and skin, as its own initi does.
-	static PlayerController Join(string name)
+	// Another client joins the room with champion 1, through the start's line.
+	static PlayerController Join(Game game, string name)
 	{
-		PhotonPlayer other = PhotonStandIn.AddPlayer(name);
-		PlayerController pc = PhotonStandIn.InstantiateFor(other, "ch_1", new Vector3(3, 0, 0), Quaternion.identity).GetComponent<PlayerController>();
-		PhotonStandIn.RpcFrom(other, pc.view, "SendLP", "0");
-		PhotonStandIn.RpcFrom(other, pc.view, "SendSkin", "0");
-		return pc;
+		game.Do("join " + name + " 1");
+		return Manager.pObjList.Last();
 	}
 
 	static GameManager Manager { get { return Game.Get<GameManager>(); } }
@@ -178,7 +175,7 @@ public class RoomTests
 		using Game game = new Game();
 		Lobby(game);
 		CreateRoom(game);
-		PlayerController bob = Join("Bob");
+		PlayerController bob = Join(game, "Bob");
 		game.Do("GameManager.btn_ready");
 		Assert.True(Manager.LocalPlayerController.ready);
 		Assert.Equal(Color.cyan, Manager.rew_label[1].color);
@@ -229,7 +226,7 @@ public class RoomTests
 		using Game game = new Game();
 		Lobby(game);
 		CreateRoom(game);
-		PlayerController bob = Join("Bob");
+		PlayerController bob = Join(game, "Bob");
 		game.Do("GameManager.chat_input 안녕");
 		Assert.Equal("Alice|안녕|", LastChat);
 		PhotonStandIn.RpcFrom(bob.view.owner, Manager.photonView, "chatStore", "Bob", "반가워", "", 0);
@@ -260,7 +257,7 @@ public class RoomTests
 		using Game game = new Game();
 		Lobby(game);
 		CreateRoom(game);
-		PlayerController bob = Join("Bob");
+		PlayerController bob = Join(game, "Bob");
 		game.Do("wait 1");
 		Assert.Equal("Bob님이 입장 하였습니다.", Game.Banner);
 		game.Do("wait 2", "GameManager.btn_more", "GameManager.entryPanelOn");
@@ -282,7 +279,7 @@ public class RoomTests
 	{
 		Lobby(game);
 		CreateRoom(game);
-		PlayerController bob = Join("Bob");
+		PlayerController bob = Join(game, "Bob");
 		game.Do("GameManager.sBtn_excute", "wait 16");
 		PhotonStandIn.RpcFrom(bob.view.owner, bob.view, "SendCR", "30");
 		game.Do("wait 1");
@@ -429,8 +426,8 @@ public class RoomTests
 		using Game game = new Game();
 		Lobby(game);
 		CreateRoom(game);
-		Join("Bob");
-		Join("Carol");
+		Join(game, "Bob");
+		Join(game, "Carol");
 		game.Do("GameManager.sBtn_excute", "wait 5");
 		Assert.Equal("2명 / 4명 / 6명일 경우만 시작이 가능합니다.", Game.Banner);
 		Assert.Equal(0, Manager.sTimer);
@@ -473,7 +470,7 @@ public class RoomTests
 		Lobby(game);
 		CreateRoom(game);
 		Assert.False(Engine.QuitRequested);
-		Join("Alice");
+		Join(game, "Alice");
 		game.Do("wait 1");
 		Assert.True(Engine.QuitRequested);
 	}

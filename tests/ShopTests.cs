@@ -67,9 +67,8 @@ public class ShopTests
 		using Game game = Alice();
 		ms shop = Game.Get<ms>();
 		game.Do("ms.openStore 0", "ms.tab_type 0", "ms.tab_tier 0");
-		Assert.Equal(new[] { "하급 공격력 룬", "공격력 +3", "300 IP" }, shop.list[0].label.Take(3).Select(l => l.text));
-		Press(shop.list[0].btn_buy);
-		Press(shop.list[0].btn_buy);
+		Assert.Equal(new[] { "하급 치명타 룬", "치명타 확률 +1", "300 IP" }, shop.list[1].label.Take(3).Select(l => l.text));
+		game.Do("ms_list[1].btn_buy", "ms_list[1].btn_buy");   // the second row: the first press selects it, the second buys
 		Assert.Equal("룬 구매 완료!", Game.Banner);
 		Assert.Equal("2700", IP);
 
@@ -81,8 +80,8 @@ public class ShopTests
 		Assert.Equal("700", IP);
 
 		game.Do("profile.tabManager 3");
-		Assert.Equal(new[] { "0_0_1 x1", "0_1 x1" }, Bag());
-		Assert.Equal("rb/0_0_1", game.Server.State.Find("alice").History.Single().Record);
+		Assert.Equal(new[] { "0_0_3 x1", "0_1 x1" }, Bag());
+		Assert.Equal("rb/0_0_3", game.Server.State.Find("alice").History.Single().Record);
 	}
 
 	[Fact]

@@ -41,7 +41,7 @@ public static class GameScene
 	static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int> {
 		{ "GameManager.baseSound", 18 }, { "GameManager.battleSound", 25 }, { "GameManager.effectChar", 26 }, { "GameManager.effectObject", 26 },
 		{ "GameManager.addParticle", 48 }, { "GameManager.addPool", 48 }, { "GameManager.tColor", 7 }, { "pr.label", 10 },
-		{ "clan.memberList", 35 }, { "ranking.clist", 26 },
+		{ "clan.memberList", 35 }, { "ranking.clist", 26 }, { "mg_gate.gObj", 4 }, { "mg_gate.gPosObj", 4 },
 		{ "rCraft.cSprite", 5 }, { "rCraft.cnSprite", 5 },
 		{ "SkillThreeHitEffect.pieces", 1 },   // character 15's skill-3 strike: one piece flies out
 		{ "Skill1Effect.pObj", 3 },   // character 16's three orbs (skill 1)
@@ -206,8 +206,9 @@ public static class GameScene
 		GameManager game = (GameManager)Scene[typeof(GameManager)];
 		game.gameObject.AddComponent<PhotonView>();
 		game.chObj = CharacterPrefabs();
-		// The team coin total that ends a match (GameManager.updateScore0 -> ReportManager.rsOpen2): the start's choice.
-		game.endScore = "30";
+		// The team coin total that ends a match (GameManager.updateScore0 -> ReportManager.rsOpen2): the start's choice, the
+		// coins of the map's four gates (2 each).
+		game.endScore = "8";
 		// The countdown from the start (gStart) to the battle, in seconds: the start's choice (messages at <=10 and <=5 s).
 		game.wTime = 10;
 		foreach (KeyValuePair<Type, Component> entry in Scene)
@@ -230,8 +231,10 @@ public static class GameScene
 		foreach (pp_15_3_piece piece in Object("GameManager.addParticle[16]").GetComponent<SkillThreeHitEffect>().pieces)
 			piece.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 		MatchPlaces();
-		// The result window fades in (GameManager.btn_ready resets its tween).
+		// The result window fades in (GameManager.btn_ready resets its tween); its win and loss banners are in it.
 		Object("ReportManager.obj[0]").AddComponent<TweenAlpha>();
+		Object("ReportManager.obj[1]").transform.parent = Object("ReportManager.obj[0]").transform;
+		Object("ReportManager.obj[2]").transform.parent = Object("ReportManager.obj[0]").transform;
 		// Each champion ranking icon is named after its champion index: view_champ_rank sends that name.
 		ranking champRanking = (ranking)Scene[typeof(ranking)];
 		for (int i = 0; i < champRanking.clist.Length; i++)
@@ -557,8 +560,11 @@ public static class GameScene
 	}
 
 	// Three mobs (tag "Object", a scene PhotonView with MobController and m_sync), one of each type, away from the spawn points,
-	// under a parent as on the map (the code walks to transform.parent): HP (current, max) 200, attack 20, armour 0, a kill
-	// pays 100 P and 50 XP.
+	// under a parent as on the map (the code walks to transform.parent), and the map's four gates (mg_gate): gate mobs (GATESW,
+	// named "GATE" as m_sync knows them) of type 0 around the centre, (-5, -5), (5, -5), (-5, 5) and (5, 5), each under its
+	// parent mg_gate.gObj[n], with its marker mg_gate.gPosObj[n] and the coin it shows while it stands (gObjcoin; a blank).
+	// A gate drops a coin of 2 where it falls (SendCRCreateFunc). Mobs: HP (current, max) 200, gates 300; attack 20, armour 0;
+	// a kill pays 100 P and 50 XP.
 	static void Mobs()
 	{
 		GameObject parent = new GameObject("mobs");
@@ -569,29 +575,41 @@ public static class GameScene
 		Child("back", bar.transform);
 		Child("name", bar.transform).AddComponent<UILabel>();
 		Fill(bar.AddComponent<UIFollowTarget>(), bar.transform, 1);
-		for (int i = 0; i < 3; i++) {
-			GameObject go = Child("mob" + i, parent.transform);
-			go.SetActive(false);
-			go.tag = "Object";
-			go.transform.position = new Vector3(-20 + 6 * i, 0, 35);
-			go.AddComponent<PhotonView>();
-			go.AddComponent<Rigidbody>();
-			go.AddComponent<Animator>();
-			MobController mob = go.AddComponent<MobController>();
-			mob.mName = "mob" + i;
-			mob.mType = (MobType)i;
-			mob.barObj = bar;
-			mob.colliderTemp = go.AddComponent<CapsuleCollider>();
-			mob.status = new[] { new MobController.Status { value = new[] { "200", "200" } },
-				new MobController.Status { value = new[] { "20" } }, new MobController.Status { value = new[] { "0" } } };
-			mob.RewardData = new MobController.Reward { list = new[] { "100", "50" } };
-			mob.rootObj = Child("root", go.transform);   // where hit particles show
-			Fill(mob, go.transform, 1);
-			m_sync sync = go.AddComponent<m_sync>();
-			sync.rigid = go.GetComponent<Rigidbody>();
-			sync.anim = mob;
-			go.SetActive(true);
+		for (int i = 0; i < 3; i++)
+			Mob(Child("mob" + i, parent.transform), "mob" + i, new Vector3(-20 + 6 * i, 0, 35), (MobType)i, bar, "200").gameObject.SetActive(true);
+		mg_gate gates = (mg_gate)Scene[typeof(mg_gate)];
+		for (int n = 0; n < gates.gObj.Length; n++) {
+			gates.gObj[n].transform.position = new Vector3(n % 2 == 0 ? -5 : 5, 0, n < 2 ? -5 : 5);
+			MobController gate = Mob(Child("GATE", gates.gObj[n].transform), "gate" + n, gates.gObj[n].transform.position, MobType.type_0, bar, "300");
+			gate.GATESW = true;
+			gates.gPosObj[n].transform.position = gate.transform.position;
+			gate.gameObject.SetActive(true);
 		}
+	}
+
+	// One mob, inactive until the caller has set it up.
+	static MobController Mob(GameObject go, string name, Vector3 at, MobType type, GameObject bar, string hp)
+	{
+		go.SetActive(false);
+		go.tag = "Object";
+		go.transform.position = at;
+		go.AddComponent<PhotonView>();
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<Animator>();
+		MobController mob = go.AddComponent<MobController>();
+		mob.mName = name;
+		mob.mType = type;
+		mob.barObj = bar;
+		mob.colliderTemp = go.AddComponent<CapsuleCollider>();
+		mob.status = new[] { new MobController.Status { value = new[] { hp, hp } },
+			new MobController.Status { value = new[] { "20" } }, new MobController.Status { value = new[] { "0" } } };
+		mob.RewardData = new MobController.Reward { list = new[] { "100", "50" } };
+		mob.rootObj = Child("root", go.transform);   // where hit particles show
+		Fill(mob, go.transform, 1);
+		m_sync sync = go.AddComponent<m_sync>();
+		sync.rigid = go.GetComponent<Rigidbody>();
+		sync.anim = mob;
+		return mob;
 	}
 
 	static Collider Trigger(GameObject go, string tag, Vector3 position, float size)

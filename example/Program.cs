@@ -176,8 +176,10 @@ public static class Program
 		throw new ArgumentException("no " + typeName + " in the scene");
 	}
 
-	// The screens whose showing or hiding is printed, by their inspector field.
-	static readonly string[] Screens = { "LoginScreen.obj[0]", "LoginScreen.obj[1]", "UiManager.lobbyObj" };
+	// The screens whose showing or hiding is printed, by their inspector field: login, sign-up, lobby, and the match result
+	// window with its win and loss banners.
+	static readonly string[] Screens = { "LoginScreen.obj[0]", "LoginScreen.obj[1]", "UiManager.lobbyObj", "ReportManager.obj[0]",
+		"ReportManager.obj[1]", "ReportManager.obj[2]" };
 	static readonly Dictionary<string, bool> shown = new Dictionary<string, bool>();
 
 	// Prints each screen shown or hidden and each label whose text changed since the last call, as "object: text".

@@ -305,6 +305,7 @@ public class GameManager : Photon.MonoBehaviour {
 							cr_obj[a].GetComponent<MobController>().state = m_state.none;
 							cr_obj[a].GetComponent<MobController>().dTime = 0;
 							cr_obj[a].GetComponent<MobController>().deadsw = false;
+							cr_obj[a].GetComponent<MobController>().SendHealFunc(cr_obj[a].GetComponent<PhotonView>().viewID, DataConverter.GetInst().e("999999"));
 						}
 					}
 
@@ -770,6 +771,7 @@ public class GameManager : Photon.MonoBehaviour {
 
 	// Joining a room (creating one too): the waiting state, the loading overlay closed, then the character is created.
 	void OnJoinedRoom(){
+		ReportManager.GetInst().close();
 		this.roomState = roomState.ReadyState;
 		loading.GetInst().off();
 		InitRewardPanel();
@@ -1272,7 +1274,7 @@ public class GameManager : Photon.MonoBehaviour {
 		}
 	}
 
-	public void pStore(){
+	public void pStore(bool win){
 
 		if(TableManager.GetInst().csw[20] == true){
 			return;
@@ -1284,6 +1286,16 @@ public class GameManager : Photon.MonoBehaviour {
 		temp.Add("i1",DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
 		temp.Add("i2",DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		temp.Add("i3",(PhotonNetwork.room.maxPlayers-1).ToString());
+		// The game just played: champion, in-match XP, seconds in the room, combat power, points, rank (0-based, in the
+		// scoreboard's order that updateScore0 left in temp_name), ranked or not, won or not.
+		temp.Add("i4",LocalPlayerController.PlayerInfo[0]);
+		temp.Add("i5",DataConverter.GetInst().d_float(LocalPlayerController.GameInfo[1]).ToString("#0"));
+		temp.Add("i6",((int)mg_gate.GetInst().playTimeTemp).ToString());
+		temp.Add("i7",DataConverter.GetInst().d_float(LocalPlayerController.PlayerInfo[2]).ToString("#0"));
+		temp.Add("i8",DataConverter.GetInst().d_float(LocalPlayerController.GameInfo[0]).ToString("#0"));
+		temp.Add("i9",temp_name.IndexOf(PhotonNetwork.playerName).ToString());
+		temp.Add("i10",PhotonNetwork.room.customProperties["Mode"].ToString().Equals("rGame") ? "1" : "0");
+		temp.Add("i11",win ? "1" : "0");
 
 		TableManager.GetInst().helper.post(20,TableManager.GetInst().uList[20],temp);
 		TableManager.GetInst().csw[20] = true;

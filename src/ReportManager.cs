@@ -72,7 +72,7 @@ public class ReportManager : MonoBehaviour {
 
 		obj[0].active = true;
 
-		GameManager.GetInst().pStore();
+		GameManager.GetInst().pStore(myTeam == value);
 	}
 
 	public void close(){

@@ -143,6 +143,7 @@ public class TableManager : MonoBehaviour {
 		case 15: ms.GetInst().func_rune_buy_result(json); break;
 		case 17: noticeManager.GetInst().func_notice_result(json); break;
 		case 19: ranking.GetInst().func_ranking2(json); break;
+		case 20: UiManager.GetInst().syncInfo(0, 1, 0, 0, 0); break;
 		case 23: ms.GetInst().func_NC_result(json); break;
 		case 24: attend.GetInst().func_ac_result(json); break;
 		case 25: attend.GetInst().func_a_result(json); break;

@@ -143,24 +143,19 @@ public class LobbyTests
 	{
 		using Game game = InLobby();
 		GameServer.Rune rune = game.Server.Tables.Runes[0];
-		// A normal game, a ranked game (+25 LP), a rune bought, the attendance claimed and a board post.
-		Other(game, "alice", 20, "5", "2", "350", "150", "120", "45.6", "0");
-		Other(game, "alice", 20, "5", "2", "350", "150", "120", "45.6", "0", "1", "25", "1");
+		// A rune bought, the attendance claimed and a board post (the games, categories 0 and 1: RoomTests).
 		Other(game, "alice", 15, rune.Id);
 		Other(game, "alice", 25);
 		Other(game, "alice", 5, "안녕하세요");
 		history h = Game.Get<history>();
 		string[] seen = new string[5];
-		for (int i = 0; i < 5; i++) {
+		for (int i = 2; i < 5; i++) {
 			game.Do("history.historyList " + i);
 			Assert.True(h.list[0].gameObject.activeSelf);
 			Assert.False(h.list[1].gameObject.activeSelf);
 			Assert.Equal("2024-05-01 12:00", h.list[0].label[0].text);
 			seen[i] = h.list[0].label[1].text;
 		}
-		string champion = TableManager.GetInst().ciList[2].bi[1];
-		Assert.Equal(champion + " | +100XP | Lv.3(350), 전투력 120, 포인트 46 | 1위 (6인) | 2분 게임", seen[0]);
-		Assert.Equal(champion + " | +100XP, +25LP | Lv.3(350), 전투력 120, 포인트 46 | 1위 (6인) | 2분 게임", seen[1]);
 		Assert.Equal("[룬 구매] " + rune.Name + " -" + rune.Price + "IP", seen[2]);
 		Assert.Equal("출석 체크 보상 +100IP", seen[3]);
 		Assert.Equal("[게시글] 안녕하세요", seen[4]);

@@ -274,31 +274,98 @@ public class RoomTests
 		Assert.Equal("점수판(1)", Manager.eLabel.text);
 	}
 
-	// alice's room with Bob, started; Bob's team reaches the end score, 30.
+	// alice's room with Bob, started; Bob's team reaches the end score, 8 coins.
 	static void Finished(Game game)
 	{
 		Lobby(game);
 		CreateRoom(game);
 		PlayerController bob = Join(game, "Bob");
 		game.Do("GameManager.sBtn_excute", "wait 16");
-		PhotonStandIn.RpcFrom(bob.view.owner, bob.view, "SendCR", "30");
+		PhotonStandIn.RpcFrom(bob.view.owner, bob.view, "SendCR", "8");
 		game.Do("wait 1");
 	}
 
+	// In a started match alice kills the map's four gates, each from one unit beside it, and walks onto the coin of 2 that
+	// each drops where it fell: 8, the end score.
+	static void KillTheGates(Game game)
+	{
+		foreach (GameObject parent in Game.Get<mg_gate>().gObj) {
+			MobController gate = parent.transform.GetChild(0).GetComponent<MobController>();
+			Manager.player.transform.position = gate.transform.position + new Vector3(1, 0, 0);
+			for (int i = 0; i < 12 && !gate.deadsw; i++)
+				game.Do("key A", "wait 0.5");
+			CapturePoint coin = Manager.crList.First(c => c.gameObject.activeSelf && Vector3.Distance(c.transform.position, gate.transform.position) < 1);
+			Manager.player.transform.position = coin.transform.position + new Vector3(1, 0, 0);
+			game.Do("key LeftArrow 0.5");
+		}
+		game.Do("wait 1");
+	}
+
+	// The shown history rows of a category, after leaving the room.
+	static string History(Game game, int category)
+	{
+		game.Do("history.historyList " + category);
+		return Game.Get<history>().list[0].label[1].text;
+	}
+
+	// The shown ranking rows of a tab: "name|rank|value".
+	static string[] Ranking(Game game, int tab)
+	{
+		game.Do("ranking.tabManager " + tab);
+		return Game.Get<ranking>().list.Where(r => r.gameObject.activeSelf).Select(r => r.label[0].text + "|" + r.label[1].text + "|" + r.label[2].text).ToArray();
+	}
+
 	[Fact]
-	public void TheFirstTeamToTheEndScoreWinsAndTheRecordIsStored()
+	public void TheGatesCoinsEndTheMatchAndTheGameIsRecorded()
 	{
 		using Game game = new Game();
-		Finished(game);
+		Lobby(game);
+		CreateRoom(game);
+		Join(game, "Bob");
+		game.Do("GameManager.sBtn_excute", "wait 16");
+		KillTheGates(game);
 		ReportManager result = Game.Get<ReportManager>();
 		Assert.Equal(roomState.End, Manager.roomState);
 		Assert.True(result.obj[0].activeSelf);
-		Assert.True(result.obj[2].activeSelf);
-		Assert.Equal("[00ff00]0 [ffffff]: [ff0000]30", result.label[0].text);
+		Assert.True(result.obj[1].activeSelf);   // alice's team won
+		Assert.Equal("[00ff00]8 [ffffff]: [ff0000]0", result.label[0].text);
 		Assert.Equal(new[] { "Alice", "Bob" }, new[] { result.rList[0].label[0].text, result.rList[3].label[0].text });
-		GameServer.HistoryRow record = game.Server.State.Find("alice").History.Single();
-		Assert.Equal(0, record.Category);
-		Assert.EndsWith("/1", record.Record);
+		Assert.Equal("100", UiManager.GetInst().info[4]);   // the account exp the game paid, in the lobby at once
+		game.Do("GameManager.btn_leave");
+		// champion 0, the match's XP (level), combat power and points, first of 2 players
+		Assert.Matches(@"^레온 \| \+100XP \| Lv\.[2-9]\([1-9]\d\d\), 전투력 [1-9]\d+, 포인트 [1-9]\d+ \| 1위 \(2인\) \| [01]분 게임$", History(game, 0));
+		Assert.Equal(new[] { "Alice|1위|1 회" }, Ranking(game, 2));   // normal wins
+	}
+
+	[Fact]
+	public void ARankedWinRaisesTheLPAndShowsInTheHistoryAndTheRankings()
+	{
+		using Game game = new Game();
+		Lobby(game, a => a.Mastery[1] = 500);
+		game.Do("ch_mg.select 1", "board.rGame", "wait 16");
+		KillTheGates(game);
+		Assert.Equal("20", UiManager.GetInst().info[5]);
+		game.Do("GameManager.btn_leave");
+		Assert.Matches(@"^아리아 \| \+100XP, \+20LP \| Lv\.[2-9]\([1-9]\d\d\), 전투력 [1-9]\d+, 포인트 [1-9]\d+ \| 1위 \(1인\) \| [01]분 게임$", History(game, 1));
+		Assert.Equal(new[] { "Alice|1위|1 회" }, Ranking(game, 3));   // ranked wins
+		Assert.Equal(new[] { "Alice|1위|20 LP" }, Ranking(game, 0));
+		Assert.Equal(600, game.Server.State.Find("alice").Mastery[1]);
+	}
+
+	[Fact]
+	public void AfterLeavingAFinishedMatchTheNextOneStartsAndEnds()
+	{
+		using Game game = new Game();
+		Finished(game);
+		game.Do("GameManager.btn_leave");
+		CreateRoom(game);
+		Join(game, "Carol");
+		game.Do("GameManager.sBtn_excute", "wait 16");
+		Assert.Equal(roomState.Playing, Manager.roomState);   // the last result window no longer takes alice out at 5 s
+		Assert.False(Game.Get<ReportManager>().obj[0].activeSelf);
+		KillTheGates(game);
+		Assert.True(Game.Get<ReportManager>().obj[1].activeSelf);
+		Assert.Equal(2, game.Server.State.Find("alice").History.Count);
 	}
 
 	[Fact]
@@ -307,6 +374,7 @@ public class RoomTests
 		using Game game = new Game();
 		Finished(game);
 		ReportManager result = Game.Get<ReportManager>();
+		Assert.True(result.obj[2].activeSelf);   // Bob's team won
 		result.rList[0].reportOpen();
 		Assert.Equal(Color.red, result.rList[0].btnLabel[0].color);
 		result.rList[3].reportOpen();

@@ -10,7 +10,7 @@ namespace GameServer
 	public partial class Server
 	{
 		public const int BoardRows = 10, HistoryRows = 10;
-		public const int AttendIP = 100, ReviewIP = 500, MatchExp = 100;
+		public const int AttendIP = 100, ReviewIP = 500, MatchExp = 100, RankedLP = 20;
 		public const int RewardWaitSeconds = 1800, MailWaitSeconds = 60;
 
 		void AddLobbyHandlers()
@@ -39,23 +39,24 @@ namespace GameServer
 			// 34: link rows caption, sub-caption, url (tables.json "links").
 			handlers[34] = f => Tables.Links;
 
-			// 20: cred, i3 = players in the room - 1; the rest of the record as far as the sender
-			// adds it: i4 champion index, i5 in-match XP, i6 game seconds, i7 combat power, i8 points,
-			// i9 final rank (0-based), i10 "1" for a ranked game, i11 LP change, i12 "1" for a win.
-			// Stores a history row (category 0 or 1) and credits MatchExp account and mastery exp.
+			// 20: cred, i3 = players in the room - 1, i4 champion index, i5 in-match XP, i6 game
+			// seconds, i7 combat power, i8 points, i9 final rank (0-based), i10 "1" for a ranked game,
+			// i11 "1" for a win. Stores a history row (category 0 or 1), credits MatchExp account and
+			// mastery exp, counts the game and the win; a ranked win gains RankedLP LP, a loss loses
+			// as much (not below 0).
 			handlers[20] = f =>
 			{
 				Account a = Auth(f);
 				if (a == null) return Code("fail");
 				Func<string, string> n = k => F(f, k).Length > 0 ? F(f, k) : "0";
-				bool ranked = n("i10") == "1", win = n("i12") == "1";
+				bool ranked = n("i10") == "1", win = n("i11") == "1";
 				int champ = int.Parse(n("i4"));
-				int lpChange = ranked ? int.Parse(n("i11")) : 0;
+				int lpChange = !ranked ? 0 : win ? RankedLP : -Math.Min(RankedLP, a.LP);
 				string record = string.Join("/", "0", "0", "0", S(lpChange), S(champ), n("i5"), n("i6"), n("i7"), n("i8"), n("i9"), n("i3"));
 				AddHistory(a, ranked ? 1 : 0, record, S(MatchExp));
 				a.Exp += MatchExp;
 				if (champ >= 0 && champ < a.Mastery.Length) a.Mastery[champ] += MatchExp;
-				if (ranked) { a.RankedGames++; if (win) a.RankedWins++; a.LP = Math.Max(0, a.LP + lpChange); }
+				if (ranked) { a.RankedGames++; if (win) a.RankedWins++; a.LP += lpChange; }
 				else { a.NormalGames++; if (win) a.NormalWins++; }
 				return Code("ok");
 			};

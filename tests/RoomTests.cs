@@ -257,7 +257,7 @@ public class RoomTests
 		using Game game = new Game();
 		Lobby(game);
 		CreateRoom(game);
-		PlayerController bob = Join(game, "Bob");
+		Join(game, "Bob");
 		game.Do("wait 1");
 		Assert.Equal("Bob님이 입장 하였습니다.", Game.Banner);
 		game.Do("wait 2", "GameManager.btn_more", "GameManager.entryPanelOn");
@@ -268,8 +268,7 @@ public class RoomTests
 		game.Do("GameManager.entryPanelOff");
 		Assert.False(Manager.entryPanel.gameObject.activeSelf);
 
-		PhotonStandIn.RemovePlayer(bob.view.owner);
-		game.Do("wait 1");
+		game.Do("leave Bob", "wait 1");
 		Assert.Equal("Bob님이 퇴장 하였습니다.", Game.Banner);
 		Assert.Equal("점수판(1)", Manager.eLabel.text);
 	}

@@ -516,12 +516,21 @@ public static class GameScene
 		string[] parts = name.Split('.');
 		object value = Scene.Values.First(c => c.GetType().Name == parts[0]);
 		// Each further part is a field, maybe indexed: "clan.studyList[0].input[0]".
-		for (int i = 1; i < parts.Length; i++) {
-			value = value.GetType().GetField(parts[i].Split('[')[0]).GetValue(value);
-			if (parts[i].EndsWith("]"))
-				value = ((Array)value).GetValue(int.Parse(parts[i].Split('[')[1].TrimEnd(']')));
-		}
+		for (int i = 1; i < parts.Length; i++)
+			value = Member(value, parts[i]);
 		return value is Component c2 ? c2.gameObject : (GameObject)value;
+	}
+
+	// One part of such a path: the field, or its element when indexed ("input[0]").
+	public static object Member(object owner, string part)
+	{
+		object value = owner.GetType().GetField(part.Split('[')[0]).GetValue(owner);
+		return part.EndsWith("]") ? ((Array)value).GetValue(Index(part)) : value;
+	}
+
+	public static int Index(string part)
+	{
+		return int.Parse(part.Substring(part.IndexOf('[') + 1).TrimEnd(']'));
 	}
 
 	// The battle map's places the match code walks into (their spots are the start's choice; the map is not in src/):

@@ -128,7 +128,7 @@ public static class Program
 		object owner = Resolve(target.Substring(0, dot));
 		string member = target.Substring(dot + 1);
 		FieldInfo field = owner.GetType().GetField(member.Split('[')[0]);
-		object value = Member(owner, member);
+		object value = GameScene.Member(owner, member);
 		if (value is UIInput input)
 			input.value = text;
 		else if (value is UILabel label)
@@ -143,19 +143,8 @@ public static class Program
 		string[] parts = path.Split('.');
 		object value = Find(parts[0]);
 		for (int i = 1; i < parts.Length; i++)
-			value = Member(value, parts[i]);
+			value = GameScene.Member(value, parts[i]);
 		return value;
-	}
-
-	static object Member(object owner, string part)
-	{
-		object value = owner.GetType().GetField(part.Split('[')[0]).GetValue(owner);
-		return part.EndsWith("]") ? ((Array)value).GetValue(Index(part)) : value;
-	}
-
-	static int Index(string part)
-	{
-		return int.Parse(part.Substring(part.IndexOf('[') + 1).TrimEnd(']'));
 	}
 
 	// "Class": the scene's component of that class; "Class[N]": the N-th active one, in the order its list shows the rows
@@ -165,7 +154,7 @@ public static class Program
 		if (typeName.EndsWith("]")) {
 			string name = typeName.Split('[')[0];
 			return Engine.Behaviours().Where(b => b.GetType().Name == name)
-				.OrderByDescending(b => b.transform.position.y).ThenBy(b => b.transform.position.x).ElementAt(Index(typeName));
+				.OrderByDescending(b => b.transform.position.y).ThenBy(b => b.transform.position.x).ElementAt(GameScene.Index(typeName));
 		}
 		foreach (Component c in GameScene.Scene.Values)
 			if (c.GetType().Name == typeName)
@@ -199,11 +188,14 @@ public static class Program
 			Spot(output, "ground marker", GameScene.Scene[typeof(mp)].gameObject);
 		}
 		// The HP bars over the characters and mobs show no label: their HP is printed when it changes, "[bob HP 550]".
-		foreach (MonoBehaviour b in Engine.Behaviours().ToList()) {
-			string name = b is PlayerController p && p.view.owner != null ? p.view.owner.name : b is MobController m ? m.mName : null;
-			if (name == null)
+		foreach (MonoBehaviour b in Engine.Behaviours()) {
+			string name, now;
+			if (b is PlayerController p && p.view.owner != null)
+				(name, now) = (p.view.owner.name, p.status[0].value[0]);
+			else if (b is MobController m)
+				(name, now) = (m.mName, m.status[0].value[0]);
+			else
 				continue;
-			string now = (b is PlayerController pc ? pc.status[0].value[0] : ((MobController)b).status[0].value[0]) ?? "";
 			if (hp.TryGetValue(b, out string before) && before != now)
 				output.WriteLine("  [" + name + " HP " + DataConverter.GetInst().d_float(now).ToString("#0") + "]");
 			hp[b] = now;

@@ -402,7 +402,7 @@ public class ClanTests
 	}
 
 	// The shown player rows: "name|rank|value".
-	static string[] Rows(bool clans = false)
+	internal static string[] Rows(bool clans = false)
 	{
 		return Game.Get<ranking>().list.Where(r => r.gameObject.activeSelf)
 			.Select(r => clans ? r.label2[0].text + "|" + r.label2[1].text + "|" + r.label2[2].text

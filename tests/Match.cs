@@ -34,6 +34,13 @@ public static class Match
 		Engine.RunUntil(() => GameManager.GetInst().roomState == roomState.Playing, 30);
 	}
 
+	// bob's client streams his character's state, that spot and yaw 0 (p_sync); his copy glides there.
+	public static void MoveTo(PlayerController enemy, Vector3 spot)
+	{
+		PhotonStandIn.QueueSerialized(enemy.view, 0, spot, 0f);
+		Engine.RunUntil(() => Vector3.Distance(enemy.transform.position, spot) < 0.05f, 2);
+	}
+
 	public static float Hp(PlayerController p)
 	{
 		return DataConverter.GetInst().d_float(p.status[0].value[0]);

@@ -14,9 +14,7 @@ public class MatchTests
 	// bob's client streams his character's state, position and yaw (p_sync): one unit beside alice's character.
 	static void BobBeside(PlayerController me, PlayerController enemy)
 	{
-		Vector3 spot = me.transform.position + new Vector3(1, 0, 0);
-		PhotonStandIn.QueueSerialized(enemy.view, 0, spot, 0f);
-		Engine.RunUntil(() => Vector3.Distance(enemy.transform.position, spot) < 0.05f, 2);
+		Match.MoveTo(enemy, me.transform.position + new Vector3(1, 0, 0));
 	}
 
 	static float Hp(PlayerController p)

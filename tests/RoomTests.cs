@@ -311,7 +311,7 @@ public class RoomTests
 	static string[] Ranking(Game game, int tab)
 	{
 		game.Do("ranking.tabManager " + tab);
-		return Game.Get<ranking>().list.Where(r => r.gameObject.activeSelf).Select(r => r.label[0].text + "|" + r.label[1].text + "|" + r.label[2].text).ToArray();
+		return ClanTests.Rows();
 	}
 
 	[Fact]

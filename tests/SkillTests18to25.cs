@@ -89,9 +89,7 @@ public class SkillTests18to25
 	// bob's client streams his position: that many units in front of alice.
 	static void BobAt(PlayerController me, PlayerController enemy, float units)
 	{
-		Vector3 spot = me.transform.position + me.transform.forward * units;
-		PhotonStandIn.QueueSerialized(enemy.view, 0, spot, 0f);
-		Engine.RunUntil(() => Vector3.Distance(enemy.transform.position, spot) < 0.05f, 2);
+		Match.MoveTo(enemy, me.transform.position + me.transform.forward * units);
 	}
 
 	[Fact]

@@ -601,7 +601,6 @@ public static class GameScene
 	{
 		go.SetActive(false);
 		go.tag = "Object";
-		go.transform.position = at;
 		go.AddComponent<PhotonView>();
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<Animator>();
@@ -615,6 +614,7 @@ public static class GameScene
 		mob.RewardData = new MobController.Reward { list = new[] { "100", "50" } };
 		mob.rootObj = Child("root", go.transform);   // where hit particles show
 		Fill(mob, go.transform, 1);
+		go.transform.position = at;   // placed once its own objects stand on it, as in its prefab
 		m_sync sync = go.AddComponent<m_sync>();
 		sync.rigid = go.GetComponent<Rigidbody>();
 		sync.anim = mob;

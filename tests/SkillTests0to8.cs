@@ -131,6 +131,19 @@ public class SkillTests0to8
 		Assert.Equal(127.6, Match.Hp(bob), 1);
 	}
 
+	// Luna's fire flies to the mob's body (MobController.rootObj): it lands from two units below the mob, where it flew off
+	// while the mob's own objects stood at the map's origin.
+	[Fact]
+	public void LunasFireHitsAMobFromBelowIt()
+	{
+		using Game game = new Game();
+		PlayerController me = Start(game, 3, out _, out _, out _);
+		MobController mob = GameObject.Find("mob0").GetComponent<MobController>();
+		me.transform.position = mob.transform.position + new Vector3(0, 0, -2);
+		game.Do("key A", "wait 1");
+		Assert.Equal(126, D.d_float(mob.status[0].value[0]));   // 200 - attack 74
+	}
+
 	[Fact]
 	public void ZerosShotMarksBobForTheFollowUpDashAndHisSkillsHealSlowAndPush()
 	{

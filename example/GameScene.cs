@@ -235,6 +235,12 @@ public static class GameScene
 		Object("ReportManager.obj[0]").AddComponent<TweenAlpha>();
 		Object("ReportManager.obj[1]").transform.parent = Object("ReportManager.obj[0]").transform;
 		Object("ReportManager.obj[2]").transform.parent = Object("ReportManager.obj[0]").transform;
+		// Rows of two lists on one screen stand in the panel the code shows them with: the rune and skin stores (ms.openStore),
+		// the free board (board.bObjOpen) and the match store's copy of the bag (it.open_store).
+		Inside(((ms)Scene[typeof(ms)]).list, "ms.obj_store[0]");
+		Inside(((ms)Scene[typeof(ms)]).skinList, "ms.obj_store[1]");
+		Inside(((board)Scene[typeof(board)]).list, "board.bObj[0]");
+		Inside(((iv)Scene[typeof(iv)]).store_list, "it.obj[0]");
 		// Each champion ranking icon is named after its champion index: view_champ_rank sends that name.
 		ranking champRanking = (ranking)Scene[typeof(ranking)];
 		for (int i = 0; i < champRanking.clist.Length; i++)
@@ -245,6 +251,12 @@ public static class GameScene
 			craft.cSprite[i].gameObject.name = i.ToString();
 		foreach (GameObject go in objects)
 			go.SetActive(true);
+	}
+
+	static void Inside(Component[] rows, string panel)
+	{
+		foreach (Component row in rows)
+			row.transform.parent = Object(panel).transform;
 	}
 
 	// One prefab for each character: PhotonView, PlayerController, p_sync and that character's controller.

@@ -73,14 +73,13 @@ public class ShopTests
 		Assert.Equal("2700", IP);
 
 		game.Do("ms.openStore 1");
-		Assert.Equal(new[] { "레온 스페셜", "2000 IP" }, new[] { shop.skinList[0].label[0].text, shop.skinList[0].label[2].text });
-		Press(shop.skinList[0].btn_buy_skin);
-		Press(shop.skinList[0].btn_buy_skin);
+		Assert.Equal(new[] { "아리아 스페셜", "2000 IP" }, new[] { shop.skinList[1].label[0].text, shop.skinList[1].label[2].text });
+		game.Do("ms_list[1].btn_buy_skin", "ms_list[1].btn_buy_skin");   // the open skin store's second row
 		Assert.Equal("스킨 구매 완료!", Game.Banner);
 		Assert.Equal("700", IP);
 
 		game.Do("profile.tabManager 3");
-		Assert.Equal(new[] { "0_0_3 x1", "0_1 x1" }, Bag());
+		Assert.Equal(new[] { "0_0_3 x1", "1_1 x1" }, Bag());
 		Assert.Equal("rb/0_0_3", game.Server.State.Find("alice").History.Single().Record);
 	}
 

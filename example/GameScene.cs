@@ -255,8 +255,9 @@ public static class GameScene
 
 	static void Inside(Component[] rows, string panel)
 	{
+		Transform parent = Object(panel).transform;
 		foreach (Component row in rows)
-			row.transform.parent = Object(panel).transform;
+			row.transform.parent = parent;
 	}
 
 	// One prefab for each character: PhotonView, PlayerController, p_sync and that character's controller.

@@ -798,7 +798,7 @@ public class CharacterSkills2 : Photon.MonoBehaviour {
 							System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"S","0", 5);	
 							
 							s0List[i].target.GetComponent<PlayerController>().SendccFunc(s0List[i].target.transform.GetComponent<PlayerController>().view.viewID,ccType.type_7, string.Empty);
-							target.transform.GetComponent<PlayerController>().SendccFunc(target.transform.GetComponent<PlayerController>().view.viewID, ccType.type_11, "1.5/50");
+							s0List[i].target.GetComponent<PlayerController>().SendccFunc(s0List[i].target.transform.GetComponent<PlayerController>().view.viewID, ccType.type_11, "1.5/50");
 
 						}else if(s0List[i].target.transform.tag == "Object"){
 							int index = 0;	// 해당하는 스킬 번호

@@ -245,6 +245,17 @@ public class SkillTests18to25
 		Assert.Equal(80 + atk * 0.2f, Hit(game, enemy, "key R", "wait 1"), 2);
 	}
 
+	// The hook flies a little beyond her 3 unit search: bob caught out there is slowed too when it pulls him in.
+	[Fact]
+	public void Char22HookCatchesBobBeyondHerSearchAndSlowsHimAsItPulls()
+	{
+		using Game game = new Game();
+		PlayerController me = Learned(game, 22, out PlayerController enemy, out _, out RpcLog bobGets);
+		BobAt(me, enemy, 3.5f);
+		game.Do("key Q", "wait 3");
+		Assert.Equal(new[] { "8 ", "12 1.5/50" }, bobGets.Calls);
+	}
+
 	[Fact]
 	public void Char22DismountsAtLowHealthAndCourageFromHitsMountsHerAgainWithHalfHerHealth()
 	{

@@ -89,6 +89,7 @@ public class ForwardBullet : MonoBehaviour {
 		transform.Translate (Vector3.forward * speed * Time.deltaTime);
 	}
 	void removeObj(){ HasHit = false;
+		CancelInvoke ("removeObj");
 		Owner.pool[(int)bulletMode.bullet3].bulletPool.RemoveItem(gameObject);
 	}
 }

@@ -486,6 +486,9 @@ public class GameManager : Photon.MonoBehaviour {
 				List<int> winCount = new List<int>();
 
 				for(int a=0;a<_pC.GetLength(0);a++){
+					if(_pC[a] == null){
+						continue;
+					}
 					viewID.Add( _pC[a].view.viewID );
 
 					int wCount = 0;
@@ -510,7 +513,7 @@ public class GameManager : Photon.MonoBehaviour {
 
 				for(int i = 0; i < viewID.Count; i++){
 					for(int j=0;j<_pC.GetLength(0);j++){
-						if(viewID[i] == _pC[j].view.viewID){
+						if(_pC[j] != null && viewID[i] == _pC[j].view.viewID){
 							if(i == 0 || i == 3 || i == 5){
 								_pC[j].team = TeamSide.green;
 							}else{

@@ -60,7 +60,7 @@ public class HomingBullet3 : MonoBehaviour {
 			transform.Translate (Vector3.forward * speed * Time.deltaTime);		
 		}else {
 			// Losing hitPosition returns the bullet to the pool at once.
-			if(Owner != null)Owner.pool[(int)bulletMode.bullet1].bulletPool.RemoveItem(gameObject);
+			if(Owner != null)removeObj();
 		}
 	}
 	void removeObj(){ HasHit = false;

@@ -161,7 +161,7 @@ public class HomingBullet4 : MonoBehaviour {
 				// shooter.
 				if(shooter != null)
 				{
-					shooter.pool[2].bulletPool.RemoveItem(gameObject); 
+					removeObj();
 				}
 			}
 		

@@ -117,7 +117,7 @@ public class HomingBullet5 : MonoBehaviour {
         {
             if (OwnerSkill != null)
             {
-                OwnerSkill.pool[0].bulletPool.RemoveItem(gameObject);
+                removeObj();
 
             }
         }

@@ -78,7 +78,7 @@ public class HomingBullet6 : MonoBehaviour {
 			transform.Translate(Vector3.forward*speed*Time.deltaTime);
 		}else{
 			if(Skill!=null)
-				Skill.pool[0].bulletPool.RemoveItem(gameObject);
+				removeObj();
 		}
 	}
 	void removeObj(){

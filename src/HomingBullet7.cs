@@ -82,7 +82,7 @@ public class HomingBullet7 : MonoBehaviour {
             transform.Translate(Vector3.forward * speed * Time.deltaTime);
         } else {
             // Without a hitPosition the shot is pooled at once.
-            if(Owner != null) { Owner.pool[0].bulletPool.RemoveItem(this.gameObject); }
+            if(Owner != null) { removeObj(); }
         }
 
     }

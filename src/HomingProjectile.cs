@@ -133,7 +133,7 @@ public class HomingProjectile : MonoBehaviour {
             // With hitPosition gone there is nothing to chase, so the bullet goes straight back to
             // the pool.
             if (this.skill != null) {
-                this.skill.pool[4].bulletPool.RemoveItem(gameObject);
+                removeObj();
             }
         }
     }

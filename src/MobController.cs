@@ -573,9 +573,6 @@ public class MobController : Photon.MonoBehaviour {
 					if(c.transform.tag == "player" && c.GetComponent<PlayerController>().team == GameManager.GetInst().LocalPlayerController.team && c.gameObject != GameManager.GetInst().player.gameObject){
 						float temp0 = Mathf.Round (DataConverter.GetInst().d_float(RewardData.list[0])*0.53f);
 						float temp1 = Mathf.Round (DataConverter.GetInst().d_float(RewardData.list[1])*0.53f);
-
-						GameManager.GetInst().player.GetComponent<PlayerController>().SendPointFunc(DataConverter.GetInst().e(temp0));
-						GameManager.GetInst().player.GetComponent<PlayerController>().SendxpFunc(DataConverter.GetInst().e(temp1));
 						
 						photonView.RPC("SendrwSoundFunc", PhotonTargets.All, c.GetComponent<PlayerController>().view.owner.name, temp0, temp1);
 					}
@@ -634,9 +631,6 @@ public class MobController : Photon.MonoBehaviour {
 						float temp0 = Mathf.Round (DataConverter.GetInst().d_float(RewardData.list[0])*0.53f);
 						float temp1 = Mathf.Round (DataConverter.GetInst().d_float(RewardData.list[1])*0.53f);
 						
-						GameManager.GetInst().player.GetComponent<PlayerController>().SendPointFunc(DataConverter.GetInst().e(temp0));
-						GameManager.GetInst().player.GetComponent<PlayerController>().SendxpFunc(DataConverter.GetInst().e(temp1));
-						
 						photonView.RPC("SendrwSoundFunc", PhotonTargets.All, c.GetComponent<PlayerController>().view.owner.name, temp0, temp1);
 					}
 				}
@@ -657,6 +651,8 @@ public class MobController : Photon.MonoBehaviour {
 	[PunRPC]
 	void SendrwSoundFunc (string value1, float value2, float value3, PhotonMessageInfo info) {
 		if(value1.Equals(PhotonNetwork.playerName)){
+			GameManager.GetInst().player.GetComponent<PlayerController>().SendPointFunc(DataConverter.GetInst().e(value2));
+			GameManager.GetInst().player.GetComponent<PlayerController>().SendxpFunc(DataConverter.GetInst().e(value3));
 			msg_mg.GetInst().detail_info("+"+value3+" XP   +"+value2+" P", Color.yellow);
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().baseSound[4], GameManager.GetInst().player.transform.position, 1f);
 		}

@@ -113,6 +113,7 @@ public class NonOwnerBullet : MonoBehaviour
 	void removeObj()
 	{
 		hasHit = false;
+		CancelInvoke("removeObj");
 		Weapon.pool[2].bulletPool.RemoveItem(gameObject);
 	}
 }

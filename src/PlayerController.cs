@@ -612,7 +612,7 @@ public class PlayerController : Photon.MonoBehaviour {
         InventoryManager.GetInst().receive_inven();
         statusSync();
 
-        SendPointFunc(DataConverter.GetInst().e(DataConverter.GetInst().d_float(GameInfo[0])* -1+500));
+        SendPointFunc(DataConverter.GetInst().e(DataConverter.GetInst().d_float(GameInfo[0])* -1+1000));
         SendCRFunc(DataConverter.GetInst().e(DataConverter.GetInst().d_float(GameInfo[2])* -1));
         recordPoint=DataConverter.GetInst().e("0");
         SendHealFunc(view.viewID,DataConverter.GetInst().e("9999"));
@@ -1595,7 +1595,7 @@ public class PlayerController : Photon.MonoBehaviour {
                 }
                 msg_mg.GetInst().detail_info("침묵",Color.red);
                 for(int a = 0 ; a<skill.GetLength(0); a++) {
-                    if(PhotonNetwork.time- skill[a].sTImer > coolTime) {
+                    if(skill[a].sTImer < PhotonNetwork.time + coolTime) {
                         skill[a].sTImer = PhotonNetwork.time + coolTime;
                     }
                 }

@@ -85,6 +85,13 @@ public class SkillTests18to25
 		Assert.Equal(0, c.axeCount);
 		game.Do("wait 2.5", "key Q");
 		Assert.Equal(1, c.axeCount);
+		// a skill whose cooldown ends inside a silence waits for the silence: 1 s before Q is ready, bob silences her for 3 s
+		game.Do("wait 6");
+		PhotonStandIn.RpcFrom(bob, me.view, "Sendcc", me.view.viewID, 3, "3");
+		game.Do("wait 1.5", "key Q");
+		Assert.Equal(0, c.axeCount);
+		game.Do("wait 1", "key Q");
+		Assert.Equal(1, c.axeCount);
 	}
 	// bob's client streams his position: that many units in front of alice.
 	static void BobAt(PlayerController me, PlayerController enemy, float units)

@@ -664,7 +664,7 @@ public class PlayerSkills2 : Photon.MonoBehaviour {
                 sv3 = System.Convert.ToSingle((System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[17].sv3[tb_snum]), ","))[0]);
 
             string value = DataConverter.GetInst().e(sv2);
-            photonView.RPC("SendSkill_2", PhotonTargets.All, PhotonNetwork.time + sv2, value);
+            photonView.RPC("SendSkill_2", PhotonTargets.All, PhotonNetwork.time + sv3, value);
 
             Controller.anim.Play("skill_2");
             Controller.state = 12;

@@ -220,6 +220,7 @@ public class Projectile : MonoBehaviour
     {
         // Cleared before returning to the pool, so a reused shot starts unhit.
         HasHit = false;
+        CancelInvoke("removeObj");
         Owner.pool[2].bulletPool.RemoveItem(gameObject);
     }
 

@@ -139,6 +139,7 @@ public class Projectile2 : MonoBehaviour {
 	}
 	
 	void removeObj(){
+		CancelInvoke("removeObj");
 		hitDone = false;
 		// Goes back to the owner's pool[0] instead of being destroyed.
 		owner.pool[0].bulletPool.RemoveItem(this.gameObject);

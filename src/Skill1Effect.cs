@@ -64,12 +64,14 @@ public class Skill1Effect : MonoBehaviour
 							// arrives.
 							pObj[i].gameObject.SetActive(false);
 							controller.GetComponent<CharacterSkills>().s_1_bullet(col.transform,i);
+							break;
 						}
 					}
 					else if(col.CompareTag("Object"))
 					{
 						pObj[i].gameObject.SetActive(false);
 						controller.GetComponent<CharacterSkills>().s_1_bullet(col.transform,i);
+						break;
 					}
 				}
 			}

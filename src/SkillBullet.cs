@@ -298,6 +298,7 @@ public class SkillBullet : MonoBehaviour {
 	void removeObj(){
 		// The bullet goes back to pool slot 0 instead of being destroyed, so OnEnable runs again
 		// the next time it is used.
+		CancelInvoke("removeObj");
 		Skill.pool[0].bulletPool.RemoveItem(gameObject);
 	}
 }

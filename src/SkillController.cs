@@ -604,6 +604,9 @@ public class SkillController : Photon.MonoBehaviour {
 	}
 	
 	void s_3_hit(){
+		if(target == null){
+			return;
+		}
 		
 		bool soundSW = true;
 		
@@ -635,6 +638,12 @@ public class SkillController : Photon.MonoBehaviour {
 		}
 	}
 	void s_3_hit2(){
+		if(target == null){
+			if(Controller.state == 13){
+				Controller.state = 0;
+			}
+			return;
+		}
 		
 		bool soundSW = true;
 		

@@ -132,6 +132,17 @@ public class SkillTests9to17
 		Assert.Equal(new[] { "2 ", "2 4", "2 4", "2 -10" }, got.Calls);
 	}
 
+	// bob leaves while he hangs in the air under her finisher: she is free to act again.
+	[Fact]
+	public void Character10IsFreeAgainWhenTheEnemyOfHerFinisherLeavesMidAir()
+	{
+		using Game game = new Game();
+		PlayerController me = Start(game, 10, out PlayerController enemy, out PhotonPlayer bob);
+		BobAt(enemy, me.transform.position + me.transform.forward + Vector3.up * 2, 180);
+		game.Do("key R", "leave bob", "wait 1");
+		Assert.Equal(0, me.state);
+	}
+
 	[Fact]
 	public void Character11ChainsABeamHealsUnderCoverAndSpeedsHerAttacksWithABonusEveryFourthHit()
 	{

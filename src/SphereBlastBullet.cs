@@ -26,7 +26,7 @@ public class SphereBlastBullet : MonoBehaviour {
 
         if(Vector3.Distance(transform.position, pos) > 0.1f) {
             transform.LookAt(pos);
-            transform.Translate(Vector3.forward * speed * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, pos, speed * Time.deltaTime);
         } else {
             hasExploded = true;
             

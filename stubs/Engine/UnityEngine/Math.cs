@@ -39,6 +39,7 @@ namespace UnityEngine
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxStep) { Vector3 d = b - a; float m = d.magnitude; return m <= maxStep || m < 1e-6f ? b : a + d / m * maxStep; }
 		// Spherical interpolation: directions are rotated, lengths interpolated linearly.
 		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
 		{

@@ -157,6 +157,7 @@ public class StraightBullet : MonoBehaviour
 	void removeObj()
 	{
 		// Reset so that a reused instance can hit again.
+		CancelInvoke("removeObj");
 		hasHit = false;
 		Weapon.pool[1].bulletPool.RemoveItem(gameObject);
 	}

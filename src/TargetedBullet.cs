@@ -17,7 +17,7 @@ public class TargetedBullet : MonoBehaviour {
         if(Vector3.Distance(transform.position, pos) > 0.1f) {
             transform.LookAt(new Vector3(pos.x, transform.position.y, pos.z));
             // Each frame covers a deltaTime * speed fraction of the remaining gap.
-            transform.position = Vector3.Slerp(transform.position, new Vector3(pos.x, transform.position.y, pos.z), Time.deltaTime * speed);
+            transform.position = Vector3.Lerp(transform.position, new Vector3(pos.x, transform.position.y, pos.z), Time.deltaTime * speed);
         }
     }
 

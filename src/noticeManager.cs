@@ -84,9 +84,9 @@ public class noticeManager : MonoBehaviour {
 	}
 
 	public void noticeView () {
-		// An empty title ends the sequence and hides the window. noticeIndex must stay within the
-		// array length. An empty content keeps the previous body text.
-		if (title[noticeIndex].Length > 0) {
+		// An empty title ends the sequence and hides the window, as does a noticeIndex past the
+		// array length too. An empty content keeps the previous body text.
+		if (noticeIndex < title.Length && title[noticeIndex].Length > 0) {
 			label[0].text = DataConverter.GetInst().d_string(title[noticeIndex]);
 			if (content[noticeIndex].Length > 0) {
 				label[1].text = DataConverter.GetInst().d_string(content[noticeIndex]);

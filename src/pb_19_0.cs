@@ -10,6 +10,9 @@ public class pb_19_0 : MonoBehaviour
 	private Vector3 initPos = Vector3.zero;
 	
 	void OnTriggerEnter(Collider coll) {
+		if(initPos == Vector3.zero) {
+			initPos = transform.position;
+		}
 
 		if(coll.CompareTag("remover")) {
 			if(coll.GetComponent<pb_10_1>().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team) {
@@ -123,8 +126,12 @@ public class pb_19_0 : MonoBehaviour
 		initPos = Vector3.zero;
 	}
 
+	private void OnDisable() {
+		CancelInvoke("removeObj");
+	}
+
 	/// <summary>
-	/// initPos is reset to zero on enable and taken from the first Update, so the distance is
+	/// initPos is reset to zero on enable and taken from the first Update or trigger, so the distance is
 	/// measured from where the projectile was when it started moving.
 	/// </summary>
 	private void Update() 

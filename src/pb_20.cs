@@ -158,7 +158,7 @@ public class HomingProjectileA : MonoBehaviour
             // A destroyed hitPosition compares equal to null in Unity, so the projectile is pooled
             // instead of flying on.
             if(Skill != null)
-            Skill.pool[0].bulletPool.RemoveItem(gameObject);
+            removeObj();
         }
     }
     void removeObj()
@@ -304,7 +304,7 @@ public class HomingProjectileB : MonoBehaviour
         else
         {
             if (Skill != null)
-            Skill.pool[1].bulletPool.RemoveItem(gameObject);
+            removeObj();
         }
     }
     void removeObj()

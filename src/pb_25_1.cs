@@ -91,6 +91,7 @@ public class pb_25_1 : MonoBehaviour
 
     void removeObj2()
     {
+        CancelInvoke("removeObj");
         p_25.pool[2].bulletPool.RemoveItem(gameObject);
     }
 }

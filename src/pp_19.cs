@@ -20,8 +20,8 @@ public class pp_19_1 : MonoBehaviour
         // before looking at any further collider.
         hitSound = true;
 
-        // Hard lifetime of 60 seconds; removeObj can also run earlier on a hit, and a later Invoke
-        // still calls it again.
+        // Hard lifetime of 60 seconds; removeObj can also run earlier on a hit, which cancels the
+        // pending Invoke.
         Invoke("removeObj", 60);
     }
 
@@ -30,6 +30,7 @@ public class pp_19_1 : MonoBehaviour
     /// OnEnable sets it. Without an owner the object is just deactivated instead of pooled.
     /// </summary>
     public void removeObj() { // 유지시간 제한
+        CancelInvoke("removeObj");
         eTimer = 0;
         if(p_19 != null) {
             p_19.pool[2].bulletPool.RemoveItem(this.gameObject);

@@ -173,7 +173,7 @@ public class pr : MonoBehaviour {
 		d.Add("i3",mg_b.GetInst().d_string(value));
 		tb.GetInst().helper.post(14,tb.GetInst().uList[14],d);
 		tb.GetInst().csw[14] = true;
-		// ulock is never cleared in this class, so later removals on this instance return early.
+		// ulock is cleared when piv reloads the inventory, or in func_rune_unset_result on an error.
 		ulock = true;
 		loading.GetInst().on("");
 	}
@@ -190,6 +190,7 @@ public class pr : MonoBehaviour {
 		}
 		else {
 			msg_mg.GetInst().room_base("Error 14",Color.red);
+			ulock = false;
 		}
 		loading.GetInst().off();
 	}

@@ -221,7 +221,7 @@ public class ps_21_wolf : Photon.MonoBehaviour {
 				}
 			}
 		}else{
-			Destroy(zoneObj);
+			Destroy(zoneObj.gameObject);
 			Destroy(gameObject);
 		}
 	}

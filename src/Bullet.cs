@@ -88,7 +88,7 @@ public class Bullet : MonoBehaviour {
         }
         else if (this.Skill != null)
         {
-            this.Skill.pool[0].bulletPool.RemoveItem(gameObject);
+            removeObj();
         }
     }
 

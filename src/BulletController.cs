@@ -104,7 +104,7 @@ public class BulletController : MonoBehaviour {
 		}
 		else if (Skill != null) { 
 			// Without a hit position it cannot steer, so it is pooled at once.
-			Skill.pool [0].bulletPool.RemoveItem(gameObject);
+			removeObj();
 		}
 	}
 

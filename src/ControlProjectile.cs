@@ -76,7 +76,7 @@ public class ControlProjectile : MonoBehaviour {
 			transform.Translate(Vector3.forward*speed*Time.deltaTime);
 		}
 		else {
-			if(caster != null) caster.pool[2].bulletPool.RemoveItem(gameObject);
+			if(caster != null) removeObj();
 		}
 	}
 	void removeObj() {

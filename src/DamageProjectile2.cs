@@ -121,7 +121,7 @@ public class DamageProjectile2 : MonoBehaviour {
 		}
 		else {
 			// With no hitPosition, the projectile goes straight back to the pool.
-			if(caster != null) caster.pool[1].bulletPool.RemoveItem(gameObject);
+			if(caster != null) removeObj();
 		}
 	}
 	void removeObj() {

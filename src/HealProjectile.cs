@@ -38,7 +38,7 @@ public class HealProjectile : MonoBehaviour {
 			transform.Translate(Vector3.forward*speed*Time.deltaTime);
 		}
 		else {
-			if(caster != null) caster.pool[4].bulletPool.RemoveItem(gameObject);
+			if(caster != null) removeObj();
 		}
 	}
 	void removeObj() {

@@ -117,7 +117,7 @@ public class HomingProjectile2 : MonoBehaviour
             // With no aim point left, the shot goes back to the pool at once.
             if (Owner != null)
             {
-                Owner.pool[0].bulletPool.RemoveItem(gameObject);
+                removeObj();
             }
         }
     }

@@ -125,7 +125,7 @@ public class PassiveBulletController : MonoBehaviour {
 			transform.Translate (Vector3.forward * speed * Time.deltaTime);
 		}
 		else if (Skill != null) { 
-			Skill.pool [2].bulletPool.RemoveItem(gameObject);
+			removeObj();
 		}
 	}
 

@@ -131,7 +131,7 @@ public class Skill18Bullet : MonoBehaviour {
 		}else{
 			// Once the aim point is gone, the bullet returns to the pool on the next frame.
 			if(skill != null){
-				skill.pool[1].bulletPool.RemoveItem(gameObject);
+				removeObj();
 			}
 		}
 

@@ -83,7 +83,7 @@ public class StatusProjectile : MonoBehaviour {
             if (this.skill != null) {
                 // Without hitPosition there is nothing to steer toward, so the bullet goes
                 // straight back to the pool.
-                this.skill.pool[0].bulletPool.RemoveItem(gameObject);
+                removeObj();
             }
             
         }

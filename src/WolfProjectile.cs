@@ -154,7 +154,7 @@ public class WolfProjectile : MonoBehaviour {
 		}
 		else {
 			// With no hitPosition, the projectile is returned to pool[3] straight away.
-			if(caster != null) caster.pool[3].bulletPool.RemoveItem(gameObject);
+			if(caster != null) removeObj();
 		}
 	}
 	void removeObj() {

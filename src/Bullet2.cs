@@ -132,6 +132,7 @@ public class Bullet2 : MonoBehaviour
 	private void removeObj() {
         // Cleared before pooling so the reused instance can hit again.
         HasHit = false;
+        CancelInvoke("removeObj");
         Owner.pool[0].bulletPool.RemoveItem(gameObject);
     }
 }

@@ -167,6 +167,7 @@ public class DamageProjectile : MonoBehaviour {
     /// This type always goes back to slot 3. The homing and status bullets use slots 4 and 0.
     /// </summary>
     void removeObj() {
+        CancelInvoke("removeObj");
         this.skill.pool[3].bulletPool.RemoveItem(gameObject);
     }
 }

@@ -131,6 +131,7 @@ public class DirectBullet : MonoBehaviour {
     }
 
     private void removeObj() {
+        CancelInvoke("removeObj");
         // Slot 0 of the source's pools holds this projectile type.
         Source.pool[0].bulletPool.RemoveItem(gameObject);
     }

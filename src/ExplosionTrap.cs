@@ -38,6 +38,7 @@ public class ExplosionTrap : Photon.MonoBehaviour
 
     public void removeObj()
     {
+        CancelInvoke("removeObj");
         eTimer = 0;
 
         // Returns to the owner's pool slot 2 when there is an owner; otherwise it is only

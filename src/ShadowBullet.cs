@@ -137,6 +137,7 @@ public class ShadowBullet : MonoBehaviour {
 	/// taking the bolt from the pool.
 	/// </summary>
 	void removeObj () {
+		CancelInvoke("removeObj");
 		Controller.pool[0].bulletPool.RemoveItem(gameObject);
 	}
 }

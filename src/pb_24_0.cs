@@ -331,7 +331,8 @@ public class pb_24_0 : MonoBehaviour
     void removeObj()
     {
         // Returns the projectile to bulletPool slot 1 instead of destroying it; this can be called
-        // more than once for one flight by the lifetime timer, a remover and a hit.
+        // more than once for one flight by a remover and a hit; the lifetime timer is cancelled.
+        CancelInvoke("removeObj");
         this.p_24.pool[1].bulletPool.RemoveItem(this.gameObject);
     }
 }

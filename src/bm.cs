@@ -337,6 +337,9 @@ public class bm : MonoBehaviour
     }
 
 
+    /// <summary>
+    /// Requests page 0 of the listings and resets the page label to match.
+    /// </summary>
     public void tab_bm_list()
     {
         // Slot 46 is shared with paging, so a tab switch during a page request is ignored.
@@ -540,6 +543,8 @@ public class bm : MonoBehaviour
                     }
                     else
                     {
+                        // For an unsold entry, a decoded time of "0" means the listing has ended.
+                        // Otherwise, field 5 is the seconds left, shown as minutes.
                         string time = mg_b.GetInst().d_string(data[5].ToString());
                         if (time.Equals("0"))
                         {

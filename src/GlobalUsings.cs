@@ -2,10 +2,6 @@
 // The class keeps the name under which it is defined; the other name is an alias of it.
 
 // Managers and controllers
-global using mg_g = GameManager;
-global using mg_b = DataConverter;
-global using tb = TableManager;
-global using ui = UiManager;
 global using p_ctr = PlayerController;
 global using m_ctr = MobController;
 global using KeyInput = key;

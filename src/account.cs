@@ -37,17 +37,17 @@ public class account : MonoBehaviour
 	public void account_info()
 	{
 		// csw[86] blocks repeat requests. The panel stays hidden until the reply arrives.
-		if(tb.GetInst().csw[86])return;
+		if(TableManager.GetInst().csw[86])return;
 		
 		obj[0].active = false;
 		init();
 		
 		System.Collections.Generic.Dictionary<string, string> dic = new System.Collections.Generic.Dictionary<string, string>();
-		dic.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		dic.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		dic.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		dic.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		
-		tb.GetInst().helper.post(86, tb.GetInst().uList[86], dic);
-		tb.GetInst().csw[86] = true;
+		TableManager.GetInst().helper.post(86, TableManager.GetInst().uList[86], dic);
+		TableManager.GetInst().csw[86] = true;
 	}
 	
 	public void func_account_info(JsonData json)
@@ -56,17 +56,17 @@ public class account : MonoBehaviour
 		if(json.Count > 0){
 			JsonData tempData1 = json[0];
 			if(tempData1.Count > 1){
-				label[0].text = mg_b.GetInst().d_string(tempData1[0].ToString());
+				label[0].text = DataConverter.GetInst().d_string(tempData1[0].ToString());
 				label[0].gameObject.active = true;
 				
 				// This label shows the locally stored info[0], not a value from the reply.
-				label[1].text = mg_b.GetInst().d_string(ui.GetInst().info[0]);
+				label[1].text = DataConverter.GetInst().d_string(UiManager.GetInst().info[0]);
 				label[1].gameObject.active = true;
 				
 				// A non-empty second field shows the registered email and its related controls. An
 				// empty one shows the email registration controls instead.
 				if(tempData1[1].ToString().Length > 0){
-					label[2].text = mg_b.GetInst().d_string(tempData1[1].ToString());
+					label[2].text = DataConverter.GetInst().d_string(tempData1[1].ToString());
 					obj[2].active = false;
 					label[2].gameObject.active = true;
 					obj[3].active = true;
@@ -86,17 +86,17 @@ public class account : MonoBehaviour
 	
 	public void account_email_auth()
 	{
-		if(tb.GetInst().csw[87])return;
+		if(TableManager.GetInst().csw[87])return;
 		
 		System.Collections.Generic.Dictionary<string, string> dic = new System.Collections.Generic.Dictionary<string, string>();
-		dic.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		dic.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		dic.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		dic.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		// Sends whatever is in the email field. An empty email is left for the server to reject
 		// with the "email" status.
 		dic.Add("i3", input[0].value);
 		
-		tb.GetInst().helper.post(87, tb.GetInst().uList[87], dic);
-		tb.GetInst().csw[87] = true;
+		TableManager.GetInst().helper.post(87, TableManager.GetInst().uList[87], dic);
+		TableManager.GetInst().csw[87] = true;
 	}
 	
 	
@@ -132,15 +132,15 @@ public class account : MonoBehaviour
 	
 	public void account_password_auth()
 	{
-		if(tb.GetInst().csw[88])return;
+		if(TableManager.GetInst().csw[88])return;
 		
 		System.Collections.Generic.Dictionary<string, string> dic = new System.Collections.Generic.Dictionary<string, string>();
-		dic.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		dic.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		dic.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		dic.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		dic.Add("i3", input[1].value);
 		
-		tb.GetInst().helper.post(88, tb.GetInst().uList[88], dic);
-		tb.GetInst().csw[88] = true;
+		TableManager.GetInst().helper.post(88, TableManager.GetInst().uList[88], dic);
+		TableManager.GetInst().csw[88] = true;
 	}
 	
 	public void func_account_password_auth(JsonData json)

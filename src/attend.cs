@@ -24,13 +24,13 @@ public class attend : MonoBehaviour {
 	
 	public void attend_check() {
         int index = 24;
-	    if(tb.GetInst().csw[index]) {return;}
+	    if(TableManager.GetInst().csw[index]) {return;}
 		
 		Dictionary<string, string> post = new Dictionary<string, string>();
-		post.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		post.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
-		tb.GetInst().helper.post(index, tb.GetInst().uList[index], post);
-		tb.GetInst().csw[index] = true;
+		post.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		post.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
+		TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], post);
+		TableManager.GetInst().csw[index] = true;
 	}
 	
 	public void func_ac_result(JsonData json) {
@@ -54,13 +54,13 @@ public class attend : MonoBehaviour {
 	    }
 	    
         int index = 25;
-	    if(tb.GetInst().csw[index]) {return;}
+	    if(TableManager.GetInst().csw[index]) {return;}
 		
 		Dictionary<string, string> post = new Dictionary<string, string>();
-		post.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		post.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
-		tb.GetInst().helper.post(index, tb.GetInst().uList[index], post);
-		tb.GetInst().csw[index] = true;
+		post.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		post.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
+		TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], post);
+		TableManager.GetInst().csw[index] = true;
 			
 	}
 	
@@ -70,7 +70,7 @@ public class attend : MonoBehaviour {
 	        Invoke("open",2.0f);
 	        sprite[0].alpha = 0.3f;
 	        sprite[1].gameObject.active = false;
-	        ui.GetInst().syncInfo(0,1,0,0,0);
+	        UiManager.GetInst().syncInfo(0,1,0,0,0);
 			Application.OpenURL("http://community.example/attendance");
 	    } else if(js[0].ToString().Equals("al")) {
 	        obj[0].active = false;

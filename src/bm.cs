@@ -133,7 +133,7 @@ public class bm : MonoBehaviour
         {
             // temp[3] is stored encoded, so the plain type values are encoded before comparing;
             // only types 0 and 2 may be listed.
-            if (piv.GetInst().list[i].temp[3].Equals(mg_b.GetInst().e("0")) || piv.GetInst().list[i].temp[3].Equals(mg_b.GetInst().e("2")))
+            if (piv.GetInst().list[i].temp[3].Equals(DataConverter.GetInst().e("0")) || piv.GetInst().list[i].temp[3].Equals(DataConverter.GetInst().e("2")))
             {
                 list[j].label[0].text = piv.GetInst().list[i].label[0].text;
                 list[j].sprite[1].atlas = piv.GetInst().list[i].sprite[1].atlas;
@@ -148,17 +148,17 @@ public class bm : MonoBehaviour
 
                 // Type 2 icons are drawn at 82 and type 0 at 70; the other branches are never
                 // reached after the filter above.
-                if (mg_b.GetInst().d_int(piv.GetInst().list[i].temp[3]) == 0)
+                if (DataConverter.GetInst().d_int(piv.GetInst().list[i].temp[3]) == 0)
                 {
                     list[j].sprite[1].width = 70;
                     list[j].sprite[1].height = 70;
                 }
-                else if (mg_b.GetInst().d_int(piv.GetInst().list[i].temp[3]) == 1)
+                else if (DataConverter.GetInst().d_int(piv.GetInst().list[i].temp[3]) == 1)
                 {
                     list[j].sprite[1].width = 82;
                     list[j].sprite[1].height = 82;
                 }
-                else if (mg_b.GetInst().d_int(piv.GetInst().list[i].temp[3]) == 2)
+                else if (DataConverter.GetInst().d_int(piv.GetInst().list[i].temp[3]) == 2)
                 {
                     list[j].sprite[1].width = 82;
                     list[j].sprite[1].height = 82;
@@ -257,7 +257,7 @@ public class bm : MonoBehaviour
             msg_mg.GetInst().room_base("소지하신 개수보다 높게 입력하였습니다.", Color.red);
             return;
         }
-        if (mg_b.GetInst().d_float(ui.GetInst().info[7]) < Mathf.Ceil(Convert.ToSingle(siInput[1].value) * 0.1f))
+        if (DataConverter.GetInst().d_float(UiManager.GetInst().info[7]) < Mathf.Ceil(Convert.ToSingle(siInput[1].value) * 0.1f))
         {
             msg_mg.GetInst().room_base("등록 수수료가 부족합니다.", Color.red);
             rpObj.SetActive(true);
@@ -265,19 +265,19 @@ public class bm : MonoBehaviour
         }
 
         // Slot 47 acts as an in-flight flag; while it is set, a second registration is not sent.
-        if (tb.GetInst().csw[47]) return;
+        if (TableManager.GetInst().csw[47]) return;
 
         Dictionary<string, string> parm = new Dictionary<string, string>();
-        parm.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        parm.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        parm.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        parm.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         // siTemp[3] is the item type, sent decoded.
-        parm.Add("i3", mg_b.GetInst().d_string(siTemp[3]));
+        parm.Add("i3", DataConverter.GetInst().d_string(siTemp[3]));
         parm.Add("i4", siSprite[0].spriteName);
         parm.Add("i5", siInput[0].value);
         parm.Add("i6", siInput[1].value);
-        tb.GetInst().helper.post(47, tb.GetInst().uList[47], parm);
+        TableManager.GetInst().helper.post(47, TableManager.GetInst().uList[47], parm);
         // The flag is raised only after the post call, so this method does not clear it.
-        tb.GetInst().csw[47] = true;
+        TableManager.GetInst().csw[47] = true;
     }
 
     public void regCheckClose()
@@ -330,7 +330,7 @@ public class bm : MonoBehaviour
                 // The bag is refreshed, because the listed quantity has left it.
                 piv.GetInst().up_inven();
                 regCheckClose();
-                ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+                UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
                 return;
             }
         }
@@ -343,15 +343,15 @@ public class bm : MonoBehaviour
     public void tab_bm_list()
     {
         // Slot 46 is shared with paging, so a tab switch during a page request is ignored.
-        if (tb.GetInst().csw[46]) return;
+        if (TableManager.GetInst().csw[46]) return;
 
         for (int i = 0; i < bll.GetLength(0); i++) bll[i].gameObject.SetActive(false);
         pageLabel.text = "0";
 
         Dictionary<string, string> parm = new Dictionary<string, string>();
         parm.Add("i1","0");
-        tb.GetInst().helper.post(46, tb.GetInst().uList[46], parm);
-        tb.GetInst().csw[46] = true;
+        TableManager.GetInst().helper.post(46, TableManager.GetInst().uList[46], parm);
+        TableManager.GetInst().csw[46] = true;
     }
 
 
@@ -371,39 +371,39 @@ public class bm : MonoBehaviour
                 bll[i].temp[4] = data[4].ToString();
                 bll[i].temp[5] = data[5].ToString();
 
-                bll[i].label[0].text =  "[ffff00]" + mg_b.GetInst().d_string(data[1].ToString()) + "[-]";
+                bll[i].label[0].text =  "[ffff00]" + DataConverter.GetInst().d_string(data[1].ToString()) + "[-]";
 
                 // Item names and icons come from the lookup table for type 0 or type 2. An
                 // unmatched id, or any other type, leaves the row's previous name and icon in
                 // place.
-                if (mg_b.GetInst().d_string(data[2].ToString()).Equals("0"))
+                if (DataConverter.GetInst().d_string(data[2].ToString()).Equals("0"))
                 {
-                    for (int p = 0; p < tb.GetInst().riList.Count; p++)
+                    for (int p = 0; p < TableManager.GetInst().riList.Count; p++)
                     {
-                        if (tb.GetInst().riList[p].bi[0].Equals(data[3].ToString()))
+                        if (TableManager.GetInst().riList[p].bi[0].Equals(data[3].ToString()))
                         {
-                            bll[i].label[1].text = "[ffff00]" + mg_b.GetInst().d_string(tb.GetInst().riList[p].bi[1]) + "[-]";
-                            bll[i].sprite[0].atlas = piv.GetInst().atlas[mg_b.GetInst().d_int(data[2].ToString())];
-                            bll[i].sprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().riList[p].bi[0]);
+                            bll[i].label[1].text = "[ffff00]" + DataConverter.GetInst().d_string(TableManager.GetInst().riList[p].bi[1]) + "[-]";
+                            bll[i].sprite[0].atlas = piv.GetInst().atlas[DataConverter.GetInst().d_int(data[2].ToString())];
+                            bll[i].sprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().riList[p].bi[0]);
                         }
                     }
                 }
-                else if (mg_b.GetInst().d_string(data[2].ToString()).Equals("2"))
+                else if (DataConverter.GetInst().d_string(data[2].ToString()).Equals("2"))
                 {
-                    for (int p = 0; p < tb.GetInst().siList.Count; p++)
+                    for (int p = 0; p < TableManager.GetInst().siList.Count; p++)
                     {
-                        if (tb.GetInst().siList[p].bi[0].Equals(data[3].ToString()))
+                        if (TableManager.GetInst().siList[p].bi[0].Equals(data[3].ToString()))
                         {
-                            bll[i].label[1].text = "[ffff00]" + mg_b.GetInst().d_string(tb.GetInst().siList[p].bi[1]) + "[-]";
-                            bll[i].sprite[0].atlas = piv.GetInst().atlas[mg_b.GetInst().d_int(data[2].ToString())];
-                            bll[i].sprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().siList[p].bi[0]);
+                            bll[i].label[1].text = "[ffff00]" + DataConverter.GetInst().d_string(TableManager.GetInst().siList[p].bi[1]) + "[-]";
+                            bll[i].sprite[0].atlas = piv.GetInst().atlas[DataConverter.GetInst().d_int(data[2].ToString())];
+                            bll[i].sprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().siList[p].bi[0]);
                         }
                     }
                 }
-                bll[i].label[2].text = "[ffff00]" + mg_b.GetInst().d_string(data[4].ToString()) + "[-] 개";
-                bll[i].label[3].text = "[ffff00]" + mg_b.GetInst().d_string(data[5].ToString()) + "[-] RP";
+                bll[i].label[2].text = "[ffff00]" + DataConverter.GetInst().d_string(data[4].ToString()) + "[-] 개";
+                bll[i].label[3].text = "[ffff00]" + DataConverter.GetInst().d_string(data[5].ToString()) + "[-] RP";
 
-                string time = mg_b.GetInst().d_string(data[6].ToString());
+                string time = DataConverter.GetInst().d_string(data[6].ToString());
                 // Remaining time arrives in seconds and is shown in whole minutes, rounded. For
                 // 125 s this gives 2.083, shown as "2".
                 bll[i].label[4].text = "[ffff00]" + (Convert.ToSingle(time) / 60.0f).ToString("#0") + "[-] 분";
@@ -437,7 +437,7 @@ public class bm : MonoBehaviour
                 msg_mg.GetInst().room_base("구매가 완료되었습니다. 가방을 확인해 주세요.",Color.yellow);
                 // Reloads page 0 rather than the page being viewed.
                 tab_bm_list();
-                ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+                UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
             }
         }
     }
@@ -447,7 +447,7 @@ public class bm : MonoBehaviour
     //로그 리스트 뷰
     public void logListView(){
         // Slot 49 guards the history request in the same way slot 46 guards the listing request.
-        if(tb.GetInst().csw[49]){
+        if(TableManager.GetInst().csw[49]){
             return;
         }
         for(int j =0 ;j<bllr.GetLength(0);j++){
@@ -458,10 +458,10 @@ public class bm : MonoBehaviour
             bllb[j].gameObject.SetActive(false);
         }
         Dictionary<string,string> parm = new Dictionary<string,string>();
-        parm.Add("i1",mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        parm.Add("i2",mg_b.GetInst().d_string(ui.GetInst().info[1])); 
-        tb.GetInst().helper.post(49,tb.GetInst().uList[49],parm);
-        tb.GetInst().csw[49] = true;
+        parm.Add("i1",DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        parm.Add("i2",DataConverter.GetInst().d_string(UiManager.GetInst().info[1])); 
+        TableManager.GetInst().helper.post(49,TableManager.GetInst().uList[49],parm);
+        TableManager.GetInst().csw[49] = true;
     }
     //로그데이터 callback
     public void func_bm_log_list(JsonData json){
@@ -477,32 +477,32 @@ public class bm : MonoBehaviour
                     bllb[bmBuyCount].temp[2] = data[2].ToString();
                     bllb[bmBuyCount].temp[3] = data[3].ToString();
                     bllb[bmBuyCount].temp[4] = data[4].ToString();
-                    if (mg_b.GetInst().d_string(data[1].ToString()).Equals("0"))
+                    if (DataConverter.GetInst().d_string(data[1].ToString()).Equals("0"))
                     {
-                        for (int p = 0; p < tb.GetInst().riList.Count; p++)
+                        for (int p = 0; p < TableManager.GetInst().riList.Count; p++)
                         {
-                            if (tb.GetInst().riList[p].bi[0].Equals(data[2].ToString()))
+                            if (TableManager.GetInst().riList[p].bi[0].Equals(data[2].ToString()))
                             {
-                                bllb[bmBuyCount].label[0].text = "[ffff00]" + mg_b.GetInst().d_string(tb.GetInst().riList[p].bi[1]) + "[-]";
-                                bllb[bmBuyCount].sprite[0].atlas = piv.GetInst().atlas[mg_b.GetInst().d_int(data[1].ToString())];
-                                bllb[bmBuyCount].sprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().riList[p].bi[0]);
+                                bllb[bmBuyCount].label[0].text = "[ffff00]" + DataConverter.GetInst().d_string(TableManager.GetInst().riList[p].bi[1]) + "[-]";
+                                bllb[bmBuyCount].sprite[0].atlas = piv.GetInst().atlas[DataConverter.GetInst().d_int(data[1].ToString())];
+                                bllb[bmBuyCount].sprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().riList[p].bi[0]);
                             }
                         }
                     }
-                    else if (mg_b.GetInst().d_string(data[1].ToString()).Equals("2"))
+                    else if (DataConverter.GetInst().d_string(data[1].ToString()).Equals("2"))
                     {
-                        for (int p = 0; p < tb.GetInst().siList.Count; p++)
+                        for (int p = 0; p < TableManager.GetInst().siList.Count; p++)
                         {
-                            if (tb.GetInst().siList[p].bi[0].Equals(data[2].ToString()))
+                            if (TableManager.GetInst().siList[p].bi[0].Equals(data[2].ToString()))
                             {
-                                bllb[bmBuyCount].label[0].text = "[ffff00]" + mg_b.GetInst().d_string(tb.GetInst().siList[p].bi[1]) + "[-]";
-                                bllb[bmBuyCount].sprite[0].atlas = piv.GetInst().atlas[mg_b.GetInst().d_int(data[1].ToString())];
-                                bllb[bmBuyCount].sprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().siList[p].bi[0]);
+                                bllb[bmBuyCount].label[0].text = "[ffff00]" + DataConverter.GetInst().d_string(TableManager.GetInst().siList[p].bi[1]) + "[-]";
+                                bllb[bmBuyCount].sprite[0].atlas = piv.GetInst().atlas[DataConverter.GetInst().d_int(data[1].ToString())];
+                                bllb[bmBuyCount].sprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().siList[p].bi[0]);
                             }
                         }
                     }
-                    bllb[bmBuyCount].label[1].text = "[ffff00]" + mg_b.GetInst().d_string(data[3].ToString()) + "[-] 개";
-                    bllb[bmBuyCount].label[2].text = "[ffff00]" + mg_b.GetInst().d_string(data[4].ToString()) + "[-] RP";
+                    bllb[bmBuyCount].label[1].text = "[ffff00]" + DataConverter.GetInst().d_string(data[3].ToString()) + "[-] 개";
+                    bllb[bmBuyCount].label[2].text = "[ffff00]" + DataConverter.GetInst().d_string(data[4].ToString()) + "[-] RP";
                 }else{ //등록 이력 일경우!
                     bllr[bmRegCount].temp[0] = data[0].ToString();
                     bllr[bmRegCount].temp[1] = data[1].ToString();
@@ -510,32 +510,32 @@ public class bm : MonoBehaviour
                     bllr[bmRegCount].temp[3] = data[3].ToString();
                     bllr[bmRegCount].temp[4] = data[4].ToString();
 
-                    if (mg_b.GetInst().d_string(data[1].ToString()).Equals("0"))
+                    if (DataConverter.GetInst().d_string(data[1].ToString()).Equals("0"))
                     {
-                        for (int p = 0; p < tb.GetInst().riList.Count; p++)
+                        for (int p = 0; p < TableManager.GetInst().riList.Count; p++)
                         {
-                            if (tb.GetInst().riList[p].bi[0].Equals(data[2].ToString()))
+                            if (TableManager.GetInst().riList[p].bi[0].Equals(data[2].ToString()))
                             {
-                                bllr[bmRegCount].label[0].text = "[ffff00]" + mg_b.GetInst().d_string(tb.GetInst().riList[p].bi[1]) + "[-]";
-                                bllr[bmRegCount].sprite[0].atlas = piv.GetInst().atlas[mg_b.GetInst().d_int(data[1].ToString())];
-                                bllr[bmRegCount].sprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().riList[p].bi[0]);
+                                bllr[bmRegCount].label[0].text = "[ffff00]" + DataConverter.GetInst().d_string(TableManager.GetInst().riList[p].bi[1]) + "[-]";
+                                bllr[bmRegCount].sprite[0].atlas = piv.GetInst().atlas[DataConverter.GetInst().d_int(data[1].ToString())];
+                                bllr[bmRegCount].sprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().riList[p].bi[0]);
                             }
                         }
                     }
-                    else if (mg_b.GetInst().d_string(data[1].ToString()).Equals("2"))
+                    else if (DataConverter.GetInst().d_string(data[1].ToString()).Equals("2"))
                     {
-                        for (int p = 0; p < tb.GetInst().siList.Count; p++)
+                        for (int p = 0; p < TableManager.GetInst().siList.Count; p++)
                         {
-                            if (tb.GetInst().siList[p].bi[0].Equals(data[2].ToString()))
+                            if (TableManager.GetInst().siList[p].bi[0].Equals(data[2].ToString()))
                             {
-                                bllr[bmRegCount].label[0].text = "[ffff00]" + mg_b.GetInst().d_string(tb.GetInst().siList[p].bi[1]) + "[-]";
-                                bllr[bmRegCount].sprite[0].atlas = piv.GetInst().atlas[mg_b.GetInst().d_int(data[1].ToString())];
-                                bllr[bmRegCount].sprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().siList[p].bi[0]);
+                                bllr[bmRegCount].label[0].text = "[ffff00]" + DataConverter.GetInst().d_string(TableManager.GetInst().siList[p].bi[1]) + "[-]";
+                                bllr[bmRegCount].sprite[0].atlas = piv.GetInst().atlas[DataConverter.GetInst().d_int(data[1].ToString())];
+                                bllr[bmRegCount].sprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().siList[p].bi[0]);
                             }
                         }
                     }
-                    bllr[bmRegCount].label[1].text = "[ffff00]" + mg_b.GetInst().d_string(data[3].ToString()) + "[-] 개";
-                    bllr[bmRegCount].label[2].text = "[ffff00]" + mg_b.GetInst().d_string(data[4].ToString()) + "[-] RP";
+                    bllr[bmRegCount].label[1].text = "[ffff00]" + DataConverter.GetInst().d_string(data[3].ToString()) + "[-] 개";
+                    bllr[bmRegCount].label[2].text = "[ffff00]" + DataConverter.GetInst().d_string(data[4].ToString()) + "[-] RP";
 
                     if (data[6].ToString().Equals("sell"))
                     {
@@ -545,7 +545,7 @@ public class bm : MonoBehaviour
                     {
                         // For an unsold entry, a decoded time of "0" means the listing has ended.
                         // Otherwise, field 5 is the seconds left, shown as minutes.
-                        string time = mg_b.GetInst().d_string(data[5].ToString());
+                        string time = DataConverter.GetInst().d_string(data[5].ToString());
                         if (time.Equals("0"))
                         {
                             bllr[bmRegCount].label[3].text = "[ff0000]종료[-]";
@@ -600,7 +600,7 @@ public class bm : MonoBehaviour
                 logListView();
             }else if(data[0].ToString().Equals("ok2")){
                 msg_mg.GetInst().room_base("판매 대금을 제외한 금액을 받았습니다.",Color.yellow);
-                ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+                UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
                 logListView();
             }
         }
@@ -619,7 +619,7 @@ public class bm : MonoBehaviour
     }
     //페이지를 넘기자
     public void page_down(){
-        if (tb.GetInst().csw[46]) return;
+        if (TableManager.GetInst().csw[46]) return;
 
         for (int i = 0; i < bll.GetLength(0); i++) bll[i].gameObject.SetActive(false);
 
@@ -632,8 +632,8 @@ public class bm : MonoBehaviour
         
         Dictionary<string, string> parm = new Dictionary<string, string>();
         parm.Add("i1", "" + page);
-        tb.GetInst().helper.post(46, tb.GetInst().uList[46], parm);
-        tb.GetInst().csw[46] = true;
+        TableManager.GetInst().helper.post(46, TableManager.GetInst().uList[46], parm);
+        TableManager.GetInst().csw[46] = true;
     }
 
     /// <summary>
@@ -642,7 +642,7 @@ public class bm : MonoBehaviour
     /// </summary>
     public void page_up()
     {
-        if (tb.GetInst().csw[46]) return;
+        if (TableManager.GetInst().csw[46]) return;
 
         for (int i = 0; i < bll.GetLength(0); i++) bll[i].gameObject.SetActive(false);
 
@@ -651,7 +651,7 @@ public class bm : MonoBehaviour
 
         Dictionary<string, string> parm = new Dictionary<string, string>();
         parm.Add("i1", ""+page);
-        tb.GetInst().helper.post(46, tb.GetInst().uList[46], parm);
-        tb.GetInst().csw[46] = true;
+        TableManager.GetInst().helper.post(46, TableManager.GetInst().uList[46], parm);
+        TableManager.GetInst().csw[46] = true;
     }
 }

@@ -21,18 +21,18 @@ public class bm_list : MonoBehaviour
     /// </summary>
     public void select()
     {
-        if (mg_b.GetInst().d_string(temp[3]).Equals("0"))
+        if (DataConverter.GetInst().d_string(temp[3]).Equals("0"))
         {
-            for (int i = 0; i < tb.GetInst().riList.Count; i++)
+            for (int i = 0; i < TableManager.GetInst().riList.Count; i++)
             {
                 // Table ids are stored encoded, so the plain sprite name is encoded before
                 // comparing.
-                if (tb.GetInst().riList[i].bi[0].Equals(mg_b.GetInst().e(sprite[1].spriteName)))
+                if (TableManager.GetInst().riList[i].bi[0].Equals(DataConverter.GetInst().e(sprite[1].spriteName)))
                 {
-                    bm.GetInst().siLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[1]);
+                    bm.GetInst().siLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[1]);
                     // label[0] is the owned count; Btn_reg later parses it as an integer.
                     bm.GetInst().siLabel[1].text = label[0].text;
-                    bm.GetInst().siLabel[2].text = mg_b.GetInst().d_string(tb.GetInst().iiopString[mg_b.GetInst().d_int(tb.GetInst().riList[i].bi[4])]) +mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[3]);
+                    bm.GetInst().siLabel[2].text = DataConverter.GetInst().d_string(TableManager.GetInst().iiopString[DataConverter.GetInst().d_int(TableManager.GetInst().riList[i].bi[4])]) +DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[3]);
 
                     bm.GetInst().siSprite[0].spriteName = sprite[1].spriteName;
                     bm.GetInst().siSprite[0].atlas = sprite[1].atlas;
@@ -57,15 +57,15 @@ public class bm_list : MonoBehaviour
                 }
             }
         }
-        else if (mg_b.GetInst().d_string(temp[3]).Equals("1"))
+        else if (DataConverter.GetInst().d_string(temp[3]).Equals("1"))
         {
-            for (int i = 0; i < tb.GetInst().chestiList.Count; i++)
+            for (int i = 0; i < TableManager.GetInst().chestiList.Count; i++)
             {
-                if (tb.GetInst().chestiList[i].bi[0].Equals(mg_b.GetInst().e(sprite[1].spriteName)))
+                if (TableManager.GetInst().chestiList[i].bi[0].Equals(DataConverter.GetInst().e(sprite[1].spriteName)))
                 {
-                    bm.GetInst().siLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().chestiList[i].bi[1]);
+                    bm.GetInst().siLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[i].bi[1]);
                     bm.GetInst().siLabel[1].text = label[0].text;
-                    bm.GetInst().siLabel[2].text = mg_b.GetInst().d_string(tb.GetInst().chestiList[i].bi[2]);
+                    bm.GetInst().siLabel[2].text = DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[i].bi[2]);
 
                     bm.GetInst().siSprite[0].spriteName = sprite[1].spriteName;
                     bm.GetInst().siSprite[0].atlas = sprite[1].atlas;
@@ -86,13 +86,13 @@ public class bm_list : MonoBehaviour
                 }
             }
         }
-        else if (mg_b.GetInst().d_string(temp[3]).Equals("2"))
+        else if (DataConverter.GetInst().d_string(temp[3]).Equals("2"))
         {
-            for (int i = 0; i < tb.GetInst().siList.Count; i++)
+            for (int i = 0; i < TableManager.GetInst().siList.Count; i++)
             {
-                if (tb.GetInst().siList[i].bi[0].Equals(mg_b.GetInst().e(sprite[1].spriteName)))
+                if (TableManager.GetInst().siList[i].bi[0].Equals(DataConverter.GetInst().e(sprite[1].spriteName)))
                 {
-                    bm.GetInst().siLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().siList[i].bi[1]);
+                    bm.GetInst().siLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().siList[i].bi[1]);
                     bm.GetInst().siLabel[1].text = label[0].text;
                     bm.GetInst().siLabel[2].text = "챔피언 스킨";
 

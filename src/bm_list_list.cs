@@ -13,11 +13,11 @@ public class bm_list_list : MonoBehaviour {
     public void Btn_buy()
     {
 
-        if (mg_b.GetInst().d_string(temp[1]).Equals(PhotonNetwork.playerName))
+        if (DataConverter.GetInst().d_string(temp[1]).Equals(PhotonNetwork.playerName))
         {
             msg_mg.GetInst().room_base("본인 물품은 구매하실 수 없습니다.", Color.red);
         }
-        else if (mg_b.GetInst().d_float(ui.GetInst().info[7]) < mg_b.GetInst().d_float(temp[5]))
+        else if (DataConverter.GetInst().d_float(UiManager.GetInst().info[7]) < DataConverter.GetInst().d_float(temp[5]))
         {
             // Insufficient RP also opens the RP panel.
             msg_mg.GetInst().room_base("RP가 부족합니다.", Color.red);
@@ -26,22 +26,22 @@ public class bm_list_list : MonoBehaviour {
         else
         {
             // csw[48] stops a repeat purchase while the earlier request is still flagged.
-            if (tb.GetInst().csw[48])
+            if (TableManager.GetInst().csw[48])
             {
                 return;
             }
             Dictionary<string, string> dataPost = new Dictionary<string, string>();
-            dataPost.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-            dataPost.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
-            dataPost.Add("i3", mg_b.GetInst().d_string(temp[0]));
-            dataPost.Add("i4", mg_b.GetInst().d_string(temp[1]));
-            dataPost.Add("i5", mg_b.GetInst().d_string(temp[2]));
-            dataPost.Add("i6", mg_b.GetInst().d_string(temp[3]));
-            dataPost.Add("i7", mg_b.GetInst().d_string(temp[4]));
-            dataPost.Add("i8", mg_b.GetInst().d_string(temp[5]));
+            dataPost.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+            dataPost.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
+            dataPost.Add("i3", DataConverter.GetInst().d_string(temp[0]));
+            dataPost.Add("i4", DataConverter.GetInst().d_string(temp[1]));
+            dataPost.Add("i5", DataConverter.GetInst().d_string(temp[2]));
+            dataPost.Add("i6", DataConverter.GetInst().d_string(temp[3]));
+            dataPost.Add("i7", DataConverter.GetInst().d_string(temp[4]));
+            dataPost.Add("i8", DataConverter.GetInst().d_string(temp[5]));
 
-            tb.GetInst().helper.post(48, tb.GetInst().uList[48], dataPost);
-            tb.GetInst().csw[48] = true;
+            TableManager.GetInst().helper.post(48, TableManager.GetInst().uList[48], dataPost);
+            TableManager.GetInst().csw[48] = true;
         }
 
 

@@ -15,21 +15,21 @@ public class bm_log_list_reg : MonoBehaviour {
     /// </summary>
     public void btn_excute(string value)
     {
-        if (tb.GetInst().csw[50])
+        if (TableManager.GetInst().csw[50])
         {
             return;
         }
         Dictionary<string, string> dataPost = new Dictionary<string, string>();
-        dataPost.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        dataPost.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
-        dataPost.Add("i3", mg_b.GetInst().d_string(temp[0]));
-        dataPost.Add("i4", mg_b.GetInst().d_string(temp[1]));
-        dataPost.Add("i5", mg_b.GetInst().d_string(temp[2]));
-        dataPost.Add("i6", mg_b.GetInst().d_string(temp[3]));
-        dataPost.Add("i7", mg_b.GetInst().d_string(temp[4]));
+        dataPost.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        dataPost.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
+        dataPost.Add("i3", DataConverter.GetInst().d_string(temp[0]));
+        dataPost.Add("i4", DataConverter.GetInst().d_string(temp[1]));
+        dataPost.Add("i5", DataConverter.GetInst().d_string(temp[2]));
+        dataPost.Add("i6", DataConverter.GetInst().d_string(temp[3]));
+        dataPost.Add("i7", DataConverter.GetInst().d_string(temp[4]));
         dataPost.Add("i8", value);
 
-        tb.GetInst().helper.post(50, tb.GetInst().uList[50], dataPost);
-        tb.GetInst().csw[50] = true;
+        TableManager.GetInst().helper.post(50, TableManager.GetInst().uList[50], dataPost);
+        TableManager.GetInst().csw[50] = true;
     }
 }

@@ -104,7 +104,7 @@ public class board : MonoBehaviour {
 	
 	void test() {
 	    for(int i = 0; i < GetInst().tLabel.GetLength(0); i++) {
-			GetInst().tLabel[i].color = mg_g.GetInst().tColor[testIndex];
+			GetInst().tLabel[i].color = GameManager.GetInst().tColor[testIndex];
 		}
 		testIndex++;
 		if(testIndex >= 7) {
@@ -118,32 +118,32 @@ public class board : MonoBehaviour {
 	}
 	
 	public void selectChampInfo() {
-	    for(int i = 0; i < tb.GetInst().ciList.Count; i++) {
-	        string[] temp = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(ui.GetInst().cTemp), "_");
-			string[] temp2 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(ui.GetInst().csTemp), "_");
-	        if(tb.GetInst().ciList[i].bi[0].Equals(mg_b.GetInst().e(temp[0]))) {
-	            selectChampSprite[1].spriteName = mg_b.GetInst().d_string(ui.GetInst().csTemp);
+	    for(int i = 0; i < TableManager.GetInst().ciList.Count; i++) {
+	        string[] temp = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(UiManager.GetInst().cTemp), "_");
+			string[] temp2 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(UiManager.GetInst().csTemp), "_");
+	        if(TableManager.GetInst().ciList[i].bi[0].Equals(DataConverter.GetInst().e(temp[0]))) {
+	            selectChampSprite[1].spriteName = DataConverter.GetInst().d_string(UiManager.GetInst().csTemp);
 	            if(System.Convert.ToInt32(temp2[1]) > 0) {
-	                for(int j = 0; j < tb.GetInst().siList.Count; j++) {
-	                    if(tb.GetInst().siList[j].bi[0].Equals(ui.GetInst().csTemp)) {
-	                        selectChampLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().siList[j].bi[1]);
+	                for(int j = 0; j < TableManager.GetInst().siList.Count; j++) {
+	                    if(TableManager.GetInst().siList[j].bi[0].Equals(UiManager.GetInst().csTemp)) {
+	                        selectChampLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().siList[j].bi[1]);
 	                    }
 	                }
 	            } else {
-	                selectChampLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().ciList[i].bi[1]);
+	                selectChampLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().ciList[i].bi[1]);
 	            }
 	        }
 	    }
 	}
 
 	public void bObjOpen() {
-	    if(tb.GetInst().expList.Count == 0 || System.Convert.ToInt32(tb.GetInst().cul_user_lv(ui.GetInst().info[4])) < 10) {
+	    if(TableManager.GetInst().expList.Count == 0 || System.Convert.ToInt32(TableManager.GetInst().cul_user_lv(UiManager.GetInst().info[4])) < 10) {
 	        msg_mg.GetInst().room_base("Lv.10 이상부터 자유 게시판 이용이 가능합니다.", Color.yellow);
 	        return;
 	    }
-	    if(ui.GetInst().bcTime.Length > 0) {
-	        if(mg_b.GetInst().d_int(ui.GetInst().bcTime) > 0) {
-	            msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + mg_b.GetInst().d_int(ui.GetInst().bcTime) + "초)", Color.yellow);
+	    if(UiManager.GetInst().bcTime.Length > 0) {
+	        if(DataConverter.GetInst().d_int(UiManager.GetInst().bcTime) > 0) {
+	            msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + DataConverter.GetInst().d_int(UiManager.GetInst().bcTime) + "초)", Color.yellow);
 	            return;
 	        }
 	    }
@@ -165,9 +165,9 @@ public class board : MonoBehaviour {
 	
 	public void receiveBoard() {
 		int index = 4;
-		if(tb.GetInst().csw[index]) {return;}
-		tb.GetInst().helper.get(index, tb.GetInst().uList[index]);
-		tb.GetInst().csw[index] = true;
+		if(TableManager.GetInst().csw[index]) {return;}
+		TableManager.GetInst().helper.get(index, TableManager.GetInst().uList[index]);
+		TableManager.GetInst().csw[index] = true;
 	}
 
 	// Reply 4: the newest posts, rows [post id, nickname, text, LP, date]; rows past the reply are hidden.
@@ -177,10 +177,10 @@ public class board : MonoBehaviour {
 	            JsonData jd = json[i];
 	            list[i].temp[0] = jd[0].ToString();
 	            list[i].temp[1] = string.Empty;
-	            list[i].label[0].text = mg_b.GetInst().d_string(jd[2].ToString());
-	            list[i].label[1].text = mg_b.GetInst().d_string(jd[1].ToString());
-	            list[i].label[2].text = mg_b.GetInst().d_string(jd[4].ToString());
-	            list[i].sprite[0].spriteName = tb.GetInst().tierCode(jd[3].ToString());
+	            list[i].label[0].text = DataConverter.GetInst().d_string(jd[2].ToString());
+	            list[i].label[1].text = DataConverter.GetInst().d_string(jd[1].ToString());
+	            list[i].label[2].text = DataConverter.GetInst().d_string(jd[4].ToString());
+	            list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(jd[3].ToString());
 	            list[i].gameObject.active = true;
 	        } else {
 	            list[i].gameObject.active = false;
@@ -210,13 +210,13 @@ public class board : MonoBehaviour {
 	}
 	
 	public void btn_write() {
-	    if(tb.GetInst().expList.Count == 0 || System.Convert.ToInt32(tb.GetInst().cul_user_lv(ui.GetInst().info[4])) < 10) {
+	    if(TableManager.GetInst().expList.Count == 0 || System.Convert.ToInt32(TableManager.GetInst().cul_user_lv(UiManager.GetInst().info[4])) < 10) {
 	        msg_mg.GetInst().room_base("Lv.10 이상부터 게시판 이용이 가능합니다.",Color.yellow);
 	        return;
 	    }
-	    if(ui.GetInst().bcTime.Length > 0) {
-	        if(mg_b.GetInst().d_int(ui.GetInst().bcTime) > 0) {
-	            msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + mg_b.GetInst().d_int(ui.GetInst().bcTime) + "초)", Color.yellow);
+	    if(UiManager.GetInst().bcTime.Length > 0) {
+	        if(DataConverter.GetInst().d_int(UiManager.GetInst().bcTime) > 0) {
+	            msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + DataConverter.GetInst().d_int(UiManager.GetInst().bcTime) + "초)", Color.yellow);
 	            return;
 	        }
 	    }
@@ -227,14 +227,14 @@ public class board : MonoBehaviour {
 		}
 		
 	    int index = 5;
-		if(tb.GetInst().csw[index]) {return;}
-		tb.GetInst().csw[index] = true;
+		if(TableManager.GetInst().csw[index]) {return;}
+		TableManager.GetInst().csw[index] = true;
 		Dictionary<string, string> post = new Dictionary<string, string>();
-		post.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		post.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		post.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		post.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		post.Add("i3", writeInput.value);
-		tb.GetInst().helper.post(index, tb.GetInst().uList[index], post);
-		tb.GetInst().csw[index] = true;
+		TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], post);
+		TableManager.GetInst().csw[index] = true;
 		refreshTimer = PhotonNetwork.time + 3.0;
 	    
 	}
@@ -279,9 +279,9 @@ public class board : MonoBehaviour {
 	
 	
 	public void bOpen() {
-	    if(ui.GetInst().bcTime.Length > 0) {
-	        if(mg_b.GetInst().d_int(ui.GetInst().bcTime) > 0) {
-	            msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + mg_b.GetInst().d_int(ui.GetInst().bcTime) + "초)", Color.yellow);
+	    if(UiManager.GetInst().bcTime.Length > 0) {
+	        if(DataConverter.GetInst().d_int(UiManager.GetInst().bcTime) > 0) {
+	            msg_mg.GetInst().room_base("채팅 금지 상태 입니다. (남은 시간 " + DataConverter.GetInst().d_int(UiManager.GetInst().bcTime) + "초)", Color.yellow);
 	        } else {
 	            if(writeInput.value.Length == 0) {
 			        msg_mg.GetInst().room_base("등록할 내용이 없습니다.", Color.red);

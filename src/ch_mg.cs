@@ -4,8 +4,8 @@ using System.Text.RegularExpressions;
 
 /// <summary>
 /// Champion and skin choice. A champion button calls select with its champion number: the
-/// choice is kept in ui.cTemp as "<charNo>_0" and the champion's saved skin (PlayerPrefs
-/// "sk"+id+charNo, saved by ch_sk_list.select, default "<charNo>_0") in ui.csTemp.
+/// choice is kept in UiManager.cTemp as "<charNo>_0" and the champion's saved skin (PlayerPrefs
+/// "sk"+id+charNo, saved by ch_sk_list.select, default "<charNo>_0") in UiManager.csTemp.
 /// list holds the skin rows of the chosen champion: the base skin first, then its skins from
 /// the skin table; an owned skin is white (the base skin, or a skin item used from the bag).
 /// </summary>

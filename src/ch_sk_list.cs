@@ -19,7 +19,7 @@ public class ch_sk_list : MonoBehaviour {
             string[] dataStr = Regex.Split(sprite[0].spriteName, @"_");
 
             // Saved per player id and character, with the encoded sprite name as the value.
-            PlayerPrefs.SetString("sk" + ui.GetInst().info[0] + dataStr[0], mg_b.GetInst ().e (sprite[0].spriteName));
+            PlayerPrefs.SetString("sk" + UiManager.GetInst().info[0] + dataStr[0], DataConverter.GetInst ().e (sprite[0].spriteName));
 
             ch_mg.GetInst().setSkinView(dataStr[0]);
 

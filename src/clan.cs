@@ -194,16 +194,16 @@ public class clan : MonoBehaviour
     {
         int i = 64;
 
-        if (tb.GetInst().csw[i])
+        if (TableManager.GetInst().csw[i])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
-        tb.GetInst().helper.post(i, tb.GetInst().uList[i], param);
-        tb.GetInst().csw[i] = true;
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
+        TableManager.GetInst().helper.post(i, TableManager.GetInst().uList[i], param);
+        TableManager.GetInst().csw[i] = true;
     }
 
     /// <summary>
@@ -231,7 +231,7 @@ public class clan : MonoBehaviour
                     for (int i = 0; i < json.Count - 1; i++)
                     {
                         JsonData data2 = json[i + 1];
-                        inviteList[i].label[0].text = mg_b.GetInst().d_string(data2[0].ToString());
+                        inviteList[i].label[0].text = DataConverter.GetInst().d_string(data2[0].ToString());
                         inviteList[i].gameObject.active = true;
                     }
                 }
@@ -255,7 +255,7 @@ public class clan : MonoBehaviour
                     // Field 4 is a "/"-separated member list with a trailing "/". The last empty
                     // piece is skipped, so m equals the member count. For example,
                     // "a,..../b,..../" gives 3 pieces and 2 members.
-                    string[] data3 = Regex.Split(mg_b.GetInst().d_string(data2[4].ToString()), "/");
+                    string[] data3 = Regex.Split(DataConverter.GetInst().d_string(data2[4].ToString()), "/");
                     int m = data3.GetLength(0) - 1;
 
                     string[] n1 = new string[data3.GetLength(0) - 1];
@@ -328,8 +328,8 @@ public class clan : MonoBehaviour
 
                         // Member rows are shown in sorted order. A clan larger than memberList
                         // would index past the slots.
-                        memberList[i].label[0].text = "Lv." + tb.GetInst().cul_user_lv(mg_b.GetInst().e(data[1])) + " " + data[0];
-                        memberList[i].label[0].color = mg_g.GetInst().tColor[Convert.ToInt32(tb.GetInst().tierCode(mg_b.GetInst().e(data[2])))];
+                        memberList[i].label[0].text = "Lv." + TableManager.GetInst().cul_user_lv(DataConverter.GetInst().e(data[1])) + " " + data[0];
+                        memberList[i].label[0].color = GameManager.GetInst().tColor[Convert.ToInt32(TableManager.GetInst().tierCode(DataConverter.GetInst().e(data[2])))];
 
                         string w1 = "클랜원";
                         Color w2 = Color.white;
@@ -396,35 +396,35 @@ public class clan : MonoBehaviour
 
                         memberList[i].label[3].text = data[6];
 
-                        memberList[i].sprite[0].spriteName = tb.GetInst().tierCode(mg_b.GetInst().e(data[2]));
+                        memberList[i].sprite[0].spriteName = TableManager.GetInst().tierCode(DataConverter.GetInst().e(data[2]));
                         memberList[i].gameObject.active = true;
                     }
 
-                    mainLabel[0].text = mg_b.GetInst().d_string(data2[0].ToString());
-                    mainLabel[1].text = mg_b.GetInst().d_string(data2[1].ToString());
+                    mainLabel[0].text = DataConverter.GetInst().d_string(data2[0].ToString());
+                    mainLabel[1].text = DataConverter.GetInst().d_string(data2[1].ToString());
 
                     // Field 3's first "/" piece is the clan's total study points. The clan level
                     // is derived from it.
-                    data3 = Regex.Split(mg_b.GetInst().d_string(data2[3].ToString()), "/");
+                    data3 = Regex.Split(DataConverter.GetInst().d_string(data2[3].ToString()), "/");
 
-                    study[0] = mg_b.GetInst().e(data3[0]);
+                    study[0] = DataConverter.GetInst().e(data3[0]);
 
-                    studyList[0].label[0].text = "클랜 레벨 Lv." + tb.GetInst().clan_lv(study[0]);
+                    studyList[0].label[0].text = "클랜 레벨 Lv." + TableManager.GetInst().clan_lv(study[0]);
                     // Progress within the current level is points minus the threshold for level
                     // L-1, divided by the gap between thresholds L and L-1. For example, with
                     // thresholds 100 and 300 and 160 points: (160-100)/(300-100) = 30%.
-                    float value1 = Convert.ToSingle(data3[0]) - mg_b.GetInst().d_float(tb.GetInst().clan_study_list[Convert.ToInt32(tb.GetInst().clan_lv(study[0])) - 1].value);
+                    float value1 = Convert.ToSingle(data3[0]) - DataConverter.GetInst().d_float(TableManager.GetInst().clan_study_list[Convert.ToInt32(TableManager.GetInst().clan_lv(study[0])) - 1].value);
                     // At the highest level, clan_study_list[L] would be past the table.
-                    float value2 = mg_b.GetInst().d_float(tb.GetInst().clan_study_list[Convert.ToInt32(tb.GetInst().clan_lv(study[0]))].value) - mg_b.GetInst().d_float(tb.GetInst().clan_study_list[Convert.ToInt32(tb.GetInst().clan_lv(study[0])) - 1].value);
+                    float value2 = DataConverter.GetInst().d_float(TableManager.GetInst().clan_study_list[Convert.ToInt32(TableManager.GetInst().clan_lv(study[0]))].value) - DataConverter.GetInst().d_float(TableManager.GetInst().clan_study_list[Convert.ToInt32(TableManager.GetInst().clan_lv(study[0])) - 1].value);
                     studyList[0].label[1].text = ((value1 / value2) * 100).ToString("#0") + " %";
                     studyList[0].bar[0].value = value1 / value2;
                     studyList[0].label[2].text = value1 + " / " + value2;
-                    studyList[0].label[3].text = "클랜 최대 인원 " + tb.GetInst().clan_max(Convert.ToInt32(tb.GetInst().clan_lv(study[0])).ToString());
-                    studyList[0].label[4].text = "클랜 최대 인원 " + tb.GetInst().clan_max((Convert.ToInt32(tb.GetInst().clan_lv(study[0])) + 1).ToString());
+                    studyList[0].label[3].text = "클랜 최대 인원 " + TableManager.GetInst().clan_max(Convert.ToInt32(TableManager.GetInst().clan_lv(study[0])).ToString());
+                    studyList[0].label[4].text = "클랜 최대 인원 " + TableManager.GetInst().clan_max((Convert.ToInt32(TableManager.GetInst().clan_lv(study[0])) + 1).ToString());
 
-                    mainLabel[2].text = "Lv." + tb.GetInst().clan_lv(study[0]);
-                    mainLabel[3].text = m + " / [sub]" + tb.GetInst().clan_max(tb.GetInst().clan_lv(study[0])) + " 명";
-                    mainLabel[4].text = mg_b.GetInst().d_string(data2[2].ToString());
+                    mainLabel[2].text = "Lv." + TableManager.GetInst().clan_lv(study[0]);
+                    mainLabel[3].text = m + " / [sub]" + TableManager.GetInst().clan_max(TableManager.GetInst().clan_lv(study[0])) + " 명";
+                    mainLabel[4].text = DataConverter.GetInst().d_string(data2[2].ToString());
                 }
 
                 // Reopens the sub-tab the player last had, so a background refresh does not reset
@@ -456,17 +456,17 @@ public class clan : MonoBehaviour
         // once but the same action can only run once at a time.
         int index = 65;
 
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         param.Add("i3", createInput.value);
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
     }
     
     public void func_clan_create(JsonData json)
@@ -508,7 +508,7 @@ public class clan : MonoBehaviour
                 clanInfoReceive();
                 // Creating a clan costs RP, so the player's info is synced again to show the new
                 // balance.
-                ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+                UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
             }
         }
     }
@@ -523,17 +523,17 @@ public class clan : MonoBehaviour
 
         int index = 66;
 
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         param.Add("i3", inviteInput.value);
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
     }
 
     public void func_clan_invite(JsonData json)
@@ -586,17 +586,17 @@ public class clan : MonoBehaviour
     {
         int index = 67;
 
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         param.Add("i3", value);
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
     }
 
     public void func_clan_invite_ok(JsonData json)
@@ -633,17 +633,17 @@ public class clan : MonoBehaviour
     {
         int index = 68;
 
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         param.Add("i3", value);
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
     }
 
     public void func_clan_invite_reject(JsonData json)
@@ -672,19 +672,19 @@ public class clan : MonoBehaviour
     {
         int index = 70;
 
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         // The donation amount is sent as typed. Validation is left to the server, which answers
         // "input" or "rp". The field is cleared whether or not the post succeeds.
         param.Add("i3", value.value);
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
         value.value = string.Empty;
     }
 
@@ -712,7 +712,7 @@ public class clan : MonoBehaviour
                 clanInfoReceive();
                 // A donation spends RP, so player info is synced again, just as it is after
                 // creating a clan.
-                ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+                UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
             }
         }
     }
@@ -721,16 +721,16 @@ public class clan : MonoBehaviour
     {
         int index = 72;
 
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
     }
 
     public void func_clan_out(JsonData json)
@@ -765,17 +765,17 @@ public class clan : MonoBehaviour
 
         int index = 71;
 
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         param.Add("i3", banInput.value);
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
     }
     
     public void func_clan_ban(JsonData json)
@@ -823,17 +823,17 @@ public class clan : MonoBehaviour
 
         int index = 73;
 
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         param.Add("i3", noticeInput.value);
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
     }
 
     public void func_clan_notice(JsonData json)
@@ -881,17 +881,17 @@ public class clan : MonoBehaviour
 
 		int index = 74;
         
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         param.Add("i3", chatInput.value);
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
         chatLock = true;
     }
     
@@ -921,16 +921,16 @@ public class clan : MonoBehaviour
 	{
 		int index = 75;
 
-		if (tb.GetInst().csw[index])
+		if (TableManager.GetInst().csw[index])
 		{
 			return;
 		}
 
 		Dictionary<string, string> param = new Dictionary<string, string>();
-		param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
-		tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-		tb.GetInst().csw[index] = true;
+		param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
+		TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+		TableManager.GetInst().csw[index] = true;
 	}
 	
 	/// <summary>
@@ -949,9 +949,9 @@ public class clan : MonoBehaviour
 
 				// The tier color is turned into an NGUI "[rrggbb]" tag. Each channel is scaled to
 				// 0-255 and padded to two hex digits. For example, 10 becomes "0A".
-				int r = Convert.ToInt16(mg_g.GetInst().tColor[Convert.ToInt32(tb.GetInst().tierCode(data[3].ToString()))].r * 255);
-                int g = Convert.ToInt16(mg_g.GetInst().tColor[Convert.ToInt32(tb.GetInst().tierCode(data[3].ToString()))].g * 255);
-                int b = Convert.ToInt16(mg_g.GetInst().tColor[Convert.ToInt32(tb.GetInst().tierCode(data[3].ToString()))].b * 255);
+				int r = Convert.ToInt16(GameManager.GetInst().tColor[Convert.ToInt32(TableManager.GetInst().tierCode(data[3].ToString()))].r * 255);
+                int g = Convert.ToInt16(GameManager.GetInst().tColor[Convert.ToInt32(TableManager.GetInst().tierCode(data[3].ToString()))].g * 255);
+                int b = Convert.ToInt16(GameManager.GetInst().tColor[Convert.ToInt32(TableManager.GetInst().tierCode(data[3].ToString()))].b * 255);
 
 				string rr = string.Format("{0:X}", r);
                 if (rr.Length < 2) rr = "0" + rr;
@@ -962,8 +962,8 @@ public class clan : MonoBehaviour
 				string bb = string.Format("{0:X}", b);
                 if (bb.Length < 2) bb = "0" + bb;
 				
-				chatList[value].label[0].text = "[" + rr + gg + bb + "]" + mg_b.GetInst().d_string(data[1].ToString()) + "[-] [ffffff]: " + mg_b.GetInst().d_string(data[2].ToString());
-				chatList[value].sprite[0].spriteName = tb.GetInst().tierCode(data[3].ToString());
+				chatList[value].label[0].text = "[" + rr + gg + bb + "]" + DataConverter.GetInst().d_string(data[1].ToString()) + "[-] [ffffff]: " + DataConverter.GetInst().d_string(data[2].ToString());
+				chatList[value].sprite[0].spriteName = TableManager.GetInst().tierCode(data[3].ToString());
 				chatList[value].gameObject.active = true;
 			}
 			else
@@ -989,17 +989,17 @@ public class clan : MonoBehaviour
 
         int index = 76;
 
-        if (tb.GetInst().csw[index])
+        if (TableManager.GetInst().csw[index])
         {
             return;
         }
 
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
         param.Add("i3", delegateInput.value);
-        tb.GetInst().helper.post(index, tb.GetInst().uList[index], param);
-        tb.GetInst().csw[index] = true;
+        TableManager.GetInst().helper.post(index, TableManager.GetInst().uList[index], param);
+        TableManager.GetInst().csw[index] = true;
     }
 
     public void func_clan_delegate(JsonData json)

@@ -48,19 +48,19 @@ public class history : MonoBehaviour
 		// Request slot 28: csw[28] marks a request as in flight, so a second call is dropped until
 		// the flag is cleared.
 		int i = 28;
-		if(tb.GetInst().csw[i])
+		if(TableManager.GetInst().csw[i])
 		{
 			return;
 		}
 
 		Dictionary<string, string> form = new Dictionary<string, string>();
 		// Account fields are decoded with d_string before being sent as i1 and i2.
-		form.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		form.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		form.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		form.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		form.Add("i3", value);
 
-		tb.GetInst().helper.post(i, tb.GetInst().uList[i], form);
-		tb.GetInst().csw[i] = true;
+		TableManager.GetInst().helper.post(i, TableManager.GetInst().uList[i], form);
+		TableManager.GetInst().csw[i] = true;
 
 		// Stored after the post so the reply is rendered with this category's layout; a
 		// non-numeric value throws here after the request is already sent.
@@ -98,12 +98,12 @@ public class history : MonoBehaviour
 
 				// Field 0 decodes to a "/"-separated record; slot 4 indexes ciList, so it must be
 				// within ciList's range.
-				int ci = Convert.ToInt32(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[4]);
+				int ci = Convert.ToInt32(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[4]);
 
-				list[i].label[0].text = mg_b.GetInst().d_string(jd[1].ToString());
+				list[i].label[0].text = DataConverter.GetInst().d_string(jd[1].ToString());
 				// Slot 6 is divided by 60 in integers, so 150 shows as 2; slots 9 and 10 are
 				// zero-based and shown plus one, so 0 reads as 1.
-				list[i].label[1].text = mg_b.GetInst().d_string(tb.GetInst().ciList[ci].bi[1]) + " | +" + mg_b.GetInst().d_string(jd[2].ToString()) + "XP | Lv." + mg_b.GetInst().lvFunc(mg_b.GetInst().e(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[5])) + "(" + Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[5] + "), 전투력 " + Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[7] + ", 포인트 " + Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[8]).ToString("#0") + " | " + (Convert.ToInt32(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[9]) + 1) + "위 (" + (Convert.ToInt32(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[10]) + 1) + "인) | " + (Convert.ToInt32(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[6]) / 60) + "분 게임";
+				list[i].label[1].text = DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ci].bi[1]) + " | +" + DataConverter.GetInst().d_string(jd[2].ToString()) + "XP | Lv." + DataConverter.GetInst().lvFunc(DataConverter.GetInst().e(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[5])) + "(" + Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[5] + "), 전투력 " + Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[7] + ", 포인트 " + Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[8]).ToString("#0") + " | " + (Convert.ToInt32(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[9]) + 1) + "위 (" + (Convert.ToInt32(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[10]) + 1) + "인) | " + (Convert.ToInt32(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[6]) / 60) + "분 게임";
 
 				list[i].gameObject.active = true;
 			}
@@ -114,11 +114,11 @@ public class history : MonoBehaviour
 			{
 				JsonData jd = json[i];
 
-				int ci = Convert.ToInt32(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[4]);
+				int ci = Convert.ToInt32(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[4]);
 
-				list[i].label[0].text = mg_b.GetInst().d_string(jd[1].ToString());
+				list[i].label[0].text = DataConverter.GetInst().d_string(jd[1].ToString());
 				// Same as category 0, plus slot 3 shown as LP.
-				list[i].label[1].text = mg_b.GetInst().d_string(tb.GetInst().ciList[ci].bi[1]) + " | +" + mg_b.GetInst().d_string(jd[2].ToString()) + "XP, +" + Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[3] + "LP | Lv." + mg_b.GetInst().lvFunc(mg_b.GetInst().e(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[5])) + "(" + Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[5] + "), 전투력 " + Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[7] + ", 포인트 " + Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[8]).ToString("#0") + " | " + (Convert.ToInt32(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[9]) + 1) + "위 (" + (Convert.ToInt32(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[10]) + 1) + "인) | " + (Convert.ToInt32(Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/")[6]) / 60) + "분 게임";
+				list[i].label[1].text = DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ci].bi[1]) + " | +" + DataConverter.GetInst().d_string(jd[2].ToString()) + "XP, +" + Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[3] + "LP | Lv." + DataConverter.GetInst().lvFunc(DataConverter.GetInst().e(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[5])) + "(" + Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[5] + "), 전투력 " + Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[7] + ", 포인트 " + Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[8]).ToString("#0") + " | " + (Convert.ToInt32(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[9]) + 1) + "위 (" + (Convert.ToInt32(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[10]) + 1) + "인) | " + (Convert.ToInt32(Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/")[6]) / 60) + "분 게임";
 
 				list[i].gameObject.active = true;
 			}
@@ -129,35 +129,35 @@ public class history : MonoBehaviour
 			{
 				JsonData jd = json[i];
 
-				string[] tr = Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/");
+				string[] tr = Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/");
 
-				list[i].label[0].text = mg_b.GetInst().d_string(jd[1].ToString());
+				list[i].label[0].text = DataConverter.GetInst().d_string(jd[1].ToString());
 
 				// Slot 0 names the record kind; any other kind leaves label[1] holding its earlier
 				// text.
 				if(tr[0].Equals("rb"))
 				{
-					for(int ri = 0; ri < tb.GetInst().riList.Count; ri++)
+					for(int ri = 0; ri < TableManager.GetInst().riList.Count; ri++)
 					{
 						// riList keys are compared in encoded form, so the raw id is passed
 						// through e first; with no match the label is not updated.
-						if(tb.GetInst().riList[ri].bi[0].Equals(mg_b.GetInst().e(tr[1])))
+						if(TableManager.GetInst().riList[ri].bi[0].Equals(DataConverter.GetInst().e(tr[1])))
 						{
-							list[i].label[1].text = "[룬 구매] " + mg_b.GetInst().d_string(tb.GetInst().riList[ri].bi[1]) + " -" + mg_b.GetInst().d_string(jd[2].ToString()) + "IP";
+							list[i].label[1].text = "[룬 구매] " + DataConverter.GetInst().d_string(TableManager.GetInst().riList[ri].bi[1]) + " -" + DataConverter.GetInst().d_string(jd[2].ToString()) + "IP";
 						}
 					}
 				}
 				else if(tr[0].Equals("nc"))
 				{
-					list[i].label[1].text = "[닉네임 변경] " + tr[1] + " -> " + tr[2] + " -" + mg_b.GetInst().d_string(jd[2].ToString()) + "IP";
+					list[i].label[1].text = "[닉네임 변경] " + tr[1] + " -> " + tr[2] + " -" + DataConverter.GetInst().d_string(jd[2].ToString()) + "IP";
 				}
 				else if(tr[0].Equals("rc"))
 				{
-					for(int ri = 0; ri < tb.GetInst().riList.Count; ri++)
+					for(int ri = 0; ri < TableManager.GetInst().riList.Count; ri++)
 					{
-						if(tb.GetInst().riList[ri].bi[0].Equals(mg_b.GetInst().e(tr[1])))
+						if(TableManager.GetInst().riList[ri].bi[0].Equals(DataConverter.GetInst().e(tr[1])))
 						{
-							list[i].label[1].text = "[룬 조합] " + mg_b.GetInst().d_string(tb.GetInst().riList[ri].bi[1]) + " -" + mg_b.GetInst().d_string(jd[2].ToString()) + "IP";
+							list[i].label[1].text = "[룬 조합] " + DataConverter.GetInst().d_string(TableManager.GetInst().riList[ri].bi[1]) + " -" + DataConverter.GetInst().d_string(jd[2].ToString()) + "IP";
 						}
 					}
 				}
@@ -171,17 +171,17 @@ public class history : MonoBehaviour
 			{
 				JsonData jd = json[i];
 
-				string[] ti = Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/");
+				string[] ti = Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/");
 
-				list[i].label[0].text = mg_b.GetInst().d_string(jd[1].ToString());
+				list[i].label[0].text = DataConverter.GetInst().d_string(jd[1].ToString());
 
 				if(ti[0].Equals("attend"))
 				{
-					list[i].label[1].text = "출석 체크 보상 +" + mg_b.GetInst().d_string(jd[2].ToString()) + "IP";
+					list[i].label[1].text = "출석 체크 보상 +" + DataConverter.GetInst().d_string(jd[2].ToString()) + "IP";
 				}
 				else if(ti[0].Equals("review"))
 				{
-					list[i].label[1].text = "리뷰 작성 보상 +" + mg_b.GetInst().d_string(jd[2].ToString()) + "IP";
+					list[i].label[1].text = "리뷰 작성 보상 +" + DataConverter.GetInst().d_string(jd[2].ToString()) + "IP";
 				}
 
 				list[i].gameObject.active = true;
@@ -193,20 +193,20 @@ public class history : MonoBehaviour
 			{
 				JsonData jd = json[i];
 
-				string[] tr = Regex.Split(mg_b.GetInst().d_string(jd[0].ToString()), "/");
+				string[] tr = Regex.Split(DataConverter.GetInst().d_string(jd[0].ToString()), "/");
 
-				list[i].label[0].text = mg_b.GetInst().d_string(jd[1].ToString());
+				list[i].label[0].text = DataConverter.GetInst().d_string(jd[1].ToString());
 
 				// Here the table keys are decoded before comparing, unlike the encoded comparison
 				// used for purchases.
 				if(tr[0].Equals("chest"))
 				{
 					string cm = string.Empty;
-					for(int ci = 0; ci < tb.GetInst().chestiList.Count; ci++)
+					for(int ci = 0; ci < TableManager.GetInst().chestiList.Count; ci++)
 					{
-						if(mg_b.GetInst().d_string(tb.GetInst().chestiList[ci].bi[0]).Equals(tr[1]))
+						if(DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[ci].bi[0]).Equals(tr[1]))
 						{
-							cm = mg_b.GetInst().d_string(tb.GetInst().chestiList[ci].bi[1]);
+							cm = DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[ci].bi[1]);
 						}
 					}
 
@@ -215,11 +215,11 @@ public class history : MonoBehaviour
 					// slot 3 holds the value.
 					if(tr[2].Equals("r"))
 					{
-						for(int ri = 0; ri < tb.GetInst().riList.Count; ri++)
+						for(int ri = 0; ri < TableManager.GetInst().riList.Count; ri++)
 						{
-							if(mg_b.GetInst().d_string(tb.GetInst().riList[ri].bi[0]).Equals(tr[3]))
+							if(DataConverter.GetInst().d_string(TableManager.GetInst().riList[ri].bi[0]).Equals(tr[3]))
 							{
-								got = mg_b.GetInst().d_string(tb.GetInst().riList[ri].bi[1]);
+								got = DataConverter.GetInst().d_string(TableManager.GetInst().riList[ri].bi[1]);
 							}
 						}
 					}

@@ -46,28 +46,28 @@ public class it : MonoBehaviour
         {
             list[i].gameObject.active = false;
         }
-        for (int i = 0; i < tb.GetInst().iiList.Count; i++)
+        for (int i = 0; i < TableManager.GetInst().iiList.Count; i++)
         {
-            list[i].label[0].text = mg_b.GetInst().d_string(tb.GetInst().iiList[i].bi[1]);
-            list[i].label[1].text = mg_b.GetInst().d_string(tb.GetInst().iiList[i].bi[2]) + " [sub]P";
-            list[i].sprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().iiList[i].bi[0]);
+            list[i].label[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().iiList[i].bi[1]);
+            list[i].label[1].text = DataConverter.GetInst().d_string(TableManager.GetInst().iiList[i].bi[2]) + " [sub]P";
+            list[i].sprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().iiList[i].bi[0]);
 
-            for (int l = 0; l < tb.GetInst().iiList[i].op.GetLength(0); l++)
+            for (int l = 0; l < TableManager.GetInst().iiList[i].op.GetLength(0); l++)
             {
-                if (tb.GetInst().iiList[i].op[l].Length > 0)
+                if (TableManager.GetInst().iiList[i].op[l].Length > 0)
                 {
-                    list[i].op[l] = mg_b.GetInst().d_string(tb.GetInst().iiList[i].op[l]);
+                    list[i].op[l] = DataConverter.GetInst().d_string(TableManager.GetInst().iiList[i].op[l]);
                 }
                 else
                 {
                     list[i].op[l] = string.Empty;
                 }
             }
-            for (int l = 0; l < tb.GetInst().iiList[i].uop.GetLength(0); l++)
+            for (int l = 0; l < TableManager.GetInst().iiList[i].uop.GetLength(0); l++)
             {
-                if (tb.GetInst().iiList[i].uop[l].Length > 0)
+                if (TableManager.GetInst().iiList[i].uop[l].Length > 0)
                 {
-                    list[i].uop[l] = mg_b.GetInst().d_string(tb.GetInst().iiList[i].uop[l]);
+                    list[i].uop[l] = DataConverter.GetInst().d_string(TableManager.GetInst().iiList[i].uop[l]);
                 }
                 else
                 {
@@ -122,10 +122,10 @@ public class it : MonoBehaviour
         if (value.Equals("9") || value.Equals("73") || value.Equals("70") || value.Equals("75") || value.Equals("72"))
         {
             bool shoesCheck = false;
-            for (int i = 0; i < ui.GetInst().ivList.GetLength(0); i++)
+            for (int i = 0; i < UiManager.GetInst().ivList.GetLength(0); i++)
             {
                 // Inventory ids are stored encoded and are decoded before they are compared.
-                if (mg_b.GetInst().d_string(ui.GetInst().ivList[i].info[0]).Equals("9") || mg_b.GetInst().d_string(ui.GetInst().ivList[i].info[0]).Equals("70") || mg_b.GetInst().d_string(ui.GetInst().ivList[i].info[0]).Equals("72") || mg_b.GetInst().d_string(ui.GetInst().ivList[i].info[0]).Equals("73") || mg_b.GetInst().d_string(ui.GetInst().ivList[i].info[0]).Equals("75"))
+                if (DataConverter.GetInst().d_string(UiManager.GetInst().ivList[i].info[0]).Equals("9") || DataConverter.GetInst().d_string(UiManager.GetInst().ivList[i].info[0]).Equals("70") || DataConverter.GetInst().d_string(UiManager.GetInst().ivList[i].info[0]).Equals("72") || DataConverter.GetInst().d_string(UiManager.GetInst().ivList[i].info[0]).Equals("73") || DataConverter.GetInst().d_string(UiManager.GetInst().ivList[i].info[0]).Equals("75"))
                 {
                     shoesCheck = true;
                 }
@@ -143,34 +143,34 @@ public class it : MonoBehaviour
         }
         // 999 means no empty slot was found.
         int index = 999;
-        for (int i = 0; i < ui.GetInst().ivList.GetLength(0); i++)
+        for (int i = 0; i < UiManager.GetInst().ivList.GetLength(0); i++)
         {
-            if (index == 999 && ui.GetInst().ivList[i].info[0].Length == 0)
+            if (index == 999 && UiManager.GetInst().ivList[i].info[0].Length == 0)
             {
                 index = i;
             }
         }
-        if (index > ui.GetInst().ivList.GetLength(0))
+        if (index > UiManager.GetInst().ivList.GetLength(0))
         {
             return;
         }
-        for (int i = 0; i < tb.GetInst().iiList.Count; i++)
+        for (int i = 0; i < TableManager.GetInst().iiList.Count; i++)
         {
-            if (tb.GetInst().iiList[i].bi[0].Equals(mg_b.GetInst().e(value)))
+            if (TableManager.GetInst().iiList[i].bi[0].Equals(DataConverter.GetInst().e(value)))
             {
                 // The purchase needs points equal to or above the price; the price is sent as a
                 // negative point change.
-                if (mg_b.GetInst().d_float(mg_g.GetInst().LocalPlayerController.GameInfo[0]) >= mg_b.GetInst().d_float(tb.GetInst().iiList[i].bi[2]))
+                if (DataConverter.GetInst().d_float(GameManager.GetInst().LocalPlayerController.GameInfo[0]) >= DataConverter.GetInst().d_float(TableManager.GetInst().iiList[i].bi[2]))
                 {
-                    mg_g.GetInst().LocalPlayerController.SendPointFunc(mg_b.GetInst().e("-" + mg_b.GetInst().d_float(tb.GetInst().iiList[i].bi[2]).ToString("#0")));
-                    ui.GetInst().ivList[index].info[0] = mg_b.GetInst().e(value);
+                    GameManager.GetInst().LocalPlayerController.SendPointFunc(DataConverter.GetInst().e("-" + DataConverter.GetInst().d_float(TableManager.GetInst().iiList[i].bi[2]).ToString("#0")));
+                    UiManager.GetInst().ivList[index].info[0] = DataConverter.GetInst().e(value);
                     // A new purchase always takes quantity 1.
-                    ui.GetInst().ivList[index].info[1] = mg_b.GetInst().e("1");
+                    UiManager.GetInst().ivList[index].info[1] = DataConverter.GetInst().e("1");
                     GetInst().obj[1].active = false;
                     iv.GetInst().receive_inven();
-                    mg_g.GetInst().LocalPlayerController.statusSync();
+                    GameManager.GetInst().LocalPlayerController.statusSync();
                     msg_mg.GetInst().detail_info("구입 완료.", Color.white);
-                    AudioSource.PlayClipAtPoint(mg_g.GetInst().baseSound[5], mg_g.GetInst().player.transform.position, 1f);
+                    AudioSource.PlayClipAtPoint(GameManager.GetInst().baseSound[5], GameManager.GetInst().player.transform.position, 1f);
                 }
                 else
                 {
@@ -187,27 +187,27 @@ public class it : MonoBehaviour
             GetInst().list[i].sprite[1].gameObject.active = false;
         }
         bool sell = false;
-        for (int i = 0; i < ui.GetInst().ivList.GetLength(0); i++)
+        for (int i = 0; i < UiManager.GetInst().ivList.GetLength(0); i++)
         {
             // Only the first matching slot is cleared, so one copy is sold per call.
-            if (!sell && ui.GetInst().ivList[i].info[0].Equals(mg_b.GetInst().e(value)))
+            if (!sell && UiManager.GetInst().ivList[i].info[0].Equals(DataConverter.GetInst().e(value)))
             {
                 sell = true;
-                ui.GetInst().ivList[i].info[0] = string.Empty;
-                ui.GetInst().ivList[i].info[1] = string.Empty;
+                UiManager.GetInst().ivList[i].info[0] = string.Empty;
+                UiManager.GetInst().ivList[i].info[1] = string.Empty;
                 GetInst().obj[1].active = false;
                 iv.GetInst().receive_inven();
 
-                for (int j = 0; j < tb.GetInst().iiList.Count; j++)
+                for (int j = 0; j < TableManager.GetInst().iiList.Count; j++)
                 {
-                    if (tb.GetInst().iiList[j].bi[0].Equals(mg_b.GetInst().e(value)))
+                    if (TableManager.GetInst().iiList[j].bi[0].Equals(DataConverter.GetInst().e(value)))
                     {
                         // The refund is the price divided by 5 and rounded; a 250 price returns
                         // 50.
-                        mg_g.GetInst().LocalPlayerController.SendPointFunc(mg_b.GetInst().e((mg_b.GetInst().d_float(tb.GetInst().iiList[j].bi[2]) / 5f).ToString("#0")));
-                        mg_g.GetInst().LocalPlayerController.statusSync();
+                        GameManager.GetInst().LocalPlayerController.SendPointFunc(DataConverter.GetInst().e((DataConverter.GetInst().d_float(TableManager.GetInst().iiList[j].bi[2]) / 5f).ToString("#0")));
+                        GameManager.GetInst().LocalPlayerController.statusSync();
                         msg_mg.GetInst().detail_info("판매 완료.", Color.white);
-                        AudioSource.PlayClipAtPoint(mg_g.GetInst().baseSound[6], mg_g.GetInst().player.transform.position, 1f);
+                        AudioSource.PlayClipAtPoint(GameManager.GetInst().baseSound[6], GameManager.GetInst().player.transform.position, 1f);
                     }
                 }
             }

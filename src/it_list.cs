@@ -27,7 +27,7 @@ public class it_list : MonoBehaviour
             it.GetInst().iiDetailLabel[i].text = string.Empty;
             if (op[i].Length > 0)
             {
-                it.GetInst().iiDetailLabel[l].text = mg_b.GetInst().d_string(tb.GetInst().iiopString[i]) + op[i];
+                it.GetInst().iiDetailLabel[l].text = DataConverter.GetInst().d_string(TableManager.GetInst().iiopString[i]) + op[i];
                 l++;
             }
         }

@@ -115,10 +115,10 @@ public class key : MonoBehaviour
             return;
         }
 
-        if (mg_g.GetInst().player != null)
+        if (GameManager.GetInst().player != null)
         {
             //공격시간
-            double tempTimer = mg_g.GetInst().LocalPlayerController.attack.sTImer - PhotonNetwork.time;
+            double tempTimer = GameManager.GetInst().LocalPlayerController.attack.sTImer - PhotonNetwork.time;
             // Remaining time over full length fills the bar, e.g. 1.5 s left of a 6 s cooldown
             // shows 0.25.
             if (tempTimer > 0)
@@ -134,12 +134,12 @@ public class key : MonoBehaviour
                 cSprite[0].alpha = 1f;
             }
 
-            for (int i = 0; i < mg_g.GetInst().LocalPlayerController.skill.GetLength(0); i++)
+            for (int i = 0; i < GameManager.GetInst().LocalPlayerController.skill.GetLength(0); i++)
             {
-                tempTimer = mg_g.GetInst().LocalPlayerController.skill[i].sTImer - PhotonNetwork.time;
+                tempTimer = GameManager.GetInst().LocalPlayerController.skill[i].sTImer - PhotonNetwork.time;
                 // The bar only shows for a learned skill; an unlearned one (level 0) stays dimmed
                 // with its nsSprite shown, and that sprite is what blocks its hotkey below.
-                if (tempTimer > 0 && mg_g.GetInst().LocalPlayerController.sManager[i].Length > 0 && mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) > 0)
+                if (tempTimer > 0 && GameManager.GetInst().LocalPlayerController.sManager[i].Length > 0 && DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) > 0)
                 {
                     double tempRatio = tempTimer / kTime[i + 1];
                     cBar[i + 1].value = Convert.ToSingle(tempRatio);
@@ -150,7 +150,7 @@ public class key : MonoBehaviour
                 else
                 {
                     cBar[i + 1].gameObject.SetActive(false);
-                    if (mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) > 0)
+                    if (DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) > 0)
                     {
                         cSprite[i + 1].color = new Color(0f, 1f, 1f, 1f);
                         cSprite2[i + 1].color = new Color(0f, 1f, 1f, 1f);
@@ -285,20 +285,20 @@ public class key : MonoBehaviour
     /// </summary>
     public void spCheck()
     {
-        if (mg_g.GetInst().player != null)
+        if (GameManager.GetInst().player != null)
         {
             int total = 0;
-            for (int j = 0; j < mg_g.GetInst().LocalPlayerController.sManager.GetLength(0); j++)
+            for (int j = 0; j < GameManager.GetInst().LocalPlayerController.sManager.GetLength(0); j++)
             {
-                total = total + mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[j]);
+                total = total + DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[j]);
             }
             // Character "19" has one level that does not count against the budget, so the total is
             // lowered by one.
-            if (mg_g.GetInst().LocalPlayerController.PlayerInfo[0].Equals("19"))
+            if (GameManager.GetInst().LocalPlayerController.PlayerInfo[0].Equals("19"))
             {
                 total--;
             }
-            int gi = Convert.ToInt32(mg_b.GetInst().lvFunc(mg_g.GetInst().LocalPlayerController.GameInfo[1]));
+            int gi = Convert.ToInt32(DataConverter.GetInst().lvFunc(GameManager.GetInst().LocalPlayerController.GameInfo[1]));
             if (total < gi)
             {
                 smLabel.text = "남은 스킬 포인트 : " + (gi - total);
@@ -307,7 +307,7 @@ public class key : MonoBehaviour
                 // 16, 17 and 18.
                 for (int j = 0; j < 3; j++)
                 {
-                    if (mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[j]) < 5)
+                    if (DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[j]) < 5)
                     {
                         smSprite[j].gameObject.SetActive(true);
                     }
@@ -315,10 +315,10 @@ public class key : MonoBehaviour
                     {
                         smSprite[j].gameObject.SetActive(false);
                     }
-                    tempTotal += mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[j]);
+                    tempTotal += DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[j]);
                 }
-                tempTotal += mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]);
-                if ((gi >= 6 && mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) < 1) || (gi >= 11 && mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) < 2) || (gi >= 16 && mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) < 3) || (gi >= 17 && mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) < 4) || (gi >= 18 && mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) < 5))
+                tempTotal += DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]);
+                if ((gi >= 6 && DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) < 1) || (gi >= 11 && DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) < 2) || (gi >= 16 && DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) < 3) || (gi >= 17 && DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) < 4) || (gi >= 18 && DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) < 5))
                 {
                     smSprite[3].gameObject.SetActive(true);
                 }
@@ -344,52 +344,52 @@ public class key : MonoBehaviour
                 smObj.SetActive(false);
             }
 
-            for (int i = 0; i < mg_g.GetInst().LocalPlayerController.skill.GetLength(0); i++)
+            for (int i = 0; i < GameManager.GetInst().LocalPlayerController.skill.GetLength(0); i++)
             {
                 sb.Length = 0;
-                sb.Append(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]);
+                sb.Append(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]);
                 sb.Append("_");
                 sb.Append(i);
                 // Some characters switch to an alternate icon, suffix "_1", while a mode flag is
                 // set; for "22" skill 1 keeps its normal icon.
-                if (mg_g.GetInst().LocalPlayerController.PlayerInfo[0].Equals("19") && mg_g.GetInst().LocalPlayerController.GetComponent<p_19>().skin3Active)
+                if (GameManager.GetInst().LocalPlayerController.PlayerInfo[0].Equals("19") && GameManager.GetInst().LocalPlayerController.GetComponent<p_19>().skin3Active)
                 {
                     sb.Append("_1");
                 }
-                else if (mg_g.GetInst().LocalPlayerController.PlayerInfo[0].Equals("22") && mg_g.GetInst().LocalPlayerController.GetComponent<p_22>().testsw && i != 1)
+                else if (GameManager.GetInst().LocalPlayerController.PlayerInfo[0].Equals("22") && GameManager.GetInst().LocalPlayerController.GetComponent<p_22>().testsw && i != 1)
                 {
                     sb.Append("_1");
                 }
                 cSpriteImage[i + 1].spriteName = sb.ToString();
                 smSprite[i].spriteName = sb.ToString();
-                spLabel[i].text = "Lv." + mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]);
+                spLabel[i].text = "Lv." + DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]);
             }
 
             for (int j = 0; j < 4; j++)
             {
-                if (mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[j]) > 0)
+                if (DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[j]) > 0)
                 {
                     int tempInt = j;
-                    string[] tempString = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[j]), ",");
+                    string[] tempString = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sc[j]), ",");
 
                     double tempDouble = 0;
                     // A comma list gives one cooldown per level, indexed by level minus one; a
                     // single value applies at every level.
                     if (tempString.GetLength(0) > 1)
                     {
-                        tempDouble = Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[j]), ",")[(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[j]) - 1)]);
+                        tempDouble = Convert.ToDouble(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sc[j]), ",")[(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[j]) - 1)]);
                     }
                     else
                     {
-                        tempDouble = Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[j]), ",")[0]);
+                        tempDouble = Convert.ToDouble(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sc[j]), ",")[0]);
                     }
 
                     double ks_d = 1;
-                    if (mg_b.GetInst().d_double(mg_g.GetInst().LocalPlayerController.status[7].value[0]) > 0)
+                    if (DataConverter.GetInst().d_double(GameManager.GetInst().LocalPlayerController.status[7].value[0]) > 0)
                     {
                         // Status 7 is a percent reduction capped at 40%, e.g. 25 gives a factor of
                         // 0.75 and 50 is clamped to 0.6.
-                        ks_d = 1 - (mg_b.GetInst().d_double(mg_g.GetInst().LocalPlayerController.status[7].value[0]) / 100);
+                        ks_d = 1 - (DataConverter.GetInst().d_double(GameManager.GetInst().LocalPlayerController.status[7].value[0]) / 100);
 
                         if (ks_d < 0.6f)
                         {
@@ -417,21 +417,21 @@ public class key : MonoBehaviour
     public void btn_sp(string value)
     {
         int total = 0;
-        for (int j = 0; j < mg_g.GetInst().LocalPlayerController.sManager.GetLength(0); j++)
+        for (int j = 0; j < GameManager.GetInst().LocalPlayerController.sManager.GetLength(0); j++)
         {
-            total = total + mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[j]);
+            total = total + DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[j]);
         }
-        if (mg_g.GetInst().LocalPlayerController.PlayerInfo[0].Equals("19"))
+        if (GameManager.GetInst().LocalPlayerController.PlayerInfo[0].Equals("19"))
         {
             total--;
         }
-        int gi = Convert.ToInt32(mg_b.GetInst().lvFunc(mg_g.GetInst().LocalPlayerController.GameInfo[1]));
+        int gi = Convert.ToInt32(DataConverter.GetInst().lvFunc(GameManager.GetInst().LocalPlayerController.GameInfo[1]));
         if (total < gi)
         {
-            if (mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[Convert.ToInt32(value)]) < 5)
+            if (DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[Convert.ToInt32(value)]) < 5)
             {
-                mg_g.GetInst().LocalPlayerController.sManager[Convert.ToInt32(value)] = mg_b.GetInst().e(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[Convert.ToInt32(value)]) + 1);
-                mg_g.GetInst().gameSound(7);
+                GameManager.GetInst().LocalPlayerController.sManager[Convert.ToInt32(value)] = DataConverter.GetInst().e(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[Convert.ToInt32(value)]) + 1);
+                GameManager.GetInst().gameSound(7);
             }
             else
             {
@@ -452,32 +452,32 @@ public class key : MonoBehaviour
     /// </summary>
     public void inputValue(string value)
     {
-        if (mg_g.GetInst().LocalPlayerController != null)
+        if (GameManager.GetInst().LocalPlayerController != null)
         {
             if (value.Equals("0"))
             {
-                if (mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) <= 0)
+                if (DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[0]) <= 0)
                 {
                     return;
                 }
             }
             else if (value.Equals("1"))
             {
-                if (mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[1]) <= 0)
+                if (DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[1]) <= 0)
                 {
                     return;
                 }
             }
             else if (value.Equals("2"))
             {
-                if (mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[2]) <= 0)
+                if (DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[2]) <= 0)
                 {
                     return;
                 }
             }
             else if (value.Equals("3"))
             {
-                if (mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) <= 0)
+                if (DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) <= 0)
                 {
                     return;
                 }
@@ -490,11 +490,11 @@ public class key : MonoBehaviour
 
         if (!keyLock && !keyCoolLock)
         {
-            if (mg_g.GetInst().LocalPlayerController != null)
+            if (GameManager.GetInst().LocalPlayerController != null)
             {
-                if (mg_g.GetInst().LocalPlayerController.bar_hp != null)
+                if (GameManager.GetInst().LocalPlayerController.bar_hp != null)
                 {
-                    if (mg_g.GetInst().LocalPlayerController.bar_hp.value > 0f)
+                    if (GameManager.GetInst().LocalPlayerController.bar_hp.value > 0f)
                     {
                         keyValue = value;
                         keyCoolLock = true;
@@ -532,7 +532,7 @@ public class key : MonoBehaviour
 
     public void createPlayer()
     {
-        mg_g.GetInst().createPlayer();
+        GameManager.GetInst().createPlayer();
     }
 
 
@@ -548,23 +548,23 @@ public class key : MonoBehaviour
     /// </summary>
     public void hBtn()
     {
-        if (mg_g.GetInst().LocalPlayerController == null)
+        if (GameManager.GetInst().LocalPlayerController == null)
         {
             return;
         }
 
-        if (mg_g.GetInst().roomState == roomState.Playing)
+        if (GameManager.GetInst().roomState == roomState.Playing)
         {
             if (hTimer < PhotonNetwork.time)
             {
-                if (mg_g.GetInst().LocalPlayerController.bar_hp.value > 0f)
+                if (GameManager.GetInst().LocalPlayerController.bar_hp.value > 0f)
                 {
-                    if (mg_b.GetInst().d_float(mg_g.GetInst().LocalPlayerController.GameInfo[0]) >= 250)
+                    if (DataConverter.GetInst().d_float(GameManager.GetInst().LocalPlayerController.GameInfo[0]) >= 250)
                     {
                         hTimer = PhotonNetwork.time + 30;
-                        mg_g.GetInst().LocalPlayerController.SendPointFunc(mg_b.GetInst().e("-250"));
-                        mg_g.GetInst().LocalPlayerController.position_excute();
-                        AudioSource.PlayClipAtPoint(mg_g.GetInst().baseSound[17], mg_g.GetInst().LocalPlayerController.transform.position, 1f);
+                        GameManager.GetInst().LocalPlayerController.SendPointFunc(DataConverter.GetInst().e("-250"));
+                        GameManager.GetInst().LocalPlayerController.position_excute();
+                        AudioSource.PlayClipAtPoint(GameManager.GetInst().baseSound[17], GameManager.GetInst().LocalPlayerController.transform.position, 1f);
                     }
                     else
                     {

@@ -98,30 +98,30 @@ public class kl : MonoBehaviour
             list[index].sprite[0].spriteName = value2;
             list[index].sprite[1].spriteName = value4;
 
-            if (team == mg_g.GetInst().LocalPlayerController.team)
+            if (team == GameManager.GetInst().LocalPlayerController.team)
             {
                 list[index].sprite[2].color = new Color(0, 1, 0, 0.2f);
             }
-            else if (team != mg_g.GetInst().LocalPlayerController.team)
+            else if (team != GameManager.GetInst().LocalPlayerController.team)
             {
                 list[index].sprite[2].color = new Color(1, 0, 0, 0.2f);
             }
 
-            if (team == mg_g.GetInst().LocalPlayerController.team)
+            if (team == GameManager.GetInst().LocalPlayerController.team)
             {
-                if (mg_b.GetInst().d_int(count) > 1)
+                if (DataConverter.GetInst().d_int(count) > 1)
                 {
-                    msg_mg.GetInst().room_base(value1 + " " + mg_b.GetInst().d_int(count) + " 연킬!", Color.green);
-                    list[index].label[2].text = mg_b.GetInst().d_string(count) + " 연킬!";
-                    if (mg_b.GetInst().d_int(count) < 13)
+                    msg_mg.GetInst().room_base(value1 + " " + DataConverter.GetInst().d_int(count) + " 연킬!", Color.green);
+                    list[index].label[2].text = DataConverter.GetInst().d_string(count) + " 연킬!";
+                    if (DataConverter.GetInst().d_int(count) < 13)
                     {
                         // A streak of n plays sound 13 + n - 1; from 13 on it stays at 24, the
                         // last own-team sound.
-                        audio.clip = mg_g.GetInst().battleSound[blueSound + (mg_b.GetInst().d_int(count) - 1)];
+                        audio.clip = GameManager.GetInst().battleSound[blueSound + (DataConverter.GetInst().d_int(count) - 1)];
                     }
                     else
                     {
-                        audio.clip = mg_g.GetInst().battleSound[24];
+                        audio.clip = GameManager.GetInst().battleSound[24];
                     }
                 }
                 else
@@ -130,30 +130,30 @@ public class kl : MonoBehaviour
                     list[index].label[2].text = string.Empty;
                     if (!first)
                     {
-                        audio.clip = mg_g.GetInst().battleSound[none];
+                        audio.clip = GameManager.GetInst().battleSound[none];
                     }
                     else
                     {
-                        audio.clip = mg_g.GetInst().battleSound[blueSound];
+                        audio.clip = GameManager.GetInst().battleSound[blueSound];
                     }
                     first = true;
                 }
             }
-            else if (team != mg_g.GetInst().LocalPlayerController.team)
+            else if (team != GameManager.GetInst().LocalPlayerController.team)
             {
-                if (mg_b.GetInst().d_int(count) > 1)
+                if (DataConverter.GetInst().d_int(count) > 1)
                 {
-                    msg_mg.GetInst().room_base(value1 + " " + mg_b.GetInst().d_int(count) + " 연킬!", Color.red);
-                    list[index].label[2].text = mg_b.GetInst().d_string(count) + " 연킬!";
-                    if (mg_b.GetInst().d_int(count) < 13)
+                    msg_mg.GetInst().room_base(value1 + " " + DataConverter.GetInst().d_int(count) + " 연킬!", Color.red);
+                    list[index].label[2].text = DataConverter.GetInst().d_string(count) + " 연킬!";
+                    if (DataConverter.GetInst().d_int(count) < 13)
                     {
                         // A streak of n plays sound 1 + n - 1; from 13 on it stays at 12, the last
                         // enemy sound.
-                        audio.clip = mg_g.GetInst().battleSound[redSound + (mg_b.GetInst().d_int(count) - 1)];
+                        audio.clip = GameManager.GetInst().battleSound[redSound + (DataConverter.GetInst().d_int(count) - 1)];
                     }
                     else
                     {
-                        audio.clip = mg_g.GetInst().battleSound[12];
+                        audio.clip = GameManager.GetInst().battleSound[12];
                     }
                 }
                 else
@@ -162,11 +162,11 @@ public class kl : MonoBehaviour
                     list[index].label[2].text = string.Empty;
                     if (!first)
                     {
-                        audio.clip = mg_g.GetInst().battleSound[none];
+                        audio.clip = GameManager.GetInst().battleSound[none];
                     }
                     else
                     {
-                        audio.clip = mg_g.GetInst().battleSound[redSound];
+                        audio.clip = GameManager.GetInst().battleSound[redSound];
                     }
                     first = true;
                 }
@@ -181,32 +181,32 @@ public class kl : MonoBehaviour
 
             list[index].label[0].text = value1;
             list[index].label[1].text = value3;
-            list[index].label[2].text = mg_b.GetInst().d_string(count) + " 연킬!";
+            list[index].label[2].text = DataConverter.GetInst().d_string(count) + " 연킬!";
             list[index].sprite[0].spriteName = value2;
             list[index].sprite[1].spriteName = value4;
 
-            if (team == mg_g.GetInst().LocalPlayerController.team)
+            if (team == GameManager.GetInst().LocalPlayerController.team)
             {
                 list[index].sprite[2].color = new Color(0, 1, 0, 0.2f);
             }
-            else if (team != mg_g.GetInst().LocalPlayerController.team)
+            else if (team != GameManager.GetInst().LocalPlayerController.team)
             {
                 list[index].sprite[2].color = new Color(1, 0, 0, 0.2f);
             }
 
-            if (team == mg_g.GetInst().LocalPlayerController.team)
+            if (team == GameManager.GetInst().LocalPlayerController.team)
             {
-                if (mg_b.GetInst().d_int(count) > 1)
+                if (DataConverter.GetInst().d_int(count) > 1)
                 {
-                    msg_mg.GetInst().room_base(value1 + " " + mg_b.GetInst().d_int(count) + " 연킬!", Color.green);
-                    list[index].label[2].text = mg_b.GetInst().d_string(count) + " 연킬!";
-                    if (mg_b.GetInst().d_int(count) < 13)
+                    msg_mg.GetInst().room_base(value1 + " " + DataConverter.GetInst().d_int(count) + " 연킬!", Color.green);
+                    list[index].label[2].text = DataConverter.GetInst().d_string(count) + " 연킬!";
+                    if (DataConverter.GetInst().d_int(count) < 13)
                     {
-                        audio.clip = mg_g.GetInst().battleSound[blueSound + (mg_b.GetInst().d_int(count) - 1)];
+                        audio.clip = GameManager.GetInst().battleSound[blueSound + (DataConverter.GetInst().d_int(count) - 1)];
                     }
                     else
                     {
-                        audio.clip = mg_g.GetInst().battleSound[24];
+                        audio.clip = GameManager.GetInst().battleSound[24];
                     }
                 }
                 else
@@ -215,28 +215,28 @@ public class kl : MonoBehaviour
                     list[index].label[2].text = string.Empty;
                     if (!first)
                     {
-                        audio.clip = mg_g.GetInst().battleSound[none];
+                        audio.clip = GameManager.GetInst().battleSound[none];
                     }
                     else
                     {
-                        audio.clip = mg_g.GetInst().battleSound[blueSound];
+                        audio.clip = GameManager.GetInst().battleSound[blueSound];
                     }
                     first = true;
                 }
             }
-            else if (team != mg_g.GetInst().LocalPlayerController.team)
+            else if (team != GameManager.GetInst().LocalPlayerController.team)
             {
-                if (mg_b.GetInst().d_int(count) > 1)
+                if (DataConverter.GetInst().d_int(count) > 1)
                 {
-                    msg_mg.GetInst().room_base(value1 + " " + mg_b.GetInst().d_int(count) + " 연킬!", Color.red);
-                    list[index].label[2].text = mg_b.GetInst().d_string(count) + " 연킬!";
-                    if (mg_b.GetInst().d_int(count) < 13)
+                    msg_mg.GetInst().room_base(value1 + " " + DataConverter.GetInst().d_int(count) + " 연킬!", Color.red);
+                    list[index].label[2].text = DataConverter.GetInst().d_string(count) + " 연킬!";
+                    if (DataConverter.GetInst().d_int(count) < 13)
                     {
-                        audio.clip = mg_g.GetInst().battleSound[redSound + (mg_b.GetInst().d_int(count) - 1)];
+                        audio.clip = GameManager.GetInst().battleSound[redSound + (DataConverter.GetInst().d_int(count) - 1)];
                     }
                     else
                     {
-                        audio.clip = mg_g.GetInst().battleSound[12];
+                        audio.clip = GameManager.GetInst().battleSound[12];
                     }
                 }
                 else
@@ -245,11 +245,11 @@ public class kl : MonoBehaviour
                     list[index].label[2].text = string.Empty;
                     if (!first)
                     {
-                        audio.clip = mg_g.GetInst().battleSound[none];
+                        audio.clip = GameManager.GetInst().battleSound[none];
                     }
                     else
                     {
-                        audio.clip = mg_g.GetInst().battleSound[redSound];
+                        audio.clip = GameManager.GetInst().battleSound[redSound];
                     }
                     first = true;
                 }

@@ -13,7 +13,7 @@ public class mp : MonoBehaviour {
 	void Update () {
         if (player == null)
         {
-            player = mg_g.GetInst().player;
+            player = GameManager.GetInst().player;
             return;
         }
 

@@ -74,28 +74,28 @@ public class ms : MonoBehaviour
 		// are single digits.
 		string tempTabIndex = tabIndex[0] + "_" + tabIndex[1];
 		int gridIndex = 0;
-		for(int i = 0; i < tb.GetInst().riList.Count; i++){
+		for(int i = 0; i < TableManager.GetInst().riList.Count; i++){
 			// Substring(0, 3) throws if a decoded bi[0] is shorter than three characters.
-			if(mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[0]).Substring(0, 3).Equals(tempTabIndex)){
-				list[gridIndex].label[0].text = mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[1]);
+			if(DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[0]).Substring(0, 3).Equals(tempTabIndex)){
+				list[gridIndex].label[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[1]);
 				
 				// The StringBuilder is shared across the class. It is reset before each label so
 				// text from the previous row is not carried over.
 				sb.Length = 0;
 				// bi[4] decodes to an index into iiopString. The label is that option text
 				// followed by the decoded bi[3] value.
-				sb.Append(mg_b.GetInst().d_string(tb.GetInst().iiopString[mg_b.GetInst().d_int(tb.GetInst().riList[i].bi[4])]));
-				sb.Append(mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[3]));
+				sb.Append(DataConverter.GetInst().d_string(TableManager.GetInst().iiopString[DataConverter.GetInst().d_int(TableManager.GetInst().riList[i].bi[4])]));
+				sb.Append(DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[3]));
 				list[gridIndex].label[1].text = sb.ToString();
 				
 				sb.Length = 0;
-				sb.Append(mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[2]));
+				sb.Append(DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[2]));
 				sb.Append(" IP");
 				list[gridIndex].label[2].text = sb.ToString();
 				
 				// The sprite name is the rune's decoded id. Buying later sends this name to the
 				// server as the rune id.
-				list[gridIndex].sprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[0]);
+				list[gridIndex].sprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[0]);
 				list[gridIndex].gameObject.active = true;
 				
 				gridIndex++;
@@ -144,15 +144,15 @@ public class ms : MonoBehaviour
 	{
 		// csw[15] is set while a purchase request is in flight, so repeated clicks send only one
 		// request.
-		if(tb.GetInst().csw[15])return;
+		if(TableManager.GetInst().csw[15])return;
 		
 		Dictionary<string, string> dic = new Dictionary<string, string>();
-		dic.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		dic.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		dic.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		dic.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		dic.Add("i3", value);
 		
-		tb.GetInst().helper.post(15, tb.GetInst().uList[15], dic);
-		tb.GetInst().csw[15] = true;
+		TableManager.GetInst().helper.post(15, TableManager.GetInst().uList[15], dic);
+		TableManager.GetInst().csw[15] = true;
 		
 		// The loading overlay stays on until the result handler calls off().
 		loading.GetInst().on(string.Empty);
@@ -167,10 +167,10 @@ public class ms : MonoBehaviour
 		if(tempData[0].ToString().Equals("rune_buy_ok")){
 			// Resynchronises the player info after a successful purchase so the point balance
 			// refreshes.
-			ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+			UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
 			msg_mg.GetInst().room_base("룬 구매 완료!",Color.yellow);
 		}else if(tempData[0].ToString().Equals("skin_buy_ok")){
-			ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+			UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
 			msg_mg.GetInst().room_base("스킨 구매 완료!",Color.yellow);
 		}else if(tempData[0].ToString().Equals("rune_buy_fail") || tempData[0].ToString().Equals("skin_buy_fail")){
 			msg_mg.GetInst().room_base("IP가 부족합니다.", Color.red);
@@ -205,14 +205,14 @@ public class ms : MonoBehaviour
 		if(!ncInput[0].value.Equals(ncInput[1].value)){msg_mg.GetInst().room_base("원하시는 닉네임과 재입력한 닉네임이 다릅니다.", Color.red);return;}
 		
 		// csw[23] blocks a second nickname request while one is pending.
-		if(tb.GetInst().csw[23])return;
+		if(TableManager.GetInst().csw[23])return;
 		Dictionary<string, string> dic = new Dictionary<string, string>();
-		dic.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		dic.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		dic.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		dic.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		dic.Add("i3", ncInput[0].value);
 		
-		tb.GetInst().helper.post(23, tb.GetInst().uList[23], dic);
-		tb.GetInst().csw[23] = true;
+		TableManager.GetInst().helper.post(23, TableManager.GetInst().uList[23], dic);
+		TableManager.GetInst().csw[23] = true;
 	}
 	
 	public void func_NC_result(JsonData json)
@@ -229,7 +229,7 @@ public class ms : MonoBehaviour
 		}else if(temp[0].ToString().Length > 0){
 			msg_mg.GetInst().room_base("Error 23",Color.red);
 		}else{
-			ui.GetInst().syncInfo(1, 1, 0, 0, 0);
+			UiManager.GetInst().syncInfo(1, 1, 0, 0, 0);
 			closeNC();
 			msg_mg.GetInst().room_base("닉네임이 변경되었습니다.",Color.yellow);
 		}
@@ -243,19 +243,19 @@ public class ms : MonoBehaviour
 		}
 		
 		int gridIndex = 0;
-		for(int i = 0; i < tb.GetInst().siList.Count; i++){
+		for(int i = 0; i < TableManager.GetInst().siList.Count; i++){
 			// myInven is always false here, so every skin in siList gets a row. The rows are
 			// indexed without a bound, so siList must not be longer than skinList.
 			bool myInven = false;
 			if(!myInven){
-				skinList[gridIndex].label[0].text = mg_b.GetInst().d_string(tb.GetInst().siList[i].bi[1]);
+				skinList[gridIndex].label[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().siList[i].bi[1]);
 				
 				sb.Length = 0;
-				sb.Append(mg_b.GetInst().d_string(tb.GetInst().siList[i].bi[2]));
+				sb.Append(DataConverter.GetInst().d_string(TableManager.GetInst().siList[i].bi[2]));
 				sb.Append(" IP");
 				skinList[gridIndex].label[2].text = sb.ToString();;
 				
-				skinList[gridIndex].sprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().siList[i].bi[0]);
+				skinList[gridIndex].sprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().siList[i].bi[0]);
 				skinList[gridIndex].gameObject.active = true;
 				
 				gridIndex++;
@@ -266,15 +266,15 @@ public class ms : MonoBehaviour
 	public void skin_buy(string value)
 	{
 		// csw[37] guards skin purchases the same way csw[15] guards runes.
-		if(tb.GetInst().csw[37])return;
+		if(TableManager.GetInst().csw[37])return;
 		
 		Dictionary<string, string> dic = new Dictionary<string, string>();
-		dic.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		dic.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		dic.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		dic.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		dic.Add("i3", value);
 		
-		tb.GetInst().helper.post(37, tb.GetInst().uList[37], dic);
-		tb.GetInst().csw[37] = true;
+		TableManager.GetInst().helper.post(37, TableManager.GetInst().uList[37], dic);
+		TableManager.GetInst().csw[37] = true;
 		
 		loading.GetInst().on(string.Empty);
 	}

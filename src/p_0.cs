@@ -119,14 +119,14 @@ public class p_0 : Photon.MonoBehaviour
 		AudioClip a = null;
 		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.attack")) {
 			if(essw == 999) { essw = 0; }
-			a = mg_g.GetInst().effectChar[index].a[0];
+			a = GameManager.GetInst().effectChar[index].a[0];
 		}
 		bool sw0 = false;
 		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_0")
 		|| PhotonNetwork.time < sTimer[0]) {
 			sw0 = true;
-			if(p_ctr.effectSound.clip != mg_g.GetInst().effectChar[index].s0[0]) {
-				essw = 1; a = mg_g.GetInst().effectChar[index].s0[0];
+			if(p_ctr.effectSound.clip != GameManager.GetInst().effectChar[index].s0[0]) {
+				essw = 1; a = GameManager.GetInst().effectChar[index].s0[0];
 			}
 		}
 		if(sObj[0].activeInHierarchy != sw0) { sObj[0].SetActive(sw0); }
@@ -134,8 +134,8 @@ public class p_0 : Photon.MonoBehaviour
 		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_1")
 		|| PhotonNetwork.time < sTimer[1]) {
 			sw1 = true;
-			if(p_ctr.effectSound.clip != mg_g.GetInst().effectChar[index].s1[0]) {
-				essw = 2; a = mg_g.GetInst().effectChar[index].s1[0];
+			if(p_ctr.effectSound.clip != GameManager.GetInst().effectChar[index].s1[0]) {
+				essw = 2; a = GameManager.GetInst().effectChar[index].s1[0];
 			}
 		}
 		if(sObj[1].activeInHierarchy != sw1) { sObj[1].SetActive(sw1); }
@@ -149,8 +149,8 @@ public class p_0 : Photon.MonoBehaviour
 		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_3")
 		|| PhotonNetwork.time < sTimer[3]) {
 			sw3 = true;
-			if(p_ctr.effectSound.clip != mg_g.GetInst().effectChar[index].s3[0]) {
-				essw = 4; a = mg_g.GetInst().effectChar[index].s3[0];
+			if(p_ctr.effectSound.clip != GameManager.GetInst().effectChar[index].s3[0]) {
+				essw = 4; a = GameManager.GetInst().effectChar[index].s3[0];
 			}
 		}
 		if(sObj[3].activeInHierarchy != sw3) { sObj[3].SetActive(sw3); }
@@ -176,7 +176,7 @@ public class p_0 : Photon.MonoBehaviour
 		p_ctr.anim.Play("attack");
 		p_ctr.state = st_type.state_attack;
 		Invoke("s_A_excute", 0.2f);
-		p_ctr.attack.sTImer = PhotonNetwork.time + mg_b.GetInst().d_double(p_ctr.attack.sTime);
+		p_ctr.attack.sTImer = PhotonNetwork.time + DataConverter.GetInst().d_double(p_ctr.attack.sTime);
 	}
 	void s_A_excute()
     {
@@ -186,8 +186,8 @@ public class p_0 : Photon.MonoBehaviour
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				string value = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, p_ctr.status[1].value[0], 1, p_ctr.apply3());
 				if(value.Length > 0) {
-					float num1 = mg_b.GetInst().d_float(value) * mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
-					if(num1 > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(num1)); }
+					float num1 = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
+					if(num1 > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num1)); }
 				}
 				target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, 0, "A", string.Empty, 1);
 			}
@@ -195,8 +195,8 @@ public class p_0 : Photon.MonoBehaviour
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				string value = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, p_ctr.status[1].value[0], p_ctr.apply3());
 				if(value.Length > 0) {
-					float num1 = mg_b.GetInst().d_float(value) * mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
-					if(num1 > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(num1)); }
+					float num1 = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
+					if(num1 > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num1)); }
 				}
 				target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, 0, "A", string.Empty, 1);
 			}
@@ -237,15 +237,15 @@ public class p_0 : Photon.MonoBehaviour
 			{
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 1;
-				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
-				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
-				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
-				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
-				string value0 = mg_b.GetInst().e(num0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * num1 * 0.01f);
+				string[] st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
+				st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
+				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
+				string value0 = DataConverter.GetInst().e(num0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * num1 * 0.01f);
 				string value = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, value0, 1, p_ctr.apply3());
 				if(value.Length > 0) {
-					float num = mg_b.GetInst().d_float(value) * mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
-					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(num)); }
+					float num = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
+					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num)); }
 				}
 				target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, 0, "S", "1", 1);
 				target.transform.GetComponent<p_ctr>().SendccFunc(target.transform.GetComponent<p_ctr>().view.viewID, ccType.type_2, string.Empty);
@@ -254,15 +254,15 @@ public class p_0 : Photon.MonoBehaviour
 			else if(target.transform.tag == "Object") {
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 1;
-				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
-				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
-				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
-				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
-				string value0 = mg_b.GetInst().e(num0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * num1 * 0.01f);
+				string[] st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
+				st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
+				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
+				string value0 = DataConverter.GetInst().e(num0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * num1 * 0.01f);
 				string value = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, value0, p_ctr.apply3());
 				if(value.Length > 0) {
-					float num = mg_b.GetInst().d_float(value) * mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
-					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(num)); }
+					float num = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
+					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num)); }
 				}
 				target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, 0, "S", "1", 1);
 			}
@@ -274,8 +274,8 @@ public class p_0 : Photon.MonoBehaviour
 	public void s_2()
 	{
 		int in0 = 2;
-		string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
-		double num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
+		string[] st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+		double num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
 	
 		photonView.RPC("SendSkill_2", PhotonTargets.All, PhotonNetwork.time + num0);
 		p_ctr.skillCool(2);
@@ -285,7 +285,7 @@ public class p_0 : Photon.MonoBehaviour
 		sTimer[2] = value;
 		p_ctr.bfList.Add(bf_type.type_dr);
 		p_ctr.bfTimeList.Add(value);
-		p_ctr.bfValueList.Add(tb.GetInst().ciList[0].sv1[2]);
+		p_ctr.bfValueList.Add(TableManager.GetInst().ciList[0].sv1[2]);
 	}
 	public void s_3()
 	{
@@ -302,15 +302,15 @@ public class p_0 : Photon.MonoBehaviour
 			{
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 3;
-				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
-				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
-				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
-				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
-				string value0 = mg_b.GetInst().e(num0 + (mg_b.GetInst().d_float(target.GetComponent<p_ctr>().max_value0()) - mg_b.GetInst().d_float(target.GetComponent<p_ctr>().status[0].value[0])) * num1 * 0.01f);
+				string[] st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
+				st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
+				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
+				string value0 = DataConverter.GetInst().e(num0 + (DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().max_value0()) - DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().status[0].value[0])) * num1 * 0.01f);
 				string value = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, value0, 1, p_ctr.apply3());
 				if(value.Length > 0) {
-					float num = mg_b.GetInst().d_float(value) * mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
-					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(num)); }
+					float num = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
+					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num)); }
 				}
 				target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, 0, "S", "1", 1);
 				target.GetComponent<p_ctr>().photonView.RPC("SendHitParticle", PhotonTargets.All, target.GetComponent<p_ctr>().view.viewID, 0, 3.0f);
@@ -318,16 +318,16 @@ public class p_0 : Photon.MonoBehaviour
 			else if(target.transform.tag == "Object") {
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 3;
-				string[] st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
-				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
-				st0 = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
-				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
-				string value0 = mg_b.GetInst().e(num0 + (mg_b.GetInst().d_float(target.GetComponent<m_ctr>().max_value0()) - mg_b.GetInst().d_float(target.GetComponent<m_ctr>().status[0].value[0])) * num1 * 0.01f);
-				if(mg_b.GetInst().d_float(value0) > 2000.0f) { value0 = mg_b.GetInst().e("2000"); }
+				string[] st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",");
+				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
+				st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
+				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
+				string value0 = DataConverter.GetInst().e(num0 + (DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().max_value0()) - DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().status[0].value[0])) * num1 * 0.01f);
+				if(DataConverter.GetInst().d_float(value0) > 2000.0f) { value0 = DataConverter.GetInst().e("2000"); }
 				string value = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, value0, p_ctr.apply3());
 				if(value.Length > 0) {
-					float num = mg_b.GetInst().d_float(value) * mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
-					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(num)); }
+					float num = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
+					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num)); }
 				}
 				target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, 0, "S", "1", 1);
 				target.GetComponent<m_ctr>().photonView.RPC("SendHitParticle", PhotonTargets.All, target.GetComponent<m_ctr>().view.viewID, 0, 3.0f);

@@ -7,7 +7,7 @@ using System;
 public class pp_10_0 : MonoBehaviour {
 	
 	void OnEnable(){
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s0[4], transform.position, 1);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s0[4], transform.position, 1);
 		} 
 }
 /// <summary>
@@ -33,17 +33,17 @@ public class ps_10_0 : MonoBehaviour {
         if (p_ctr.anim.GetFloat("skill_0_count") == 0.97f)
         {
 
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s0[0], transform.position, 1);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s0[0], transform.position, 1);
 
         }
         else if (p_ctr.anim.GetFloat("skill_0_count") == 0.98f)
         {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s0[2], transform.position, 1);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s0[2], transform.position, 1);
 
         }
         else if (p_ctr.anim.GetFloat("skill_0_count") == 0.99f)
         {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s0[5], transform.position, 1);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s0[5], transform.position, 1);
 
         }
 
@@ -69,9 +69,9 @@ public class ps_10_0 : MonoBehaviour {
 		// with two colliders is hit twice.
 		Collider[] col = Physics.OverlapSphere(transform.position, 1.6f);
 		foreach( Collider c in col) {
-			if(c.CompareTag("player") && !c.transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState == roomState.Playing){
+			if(c.CompareTag("player") && !c.transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing){
                 //team mode attack
-                if(c.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != c.transform.GetComponent<p_ctr>().team)
+                if(c.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != c.transform.GetComponent<p_ctr>().team)
                 {
 
                     timer = 0.5f;
@@ -86,29 +86,29 @@ public class ps_10_0 : MonoBehaviour {
                     int level = 0;
                     // Levels above 1 pick the entry at index sManager[level] - 1; a single-value
                     // row applies to all levels.
-                    string[] total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",");
+                    string[] total = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",");
                     float q1 = 0f;
                     if (total.GetLength(0) > 1)
                     {
-                        q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[level]) - 1]);
+                        q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[level]) - 1]);
                     }
                     else
                     {
-                        q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[0]);
+                        q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[0]);
                     }
-                    total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",");
+                    total = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",");
                     float q2 = 0f;
                     if (total.GetLength(0) > 1)
                     {
-                        q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[level]) - 1]);
+                        q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[level]) - 1]);
                     }
                     else
                     {
-                        q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[0]);
+                        q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[0]);
                     }
                     // Damage is base value plus stat times percent, e.g. q1 = 10, stat 200, q2 =
                     // 50 gives 10 + 200 * 50 * 0.01 = 110.
-                    string q = mg_b.GetInst().e(q1 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * q2 * 0.01f);
+                    string q = DataConverter.GetInst().e(q1 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * q2 * 0.01f);
 
 
 
@@ -147,27 +147,27 @@ public class ps_10_0 : MonoBehaviour {
 
                 //attack power
                 int level = 0;
-                string[] total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",");
+                string[] total = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",");
                 float q1 = 0f;
                 if (total.GetLength(0) > 1)
                 {
-                    q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[level]) - 1]);
+                    q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[level]) - 1]);
                 }
                 else
                 {
-                    q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[0]);
+                    q1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[level]), ",")[0]);
                 }
-                total = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",");
+                total = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",");
                 float q2 = 0f;
                 if (total.GetLength(0) > 1)
                 {
-                    q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[level]) - 1]);
+                    q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[level]) - 1]);
                 }
                 else
                 {
-                    q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[0]);
+                    q2 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[level]), ",")[0]);
                 }
-                string q = mg_b.GetInst().e(q1 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * q2 * 0.01f);
+                string q = DataConverter.GetInst().e(q1 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * q2 * 0.01f);
 
 
 

@@ -23,10 +23,10 @@ public class pp_13_3 : MonoBehaviour {
 		target = null;
 	}
 	void sound(){
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[13].s3[2], transform.position, 0.6f); 
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[13].s3[2], transform.position, 0.6f); 
 	}
 	void sound2(){
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[13].s3[3], transform.position, 0.7f); 
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[13].s3[3], transform.position, 0.7f); 
 		// Only the owning client applies damage, so each hit is sent once across the room; the
 		// sounds still play on every client.
 		if(p_13.Controller.view.isMine && target != null){
@@ -37,35 +37,35 @@ public class pp_13_3 : MonoBehaviour {
 				float skill_0=0;
 				// Skill tables are looked up with the local player's PlayerInfo[0] and sManager, not the
 				// caster held in p_13; the view.isMine check above keeps these the same player.
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
+				split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
 				// With more than one comma-separated value, the entry is picked by the skill level
 				// read from sManager, so level 1 takes index 0; a single value applies to every
 				// level.
-				if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+				if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 				float skill_1=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
-				if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
+				if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_1 = System.Convert.ToSingle(split_temp[0]); }
 
 				float skill_2=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sk]), ",");
-				if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sk]), ",");
+				if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_2 = System.Convert.ToSingle(split_temp[0]); }
 				// Damage is a flat base plus two percentages: e.g. base 50, cur_d 200 at 30%,
 				// stored 100 at 40% gives 50 + 60 + 40 = 150. dmgTemp is the damage the area hits
 				// in ps_13_2 added to this mark.
-				string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_13.Controller.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
+				string temp = DataConverter.GetInst().e(skill_0 + DataConverter.GetInst().d_float(p_13.Controller.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
 
 				string temp2 = target.transform.GetComponent<p_ctr>().SendHitFunc(target.transform.GetComponent<p_ctr>().view.viewID, temp, 1, p_13.Controller.apply3());
 				if(temp2.Length > 0){
 					// Heal equals the dealt damage times status[6] as a percent, e.g. 150 dealt
 					// with value 20 heals 30. An empty result from SendHitFunc means no heal is
 					// sent.
-					float l = mg_b.GetInst().d_float(temp2) * mg_b.GetInst().d_float(p_13.Controller.status[6].value[0]) / 100;
+					float l = DataConverter.GetInst().d_float(temp2) * DataConverter.GetInst().d_float(p_13.Controller.status[6].value[0]) / 100;
 					if(l > 0){
-						p_13.Controller.SendHealFunc(p_13.Controller.view.viewID, mg_b.GetInst().e(l));
+						p_13.Controller.SendHealFunc(p_13.Controller.view.viewID, DataConverter.GetInst().e(l));
 					}
 				}
 			}else if(target.transform.tag == "Object"){
@@ -73,26 +73,26 @@ public class pp_13_3 : MonoBehaviour {
 				string[] split_temp;
 
 				float skill_0=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
-				if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
+				if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 				float skill_1=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
-				if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
+				if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_1 = System.Convert.ToSingle(split_temp[0]); }
 
 				float skill_2=0;
-				split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sk]), ",");
-				if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+				split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sk]), ",");
+				if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 				else{ skill_2 = System.Convert.ToSingle(split_temp[0]); }
-				string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_13.Controller.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
+				string temp = DataConverter.GetInst().e(skill_0 + DataConverter.GetInst().d_float(p_13.Controller.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
 
 				string temp2 = target.transform.GetComponent<m_ctr>().SendHitFunc(target.transform.GetComponent<m_ctr>().view.viewID, temp, p_13.Controller.apply3());
 				if(temp2.Length > 0){
-					float l = mg_b.GetInst().d_float(temp2) * mg_b.GetInst().d_float(p_13.Controller.status[6].value[0]) / 100;
+					float l = DataConverter.GetInst().d_float(temp2) * DataConverter.GetInst().d_float(p_13.Controller.status[6].value[0]) / 100;
 					if(l > 0){
-						p_13.Controller.SendHealFunc(p_13.Controller.view.viewID, mg_b.GetInst().e(l));
+						p_13.Controller.SendHealFunc(p_13.Controller.view.viewID, DataConverter.GetInst().e(l));
 					}
 				}
 			}
@@ -112,7 +112,7 @@ public class ps_13_1 : MonoBehaviour {
 		Invoke("sound", 0.08f);
 	}
 	void sound(){
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[13].s1[0], transform.position, 0.5f); 
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[13].s1[0], transform.position, 0.5f); 
 	}
 }
 /// <summary>
@@ -133,7 +133,7 @@ public class ps_13_2 : MonoBehaviour {
 		}
 	}
 	void sound(){
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[13].s2[0], transform.position, 0.7f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[13].s2[0], transform.position, 0.7f);
 		for(int i=0; i<p_ctr.GetComponent<p_13>().SkillOneShadows.Count; i++){
 			p_ctr.GetComponent<p_13>().SkillOneShadows[i].CastSkill2();
 		}
@@ -146,50 +146,50 @@ public class ps_13_2 : MonoBehaviour {
 			foreach(Collider h in hitColliders){
 				if(h.CompareTag("player")){
 					if(!h.transform.GetComponent<PhotonView>().isMine){
-						if(mg_g.GetInst().roomState == roomState.Playing){
+						if(GameManager.GetInst().roomState == roomState.Playing){
 							// Players with no team are always hit; others only when on a different
 							// team from the local player.
-							if(h.transform.GetComponent<p_ctr>().team == teamState.none || mg_g.GetInst().LocalPlayerController.team != h.transform.GetComponent<p_ctr>().team){
+							if(h.transform.GetComponent<p_ctr>().team == teamState.none || GameManager.GetInst().LocalPlayerController.team != h.transform.GetComponent<p_ctr>().team){
 								int sk = 2;
 								string[] split_temp;
 
 								float skill_0=0;
-								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
-								if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+								split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
+								if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 								else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 								float skill_1=0;
-								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
-								if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+								split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
+								if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 								else{ skill_1 = System.Convert.ToSingle(split_temp[0]); }
 
-								string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_ctr.cur_d()) * skill_1 * 0.01f);
+								string temp = DataConverter.GetInst().e(skill_0 + DataConverter.GetInst().d_float(p_ctr.cur_d()) * skill_1 * 0.01f);
 
 								string temp2 = h.transform.GetComponent<p_ctr>().SendHitFunc(h.transform.GetComponent<p_ctr>().view.viewID, temp, 1, p_ctr.apply3());
 								if(temp2.Length > 0){
-									float l = mg_b.GetInst().d_float(temp2) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
+									float l = DataConverter.GetInst().d_float(temp2) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
 									if(l > 0){
-										p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(l));
+										p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(l));
 									}
 								}
 								// Adds the damage just dealt to every pending pp_13_3 mark on this
 								// same target, feeding its later detonation.
 								for(int i=0; i<p_ctr.GetComponent<p_13>().exObj.Count; i++){
 									if(p_ctr.GetComponent<p_13>().exObj[i].transform.GetComponent<pp_13_3>().target == h.transform){
-										p_ctr.GetComponent<p_13>().exObj[i].transform.GetComponent<pp_13_3>().dmgTemp += mg_b.GetInst().d_float(temp2);
+										p_ctr.GetComponent<p_13>().exObj[i].transform.GetComponent<pp_13_3>().dmgTemp += DataConverter.GetInst().d_float(temp2);
 									}
 								}
 
 								// skill_0 is reused here for the control value from sv2; sv3 gives
 								// the second value, sent together as "a/b".
 								skill_0=0;
-								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sk]), ",");
-								if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+								split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sk]), ",");
+								if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 								else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 								float skill_2=0;
-								split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sk]), ",");
-								if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+								split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sk]), ",");
+								if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 								else{ skill_2 = System.Convert.ToSingle(split_temp[0]); }
 
 								h.transform.GetComponent<p_ctr>().SendccFunc(h.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, skill_0 +"/"+ skill_2);
@@ -204,27 +204,27 @@ public class ps_13_2 : MonoBehaviour {
 					string[] split_temp;
 
 					float skill_0=0;
-					split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
-					if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+					split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sk]), ",");
+					if(split_temp.GetLength(0)>1){  skill_0 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 					else{ skill_0 = System.Convert.ToSingle(split_temp[0]); }
 
 					float skill_1=0;
-					split_temp  = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
-					if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
+					split_temp  = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sk]), ",");
+					if(split_temp.GetLength(0)>1){ skill_1 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 					else{ skill_1 = System.Convert.ToSingle(split_temp[0]); }
 
-					string temp = mg_b.GetInst().e(skill_0 + mg_b.GetInst().d_float(p_ctr.cur_d()) * skill_1 * 0.01f);
+					string temp = DataConverter.GetInst().e(skill_0 + DataConverter.GetInst().d_float(p_ctr.cur_d()) * skill_1 * 0.01f);
 
 					string temp2 = h.transform.GetComponent<m_ctr>().SendHitFunc(h.transform.GetComponent<m_ctr>().view.viewID, temp, p_ctr.apply3());
 					if(temp2.Length > 0){
-						float l = mg_b.GetInst().d_float(temp2) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
+						float l = DataConverter.GetInst().d_float(temp2) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
 						if(l > 0){
-							p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(l));
+							p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(l));
 						}
 					}
 					for(int i=0; i<p_ctr.GetComponent<p_13>().exObj.Count; i++){
 						if(p_ctr.GetComponent<p_13>().exObj[i].transform.GetComponent<pp_13_3>().target == h.transform){
-							p_ctr.GetComponent<p_13>().exObj[i].transform.GetComponent<pp_13_3>().dmgTemp += mg_b.GetInst().d_float(temp2);
+							p_ctr.GetComponent<p_13>().exObj[i].transform.GetComponent<pp_13_3>().dmgTemp += DataConverter.GetInst().d_float(temp2);
 						}
 					}
 				}
@@ -245,7 +245,7 @@ public class ps_13_3 : MonoBehaviour {
 	}
 	void sound(){
 		if(target != null){
-			AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[13].s3[0], transform.position, 0.8f);
+			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[13].s3[0], transform.position, 0.8f);
 		}else{
 			// With no target, the skill timer slot 3 is set to zero.
 			p_ctr.GetComponent<p_13>().sTimer[3] = 0;

@@ -167,7 +167,7 @@ public class p_5 : Photon.MonoBehaviour
 			// essw works as a one-shot latch: 999 means "ready", anything below 999 lets the clip
 			// play once, and 1000 blocks replays until idle or run resets it to 999.
 			if(essw == 999){essw = 0;}
-			effectSound = mg_g.GetInst().effectChar[index].a[0];
+			effectSound = GameManager.GetInst().effectChar[index].a[0];
 		}
         /* ------------------------------------------- >스킬0
          */
@@ -234,7 +234,7 @@ public class p_5 : Photon.MonoBehaviour
 		// action that changed state is not overwritten.
 		p_ctr.state = 2;
 		Invoke ("s_A_excute", 0.2f);
-		p_ctr.attack.sTImer = PhotonNetwork.time + mg_b.GetInst ().d_double (p_ctr.attack.sTime);
+		p_ctr.attack.sTImer = PhotonNetwork.time + DataConverter.GetInst ().d_double (p_ctr.attack.sTime);
 	}
 	/// <summary>
 	/// A null target, or a player that is this client's own, deals nothing but still clears state
@@ -252,7 +252,7 @@ public class p_5 : Photon.MonoBehaviour
 					// max_value0 to base damage. Example: base 50, max_value0 1000, buff value 2
 					// gives 50 + 1000*2*0.01 = 70.
 					if(p_ctr.bfCheck(bf_type.type_c5_s3).Length>0){
-						hit = mg_b.GetInst().e(mg_b.GetInst().d_float(p_ctr.status[1].value[0])+(mg_b.GetInst().d_float(target.GetComponent<p_ctr>().max_value0())*mg_b.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
+						hit = DataConverter.GetInst().e(DataConverter.GetInst().d_float(p_ctr.status[1].value[0])+(DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().max_value0())*DataConverter.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
 						target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"S","3",1);
 						// s_3 sets the count to 3, so empowered hits land at counts 3, 2, 1 and 0;
 						// the fourth consumes the buff, provided it has not expired first.
@@ -270,9 +270,9 @@ public class p_5 : Photon.MonoBehaviour
 					// is a percentage returned as healing. Example: 70 dealt with status[6] 10
 					// heals 7.
 					if(effect.Length>0){
-						float heal = mg_b.GetInst().d_float(effect)*mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100f;
+						float heal = DataConverter.GetInst().d_float(effect)*DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100f;
 						if(heal > 0){
-							p_ctr.SendHealFunc(p_ctr.view.viewID,mg_b.GetInst().e(heal));
+							p_ctr.SendHealFunc(p_ctr.view.viewID,DataConverter.GetInst().e(heal));
 						}
 					}
                 }
@@ -282,7 +282,7 @@ public class p_5 : Photon.MonoBehaviour
                     transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
                     string hit = p_ctr.status[1].value[0];
 					if(p_ctr.bfCheck(bf_type.type_c5_s3).Length>0){
-						hit = mg_b.GetInst().e(mg_b.GetInst().d_float(p_ctr.status[1].value[0])+(mg_b.GetInst().d_float(target.GetComponent<m_ctr>().max_value0())*mg_b.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
+						hit = DataConverter.GetInst().e(DataConverter.GetInst().d_float(p_ctr.status[1].value[0])+(DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().max_value0())*DataConverter.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
 						target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"S","3",1);
 						if(s_3_count <= 0){
 							p_ctr.bfRemove(bf_type.type_c5_s3);
@@ -294,9 +294,9 @@ public class p_5 : Photon.MonoBehaviour
 					}
 					string effect = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, hit,p_ctr.apply3());
 					if(effect.Length>0){
-						float heal = mg_b.GetInst().d_float(effect)*mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100f;
+						float heal = DataConverter.GetInst().d_float(effect)*DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100f;
 						if(heal > 0){
-							p_ctr.SendHealFunc(p_ctr.view.viewID,mg_b.GetInst().e(heal));
+							p_ctr.SendHealFunc(p_ctr.view.viewID,DataConverter.GetInst().e(heal));
 						}
 					}
                 }
@@ -392,60 +392,60 @@ public class p_5 : Photon.MonoBehaviour
                 // from sManager picks one (level 1 is index 0), with a single entry it applies at
                 // every level. Values come from the local player's PlayerInfo[0], so only the owner
                 // reaches this.
-                String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
+                String[] sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
                 float sTempValue0 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+                    sTempValue0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
+                    sTempValue0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
                 }
-                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
+                sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
                 float sTempValue1 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+                    sTempValue1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
+                    sTempValue1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
                 }
                 // Damage is flat value plus a percentage of status[1]. Example: sv0 100, sv1 50,
                 // status[1] 80 gives 100 + 80*50*0.01 = 140.
-                string hit = mg_b.GetInst().e(sTempValue0 + (mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * sTempValue1 * 0.01f));
+                string hit = DataConverter.GetInst().e(sTempValue0 + (DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * sTempValue1 * 0.01f));
 
 				string effect = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, hit,1,true);
 				if(effect.Length>0){
-					float heal = mg_b.GetInst().d_float(effect)*mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100f;
+					float heal = DataConverter.GetInst().d_float(effect)*DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100f;
 					if(heal > 0){
-						p_ctr.SendHealFunc(p_ctr.view.viewID,mg_b.GetInst().e(heal));
+						p_ctr.SendHealFunc(p_ctr.view.viewID,DataConverter.GetInst().e(heal));
 					}
 				}
 				
 				// The hit sound is sent after damage here, unlike the basic attack, which sends it
 				// first.
 				target.GetComponent<p_ctr> ().SendHitSoundFunc (target.GetComponent<p_ctr> ().view.viewID, System.Convert.ToInt32 (p_ctr.PlayerInfo [0]), "S", "2", 1);
-                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",");
+                sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",");
                 float sTempValue2 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+                    sTempValue2 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[0]);
+                    sTempValue2 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[0]);
                 }
-                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",");
+                sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",");
                 float sTempValue3 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+                    sTempValue3 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[0]);
+                    sTempValue3 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[0]);
                 }
 
                 // The crowd control amount is passed as "sv2/sv3" text; turrets in the branch
@@ -455,32 +455,32 @@ public class p_5 : Photon.MonoBehaviour
 				//환경판별(포탑)
 				transform.LookAt (new Vector3 (target.transform.position.x, transform.position.y, target.transform.position.z));
 				int sIndex = 2;
-                String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
+                String[] sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
                 float sTempValue0 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+                    sTempValue0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
+                    sTempValue0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
                 }
-                sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
+                sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
                 float sTempValue1 = 0;
                 if (sTemp.GetLength(0) > 1)
                 {
-                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+                    sTempValue1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
                 }
                 else
                 {
-                    sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
+                    sTempValue1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
                 }
-                string hit = mg_b.GetInst().e(sTempValue0 + (mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * sTempValue1 * 0.01f));
+                string hit = DataConverter.GetInst().e(sTempValue0 + (DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * sTempValue1 * 0.01f));
                 string effect = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, hit,true);
 				if(effect.Length>0){
-					float heal = mg_b.GetInst().d_float(effect)*mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100f;
+					float heal = DataConverter.GetInst().d_float(effect)*DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100f;
 					if(heal > 0){
-						p_ctr.SendHealFunc(p_ctr.view.viewID,mg_b.GetInst().e(heal));
+						p_ctr.SendHealFunc(p_ctr.view.viewID,DataConverter.GetInst().e(heal));
 					}
 				}
 				target.GetComponent<m_ctr> ().SendHitSoundFunc (target.GetComponent<m_ctr> ().view.viewID, System.Convert.ToInt32 (p_ctr.PlayerInfo [0]), "S", "2", 1);
@@ -515,29 +515,29 @@ public class p_5 : Photon.MonoBehaviour
             p_ctr.bfList.Add(bf_type.type_c5_s3);					//버프타입
             p_ctr.bfTimeList.Add(value);			//버프시간
             int sIndex = 3;
-            String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
+            String[] sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
             double sTempValue0 = 0;
             if (sTemp.GetLength(0) > 1)
             {
-                sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+                sTempValue0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
             }
             else
             {
-                sTempValue0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
+                sTempValue0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
             }
-            sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
+            sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
             double sTempValue1 = 0;
             if (sTemp.GetLength(0) > 1)
             {
-                sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+                sTempValue1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
             }
             else
             {
-                sTempValue1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
+                sTempValue1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
             }
             // The buff holds flat + percent of status[1]; the constant equals 0.01 as a float, so
             // it matches the 0.01 used elsewhere. Example: sv0 5, sv1 2, status[1] 100 gives 7.
-            string tem = mg_b.GetInst().e(sTempValue0+((mg_b.GetInst().d_float(p_ctr.status[1].value[0])) * sTempValue1 * 0.009999999776482582f));
+            string tem = DataConverter.GetInst().e(sTempValue0+((DataConverter.GetInst().d_float(p_ctr.status[1].value[0])) * sTempValue1 * 0.009999999776482582f));
             p_ctr.bfValueList.Add(tem);			//버프수치
         }
 	}
@@ -552,7 +552,7 @@ public class p_5 : Photon.MonoBehaviour
         yield return new WaitForSeconds(0.75f);
         // The sound plays at the player's position on every client; index 5 is a fixed character
         // slot, not PlayerInfo[0].
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[5].a[0], transform.position);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[5].a[0], transform.position);
         if (p_ctr.view.isMine)
         {
             target = p_ctr.targetSearch(3f);
@@ -561,61 +561,61 @@ public class p_5 : Photon.MonoBehaviour
 				// which go through p_ctr.view.
 				if(target.CompareTag("player") && !target.transform.GetComponent<PhotonView>().isMine){
 					int sIndex = 1;
-					String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
+					String[] sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
 					float sInfo0 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+						sInfo0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
+						sInfo0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
 					}
-					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
+					sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
 					float sInfo1 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+						sInfo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
+						sInfo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
 					}
-					string dTemp0 = mg_b.GetInst().e(sInfo0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * sInfo1 * 0.01f);
+					string dTemp0 = DataConverter.GetInst().e(sInfo0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * sInfo1 * 0.01f);
 					target.transform.GetComponent<p_ctr>().SendHitFunc(target.transform.GetComponent<p_ctr>().view.viewID, dTemp0,1,p_ctr.apply3());
 					target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,5,"S","1",1);
-					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",");
+					sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",");
 					float sInfo2 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+						sInfo2 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[0]);
+						sInfo2 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",")[0]);
 					}
-					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",");
+					sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",");
 					float sInfo3 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+						sInfo3 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo3 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[0]);
+						sInfo3 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[0]);
 					}
 					target.transform.GetComponent<p_ctr>().SendccFunc(target.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, sInfo2 + "/" + sInfo3);
 				}else if(target.CompareTag("Object")){
 					int sIndex = 1;
-					String[] sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
+					String[] sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
 					float sInfo0 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+						sInfo0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
+						sInfo0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",")[0]);
 					}
-					sTemp = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
+					sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",");
 					float sInfo1 = 0;
 					if (sTemp.GetLength(0) > 1)
 					{
-						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
+						sInfo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sIndex]) - 1]);
 					}else{
-						sInfo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
+						sInfo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
 					}
-					string dTemp0 = mg_b.GetInst().e(sInfo0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * sInfo1 * 0.01f);
+					string dTemp0 = DataConverter.GetInst().e(sInfo0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * sInfo1 * 0.01f);
 					target.transform.GetComponent<m_ctr>().SendHitFunc(target.transform.GetComponent<m_ctr>().view.viewID, dTemp0,p_ctr.apply3());
 					target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID,5,"S","1",1);
 				}

@@ -8,7 +8,7 @@ public class pb_0_3 : MonoBehaviour {
     /// </summary>
     void OnEnable()
     {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[0].s3[1], transform.position);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[0].s3[1], transform.position);
         Invoke("removeObj", 2f);
     }
     void removeObj()

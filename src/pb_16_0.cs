@@ -26,76 +26,76 @@ public class pb_16_0 : MonoBehaviour {
 	private void OnTriggerEnter(Collider coll) {
 		if(coll.CompareTag("remover")) {
 			// Only an enemy team's remover destroys this projectile.
-			if(coll.GetComponent<pb_10_1>().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team) {
-				AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s1[1], transform.position, 1);
-				mg_g.GetInst().FuncAddParticle(2, transform.position, true);
+			if(coll.GetComponent<pb_10_1>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+				AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1);
+				GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 				removeObj();
 			}
 		}
 		if(coll.CompareTag("player")) {
 			// Only the owner's client applies damage, so each hit is sent once and not once per
 			// client.
-			if(p_16 != null && p_16.Controller.view.isMine && mg_g.GetInst().roomState == roomState.Playing) {
+			if(p_16 != null && p_16.Controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
 				// Team 0 is hit whatever the local team is.
-				if((int)coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+				if((int)coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
 					int e = 0;
-					string[] str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[e]), ",");
+					string[] str = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[e]), ",");
 					float a = 0;
 					if(str.GetLength(0) > 1) {
-						a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[e]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[e])-1]);
+						a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[e]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[e])-1]);
 					}else {
-						a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[e]), ",")[0]);
+						a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[e]), ",")[0]);
 					}
-					str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[e]), ",");
+					str = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[e]), ",");
 					float b = 0;
 					if(str.GetLength(0) > 1) {
-						b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[e]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[e])-1]);
+						b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[e]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[e])-1]);
 					}else {
-						b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[e]), ",")[0]);
+						b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[e]), ",")[0]);
 					}
 					// Damage is a plus status[1] times b percent: a = 20, status 100, b = 50 gives
 					// 20 + 100 * 50 * 0.01 = 70.
-					string c = mg_b.GetInst().e(a + mg_b.GetInst().d_float(p_16.Controller.status[1].value[0]) * b * 0.01f);
+					string c = DataConverter.GetInst().e(a + DataConverter.GetInst().d_float(p_16.Controller.status[1].value[0]) * b * 0.01f);
 					string ss = (string) coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, c, 1, p_16.Controller.apply3());
 					// An empty result means nothing to heal from; otherwise the owner heals
 					// status[6] percent of it, e.g. 70 * 10 / 100 = 7.
 					if(ss.Length > 0) {
-						float d = mg_b.GetInst().d_float(ss) * mg_b.GetInst().d_float(p_16.Controller.status[6].value[0])/100;
+						float d = DataConverter.GetInst().d_float(ss) * DataConverter.GetInst().d_float(p_16.Controller.status[6].value[0])/100;
 						if(d > 0) {
-							p_16.Controller.SendHealFunc(p_16.Controller.view.viewID, mg_b.GetInst().e(d));
+							p_16.Controller.SendHealFunc(p_16.Controller.view.viewID, DataConverter.GetInst().e(d));
 						}
 					}
 					coll.GetComponent<p_ctr>().SendHitSoundFunc(coll.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_16.Controller.PlayerInfo[0]), "S", "0", 1);
-					mg_g.GetInst().FuncAddParticle(18, coll.GetComponent<p_ctr>().rootObj.transform.position, true);
+					GameManager.GetInst().FuncAddParticle(18, coll.GetComponent<p_ctr>().rootObj.transform.position, true);
 				}
 			}
 		}else if(coll.CompareTag("Object")) {
 			if(p_16 != null && p_16.Controller.view.isMine) {
 				int fd = 0;
-				string[] str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",");
+				string[] str = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",");
 				float a = 0;
 				if(str.GetLength(0) > 1) {
-					a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[fd])-1]);
+					a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[fd])-1]);
 				}else {
-					a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[0]);
+					a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[0]);
 				}
-				str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",");
+				str = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",");
 				float b = 0;
 				if(str.GetLength(0) > 1) {
-					b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[fd])-1]);
+					b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[fd])-1]);
 				}else {
-					b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[0]);
+					b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[0]);
 				}
-				string c = mg_b.GetInst().e(a + mg_b.GetInst().d_float(p_16.Controller.status[1].value[0]) * b * 0.01f);
+				string c = DataConverter.GetInst().e(a + DataConverter.GetInst().d_float(p_16.Controller.status[1].value[0]) * b * 0.01f);
 				string ss = (string) coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, c, p_16.Controller.apply3());
 				if(ss.Length > 0) {
-					float d = mg_b.GetInst().d_float(ss) * mg_b.GetInst().d_float(p_16.Controller.status[6].value[0])/100;
+					float d = DataConverter.GetInst().d_float(ss) * DataConverter.GetInst().d_float(p_16.Controller.status[6].value[0])/100;
 					if(d > 0) {
-						p_16.Controller.SendHealFunc(p_16.Controller.view.viewID, mg_b.GetInst().e(d));
+						p_16.Controller.SendHealFunc(p_16.Controller.view.viewID, DataConverter.GetInst().e(d));
 					}
 				}
 				coll.GetComponent<m_ctr>().SendHitSoundFunc(coll.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_16.Controller.PlayerInfo[0]), "S", "0", 1);
-				mg_g.GetInst().FuncAddParticle(18, coll.GetComponent<m_ctr>().rootObj.transform.position, true);
+				GameManager.GetInst().FuncAddParticle(18, coll.GetComponent<m_ctr>().rootObj.transform.position, true);
 			}
 		}
 	}

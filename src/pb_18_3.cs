@@ -21,51 +21,51 @@ public class pb_18_3 : MonoBehaviour {
 	{
 		// Blockers tagged "remover" destroy the projectile only when their owner's team differs
 		// from the local player's team; friendly blockers are ignored.
-		if(coll.CompareTag("remover") && coll.GetComponent<pb_10_1> ().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team){
-			AudioSource.PlayClipAtPoint( mg_g.GetInst().effectChar[10].s1[1] , transform.position , 1f );
-			mg_g.GetInst().FuncAddParticle (2, transform.position, true);
+		if(coll.CompareTag("remover") && coll.GetComponent<pb_10_1> ().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+			AudioSource.PlayClipAtPoint( GameManager.GetInst().effectChar[10].s1[1] , transform.position , 1f );
+			GameManager.GetInst().FuncAddParticle (2, transform.position, true);
 
 			removeObj ();
 		}
 		else if (coll.CompareTag("player")) {
 			// Only the caster's own client applies damage, and only while the room is playing, so
 			// each hit is sent over the network once.
-			if(p_18 != null && p_18.playerController.view.isMine && mg_g.GetInst().roomState == roomState.Playing){
+			if(p_18 != null && p_18.playerController.view.isMine && GameManager.GetInst().roomState == roomState.Playing){
 				// Team 0 targets are hit regardless of team; otherwise only players of another
 				// team are hit.
-				if(coll.transform.GetComponent<p_ctr> ().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr> ().team)
+				if(coll.transform.GetComponent<p_ctr> ().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr> ().team)
 				{
 					int setv = 3;
 					float base0 = 0f;
 					float rate1 = 0f;
 					// With more than one comma-separated entry, the value is picked by skill
 					// level, so level 1 reads index 0; a single entry applies to every level.
-					if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",").GetLength(0) > 1){
-						base0 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[setv]) - 1]);
+					if(Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",").GetLength(0) > 1){
+						base0 = Convert.ToSingle(Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[setv]) - 1]);
 					}
 					else{
-						base0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[0]);
+						base0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[0]);
 					}
 
-					if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",").GetLength(0) > 1){
-						rate1 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[setv]) - 1]);
+					if(Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",").GetLength(0) > 1){
+						rate1 = Convert.ToSingle(Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[setv]) - 1]);
 					}
 					else{
-						rate1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[0]);
+						rate1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[0]);
 					}
 					// Damage is base0 plus the caster's status[1] scaled by rate1 percent, e.g.
 					// 100 + 200 * 50 * 0.01 = 200.
-					float dd0 = mg_b.GetInst().d_float (p_18.playerController.status [1].value [0]) * (float)rate1 * 0.01f;
+					float dd0 = DataConverter.GetInst().d_float (p_18.playerController.status [1].value [0]) * (float)rate1 * 0.01f;
 					float dd = (float)base0 + dd0;
 
-					string hit = coll.GetComponent<p_ctr> ().SendHitFunc (coll.GetComponent<p_ctr> ().view.viewID, mg_b.GetInst().e(dd), 1, p_18.playerController.apply3());
+					string hit = coll.GetComponent<p_ctr> ().SendHitFunc (coll.GetComponent<p_ctr> ().view.viewID, DataConverter.GetInst().e(dd), 1, p_18.playerController.apply3());
 
 					if(hit.Length > 0) {
 						// Healing is the damage returned by the hit times status[6] percent, e.g.
 						// 200 * 10 / 100 = 20; an empty result means no heal.
-						float rr = mg_b.GetInst().d_float(hit) * mg_b.GetInst().d_float(p_18.playerController.status[6].value[0]) / 100f;
+						float rr = DataConverter.GetInst().d_float(hit) * DataConverter.GetInst().d_float(p_18.playerController.status[6].value[0]) / 100f;
 						if(rr > 0f) {
-							p_18.playerController.SendHealFunc (p_18.playerController.view.viewID, mg_b.GetInst().e(rr));
+							p_18.playerController.SendHealFunc (p_18.playerController.view.viewID, DataConverter.GetInst().e(rr));
 						}
 					}
 					coll.GetComponent<p_ctr> ().SendHitSoundFunc (coll.GetComponent<p_ctr> ().view.viewID, Convert.ToInt32(p_18.playerController.PlayerInfo[0]), "S", "3", 2);
@@ -78,28 +78,28 @@ public class pb_18_3 : MonoBehaviour {
 				int setv = 3;
 				float base0 = 0f;
 				float rate1 = 0f;
-				if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",").GetLength(0) > 1){
-					base0 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[setv]) - 1]);
+				if(Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",").GetLength(0) > 1){
+					base0 = Convert.ToSingle(Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[setv]) - 1]);
 				}
 				else{
-					base0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[0]);
+					base0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[setv]),",")[0]);
 				}
 
-				if(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",").GetLength(0) > 1){
-					rate1 = Convert.ToSingle(Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[setv]) - 1]);
+				if(Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",").GetLength(0) > 1){
+					rate1 = Convert.ToSingle(Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[setv]) - 1]);
 				}
 				else{
-					rate1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[0]);
+					rate1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[setv]),",")[0]);
 				}
 
-				float dd0 = mg_b.GetInst().d_float (p_18.playerController.status [1].value [0]) * (float)rate1 * 0.01f;
+				float dd0 = DataConverter.GetInst().d_float (p_18.playerController.status [1].value [0]) * (float)rate1 * 0.01f;
 				float dd = (float)base0 + dd0;
-				string hit = coll.GetComponent<m_ctr> ().SendHitFunc (coll.GetComponent<m_ctr> ().view.viewID, mg_b.GetInst().e(dd), p_18.playerController.apply3());
+				string hit = coll.GetComponent<m_ctr> ().SendHitFunc (coll.GetComponent<m_ctr> ().view.viewID, DataConverter.GetInst().e(dd), p_18.playerController.apply3());
 
 				if(hit.Length > 0) {
-					float rr = mg_b.GetInst().d_float(hit) * mg_b.GetInst().d_float(p_18.playerController.status[6].value[0]) / 100f;
+					float rr = DataConverter.GetInst().d_float(hit) * DataConverter.GetInst().d_float(p_18.playerController.status[6].value[0]) / 100f;
 					if(rr > 0f) {
-						p_18.playerController.SendHealFunc (p_18.playerController.view.viewID, mg_b.GetInst().e(rr));
+						p_18.playerController.SendHealFunc (p_18.playerController.view.viewID, DataConverter.GetInst().e(rr));
 					}
 				}
 
@@ -171,7 +171,7 @@ public class pb_18_3 : MonoBehaviour {
 
 	void removeObj()
 	{
-		AudioSource.PlayClipAtPoint( mg_g.GetInst().effectChar[18].s0[2] , transform.position , 1f );
+		AudioSource.PlayClipAtPoint( GameManager.GetInst().effectChar[18].s0[2] , transform.position , 1f );
 		p_18.pool[3].bulletPool.RemoveItem (gameObject);
 	}
 }

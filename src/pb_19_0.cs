@@ -15,9 +15,9 @@ public class pb_19_0 : MonoBehaviour
 		}
 
 		if(coll.CompareTag("remover")) {
-			if(coll.GetComponent<pb_10_1>().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team) {
-				AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s1[1],transform.position, 1f);
-				mg_g.GetInst().FuncAddParticle(2,transform.position,true);
+			if(coll.GetComponent<pb_10_1>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+				AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1],transform.position, 1f);
+				GameManager.GetInst().FuncAddParticle(2,transform.position,true);
 				removeObj();
 			}
 		}
@@ -31,21 +31,21 @@ public class pb_19_0 : MonoBehaviour
 
 			// Only the owner's client computes the hit, so each hit is sent once. Every client
 			// still marks the projectile as hit and removes it.
-			if(p_19 != null && p_19.Controller.view.isMine && mg_g.GetInst().roomState == roomState.Playing) {
+			if(p_19 != null && p_19.Controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
 				// Team 0 is always hittable. Other players are hit only when they are on a
 				// different team from the local player.
-				if(coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+				if(coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
 					int num = 0;
 					// With several comma-separated values, the entry is picked by the skill level
 					// in sManager[0] minus one. A single value is used as it is.
-					string[] splitValue = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",");
+					string[] splitValue = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",");
 					float tempbaseAtk = 0;
-					if(splitValue.GetLength(0)>1)	tempbaseAtk = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num]) - 1 ]);
-					else tempbaseAtk = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",")[0]);
-					splitValue = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",");
+					if(splitValue.GetLength(0)>1)	tempbaseAtk = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num]) - 1 ]);
+					else tempbaseAtk = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",")[0]);
+					splitValue = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",");
 					float tempweight = 0;
-					if(splitValue.GetLength(0)>1)	tempweight = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num]) - 1 ]);
-					else tempweight = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",")[0]);
+					if(splitValue.GetLength(0)>1)	tempweight = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num]) - 1 ]);
+					else tempweight = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",")[0]);
 
 
 					// The damage multiplier grows by 0.5 per unit of distance flown and is capped
@@ -55,17 +55,17 @@ public class pb_19_0 : MonoBehaviour
 					// Damage is the base attack plus status[1] scaled by the weight percent, times
 					// the distance multiplier. For example, with base 10, status 50 and weight 20
 					// the sum is 10 + 50*20*0.01 = 20, and at distance 2 this gives 40.
-					string damage = mg_b.GetInst().e((tempbaseAtk + mg_b.GetInst().d_float(p_19.Controller.status[1].value[0])*tempweight*0.01f)*distanceW);
+					string damage = DataConverter.GetInst().e((tempbaseAtk + DataConverter.GetInst().d_float(p_19.Controller.status[1].value[0])*tempweight*0.01f)*distanceW);
 
 					string tempmana = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID , damage, 1, p_19.Controller.apply3());
 					
 					// An empty result from SendHitFunc means there is nothing to heal from.
 					// Otherwise the owner heals by status[6] percent of that value.
 					if(tempmana.Length > 0){
-						float tempmanaf = mg_b.GetInst().d_float(tempmana) * mg_b.GetInst().d_float(p_19.Controller.status[6].value[0]) / 100;
+						float tempmanaf = DataConverter.GetInst().d_float(tempmana) * DataConverter.GetInst().d_float(p_19.Controller.status[6].value[0]) / 100;
 						if(tempmanaf > 0) {
 
-							p_19.Controller.SendHealFunc(p_19.Controller.view.viewID , mg_b.GetInst().e(tempmanaf));
+							p_19.Controller.SendHealFunc(p_19.Controller.view.viewID , DataConverter.GetInst().e(tempmanaf));
 						}
 					}
 
@@ -86,26 +86,26 @@ public class pb_19_0 : MonoBehaviour
 		{
 			if(p_19 != null && p_19.Controller.view.isMine) {
 				int num = 0;
-				string[] splitValue = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",");
+				string[] splitValue = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",");
 				float tempbaseAtk = 0;
-				if(splitValue.GetLength(0)>1)	tempbaseAtk = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num]) - 1 ]);
-				else tempbaseAtk = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",")[0]);
-				splitValue = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",");
+				if(splitValue.GetLength(0)>1)	tempbaseAtk = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num]) - 1 ]);
+				else tempbaseAtk = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]),",")[0]);
+				splitValue = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",");
 				float tempweight = 0;
-				if(splitValue.GetLength(0)>1)	tempweight = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num]) - 1]);
-				else tempweight = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",")[0]);
+				if(splitValue.GetLength(0)>1)	tempweight = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num]) - 1]);
+				else tempweight = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]),",")[0]);
 				
 				float distanceW = (1 + Vector3.Distance(initPos, transform.position)*0.5f);
 				if(distanceW > 3) distanceW = 3;
-				string damage = mg_b.GetInst().e((tempbaseAtk + mg_b.GetInst().d_float(p_19.Controller.status[1].value[0])*tempweight*0.01f)*distanceW);
+				string damage = DataConverter.GetInst().e((tempbaseAtk + DataConverter.GetInst().d_float(p_19.Controller.status[1].value[0])*tempweight*0.01f)*distanceW);
 				
 				string tempmana = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID , damage, p_19.Controller.apply3());
 				
 				if(tempmana.Length > 0){
-					float tempmanaf = mg_b.GetInst().d_float(tempmana) * mg_b.GetInst().d_float(p_19.Controller.status[6].value[0]) / 100;
+					float tempmanaf = DataConverter.GetInst().d_float(tempmana) * DataConverter.GetInst().d_float(p_19.Controller.status[6].value[0]) / 100;
 					if(tempmanaf > 0) {
 
-						p_19.Controller.SendHealFunc(p_19.Controller.view.viewID , mg_b.GetInst().e(tempmanaf));
+						p_19.Controller.SendHealFunc(p_19.Controller.view.viewID , DataConverter.GetInst().e(tempmanaf));
 					}
 				}
 				

@@ -28,9 +28,9 @@ public class pb_23_0 : MonoBehaviour {
 	/// </summary>
 	private void OnTriggerEnter(Collider coll){
 		if(coll.CompareTag("remover")){
-			if(coll.GetComponent<pb_10_1>().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team){
-				AudioSource.PlayClipAtPoint (mg_g.GetInst().effectChar[10].s1[1], transform.position, 1f);
-				mg_g.GetInst ().FuncAddParticle (2, transform.position, true);
+			if(coll.GetComponent<pb_10_1>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+				AudioSource.PlayClipAtPoint (GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
+				GameManager.GetInst ().FuncAddParticle (2, transform.position, true);
 				removeObj ();
 			}
 		}
@@ -51,58 +51,58 @@ public class pb_23_0 : MonoBehaviour {
 			if (isIn)
 				return;
 
-			if (p_23 != null && p_23.Controller.view.isMine && mg_g.GetInst ().roomState == roomState.Playing) {
+			if (p_23 != null && p_23.Controller.view.isMine && GameManager.GetInst ().roomState == roomState.Playing) {
 				// Team 0 is treated as hostile to everyone; otherwise only other teams are hit.
-				if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+				if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
 
 					int i = 0;
 					// Each skill value is a comma list with one entry per skill level, picked by
 					// level minus one; a single entry applies to all levels. Skill slot 0 is this
 					// weapon.
-					string[] sv_sp2 = Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",");
+					string[] sv_sp2 = Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",");
 					float value2 = 0f;
 					if (sv_sp2.GetLength (0) > 1) {
-						value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",") [mg_b.GetInst ().d_int (mg_g.GetInst ().LocalPlayerController.sManager [i]) - 1]);
+						value2 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",") [DataConverter.GetInst ().d_int (GameManager.GetInst ().LocalPlayerController.sManager [i]) - 1]);
 					} else {
-						value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",") [0]);
+						value2 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",") [0]);
 					}
-					sv_sp2 = Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",");
+					sv_sp2 = Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",");
 					float value3 = 0f;
 					if (sv_sp2.GetLength (0) > 1) {
-						value3 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [mg_b.GetInst ().d_int (mg_g.GetInst ().LocalPlayerController.sManager [i]) - 1]);
+						value3 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [DataConverter.GetInst ().d_int (GameManager.GetInst ().LocalPlayerController.sManager [i]) - 1]);
 					} else {
-						value3 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [0]);
+						value3 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [0]);
 					}
-					sv_sp2 = Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv2 [i]), ",");
+					sv_sp2 = Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv2 [i]), ",");
 					float value4 = 0f;
 					if (sv_sp2.GetLength (0) > 1) {
-						value4 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv2 [i]), ",") [mg_b.GetInst ().d_int (mg_g.GetInst ().LocalPlayerController.sManager [i]) - 1]);
+						value4 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv2 [i]), ",") [DataConverter.GetInst ().d_int (GameManager.GetInst ().LocalPlayerController.sManager [i]) - 1]);
 					} else {
-						value4 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv2 [i]), ",") [0]);
+						value4 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv2 [i]), ",") [0]);
 					}
 
 					// Damage is base plus a percent of status[1]: base 50, status 40, scale 60
 					// gives 50 + 40*60*0.01 = 74.
-					string damage = mg_b.GetInst ().e (value2 + mg_b.GetInst ().d_float (p_23.Controller.status [1].value [0]) * value3 * 0.01f);
+					string damage = DataConverter.GetInst ().e (value2 + DataConverter.GetInst ().d_float (p_23.Controller.status [1].value [0]) * value3 * 0.01f);
 					string vampAttack = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, damage, 1, p_23.Controller.apply3());
 
 					// A non-empty result from the hit is used as the amount for lifesteal, healed
 					// at status[6] percent: 74 with 20 gives 14.8.
 					if (vampAttack.Length > 0) {
-						float heal = mg_b.GetInst ().d_float (vampAttack) * mg_b.GetInst ().d_float (p_23.Controller.status [6].value [0]) / 100f;
+						float heal = DataConverter.GetInst ().d_float (vampAttack) * DataConverter.GetInst ().d_float (p_23.Controller.status [6].value [0]) / 100f;
 						if (heal > 0)
-							p_23.Controller.SendHealFunc (p_23.Controller.view.viewID, mg_b.GetInst ().e (heal));
+							p_23.Controller.SendHealFunc (p_23.Controller.view.viewID, DataConverter.GetInst ().e (heal));
 					}
 
 					coll.GetComponent<p_ctr> ().SendHitSoundFunc (coll.GetComponent<p_ctr> ().view.viewID, Convert.ToInt32 (p_23.Controller.PlayerInfo [0]), "S", "0", 3);
-					mg_g.GetInst ().FuncAddParticle (39, coll.transform.position, true);
+					GameManager.GetInst ().FuncAddParticle (39, coll.transform.position, true);
 					hitList.Add (coll.gameObject);
 
 					p_23.checkPassive (coll.transform);
 
 					// The sv2 value is sent negated as a type_8 effect, after damage and passive
 					// checks.
-					coll.transform.GetComponent<p_ctr>().SendccFunc(coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_8, mg_b.GetInst().e(- value4));
+					coll.transform.GetComponent<p_ctr>().SendccFunc(coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_8, DataConverter.GetInst().e(- value4));
 				}
 			}
 		}else if(coll.CompareTag("Object")){
@@ -119,32 +119,32 @@ public class pb_23_0 : MonoBehaviour {
 			if (p_23 != null && p_23.Controller.view.isMine) {
 
 				int i = 0;
-				string[] sv_sp2 = Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",");
+				string[] sv_sp2 = Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",");
 				float value2 = 0f;
 				if (sv_sp2.GetLength (0) > 1) {
-					value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",") [mg_b.GetInst ().d_int (mg_g.GetInst ().LocalPlayerController.sManager [i]) - 1]);
+					value2 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",") [DataConverter.GetInst ().d_int (GameManager.GetInst ().LocalPlayerController.sManager [i]) - 1]);
 				} else {
-					value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",") [0]);
+					value2 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv0 [i]), ",") [0]);
 				}
-				sv_sp2 = Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",");
+				sv_sp2 = Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",");
 				float value3 = 0f;
 				if (sv_sp2.GetLength (0) > 1) {
-					value3 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [mg_b.GetInst ().d_int (mg_g.GetInst ().LocalPlayerController.sManager [i]) - 1]);
+					value3 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [DataConverter.GetInst ().d_int (GameManager.GetInst ().LocalPlayerController.sManager [i]) - 1]);
 				} else {
-					value3 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [0]);
+					value3 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [0]);
 				}
 
-				string damage = mg_b.GetInst ().e (value2 + mg_b.GetInst ().d_float (p_23.Controller.status [1].value [0]) * value3 * 0.01f);
+				string damage = DataConverter.GetInst ().e (value2 + DataConverter.GetInst ().d_float (p_23.Controller.status [1].value [0]) * value3 * 0.01f);
 				string vampAttack = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, damage, p_23.Controller.apply3());
 
 				if (vampAttack.Length > 0) {
-					float heal = mg_b.GetInst ().d_float (vampAttack) * mg_b.GetInst ().d_float (p_23.Controller.status [6].value [0]) / 100f;
+					float heal = DataConverter.GetInst ().d_float (vampAttack) * DataConverter.GetInst ().d_float (p_23.Controller.status [6].value [0]) / 100f;
 					if (heal > 0)
-						p_23.Controller.SendHealFunc (p_23.Controller.view.viewID, mg_b.GetInst ().e (heal));
+						p_23.Controller.SendHealFunc (p_23.Controller.view.viewID, DataConverter.GetInst ().e (heal));
 				}
 
 				coll.GetComponent<m_ctr> ().SendHitSoundFunc (coll.GetComponent<m_ctr> ().view.viewID, Convert.ToInt32 (p_23.Controller.PlayerInfo [0]), "S", "0", 3);
-				mg_g.GetInst ().FuncAddParticle (39, coll.transform.position, true);
+				GameManager.GetInst ().FuncAddParticle (39, coll.transform.position, true);
 				hitList.Add (coll.gameObject);
 
 				p_23.checkPassive (coll.transform);
@@ -225,7 +225,7 @@ public class pb_23_0 : MonoBehaviour {
 		collTemp.enabled = false;
 		Invoke ("collTrue", 0.05f);
 
-		AudioSource.PlayClipAtPoint (mg_g.GetInst().effectChar[23].s0[1], p_23.transform.position, 1f);
+		AudioSource.PlayClipAtPoint (GameManager.GetInst().effectChar[23].s0[1], p_23.transform.position, 1f);
 
 		hitList.Clear ();
 	}

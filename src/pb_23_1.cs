@@ -37,12 +37,12 @@ public class pb_23_1 : MonoBehaviour {
 	}
 
 	private void sound(){
-		AudioSource.PlayClipAtPoint (mg_g.GetInst().effectChar[23].s1[1], transform.position, 1f);
+		AudioSource.PlayClipAtPoint (GameManager.GetInst().effectChar[23].s1[1], transform.position, 1f);
 	}
 
 	private void sound2(){
-		AudioSource.PlayClipAtPoint (mg_g.GetInst().effectChar[23].s1[2], transform.position, 1f);
-		AudioSource.PlayClipAtPoint (mg_g.GetInst().effectChar[23].s1[3], transform.position, 1f);
+		AudioSource.PlayClipAtPoint (GameManager.GetInst().effectChar[23].s1[2], transform.position, 1f);
+		AudioSource.PlayClipAtPoint (GameManager.GetInst().effectChar[23].s1[3], transform.position, 1f);
 
 		// Only the owner's client applies the slow, using skill slot 1, to non-local enemies
 		// within 2.5 units.
@@ -50,19 +50,19 @@ public class pb_23_1 : MonoBehaviour {
 			Collider[] overlaps = Physics.OverlapSphere (transform.position, 2.5f);
 			foreach (Collider coll in overlaps) {
 				if(coll.CompareTag("player")){
-					if (!coll.transform.GetComponent<PhotonView> ().isMine && mg_g.GetInst ().roomState == roomState.Playing) {
+					if (!coll.transform.GetComponent<PhotonView> ().isMine && GameManager.GetInst ().roomState == roomState.Playing) {
 
-						if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+						if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
 
 							int i = 1;
-							string[] sv_sp2 = Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",");
+							string[] sv_sp2 = Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",");
 							float value2 = 0f;
 							if (sv_sp2.GetLength (0) > 1) {
-								value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [mg_b.GetInst ().d_int (mg_g.GetInst ().LocalPlayerController.sManager [i]) - 1]);
+								value2 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [DataConverter.GetInst ().d_int (GameManager.GetInst ().LocalPlayerController.sManager [i]) - 1]);
 							} else {
-								value2 = Convert.ToSingle (Regex.Split (mg_b.GetInst ().d_string (tb.GetInst ().ciList [Convert.ToInt32 (mg_g.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [0]);
+								value2 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [0]);
 							}
-							coll.transform.GetComponent<p_ctr>().SendccFunc(coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_8, mg_b.GetInst().e(- value2));
+							coll.transform.GetComponent<p_ctr>().SendccFunc(coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_8, DataConverter.GetInst().e(- value2));
 						}
 					}
 				}
@@ -90,7 +90,7 @@ public class pb_23_1 : MonoBehaviour {
 			Collider[] overlaps = Physics.OverlapSphere (transform.position, 2.5f);
 			foreach (Collider coll in overlaps) {
 				// Clearing search reports the hit once; the RPC carries uid and the zone position.
-				if (coll.gameObject == mg_g.GetInst ().player) {
+				if (coll.gameObject == GameManager.GetInst ().player) {
 					search = false;
 					p_23.photonView.RPC ("SendSkill_1_hit", PhotonTargets.All, uid, this.transform.position.x, this.transform.position.z);
 				}

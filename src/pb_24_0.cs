@@ -18,10 +18,10 @@ public class pb_24_0 : MonoBehaviour
         // An enemy-team remover destroys the projectile even after it has hit, because this check
         // runs before the hit guard; the collider must carry pb_10_1 or GetComponent returns null
         // here.
-        if (coll.CompareTag("remover") && coll.GetComponent<pb_10_1>().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<pb_10_1>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
         {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
-            mg_g.GetInst().FuncAddParticle(2, transform.position, true);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
+            GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 
             removeObj();
         }
@@ -35,11 +35,11 @@ public class pb_24_0 : MonoBehaviour
         {
             // Damage runs only on the caster's client and only while the room is Playing; other
             // clients just mark the hit and remove their copy.
-            if (p_24 != null && p_24.controller.view.isMine && mg_g.GetInst().roomState == roomState.Playing)
+            if (p_24 != null && p_24.controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing)
             {
                 // Team 0 is treated as hostile to everyone, so it is always hit; otherwise only
                 // players on another team than the local one qualify.
-                if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
+                if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
                 {
                     // Splash radius 1.5 around the struck target, which includes the target
                     // itself, so it takes damage through this loop.
@@ -49,42 +49,42 @@ public class pb_24_0 : MonoBehaviour
                     {
                         // Skips the local player's own PhotonView so the caster is never hit by
                         // the splash.
-                        if (col.CompareTag("player") && col.transform.GetComponent<PhotonView>().isMine == false && mg_g.GetInst().roomState == roomState.Playing)
+                        if (col.CompareTag("player") && col.transform.GetComponent<PhotonView>().isMine == false && GameManager.GetInst().roomState == roomState.Playing)
                         {
-                            if (col.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
+                            if (col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
                             {
                                 int index = 0;
 
                                 // Skill values are a comma list with one entry per skill level;
                                 // the level from sManager is 1-based, so level 1 reads entry 0. A
                                 // single entry applies to every level.
-                                string[] array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",");
+                                string[] array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",");
                                 float tmpV0 = 0;
 
                                 if (array.GetLength(0) > 1)
                                 {
-                                    tmpV0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                                    tmpV0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                                 }
                                 else
                                 {
-                                    tmpV0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[0]);
+                                    tmpV0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[0]);
                                 }
 
-                                array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",");
+                                array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",");
                                 float tmpV1 = 0;
 
                                 if (array.GetLength(0) > 1)
                                 {
-                                    tmpV1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                                    tmpV1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                                 }
                                 else
                                 {
-                                    tmpV1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[0]);
+                                    tmpV1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[0]);
                                 }
 
                                 // Damage equals base plus a percentage of cur_d2: base 50, cur_d2
                                 // 200 and tmpV1 30 give 50 + 200 × 30 × 0.01 = 110.
-                                string k = mg_b.GetInst().e(tmpV0 + (mg_b.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
+                                string k = DataConverter.GetInst().e(tmpV0 + (DataConverter.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
 
                                 string res = col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, k, 1, this.p_24.controller.apply3());
 
@@ -94,29 +94,29 @@ public class pb_24_0 : MonoBehaviour
                                 {
                                     // Heal equals damage times status[6] percent: 110 damage at 20
                                     // gives 22.
-                                    float drainRate = mg_b.GetInst().d_float(res) * mg_b.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
+                                    float drainRate = DataConverter.GetInst().d_float(res) * DataConverter.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
 
                                     if (drainRate > 0)
                                     {
-                                        this.p_24.controller.SendHealFunc(this.p_24.controller.view.viewID, mg_b.GetInst().e(drainRate));
+                                        this.p_24.controller.SendHealFunc(this.p_24.controller.view.viewID, DataConverter.GetInst().e(drainRate));
                                     }
                                 }
 
-                                array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",");
+                                array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",");
                                 float tmpV2 = 0;
 
                                 if (array.GetLength(0) > 1)
                                 {
-                                    tmpV2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                                    tmpV2 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                                 }
                                 else
                                 {
-                                    tmpV2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",")[0]);
+                                    tmpV2 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",")[0]);
                                 }
 
                                 // Crowd control of type_10 is sent with its strength read per
                                 // level from sv2.
-                                col.transform.GetComponent<p_ctr>().SendccFunc(col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_10, mg_b.GetInst().e(tmpV2));
+                                col.transform.GetComponent<p_ctr>().SendccFunc(col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_10, DataConverter.GetInst().e(tmpV2));
                             }
                         }
 
@@ -126,40 +126,40 @@ public class pb_24_0 : MonoBehaviour
                         {
                             int index = 0;
 
-                            string[] array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",");
+                            string[] array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",");
                             float tmpV0 = 0;
 
                             if (array.GetLength(0) > 1)
                             {
-                                tmpV0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                                tmpV0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                             }
                             else
                             {
-                                tmpV0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[0]);
+                                tmpV0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[0]);
                             }
 
-                            array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",");
+                            array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",");
                             float tmpV1 = 0;
 
                             if (array.GetLength(0) > 1)
                             {
-                                tmpV1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                                tmpV1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                             }
                             else
                             {
-                                tmpV1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[0]);
+                                tmpV1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[0]);
                             }
 
-                            string k = mg_b.GetInst().e(tmpV0 + (mg_b.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
+                            string k = DataConverter.GetInst().e(tmpV0 + (DataConverter.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
 
                             string res = col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, k, this.p_24.controller.apply3());
                             if (res.Length > 0)
                             {
-                                float drainRate = mg_b.GetInst().d_float(res) * mg_b.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
+                                float drainRate = DataConverter.GetInst().d_float(res) * DataConverter.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
 
                                 if (drainRate > 0)
                                 {
-                                    this.p_24.controller.SendHealFunc(this.p_24.controller.view.viewID, mg_b.GetInst().e(drainRate));
+                                    this.p_24.controller.SendHealFunc(this.p_24.controller.view.viewID, DataConverter.GetInst().e(drainRate));
                                 }
                             }
                         }
@@ -189,63 +189,63 @@ public class pb_24_0 : MonoBehaviour
 
                 foreach (Collider col in cols)
                 {
-                    if (col.CompareTag("player") && col.transform.GetComponent<PhotonView>().isMine == false && mg_g.GetInst().roomState == roomState.Playing)
+                    if (col.CompareTag("player") && col.transform.GetComponent<PhotonView>().isMine == false && GameManager.GetInst().roomState == roomState.Playing)
                     {
-                        if (col.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
+                        if (col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
                         {
                             int index = 0;
 
-                            string[] array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",");
+                            string[] array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",");
                             float tmpV0 = 0;
 
                             if (array.GetLength(0) > 1)
                             {
-                                tmpV0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                                tmpV0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                             }
                             else
                             {
-                                tmpV0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[0]);
+                                tmpV0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[0]);
                             }
 
-                            array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",");
+                            array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",");
                             float tmpV1 = 0;
 
                             if (array.GetLength(0) > 1)
                             {
-                                tmpV1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                                tmpV1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                             }
                             else
                             {
-                                tmpV1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[0]);
+                                tmpV1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[0]);
                             }
 
-                            string k = mg_b.GetInst().e(tmpV0 + (mg_b.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
+                            string k = DataConverter.GetInst().e(tmpV0 + (DataConverter.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
 
                             string res = col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, k, 1, this.p_24.controller.apply3());
 
                             if (res.Length > 0)
                             {
-                                float drainRate = mg_b.GetInst().d_float(res) * mg_b.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
+                                float drainRate = DataConverter.GetInst().d_float(res) * DataConverter.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
 
                                 if (drainRate > 0)
                                 {
-                                    this.p_24.controller.SendHealFunc(this.p_24.controller.view.viewID, mg_b.GetInst().e(drainRate));
+                                    this.p_24.controller.SendHealFunc(this.p_24.controller.view.viewID, DataConverter.GetInst().e(drainRate));
                                 }
                             }
 
-                            array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",");
+                            array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",");
                             float tmpV2 = 0;
 
                             if (array.GetLength(0) > 1)
                             {
-                                tmpV2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                                tmpV2 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                             }
                             else
                             {
-                                tmpV2 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",")[0]);
+                                tmpV2 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",")[0]);
                             }
 
-                            col.transform.GetComponent<p_ctr>().SendccFunc(col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_10, mg_b.GetInst().e(tmpV2));
+                            col.transform.GetComponent<p_ctr>().SendccFunc(col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_10, DataConverter.GetInst().e(tmpV2));
                         }
                     }
 
@@ -253,40 +253,40 @@ public class pb_24_0 : MonoBehaviour
                     {
                         int index = 0;
 
-                        string[] array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",");
+                        string[] array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",");
                         float tmpV0 = 0;
 
                         if (array.GetLength(0) > 1)
                         {
-                            tmpV0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                            tmpV0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                         }
                         else
                         {
-                            tmpV0 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[0]);
+                            tmpV0 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[index]), ",")[0]);
                         }
 
-                        array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",");
+                        array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",");
                         float tmpV1 = 0;
 
                         if (array.GetLength(0) > 1)
                         {
-                            tmpV1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[index]) - 1]);
+                            tmpV1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[index]) - 1]);
                         }
                         else
                         {
-                            tmpV1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[0]);
+                            tmpV1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[index]), ",")[0]);
                         }
 
-                        string k = mg_b.GetInst().e(tmpV0 + (mg_b.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
+                        string k = DataConverter.GetInst().e(tmpV0 + (DataConverter.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
 
                         string res = col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, k, this.p_24.controller.apply3());
                         if (res.Length > 0)
                         {
-                            float drainRate = mg_b.GetInst().d_float(res) * mg_b.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
+                            float drainRate = DataConverter.GetInst().d_float(res) * DataConverter.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
 
                             if (drainRate > 0)
                             {
-                                this.p_24.controller.SendHealFunc(this.p_24.controller.view.viewID, mg_b.GetInst().e(drainRate));
+                                this.p_24.controller.SendHealFunc(this.p_24.controller.view.viewID, DataConverter.GetInst().e(drainRate));
                             }
                         }
                     }

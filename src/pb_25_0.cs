@@ -17,44 +17,44 @@ public class pb_25_0 : MonoBehaviour
         {
             // Damage is sent only from the caster's own client while the room is playing, so each
             // hit is applied once.
-            if (p_25 != null && p_25.controller.view.isMine && mg_g.GetInst().roomState == roomState.Playing)
+            if (p_25 != null && p_25.controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing)
             {
                 // Team 0 is treated as hostile to everyone; otherwise only players on another team
                 // are hit.
-                if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
+                if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
                 {
                     // Index 0 selects skill 0's row in each sv table.
                     int i = 0;
-                    string[] splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
+                    string[] splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
 
                     float d = 0;
 
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
+                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
                     }
 
 
-                    splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
+                    splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
 
                     float e = 0;
 
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
+                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
                     }
 
                     // Unlike the skill 2 dash, the scaling stat here comes from status slot 1 of
                     // the caster.
-                    string v = mg_b.GetInst().e(d + mg_b.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
+                    string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
 
                     string s = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, v, 1, p_25.controller.apply3());
 
@@ -63,11 +63,11 @@ public class pb_25_0 : MonoBehaviour
                     {
                         // Heal is the damage dealt times the status 6 percentage: 80 damage at 25
                         // gives 80 * 25 / 100 = 20.
-                        float h = mg_b.GetInst().d_float(s) * mg_b.GetInst().d_float(p_25.controller.status[6].value[0]) / 100.0f;
+                        float h = DataConverter.GetInst().d_float(s) * DataConverter.GetInst().d_float(p_25.controller.status[6].value[0]) / 100.0f;
 
                         if (h > 0)
                         {
-                            p_25.controller.SendHealFunc(p_25.controller.view.viewID, mg_b.GetInst().e(h));
+                            p_25.controller.SendHealFunc(p_25.controller.view.viewID, DataConverter.GetInst().e(h));
                         }
                     }
                 }
@@ -79,44 +79,44 @@ public class pb_25_0 : MonoBehaviour
             if (p_25 != null && p_25.controller.view.isMine)
             {
                 int i = 0;
-                string[] splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
+                string[] splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
 
                 float d = 0;
 
                 if (splitPoint.GetLength(0) > 1)
                 {
-                    d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                    d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                 }
                 else
                 {
-                    d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
+                    d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
                 }
 
 
-                splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
+                splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
 
                 float e = 0;
 
                 if (splitPoint.GetLength(0) > 1)
                 {
-                    e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                    e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                 }
                 else
                 {
-                    e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
+                    e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
                 }
 
-                string v = mg_b.GetInst().e(d + mg_b.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
+                string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
 
                 string s = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, v, p_25.controller.apply3());
 
                 if (s.Length > 0)
                 {
-                    float h = mg_b.GetInst().d_float(s) * mg_b.GetInst().d_float(p_25.controller.status[6].value[0]) / 100.0f;
+                    float h = DataConverter.GetInst().d_float(s) * DataConverter.GetInst().d_float(p_25.controller.status[6].value[0]) / 100.0f;
 
                     if (h > 0)
                     {
-                        p_25.controller.SendHealFunc(p_25.controller.view.viewID, mg_b.GetInst().e(h));
+                        p_25.controller.SendHealFunc(p_25.controller.view.viewID, DataConverter.GetInst().e(h));
                     }
                 }
             }

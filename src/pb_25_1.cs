@@ -16,10 +16,10 @@ public class pb_25_1 : MonoBehaviour
     {
         // An enemy "remover" destroys the projectile; a hostile check runs even if it has already
         // hit.
-        if (coll.CompareTag("remover") && coll.GetComponent<pb_10_1>().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<pb_10_1>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
         {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
-            mg_g.GetInst().FuncAddParticle(2, transform.position, true);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
+            GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 
             removeObj();
         }
@@ -36,9 +36,9 @@ public class pb_25_1 : MonoBehaviour
             hit = true;
             Invoke("removeObj2", 0.05f);
 
-            if (p_25 != null && p_25.controller.view.isMine && mg_g.GetInst().roomState == roomState.Playing)
+            if (p_25 != null && p_25.controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing)
             {
-                if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
+                if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
                 {
                     p_25.photonView.RPC("SendSkill_1_hit", PhotonTargets.All, transform.position.x, transform.position.y, transform.position.z, transform.eulerAngles.y);
                 }

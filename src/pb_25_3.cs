@@ -14,10 +14,10 @@ public class pb_25_3 : MonoBehaviour
 
     void OnTriggerEnter(Collider coll)
     {
-        if (coll.CompareTag("remover") && coll.GetComponent<pb_10_1>().Source.Controller.team != mg_g.GetInst().LocalPlayerController.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<pb_10_1>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
         {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
-            mg_g.GetInst().FuncAddParticle(2, transform.position, true);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
+            GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 
             removeObj();
         }
@@ -29,49 +29,49 @@ public class pb_25_3 : MonoBehaviour
 
         if (coll.CompareTag("player") && p_25.controller != coll.GetComponent<p_ctr>())
         {
-            if (p_25 != null && p_25.controller.view.isMine && mg_g.GetInst().roomState == roomState.Playing)
+            if (p_25 != null && p_25.controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing)
             {
-                if (coll.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
+                if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
                 {
                     // Index 3 selects skill 3's row in each sv table.
                     int i = 3;
-                    string[] splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
+                    string[] splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
 
                     float d = 0;
 
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
+                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
                     }
 
 
-                    splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
+                    splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
 
                     float e = 0;
 
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
+                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
                     }
-                    string v = mg_b.GetInst().e(d + mg_b.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
+                    string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
 
                     string s = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, v, 1, p_25.controller.apply3());
 
                     if (s.Length > 0)
                     {
-                        float h = mg_b.GetInst().d_float(s) * mg_b.GetInst().d_float(p_25.controller.status[6].value[0]) / 100.0f;
+                        float h = DataConverter.GetInst().d_float(s) * DataConverter.GetInst().d_float(p_25.controller.status[6].value[0]) / 100.0f;
 
                         if (h > 0)
                         {
-                            p_25.controller.SendHealFunc(p_25.controller.view.viewID, mg_b.GetInst().e(h));
+                            p_25.controller.SendHealFunc(p_25.controller.view.viewID, DataConverter.GetInst().e(h));
                         }
                     }
 
@@ -92,45 +92,45 @@ public class pb_25_3 : MonoBehaviour
             if (p_25 != null && p_25.controller.view.isMine)
             {
                 int i = 3;
-                string[] splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
+                string[] splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
 
                 float d = 0;
 
                 if (splitPoint.GetLength(0) > 1)
                 {
-                    d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                    d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                 }
                 else
                 {
-                    d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
+                    d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
                 }
 
 
-                splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
+                splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
 
                 float e = 0;
 
                 if (splitPoint.GetLength(0) > 1)
                 {
-                    e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                    e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                 }
                 else
                 {
-                    e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
+                    e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
                 }
 
 
-                string v = mg_b.GetInst().e(d + mg_b.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
+                string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
 
                 string s = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, v, p_25.controller.apply3());
 
                 if (s.Length > 0)
                 {
-                    float h = mg_b.GetInst().d_float(s) * mg_b.GetInst().d_float(p_25.controller.status[6].value[0]) / 100.0f;
+                    float h = DataConverter.GetInst().d_float(s) * DataConverter.GetInst().d_float(p_25.controller.status[6].value[0]) / 100.0f;
 
                     if (h > 0)
                     {
-                        p_25.controller.SendHealFunc(p_25.controller.view.viewID, mg_b.GetInst().e(h));
+                        p_25.controller.SendHealFunc(p_25.controller.view.viewID, DataConverter.GetInst().e(h));
                     }
                 }
 

@@ -31,29 +31,29 @@ public class pb_6_3 : MonoBehaviour
 		{
 			// Players count only during play, when remote, and either on team 0 or on another team
 			// than the local player.
-			if (target.transform.tag == "player" && !target.transform.GetComponent<p_ctr>().view.isMine && mg_g.GetInst().roomState == roomState.Playing && (target.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != target.transform.GetComponent<p_ctr>().team))
+			if (target.transform.tag == "player" && !target.transform.GetComponent<p_ctr>().view.isMine && GameManager.GetInst().roomState == roomState.Playing && (target.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != target.transform.GetComponent<p_ctr>().team))
 			{
 				// Faces the target on the horizontal plane only, keeping its own height.
 				base.transform.LookAt(new Vector3(target.transform.position.x, base.transform.position.y, target.transform.position.z));
 				// Table column for skill 3; level comes from sManager[3].
 				int num = 3;
-				string[] array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]), ",");
+				string[] array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]), ",");
 				float num2 = 0f;
-				num2 = ((array.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num]) - 1]));
-				array = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",");
+				num2 = ((array.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num]) - 1]));
+				array = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",");
 				float num3 = 0f;
-				num3 = ((array.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num]) - 1]));
-				string value = mg_b.GetInst().e(num2 + mg_b.GetInst().d_float(p_6.Controller.status[1].value[0]) * num3 * 0.01f);
+				num3 = ((array.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num]) - 1]));
+				string value = DataConverter.GetInst().e(num2 + DataConverter.GetInst().d_float(p_6.Controller.status[1].value[0]) * num3 * 0.01f);
 				string text = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, value, 1, p_6.Controller.apply3());
 				// An empty result means no damage was reported, so no heal follows.
 				if (text.Length > 0)
 				{
 					// Heal is a percentage of dealt damage set by stat 6: 200 damage at 15 gives
 					// 30.
-					float num4 = mg_b.GetInst().d_float(text) * mg_b.GetInst().d_float(p_6.Controller.status[6].value[0]) / 100f;
+					float num4 = DataConverter.GetInst().d_float(text) * DataConverter.GetInst().d_float(p_6.Controller.status[6].value[0]) / 100f;
 					if (num4 > 0f)
 					{
-						p_6.Controller.SendHealFunc(p_6.Controller.view.viewID, mg_b.GetInst().e(num4));
+						p_6.Controller.SendHealFunc(p_6.Controller.view.viewID, DataConverter.GetInst().e(num4));
 					}
 				}
 				target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_6.Controller.PlayerInfo[0]), "S", "3", 1);
@@ -62,20 +62,20 @@ public class pb_6_3 : MonoBehaviour
 			{
 				base.transform.LookAt(new Vector3(target.transform.position.x, base.transform.position.y, target.transform.position.z));
 				int num5 = 3;
-				string[] array2 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num5]), ",");
+				string[] array2 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num5]), ",");
 				float num6 = 0f;
-				num6 = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num5]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num5]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num5]) - 1]));
-				array2 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num5]), ",");
+				num6 = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num5]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[num5]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num5]) - 1]));
+				array2 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num5]), ",");
 				float num7 = 0f;
-				num7 = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num5]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num5]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[num5]) - 1]));
-				string value2 = mg_b.GetInst().e(num6 + mg_b.GetInst().d_float(p_6.Controller.status[1].value[0]) * num7 * 0.01f);
+				num7 = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num5]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num5]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num5]) - 1]));
+				string value2 = DataConverter.GetInst().e(num6 + DataConverter.GetInst().d_float(p_6.Controller.status[1].value[0]) * num7 * 0.01f);
 				string text2 = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, value2, p_6.Controller.apply3());
 				if (text2.Length > 0)
 				{
-					float num8 = mg_b.GetInst().d_float(text2) * mg_b.GetInst().d_float(p_6.Controller.status[6].value[0]) / 100f;
+					float num8 = DataConverter.GetInst().d_float(text2) * DataConverter.GetInst().d_float(p_6.Controller.status[6].value[0]) / 100f;
 					if (num8 > 0f)
 					{
-						p_6.Controller.SendHealFunc(p_6.Controller.view.viewID, mg_b.GetInst().e(num8));
+						p_6.Controller.SendHealFunc(p_6.Controller.view.viewID, DataConverter.GetInst().e(num8));
 					}
 				}
 				target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_6.Controller.PlayerInfo[0]), "S", "3", 1);

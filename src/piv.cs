@@ -62,14 +62,14 @@ public class piv : MonoBehaviour
 	public void up_inven()
 	{
 		// csw[12] prevents overlapping inventory refreshes.
-		if(tb.GetInst().csw[12])return;
+		if(TableManager.GetInst().csw[12])return;
 		
 		Dictionary<string, string> dic = new Dictionary<string, string>();
-		dic.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		dic.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		dic.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		dic.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		
-		tb.GetInst().helper.post(12, tb.GetInst().uList[12], dic);
-		tb.GetInst().csw[12] = true;
+		TableManager.GetInst().helper.post(12, TableManager.GetInst().uList[12], dic);
+		TableManager.GetInst().csw[12] = true;
 	}
 	
 	
@@ -77,7 +77,7 @@ public class piv : MonoBehaviour
 	{
 		// The cached inventory is replaced, not merged. Each row needs at least six fields, or
 		// reading them throws.
-		ui.GetInst().pivList.Clear();
+		UiManager.GetInst().pivList.Clear();
 		int jsonCnt = json.Count;
 		for(int i = 0; i < jsonCnt; i++){
 			JsonData tempData1 = json[i];
@@ -89,13 +89,13 @@ public class piv : MonoBehaviour
 			pivTemp.info[3] = tempData1[3].ToString();
 			pivTemp.info[4] = tempData1[4].ToString();
 			pivTemp.info[5] = tempData1[5].ToString();
-			ui.GetInst().pivList.Add(pivTemp);
+			UiManager.GetInst().pivList.Add(pivTemp);
 		}
 		
 		int gridIndex = 0;
-		for(int i = 0; i < ui.GetInst().pivList.Count; i++){
+		for(int i = 0; i < UiManager.GetInst().pivList.Count; i++){
 			// Only items whose info[4] is empty get a row.
-			if(ui.GetInst().pivList[i].info[4].Length == 0){
+			if(UiManager.GetInst().pivList[i].info[4].Length == 0){
 				// Rows are created on demand and reused, so the list only grows. With 3 rows and 5
 				// items, two new rows are instantiated and parented to the grid.
 				if(gridIndex >= list.Count){
@@ -110,25 +110,25 @@ public class piv : MonoBehaviour
 					list.Add(tempListObj.GetComponent<pivList>());
 				}
 				
-				list[gridIndex].temp[0] = ui.GetInst().pivList[i].info[0];
+				list[gridIndex].temp[0] = UiManager.GetInst().pivList[i].info[0];
 				// info[1] decodes to the item kind, which selects the atlas. It must be a valid
 				// atlas index. It also sets the icon size: 82 for kinds 1 and 2, otherwise 70.
-				list[gridIndex].sprite[1].atlas = atlas[mg_b.GetInst().d_int(ui.GetInst().pivList[i].info[1])];
-				list[gridIndex].sprite[1].spriteName = mg_b.GetInst().d_string(ui.GetInst().pivList[i].info[2]);
-				list[gridIndex].label[0].text = mg_b.GetInst().d_string(ui.GetInst().pivList[i].info[3]);
-				list[gridIndex].temp[1] = ui.GetInst().pivList[i].info[4];
-				list[gridIndex].temp[2] = ui.GetInst().pivList[i].info[5];
+				list[gridIndex].sprite[1].atlas = atlas[DataConverter.GetInst().d_int(UiManager.GetInst().pivList[i].info[1])];
+				list[gridIndex].sprite[1].spriteName = DataConverter.GetInst().d_string(UiManager.GetInst().pivList[i].info[2]);
+				list[gridIndex].label[0].text = DataConverter.GetInst().d_string(UiManager.GetInst().pivList[i].info[3]);
+				list[gridIndex].temp[1] = UiManager.GetInst().pivList[i].info[4];
+				list[gridIndex].temp[2] = UiManager.GetInst().pivList[i].info[5];
 				// temp[3] keeps the still-encoded kind, which pivList.select decodes to choose the
 				// lookup table.
-				list[gridIndex].temp[3] = ui.GetInst().pivList[i].info[1];
+				list[gridIndex].temp[3] = UiManager.GetInst().pivList[i].info[1];
 				
-				if(mg_b.GetInst().d_int(ui.GetInst().pivList[i].info[1]) == 0){
+				if(DataConverter.GetInst().d_int(UiManager.GetInst().pivList[i].info[1]) == 0){
 					list[gridIndex].sprite[1].width = 70;
 					list[gridIndex].sprite[1].height = 70;
-				}else if(mg_b.GetInst().d_int(ui.GetInst().pivList[i].info[1]) == 1){
+				}else if(DataConverter.GetInst().d_int(UiManager.GetInst().pivList[i].info[1]) == 1){
 					list[gridIndex].sprite[1].width = 82;
 					list[gridIndex].sprite[1].height = 82;
-				}else if(mg_b.GetInst().d_int(ui.GetInst().pivList[i].info[1]) == 2){
+				}else if(DataConverter.GetInst().d_int(UiManager.GetInst().pivList[i].info[1]) == 2){
 					list[gridIndex].sprite[1].width = 82;
 					list[gridIndex].sprite[1].height = 82;
 				}else{
@@ -170,17 +170,17 @@ public class piv : MonoBehaviour
 	
 	public void btn_use()
 	{
-		if(tb.GetInst().csw[13])return;
+		if(TableManager.GetInst().csw[13])return;
 		
 		Dictionary<string, string> dic = new Dictionary<string, string>();
-		dic.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		dic.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		dic.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		dic.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		// siTemp[0] is the encoded item id taken from the selected row. It is decoded before
 		// sending.
-		dic.Add("i3", mg_b.GetInst().d_string(siTemp[0]));
+		dic.Add("i3", DataConverter.GetInst().d_string(siTemp[0]));
 		
-		tb.GetInst().helper.post(13, tb.GetInst().uList[13], dic);
-		tb.GetInst().csw[13] = true;
+		TableManager.GetInst().helper.post(13, TableManager.GetInst().uList[13], dic);
+		TableManager.GetInst().csw[13] = true;
 		
 		loading.GetInst().on(string.Empty);
 	}
@@ -201,7 +201,7 @@ public class piv : MonoBehaviour
 			siObj.active = false;
 			
 			up_inven();
-			ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+			UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
 			
 			// On 1002 (a chest opened), the second field is "kind/value": ip or rp followed by an
 			// amount, or r followed by a rune id that is looked up in riList for its name.
@@ -217,9 +217,9 @@ public class piv : MonoBehaviour
 				crLabel[0].text = loginStr[1] + " [ffff00]RP";
 				crSprite[0].spriteName = string.Empty;
 			}else if(loginStr[0].Equals("r")){
-				for(int i = 0; i < tb.GetInst().riList.Count; i++){
-					if(mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[0]).Equals(loginStr[1])){
-						crLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[1]);
+				for(int i = 0; i < TableManager.GetInst().riList.Count; i++){
+					if(DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[0]).Equals(loginStr[1])){
+						crLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[1]);
 						crSprite[0].spriteName = loginStr[1];
 					}
 				}
@@ -252,7 +252,7 @@ public class piv : MonoBehaviour
 	
 	public void crOpen()
 	{
-		mg_g.GetInst().gameSound(11);
+		GameManager.GetInst().gameSound(11);
 		crObj[0].active = true;
 	}
 	

@@ -11,13 +11,13 @@ public class pivList : MonoBehaviour
 	{
 		// temp[3] holds the encoded kind: 0 is looked up in riList, 1 in chestiList and 2 in
 		// siList. The sprite name is encoded again to compare it with the stored ids.
-		if(mg_b.GetInst().d_string(temp[3]).Equals("0")){
-			for(int i = 0; i < tb.GetInst().riList.Count; i++){
-				if(tb.GetInst().riList[i].bi[0].Equals(mg_b.GetInst().e(sprite[1].spriteName))){
-					piv.GetInst().siLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[1]);
+		if(DataConverter.GetInst().d_string(temp[3]).Equals("0")){
+			for(int i = 0; i < TableManager.GetInst().riList.Count; i++){
+				if(TableManager.GetInst().riList[i].bi[0].Equals(DataConverter.GetInst().e(sprite[1].spriteName))){
+					piv.GetInst().siLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[1]);
 					// The row label holds the item count.
 					piv.GetInst().siLabel[1].text = label[0].text + " 개";
-					piv.GetInst().siLabel[2].text = mg_b.GetInst().d_string(tb.GetInst().iiopString[mg_b.GetInst().d_int(tb.GetInst().riList[i].bi[4])]) + mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[3]);
+					piv.GetInst().siLabel[2].text = DataConverter.GetInst().d_string(TableManager.GetInst().iiopString[DataConverter.GetInst().d_int(TableManager.GetInst().riList[i].bi[4])]) + DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[3]);
 					piv.GetInst().siSprite[0].spriteName = sprite[1].spriteName;
 					piv.GetInst().siSprite[0].atlas = sprite[1].atlas;
 					piv.GetInst().siObj.active = true;
@@ -33,12 +33,12 @@ public class pivList : MonoBehaviour
 					sprite[0].color = new Color(0f, 1f, 0.8f);
 				}
 			}
-		}else if(mg_b.GetInst().d_string(temp[3]).Equals("1")){
-			for(int i = 0; i < tb.GetInst().chestiList.Count; i++){
-				if(tb.GetInst().chestiList[i].bi[0].Equals(mg_b.GetInst().e(sprite[1].spriteName))){
-					piv.GetInst().siLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().chestiList[i].bi[1]);
+		}else if(DataConverter.GetInst().d_string(temp[3]).Equals("1")){
+			for(int i = 0; i < TableManager.GetInst().chestiList.Count; i++){
+				if(TableManager.GetInst().chestiList[i].bi[0].Equals(DataConverter.GetInst().e(sprite[1].spriteName))){
+					piv.GetInst().siLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[i].bi[1]);
 					piv.GetInst().siLabel[1].text = label[0].text + " 개";
-					piv.GetInst().siLabel[2].text = mg_b.GetInst().d_string(tb.GetInst().chestiList[i].bi[2]);
+					piv.GetInst().siLabel[2].text = DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[i].bi[2]);
 					piv.GetInst().siSprite[0].spriteName = sprite[1].spriteName;
 					piv.GetInst().siSprite[0].atlas = sprite[1].atlas;
 					piv.GetInst().siObj.active = true;
@@ -50,10 +50,10 @@ public class pivList : MonoBehaviour
 					sprite[0].color = new Color(0f, 1f, 0.8f);
 				}
 			}
-		}else if(mg_b.GetInst().d_string(temp[3]).Equals("2")){
-			for(int i = 0; i < tb.GetInst().siList.Count; i++){
-				if(tb.GetInst().siList[i].bi[0].Equals(mg_b.GetInst().e(sprite[1].spriteName))){
-					piv.GetInst().siLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().siList[i].bi[1]);
+		}else if(DataConverter.GetInst().d_string(temp[3]).Equals("2")){
+			for(int i = 0; i < TableManager.GetInst().siList.Count; i++){
+				if(TableManager.GetInst().siList[i].bi[0].Equals(DataConverter.GetInst().e(sprite[1].spriteName))){
+					piv.GetInst().siLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().siList[i].bi[1]);
 					piv.GetInst().siLabel[1].text = label[0].text + " 개";
 					piv.GetInst().siLabel[2].text = "챔피언 스킨";
 				

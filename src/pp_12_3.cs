@@ -23,7 +23,7 @@ public class pp_12_3 : MonoBehaviour {
 
 	void sound2 () {
 
-		AudioSource.PlayClipAtPoint ( mg_g.GetInst().effectChar[12].s3[1], transform.position, 1.0f );
+		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s3[1], transform.position, 1.0f );
 
 	}
 
@@ -33,7 +33,7 @@ public class pp_12_3 : MonoBehaviour {
 	/// </summary>
 	void sound () {
 
-		AudioSource.PlayClipAtPoint ( mg_g.GetInst().effectChar[12].s3[2], transform.position, 1.0f );
+		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s3[2], transform.position, 1.0f );
 		anim.SetInteger ("State",1);
 		if (p_ctr.view.isMine == true) {
 			Collider[] cols = Physics.OverlapSphere(transform.position, 2.0f );
@@ -44,11 +44,11 @@ public class pp_12_3 : MonoBehaviour {
 				if (col.CompareTag ("player") == true) {
 
 					// Skips the caster's own view and any hit outside the Playing room state.
-					if( !(col.transform.GetComponent <PhotonView> ().isMine) && mg_g.GetInst().roomState == roomState.Playing ) {
+					if( !(col.transform.GetComponent <PhotonView> ().isMine) && GameManager.GetInst().roomState == roomState.Playing ) {
 						
 						// Team 0 counts as hostile to everyone; otherwise only players on a
 						// different team than the local player are hit.
-						if( col.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team ) {
+						if( col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team ) {
 
 							// Row 3 of the per-skill tables holds this skill's values.
 							int k = 3;
@@ -56,25 +56,25 @@ public class pp_12_3 : MonoBehaviour {
 							// A comma list holds one value per skill level, picked with the level
 							// from sManager minus one; a single entry applies at every level. For
 							// example "10,20,30" at level 2 gives 20.
-							string[] strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
+							string[] strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
 							float dd = 0;
 							if( strs.GetLength (0) > 1 ) {
-								dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+								dd = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
+								dd = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
 							}
 
-							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
+							strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
 							float pp = 0;
 							if( strs.GetLength (0) > 1 ) {
-								pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+								pp = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
+								pp = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
 							}
 
 							// Damage is the flat value plus pp percent of the caster's cur_d
 							// value, for example 100 + 200 * 50 * 0.01 = 200.
-							string sp = mg_b.GetInst().e ( dd + (mg_b.GetInst().d_float(p_ctr.cur_d()) * pp * 0.01f) );
+							string sp = DataConverter.GetInst().e ( dd + (DataConverter.GetInst().d_float(p_ctr.cur_d()) * pp * 0.01f) );
 							col.transform.GetComponent<p_ctr>().SendHitFunc( col.transform.GetComponent<p_ctr>().view.viewID, sp , 1, p_ctr.apply3() );
 
 							// type_1 is sent right after the hit, before the type_11 effect, whose
@@ -82,20 +82,20 @@ public class pp_12_3 : MonoBehaviour {
 							col.transform.GetComponent<p_ctr>().SendccFunc( col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_1, "" );
 
 
-							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," );
+							strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," );
 							float ss = 0;
 							if( strs.GetLength (0) > 1 ) {
-								ss = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+								ss = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								ss = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [0]);
+								ss = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [0]);
 							}
 
-							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," );
+							strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," );
 							float dt = 0;
 							if( strs.GetLength (0) > 1 ) {
-								dt = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+								dt = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								dt = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," ) [0]);
+								dt = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," ) [0]);
 							}
 
 							col.transform.GetComponent<p_ctr>().SendccFunc( col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, ss+"/"+dt );
@@ -111,23 +111,23 @@ public class pp_12_3 : MonoBehaviour {
 
 					int k = 3;
 
-					string[] strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
+					string[] strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
 					float dd = 0;
 					if( strs.GetLength (0) > 1 ) {
-						dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+						dd = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 					} else {
-						dd = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
+						dd = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
 					}
 
-					strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
+					strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
 					float pp = 0;
 					if( strs.GetLength (0) > 1 ) {
-						pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+						pp = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 					} else {
-						pp = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
+						pp = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
 					}
 
-					string sp = mg_b.GetInst().e ( dd + (mg_b.GetInst().d_float(p_ctr.cur_d()) * pp * 0.01f) );
+					string sp = DataConverter.GetInst().e ( dd + (DataConverter.GetInst().d_float(p_ctr.cur_d()) * pp * 0.01f) );
 					col.transform.GetComponent<m_ctr>().SendHitFunc( col.transform.GetComponent<m_ctr>().view.viewID, sp , p_ctr.apply3() );
 
 					col.transform.GetComponent<m_ctr>().SendccFunc( col.transform.GetComponent<m_ctr>().view.viewID, ccType.type_1, "" );

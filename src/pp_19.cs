@@ -54,8 +54,8 @@ public class pp_19_1 : MonoBehaviour
 
             // Valid player target: not our own view, room in Playing state, and either teamless or
             // on a different team from the local player.
-            if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState == roomState.Playing)&&(
-                col[i].transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<p_ctr>().team)) {
+            if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing)&&(
+                col[i].transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<p_ctr>().team)) {
                 int skillIndex = 1;
                 string[] tSplit;
                 float f0 = 0;
@@ -63,23 +63,23 @@ public class pp_19_1 : MonoBehaviour
                 // Table values are comma lists, one entry per upgrade level; sManager[1] is a
                 // 1-based level, so level 1 reads entry 0. A single-entry list is used for every
                 // level.
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                 }
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                 float f1 = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                 }
 
                 // Damage = base value + attack * ratio / 100; e.g. f0 = 50, attack 200, f1 = 30
                 // gives 50 + 60 = 110. The result is encoded with e() before sending.
-                sString = mg_b.GetInst().e(f0 + mg_b.GetInst().d_float(p_19.Controller.status[1].value[0]) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
+                sString = DataConverter.GetInst().e(f0 + DataConverter.GetInst().d_float(p_19.Controller.status[1].value[0]) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
                 string health = col[i].transform.GetComponent<p_ctr>().SendHitFunc(col[i].transform.GetComponent<p_ctr>().view.viewID, sString, 1, p_19.Controller.apply3()); // dmgType
                 if (hitSound) {
                     col[i].GetComponent<p_ctr>().SendHitSoundFunc(col[i].GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S", "1", 2);
@@ -102,21 +102,21 @@ public class pp_19_1 : MonoBehaviour
                 string[] tSplit;
                 float f0 = 0;
                 string sString;
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                 }
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                 float f1 = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                 }
 
-                sString = mg_b.GetInst().e( f0 + mg_b.GetInst().d_float(p_19.Controller.status[1].value[0]) * f1 * 0.01f ); // 원본 강화치 + 공격력 * 강화지 * 0.01
+                sString = DataConverter.GetInst().e( f0 + DataConverter.GetInst().d_float(p_19.Controller.status[1].value[0]) * f1 * 0.01f ); // 원본 강화치 + 공격력 * 강화지 * 0.01
                 string health = col[i].transform.GetComponent<m_ctr>().SendHitFunc(col[i].transform.GetComponent<m_ctr>().view.viewID, sString, p_19.Controller.apply3()); // dmgType
                 if (hitSound) {
                     col[i].GetComponent<m_ctr>().SendHitSoundFunc(col[i].GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S", "1", 2);
@@ -150,6 +150,6 @@ public class pp_19_passive : MonoBehaviour
         if (p_19 != null) {
             p_19.passiveRemove(target);
         }
-        mg_g.GetInst().addPool[index].particleObj.RemoveItem(obj);        
+        GameManager.GetInst().addPool[index].particleObj.RemoveItem(obj);        
     }
 }

@@ -23,7 +23,7 @@ public class pp_24_passive : MonoBehaviour
 
     void sound()
     {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[24].etc[2], transform.position, 1.0f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[24].etc[2], transform.position, 1.0f);
     }
 
     void OnDisable()

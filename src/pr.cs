@@ -22,7 +22,7 @@ public class pr : MonoBehaviour {
 	void Awake(){inst = this;}
 
 	/// <summary>
-	/// Rebuilds every slot from ui's pivList. Clears all four groups first, so a slot counts as
+	/// Rebuilds every slot from UiManager's pivList. Clears all four groups first, so a slot counts as
 	/// free exactly when its icon sprite name is empty.
 	/// </summary>
 	public void setPR() {
@@ -75,10 +75,10 @@ public class pr : MonoBehaviour {
 
 		// An item is placed only when info[1] matches the encoded "0" and info[4] is non-empty.
 		// Its decoded info[4] ("re0".."re3") picks the group.
-		for(int i=0;i<ui.GetInst().pivList.Count;i++) {
+		for(int i=0;i<UiManager.GetInst().pivList.Count;i++) {
 			bool _check = false;
-			if(ui.GetInst().pivList[i].info[1].Equals(mg_b.GetInst().e("0")) && ui.GetInst().pivList[i].info[4].Length > 0) {
-				if(mg_b.GetInst().d_string(ui.GetInst().pivList[i].info[4]).Equals("re0")) {
+			if(UiManager.GetInst().pivList[i].info[1].Equals(DataConverter.GetInst().e("0")) && UiManager.GetInst().pivList[i].info[4].Length > 0) {
+				if(DataConverter.GetInst().d_string(UiManager.GetInst().pivList[i].info[4]).Equals("re0")) {
 					for(int j=0;j<list0.GetLength(0);j++) {
 						// _check makes sure each item fills only the first free slot of its group.
 						// Once a group is full, further items of that category are not shown.
@@ -88,14 +88,14 @@ public class pr : MonoBehaviour {
 								// Copies info by the slot's temp length, so pivList info must hold
 								// at least as many entries as temp (10).
 								for(int k=0;k<list0[j].temp.GetLength(0);k++) {
-									list0[j].temp[k] = ui.GetInst().pivList[i].info[k];
+									list0[j].temp[k] = UiManager.GetInst().pivList[i].info[k];
 								}
 								// Every riList row whose bi[0] matches the item's info[2] writes
 								// bi[3] into op at the index decoded from bi[4]. That index must
 								// fall within op's length.
-								for(int k=0;k<tb.GetInst().riList.Count;k++) {
-									if(tb.GetInst().riList[k].bi[0].Equals(ui.GetInst().pivList[i].info[2])) {
-										list0[j].op[mg_b.GetInst().d_int(tb.GetInst().riList[k].bi[4])] = tb.GetInst().riList[k].bi[3];
+								for(int k=0;k<TableManager.GetInst().riList.Count;k++) {
+									if(TableManager.GetInst().riList[k].bi[0].Equals(UiManager.GetInst().pivList[i].info[2])) {
+										list0[j].op[DataConverter.GetInst().d_int(TableManager.GetInst().riList[k].bi[4])] = TableManager.GetInst().riList[k].bi[3];
 									}
 								}
 								list0[j].set();
@@ -103,17 +103,17 @@ public class pr : MonoBehaviour {
 						}
 					}
 				}
-				else if(mg_b.GetInst().d_string(ui.GetInst().pivList[i].info[4]).Equals("re1")) {
+				else if(DataConverter.GetInst().d_string(UiManager.GetInst().pivList[i].info[4]).Equals("re1")) {
 					for(int j=0;j<list1.GetLength(0);j++) {
 						if(!_check) {
 							if(list1[j].sprite[1].spriteName.Length == 0) {
 								_check = true;
 								for(int k=0;k<list1[j].temp.GetLength(0);k++) {
-									list1[j].temp[k] = ui.GetInst().pivList[i].info[k];
+									list1[j].temp[k] = UiManager.GetInst().pivList[i].info[k];
 								}
-								for(int k=0;k<tb.GetInst().riList.Count;k++) {
-									if(tb.GetInst().riList[k].bi[0].Equals(ui.GetInst().pivList[i].info[2])) {
-										list1[j].op[mg_b.GetInst().d_int(tb.GetInst().riList[k].bi[4])] = tb.GetInst().riList[k].bi[3];
+								for(int k=0;k<TableManager.GetInst().riList.Count;k++) {
+									if(TableManager.GetInst().riList[k].bi[0].Equals(UiManager.GetInst().pivList[i].info[2])) {
+										list1[j].op[DataConverter.GetInst().d_int(TableManager.GetInst().riList[k].bi[4])] = TableManager.GetInst().riList[k].bi[3];
 									}
 								}
 								list1[j].set();
@@ -121,17 +121,17 @@ public class pr : MonoBehaviour {
 						}
 					}
 				}
-				else if(mg_b.GetInst().d_string(ui.GetInst().pivList[i].info[4]).Equals("re2")) {
+				else if(DataConverter.GetInst().d_string(UiManager.GetInst().pivList[i].info[4]).Equals("re2")) {
 					for(int j=0;j<list2.GetLength(0);j++) {
 						if(!_check) {
 							if(list2[j].sprite[1].spriteName.Length == 0) {
 								_check = true;
 								for(int k=0;k<list2[j].temp.GetLength(0);k++) {
-									list2[j].temp[k] = ui.GetInst().pivList[i].info[k];
+									list2[j].temp[k] = UiManager.GetInst().pivList[i].info[k];
 								}
-								for(int k=0;k<tb.GetInst().riList.Count;k++) {
-									if(tb.GetInst().riList[k].bi[0].Equals(ui.GetInst().pivList[i].info[2])) {
-										list2[j].op[mg_b.GetInst().d_int(tb.GetInst().riList[k].bi[4])] = tb.GetInst().riList[k].bi[3];
+								for(int k=0;k<TableManager.GetInst().riList.Count;k++) {
+									if(TableManager.GetInst().riList[k].bi[0].Equals(UiManager.GetInst().pivList[i].info[2])) {
+										list2[j].op[DataConverter.GetInst().d_int(TableManager.GetInst().riList[k].bi[4])] = TableManager.GetInst().riList[k].bi[3];
 									}
 								}
 								list2[j].set();
@@ -139,17 +139,17 @@ public class pr : MonoBehaviour {
 						}
 					}
 				}
-				else if(mg_b.GetInst().d_string(ui.GetInst().pivList[i].info[4]).Equals("re3")) {
+				else if(DataConverter.GetInst().d_string(UiManager.GetInst().pivList[i].info[4]).Equals("re3")) {
 					for(int j=0;j<list3.GetLength(0);j++) {
 						if(!_check) {
 							if(list3[j].sprite[1].spriteName.Length == 0) {
 								_check = true;
 								for(int k=0;k<list3[j].temp.GetLength(0);k++) {
-									list3[j].temp[k] = ui.GetInst().pivList[i].info[k];
+									list3[j].temp[k] = UiManager.GetInst().pivList[i].info[k];
 								}
-								for(int k=0;k<tb.GetInst().riList.Count;k++) {
-									if(tb.GetInst().riList[k].bi[0].Equals(ui.GetInst().pivList[i].info[2])) {
-										list3[j].op[mg_b.GetInst().d_int(tb.GetInst().riList[k].bi[4])] = tb.GetInst().riList[k].bi[3];
+								for(int k=0;k<TableManager.GetInst().riList.Count;k++) {
+									if(TableManager.GetInst().riList[k].bi[0].Equals(UiManager.GetInst().pivList[i].info[2])) {
+										list3[j].op[DataConverter.GetInst().d_int(TableManager.GetInst().riList[k].bi[4])] = TableManager.GetInst().riList[k].bi[3];
 									}
 								}
 								list3[j].set();
@@ -166,13 +166,13 @@ public class pr : MonoBehaviour {
 	/// block a second request while one is pending.
 	/// </summary>
 	public void unset(string value) {
-		if(tb.GetInst().csw[14] || ulock) {return;}
+		if(TableManager.GetInst().csw[14] || ulock) {return;}
 		Dictionary<string,string> d = new Dictionary<string,string>();
-		d.Add("i1",mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		d.Add("i2",mg_b.GetInst().d_string(ui.GetInst().info[1]));
-		d.Add("i3",mg_b.GetInst().d_string(value));
-		tb.GetInst().helper.post(14,tb.GetInst().uList[14],d);
-		tb.GetInst().csw[14] = true;
+		d.Add("i1",DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		d.Add("i2",DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
+		d.Add("i3",DataConverter.GetInst().d_string(value));
+		TableManager.GetInst().helper.post(14,TableManager.GetInst().uList[14],d);
+		TableManager.GetInst().csw[14] = true;
 		// ulock is cleared when piv reloads the inventory, or in func_rune_unset_result on an error.
 		ulock = true;
 		loading.GetInst().on("");
@@ -205,7 +205,7 @@ public class pr : MonoBehaviour {
 		for(int i=0;i<list0.GetLength(0);i++) {
 			for(int j=0;j<list0[i].op.GetLength(0);j++) {
 				if(list0[i].op[j].Length > 0) {
-					f[j] += mg_b.GetInst().d_float(list0[i].op[j]);
+					f[j] += DataConverter.GetInst().d_float(list0[i].op[j]);
 				}
 			}
 		}
@@ -213,7 +213,7 @@ public class pr : MonoBehaviour {
 		for(int i=0;i<list1.GetLength(0);i++) {
 			for(int j=0;j<list1[i].op.GetLength(0);j++) {
 				if(list1[i].op[j].Length > 0) {
-					f[j] += mg_b.GetInst().d_float(list1[i].op[j]);
+					f[j] += DataConverter.GetInst().d_float(list1[i].op[j]);
 				}
 			}
 		}
@@ -221,7 +221,7 @@ public class pr : MonoBehaviour {
 		for(int i=0;i<list2.GetLength(0);i++) {
 			for(int j=0;j<list2[i].op.GetLength(0);j++) {
 				if(list2[i].op[j].Length > 0) {
-					f[j] += mg_b.GetInst().d_float(list2[i].op[j]);
+					f[j] += DataConverter.GetInst().d_float(list2[i].op[j]);
 				}
 			}
 		}
@@ -229,15 +229,15 @@ public class pr : MonoBehaviour {
 		for(int i=0;i<list3.GetLength(0);i++) {
 			for(int j=0;j<list3[i].op.GetLength(0);j++) {
 				if(list3[i].op[j].Length > 0) {
-					f[j] += mg_b.GetInst().d_float(list3[i].op[j]);
+					f[j] += DataConverter.GetInst().d_float(list3[i].op[j]);
 				}
 			}
 		}
 
-		// label must not outnumber f (10) or ui.rop.
+		// label must not outnumber f (10) or UiManager.rop.
 		for(int i=0;i<label.GetLength(0);i++) {
 			if(f[i] > 0) {
-				label[i].text = mg_b.GetInst().d_string(tb.GetInst().iiopString[i]) + f[i].ToString("#0.00");
+				label[i].text = DataConverter.GetInst().d_string(TableManager.GetInst().iiopString[i]) + f[i].ToString("#0.00");
 				// Labels are renamed to their stat index, and empty ones to "999". This presumably
 				// lets the grid's name sort push empty labels after the filled ones.
 				label[i].name = i.ToString();
@@ -247,7 +247,7 @@ public class pr : MonoBehaviour {
 				label[i].name = "999";
 			}
 			// rop receives every index, zeros included, in encoded form.
-			ui.GetInst().rop[i] = mg_b.GetInst().e(f[i]);
+			UiManager.GetInst().rop[i] = DataConverter.GetInst().e(f[i]);
 		}
 
 		grid.Reposition();

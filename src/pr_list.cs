@@ -13,10 +13,10 @@ public class pr_list : MonoBehaviour {
 	/// The label text is overwritten on each pass, so only the last non-empty op is shown.
 	/// </summary>
 	public void set() {
-		sprite[1].spriteName = mg_b.GetInst().d_string(temp[2]);
+		sprite[1].spriteName = DataConverter.GetInst().d_string(temp[2]);
 		for(int i=0;i<op.GetLength(0);i++) {
 			if(op[i].Length > 0) {
-				label[0].text = mg_b.GetInst().d_string(tb.GetInst().iiopString[i]) + mg_b.GetInst().d_string(op[i]);
+				label[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().iiopString[i]) + DataConverter.GetInst().d_string(op[i]);
 			}
 		}
 		if(sprite[1].spriteName.Length > 0){

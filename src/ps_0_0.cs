@@ -49,11 +49,11 @@ public class ps_0_0 : MonoBehaviour
             {
                 if (hitTarget.CompareTag("player"))
                 {
-                    if (hitTarget.transform.GetComponent<PhotonView>().isMine == false && mg_g.GetInst().roomState == roomState.Playing)
+                    if (hitTarget.transform.GetComponent<PhotonView>().isMine == false && GameManager.GetInst().roomState == roomState.Playing)
                     {
                         // Team 0 targets are always hittable; otherwise only players on a
                         // different team than the local player.
-                        if (hitTarget.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != hitTarget.transform.GetComponent<p_ctr>().team)
+                        if (hitTarget.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != hitTarget.transform.GetComponent<p_ctr>().team)
                         {
                             // Setting the timer here does not stop the loop, so every target in
                             // the same overlap is still hit this frame.
@@ -65,29 +65,29 @@ public class ps_0_0 : MonoBehaviour
                             // Skill tables hold per-level values as comma lists; with several
                             // entries the skill level from sManager (1-based) picks one, else the
                             // single entry applies to all levels.
-                            string[] f_str = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",");
+                            string[] f_str = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",");
                             float t0 = 0;
                             if (f_str.GetLength(0) > 1)
                             {
-                                t0 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[nn]) - 1]);
+                                t0 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[nn]) - 1]);
                             }
                             else
                             {
-                                t0 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",")[0]);
+                                t0 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",")[0]);
                             }
-                            f_str = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",");
+                            f_str = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",");
                             float t1 = 0;
                             if (f_str.GetLength(0) > 1)
                             {
-                                t1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[nn]) - 1]);
+                                t1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[nn]) - 1]);
                             }
                             else
                             {
-                                t1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",")[0]);
+                                t1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",")[0]);
                             }
                             // Damage = base t0 plus t1 percent of status[1]; e.g. t0 = 50,
                             // status[1] = 200, t1 = 60 gives 50 + 200 * 60 * 0.01 = 170.
-                            string changeDamageString = mg_b.GetInst().e(t0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * t1 * 0.01f);
+                            string changeDamageString = DataConverter.GetInst().e(t0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * t1 * 0.01f);
 
                             string SendHitReturn = hitTarget.transform.GetComponent<p_ctr>().SendHitFunc(hitTarget.transform.GetComponent<p_ctr>().view.viewID, changeDamageString, 1, p_ctr.apply3());
                             // An empty return means no damage value came back, so no lifesteal is
@@ -96,10 +96,10 @@ public class ps_0_0 : MonoBehaviour
                             {
                                 // Lifesteal heals status[6] percent of the returned damage; e.g.
                                 // 170 damage at 10 gives 17.
-                                float healValue = mg_b.GetInst().d_float(SendHitReturn) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
+                                float healValue = DataConverter.GetInst().d_float(SendHitReturn) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
                                 if (healValue > 0)
                                 {
-                                    p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healValue));
+                                    p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healValue));
                                 }
                             }
 
@@ -123,35 +123,35 @@ public class ps_0_0 : MonoBehaviour
                     transform.LookAt(new Vector3(hitTarget.transform.position.x, transform.position.y, hitTarget.transform.position.z));
                     string hitVector = transform.forward.x + "," + transform.forward.y + "," + transform.forward.z;
                     int nn = 0;
-                    string[] f_str = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",");
+                    string[] f_str = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",");
                     float t0 = 0;
                     if (f_str.GetLength(0) > 1)
                     {
-                        t0 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[nn]) - 1]);
+                        t0 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[nn]) - 1]);
                     }
                     else
                     {
-                        t0 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",")[0]);
+                        t0 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[nn]), ",")[0]);
                     }
-                    f_str = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",");
+                    f_str = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",");
                     float t1 = 0;
                     if (f_str.GetLength(0) > 1)
                     {
-                        t1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[nn]) - 1]);
+                        t1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[nn]) - 1]);
                     }
                     else
                     {
-                        t1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",")[0]);
+                        t1 = Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[nn]), ",")[0]);
                     }
-                    string changeDamageString = mg_b.GetInst().e(t0 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * t1 * 0.01f);
+                    string changeDamageString = DataConverter.GetInst().e(t0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * t1 * 0.01f);
 
                     string SendHitReturn = hitTarget.transform.GetComponent<m_ctr>().SendHitFunc(hitTarget.transform.GetComponent<m_ctr>().view.viewID, changeDamageString, p_ctr.apply3());
                     if (SendHitReturn.Length > 0)
                     {
-                        float healValue = mg_b.GetInst().d_float(SendHitReturn) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
+                        float healValue = DataConverter.GetInst().d_float(SendHitReturn) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
                         if (healValue > 0)
                         {
-                            p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healValue));
+                            p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healValue));
                         }
                     }
 

@@ -16,6 +16,6 @@ public class ps_10_1 : MonoBehaviour {
         }
 
         //skill 1 sound
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s1[0], transform.position, 1);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[0], transform.position, 1);
     }
 }

@@ -15,6 +15,6 @@ public class ps_10_2 : MonoBehaviour {
             p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
         }
 
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s2[0], transform.position, 1);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s2[0], transform.position, 1);
     }
 }

@@ -20,7 +20,7 @@ public class ps_10_3 : MonoBehaviour {
 
     void sound()
     {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s3[0], transform.position, 1);
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[10].s3[3], transform.position, 1);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s3[0], transform.position, 1);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s3[3], transform.position, 1);
     }
 }

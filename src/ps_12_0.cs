@@ -20,8 +20,8 @@ public class ps_12_0 : MonoBehaviour {
 		if (p_ctr == null) {
 			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
-		AudioSource.PlayClipAtPoint ( mg_g.GetInst().effectChar[12].s0[0], transform.position, 1.0f );
-		AudioSource.PlayClipAtPoint ( mg_g.GetInst().effectChar[12].s0[2], transform.position, 0.15f );
+		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s0[0], transform.position, 1.0f );
+		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s0[2], transform.position, 0.15f );
 	}
 
 	/// <summary>
@@ -52,9 +52,9 @@ public class ps_12_0 : MonoBehaviour {
 
 				if (col.CompareTag ("player") == true) {
 
-					if( !(col.transform.GetComponent <PhotonView> ().isMine) && mg_g.GetInst().roomState == roomState.Playing ) {
+					if( !(col.transform.GetComponent <PhotonView> ().isMine) && GameManager.GetInst().roomState == roomState.Playing ) {
 						
-						if( col.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team ) {
+						if( col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team ) {
 
 							// The timer is set before the damage is computed, which ends the scan
 							// for this frame and later frames.
@@ -64,24 +64,24 @@ public class ps_12_0 : MonoBehaviour {
 							// sObj[1] is active.
 							int k = 0;
 
-							string[] strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
+							string[] strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
 							float d = 0;
 							if( strs.GetLength (0) > 1 ) {
-								d = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+								d = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								d = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
+								d = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
 							}
 
-							strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
+							strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
 							float p = 0;
 							if( strs.GetLength (0) > 1 ) {
-								p = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+								p = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 							} else {
-								p = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
+								p = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
 							}
 
 							// Damage starts from the caster's status[1] value.
-							float mh = mg_b.GetInst().d_float ( p_ctr.status[1].value[0] );
+							float mh = DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] );
 
 							// With sObj[1] active, the bonus adds d1, p1 percent of the caster's
 							// status[1], and s1 percent of the target's missing amount (max_value0
@@ -91,43 +91,43 @@ public class ps_12_0 : MonoBehaviour {
 
 								k = 1;
 
-								strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
+								strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
 								float d1 = 0;
 								if( strs.GetLength (0) > 1 ) {
-									d1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+									d1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 								} else {
-									d1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
+									d1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
 								}
 
-								strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
+								strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
 								float p1 = 0;
 								if( strs.GetLength (0) > 1 ) {
-									p1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+									p1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 								} else {
-									p1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
+									p1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
 								}
 
-								strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," );
+								strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," );
 								float s1 = 0;
 								if( strs.GetLength (0) > 1 ) {
-									s1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+									s1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 								} else {
-									s1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [0]);
+									s1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [0]);
 								}
 
-								mh = mh + d1 + (mg_b.GetInst().d_float ( p_ctr.status[1].value[0] ) * p1 * 0.01f) + ( ( mg_b.GetInst().d_float(col.GetComponent<p_ctr>().max_value0())- mg_b.GetInst().d_float(col.GetComponent<p_ctr>().status[0].value[0]) ) * (s1 * 0.01f ) );
+								mh = mh + d1 + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p1 * 0.01f) + ( ( DataConverter.GetInst().d_float(col.GetComponent<p_ctr>().max_value0())- DataConverter.GetInst().d_float(col.GetComponent<p_ctr>().status[0].value[0]) ) * (s1 * 0.01f ) );
 							}
 
 							// Total = mh + d + p percent of status[1]; status[1] is counted once
 							// in mh and again through p.
-							string sp = mg_b.GetInst().e ( mh + d + (mg_b.GetInst().d_float ( p_ctr.status[1].value[0] ) * p * 0.01f) );
+							string sp = DataConverter.GetInst().e ( mh + d + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p * 0.01f) );
 
 
 							col.transform.GetComponent<p_ctr>().SendHitFunc( col.transform.GetComponent<p_ctr>().view.viewID, sp , 1, p_ctr.apply3() );
 
 							// The hit sound is keyed by the local player's character index with
 							// the code "S" and the value "0".
-							col.GetComponent<p_ctr>().SendHitSoundFunc (col.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] ), "S", "0", 1 );
+							col.GetComponent<p_ctr>().SendHitSoundFunc (col.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] ), "S", "0", 1 );
 
 						}
 					}
@@ -141,60 +141,60 @@ public class ps_12_0 : MonoBehaviour {
 
 					int k = 0;
 
-					string[] strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
+					string[] strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
 					float d = 0;
 					if( strs.GetLength (0) > 1 ) {
-						d = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+						d = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 					} else {
-						d = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
+						d = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
 					}
 
-					strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
+					strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
 					float p = 0;
 					if( strs.GetLength (0) > 1 ) {
-						p = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+						p = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 					} else {
-						p = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
+						p = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
 					}
 
-					float mh = mg_b.GetInst().d_float ( p_ctr.status[1].value[0] );
+					float mh = DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] );
 
 					if (p_ctr.GetComponent <p_12> ().sObj[1].active == true) {
 
 						k = 1;
 
-						strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
+						strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," );
 						float d1 = 0;
 						if( strs.GetLength (0) > 1 ) {
-							d1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+							d1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 						} else {
-							d1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
+							d1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv0[k]), "," ) [0]);
 						}
 
-						strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
+						strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," );
 						float p1 = 0;
 						if( strs.GetLength (0) > 1 ) {
-							p1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+							p1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 						} else {
-							p1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
+							p1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv1[k]), "," ) [0]);
 						}
 
-						strs = Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," );
+						strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," );
 						float s1 = 0;
 						if( strs.GetLength (0) > 1 ) {
-							s1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [(mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[k]) - 1)]);
+							s1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [(DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[k]) - 1)]);
 						} else {
-							s1 = System.Convert.ToSingle ( Regex.Split ( mg_b.GetInst().d_string(tb.GetInst().ciList[ System.Convert.ToInt32 (mg_g.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [0]);
+							s1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [0]);
 						}
 
-						mh = mh + d1 + (mg_b.GetInst().d_float ( p_ctr.status[1].value[0] ) * p1 * 0.01f) + ( ( mg_b.GetInst().d_float(col.GetComponent<m_ctr>().max_value0())- mg_b.GetInst().d_float(col.GetComponent<m_ctr>().status[0].value[0]) ) * (s1 * 0.01f ) );
+						mh = mh + d1 + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p1 * 0.01f) + ( ( DataConverter.GetInst().d_float(col.GetComponent<m_ctr>().max_value0())- DataConverter.GetInst().d_float(col.GetComponent<m_ctr>().status[0].value[0]) ) * (s1 * 0.01f ) );
 					}
 
-					string sp = mg_b.GetInst().e ( mh + d + (mg_b.GetInst().d_float ( p_ctr.status[1].value[0] ) * p * 0.01f) );
+					string sp = DataConverter.GetInst().e ( mh + d + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p * 0.01f) );
 
 					col.transform.GetComponent<m_ctr>().SendHitFunc( col.transform.GetComponent<m_ctr>().view.viewID, sp , p_ctr.apply3() );
 
-					col.GetComponent<m_ctr>().SendHitSoundFunc (col.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] ), "S", "0", 1 );
+					col.GetComponent<m_ctr>().SendHitSoundFunc (col.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] ), "S", "0", 1 );
 				}
 
 			}

@@ -6,7 +6,7 @@ using UnityEngine;
 public class ps_12_1 : MonoBehaviour {
 
 	void OnEnable () {
-		AudioSource.PlayClipAtPoint ( mg_g.GetInst().effectChar[12].s1[0], transform.position, 1.0f );
+		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s1[0], transform.position, 1.0f );
 	}
 
 }

@@ -13,12 +13,12 @@ public class ps_12_2 : MonoBehaviour {
 			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
 		Invoke ("sound",0.2f);
-		AudioSource.PlayClipAtPoint ( mg_g.GetInst().effectChar[12].s2[2], transform.position, 0.2f );
+		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s2[2], transform.position, 0.2f );
 	}
 
 	void sound () {
 
-		AudioSource.PlayClipAtPoint ( mg_g.GetInst().effectChar[12].s2[0], transform.position, 1.0f );
+		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s2[0], transform.position, 1.0f );
 
 	}
 

@@ -11,7 +11,7 @@ public class ps_12_3 : MonoBehaviour {
 		if (p_ctr == null) {
 			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
-		AudioSource.PlayClipAtPoint ( mg_g.GetInst().effectChar[12].s3[0], transform.position, 0.5f );
+		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s3[0], transform.position, 0.5f );
 	}
 
 }

@@ -38,9 +38,9 @@ public class ps_15_0 : MonoBehaviour {
         // Exact float equality here relies on the animator value being set to these literal stage
         // values, not interpolated. Stage 0.2 and stages of 0.3 and above play different clips.
         if (p_ctr.anim.GetFloat( "skill_0_count" ) == 0.2f) {
-            AudioSource.PlayClipAtPoint( mg_g.GetInst().effectChar[15].s0[0], transform.position, 1 );
+            AudioSource.PlayClipAtPoint( GameManager.GetInst().effectChar[15].s0[0], transform.position, 1 );
         } else if (p_ctr.anim.GetFloat( "skill_0_count" ) >= 0.3f) {
-            AudioSource.PlayClipAtPoint( mg_g.GetInst().effectChar[15].s0[2], transform.position, 1 );
+            AudioSource.PlayClipAtPoint( GameManager.GetInst().effectChar[15].s0[2], transform.position, 1 );
         }
     }
 
@@ -63,32 +63,32 @@ public class ps_15_0 : MonoBehaviour {
             if (!same) {
                 // The player check reads ownership from the collider's PhotonView, not from
                 // p_ctr.view.
-                if (coll.CompareTag( "player" ) && (!coll.transform.GetComponent<PhotonView>().isMine) && (mg_g.GetInst().roomState == roomState.Playing)) {
-                    if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)) {
+                if (coll.CompareTag( "player" ) && (!coll.transform.GetComponent<PhotonView>().isMine) && (GameManager.GetInst().roomState == roomState.Playing)) {
+                    if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)) {
                         {
                             int idx = 0;
-                            string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
+                            string[] dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
                             float value0 = 0.0f;
                             if (dv0.GetLength( 0 ) > 1) {
-                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
+                                value0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[DataConverter.GetInst().d_int( GameManager.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                             } else {
-                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
+                                value0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
                             }
 
-                            dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
+                            dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
                             float value1 = 0.0f;
                             if (dv0.GetLength( 0 ) > 1) {
-                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
+                                value1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[DataConverter.GetInst().d_int( GameManager.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                             } else {
-                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
+                                value1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
                             }
 
-                            string damage = mg_b.GetInst().e( value0 + mg_b.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
+                            string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
                             string dd = coll.transform.GetComponent<p_ctr>().SendHitFunc( coll.transform.GetComponent<p_ctr>().view.viewID, damage, 1, p_ctr.apply3() );
                             if (dd.Length > 0) {
-                                float heal = mg_b.GetInst().d_float( dd ) * mg_b.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
+                                float heal = DataConverter.GetInst().d_float( dd ) * DataConverter.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
                                 if (heal > 0.0f) {
-                                    p_ctr.SendHealFunc( p_ctr.view.viewID, mg_b.GetInst().e( heal ) );
+                                    p_ctr.SendHealFunc( p_ctr.view.viewID, DataConverter.GetInst().e( heal ) );
                                 }
                             }
 
@@ -111,28 +111,28 @@ public class ps_15_0 : MonoBehaviour {
                 if (coll.CompareTag( "Object" )) {
                     {
                         int idx = 0;
-                        string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
+                        string[] dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
                         float value0 = 0.0f;
                         if (dv0.GetLength( 0 ) > 1) {
-                            value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
+                            value0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[DataConverter.GetInst().d_int( GameManager.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                         } else {
-                            value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
+                            value0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
                         }
 
-                        dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
+                        dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
                         float value1 = 0.0f;
                         if (dv0.GetLength( 0 ) > 1) {
-                            value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
+                            value1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[DataConverter.GetInst().d_int( GameManager.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                         } else {
-                            value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
+                            value1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
                         }
 
-                        string damage = mg_b.GetInst().e( value0 + mg_b.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
+                        string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
                         string dd = coll.transform.GetComponent<m_ctr>().SendHitFunc( coll.transform.GetComponent<m_ctr>().view.viewID, damage, p_ctr.apply3() );
                         if (dd.Length > 0) {
-                            float heal = mg_b.GetInst().d_float( dd ) * mg_b.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
+                            float heal = DataConverter.GetInst().d_float( dd ) * DataConverter.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
                             if (heal > 0.0f) {
-                                p_ctr.SendHealFunc( p_ctr.view.viewID, mg_b.GetInst().e( heal ) );
+                                p_ctr.SendHealFunc( p_ctr.view.viewID, DataConverter.GetInst().e( heal ) );
                             }
                         }
 

@@ -24,46 +24,46 @@ public class ps_15_1 : MonoBehaviour {
     }
 
     void sound() {
-        AudioSource.PlayClipAtPoint( mg_g.GetInst().effectChar[15].s1[0], transform.position, 1 );
+        AudioSource.PlayClipAtPoint( GameManager.GetInst().effectChar[15].s1[0], transform.position, 1 );
 
         // The clip plays on every client, but the hit logic runs only on the owner's client.
         if (p_ctr != null) {
             if (p_ctr.view.isMine) {
                 Collider[] hitColliders = Physics.OverlapSphere( transform.position, 2.20f );
                 foreach (Collider coll in hitColliders) {
-                    if (coll.CompareTag( "player" ) && (!coll.transform.GetComponent<PhotonView>().isMine) && (mg_g.GetInst().roomState == roomState.Playing)) {
-                        if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)) {
+                    if (coll.CompareTag( "player" ) && (!coll.transform.GetComponent<PhotonView>().isMine) && (GameManager.GetInst().roomState == roomState.Playing)) {
+                        if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)) {
                             {
                                 int idx = 1;
-                                string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
+                                string[] dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
                                 float value0 = 0.0f;
                                 if (dv0.GetLength( 0 ) > 1) {
-                                    value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
+                                    value0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[DataConverter.GetInst().d_int( GameManager.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                                 } else {
-                                    value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
+                                    value0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
                                 }
 
-                                dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
+                                dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
                                 float value1 = 0.0f;
                                 if (dv0.GetLength( 0 ) > 1) {
-                                    value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
+                                    value1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[DataConverter.GetInst().d_int( GameManager.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                                 } else {
-                                    value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
+                                    value1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
                                 }
 
                                 // Base + attack × value1%. For example, value0 50 with attack 200
                                 // at value1 30 gives 110. Missing health is not used.
-                                string damage = mg_b.GetInst().e( value0 + mg_b.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
+                                string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
                                 string dd = coll.transform.GetComponent<p_ctr>().SendHitFunc( coll.transform.GetComponent<p_ctr>().view.viewID, damage, 1, p_ctr.apply3() );
                                 if (dd.Length > 0) {
-                                    float heal = mg_b.GetInst().d_float( dd ) * mg_b.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
+                                    float heal = DataConverter.GetInst().d_float( dd ) * DataConverter.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
                                     if (heal > 0.0f) {
-                                        p_ctr.SendHealFunc( p_ctr.view.viewID, mg_b.GetInst().e( heal ) );
+                                        p_ctr.SendHealFunc( p_ctr.view.viewID, DataConverter.GetInst().e( heal ) );
                                     }
                                 }
 
                                 // After damage, the stun is sent with the encoded value "1".
-                                coll.transform.GetComponent<p_ctr>().SendccFunc( coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_4, mg_b.GetInst().e( "1" ) );
+                                coll.transform.GetComponent<p_ctr>().SendccFunc( coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_4, DataConverter.GetInst().e( "1" ) );
                             }
                         }
                     }
@@ -71,33 +71,33 @@ public class ps_15_1 : MonoBehaviour {
                     if (coll.CompareTag( "Object" )) {
                         {
                             int idx = 1;
-                            string[] dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
+                            string[] dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
                             float value0 = 0.0f;
                             if (dv0.GetLength( 0 ) > 1) {
-                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
+                                value0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[DataConverter.GetInst().d_int( GameManager.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                             } else {
-                                value0 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
+                                value0 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," )[0] );
                             }
 
-                            dv0 = Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
+                            dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," );
                             float value1 = 0.0f;
                             if (dv0.GetLength( 0 ) > 1) {
-                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[mg_b.GetInst().d_int( mg_g.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
+                                value1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[DataConverter.GetInst().d_int( GameManager.GetInst().LocalPlayerController.sManager[idx] ) - 1] );
                             } else {
-                                value1 = Convert.ToSingle( Regex.Split( mg_b.GetInst().d_string( tb.GetInst().ciList[Convert.ToInt32( mg_g.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
+                                value1 = Convert.ToSingle( Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv1[idx] ), "," )[0] );
                             }
 
-                            string damage = mg_b.GetInst().e( value0 + mg_b.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
+                            string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
                             string dd = coll.transform.GetComponent<m_ctr>().SendHitFunc( coll.transform.GetComponent<m_ctr>().view.viewID, damage, p_ctr.apply3() );
                             if (dd.Length > 0) {
-                                float heal = mg_b.GetInst().d_float( dd ) * mg_b.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
+                                float heal = DataConverter.GetInst().d_float( dd ) * DataConverter.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
                                 if (heal > 0.0f) {
-                                    p_ctr.SendHealFunc( p_ctr.view.viewID, mg_b.GetInst().e( heal ) );
+                                    p_ctr.SendHealFunc( p_ctr.view.viewID, DataConverter.GetInst().e( heal ) );
                                 }
                             }
 
                             // Objects also receive the same cc after damage.
-                            coll.transform.GetComponent<m_ctr>().SendccFunc( coll.transform.GetComponent<m_ctr>().view.viewID, ccType.type_4, mg_b.GetInst().e( "1" ) );
+                            coll.transform.GetComponent<m_ctr>().SendccFunc( coll.transform.GetComponent<m_ctr>().view.viewID, ccType.type_4, DataConverter.GetInst().e( "1" ) );
                         }
                     }
                 }

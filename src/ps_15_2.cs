@@ -22,34 +22,34 @@ public class ps_15_2 : MonoBehaviour {
 	}
 	
 	private void sound() {
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[15].s2[0], transform.position, 1);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[15].s2[0], transform.position, 1);
 	}
 	
 	private void sound2() {
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[15].s2[1], transform.position, 1);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[15].s2[1], transform.position, 1);
 		// Only the owner's client sends the heal, so other clients playing the same effect do not
 		// heal it again.
 		if(p_ctr.view.isMine) {
 			int fd = 2;
-			string[] str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",");
+			string[] str = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",");
 			float a = 0;
 			// A single-entry list applies to every skill level; otherwise the entry at skill level
 			// minus one is used, so level 1 reads index 0.
 			if(str.GetLength(0) > 1) {
-				a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[fd])-1]);
+				a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[fd])-1]);
 			}else {
-				a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[0]);
+				a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[fd]), ",")[0]);
 			}
-			str = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",");
+			str = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",");
 			float b = 0;
 			if(str.GetLength(0) > 1) {
-				b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[fd])-1]);
+				b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[fd])-1]);
 			}else {
-				b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[0]);
+				b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[0]);
 			}
 			// b is a percent of cur_d2: with a = 50, cur_d2 = 200 and b = 10, the heal is 50 + 200
 			// * 10 * 0.01 = 70.
-			string h = mg_b.GetInst().e(a + mg_b.GetInst().d_float(p_ctr.cur_d2()) * b * 0.01f);
+			string h = DataConverter.GetInst().e(a + DataConverter.GetInst().d_float(p_ctr.cur_d2()) * b * 0.01f);
 			p_ctr.SendHealFunc(p_ctr.view.viewID, h);
 		}
 	}

@@ -14,6 +14,6 @@ public class ps_15_3 : MonoBehaviour {
 	}
 	
 	private void sound() {
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[15].s3[0], transform.position, 1);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[15].s3[0], transform.position, 1);
 	}
 }

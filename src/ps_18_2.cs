@@ -16,7 +16,7 @@ public class ps_18_2 : MonoBehaviour
 	}
 	
 	private void sound() {
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[18].s2[0],transform.position,1f);
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[18].s2[2],transform.position,0.4f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[18].s2[0],transform.position,1f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[18].s2[2],transform.position,0.4f);
 	}
 }

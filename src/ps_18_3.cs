@@ -12,7 +12,7 @@ public class ps_18_3 : MonoBehaviour
 	}
 	
 	private void sound() {
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[18].s3[0],transform.position,1f);
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[18].s3[3],transform.position,0.4f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[18].s3[0],transform.position,1f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[18].s3[3],transform.position,0.4f);
 	}
 }

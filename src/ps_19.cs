@@ -17,10 +17,10 @@ public class ps_19_0 : MonoBehaviour
 
     void sound() {
         if (!p_ctr.GetComponent<p_19>().skin3Active) { 
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s0[0], transform.position, 1);
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s0[2], transform.position, 0.3f);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[19].s0[0], transform.position, 1);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[19].s0[2], transform.position, 0.3f);
         } else {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s0[3], transform.position, 1);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[19].s0[3], transform.position, 1);
         }
     }
 }
@@ -50,10 +50,10 @@ public class ps_19_1 : MonoBehaviour
 
     void sound() {
         if (!p_ctr.GetComponent<p_19>().skin3Active) {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s1[1], transform.position, 1);
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s1[5], transform.position, 0.3f);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[19].s1[1], transform.position, 1);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[19].s1[5], transform.position, 0.3f);
         } else {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s1[3], transform.position, 1);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[19].s1[3], transform.position, 1);
             // Y is forced to 0 so the ground effect sits on the floor whatever the caster's
             // height.
             pObj[0].transform.position = new Vector3(transform.position.x, 0, transform.position.z);
@@ -67,7 +67,7 @@ public class ps_19_1 : MonoBehaviour
             // the overlap check.
             return;
         }
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s1[4], transform.position, 0.4f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[19].s1[4], transform.position, 0.4f);
         // Second effect is placed half a unit ahead of the caster along its facing, flattened to
         // the ground.
         pObj[1].transform.position = new Vector3(transform.position.x + transform.forward.x * 0.5f, 0, transform.position.z + transform.forward.z * 0.5f);
@@ -80,40 +80,40 @@ public class ps_19_1 : MonoBehaviour
             // one-hit limit.
             Collider[] col = Physics.OverlapSphere(transform.position, 1.3f);
             for (int i = 0; i < col.Length; i++) {
-                if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState == roomState.Playing) && (
-                   col[i].transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<p_ctr>().team)) {
+                if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing) && (
+                   col[i].transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<p_ctr>().team)) {
                     int skillIndex = 1;
                     string[] tSplit;
                     float f0 = 0;
                     string sString;
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
                         // Values come from row 1 of the table but the upgrade level from
                         // sManager[3], so the empowered strike scales with that slot's level.
-                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
+                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                     }
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                     float f1 = 0;
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
+                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                     }
 
                     // Uses cur_d2() for the attack term, where the projectile reads status[1]
                     // directly.
-                    sString = mg_b.GetInst().e(f0 + mg_b.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
+                    sString = DataConverter.GetInst().e(f0 + DataConverter.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
                     string health = col[i].transform.GetComponent<p_ctr>().SendHitFunc(col[i].transform.GetComponent<p_ctr>().view.viewID, sString, 1, p_ctr.apply3()); // dmgType
                     
                     // An empty reply from SendHitFunc means no heal; otherwise the heal is a
                     // percentage of the returned value, e.g. 110 dealt * 20 / 100 = 22.
                     if(health.Length > 0) {
-                        float healF = mg_b.GetInst().d_float(health) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
+                        float healF = DataConverter.GetInst().d_float(health) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
                         // A zero or negative result sends no heal at all.
                         if(healF > 0) {
-                            p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healF));
+                            p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healF));
                         }
                     }
                     col[i].GetComponent<p_ctr>().SendHitSoundFunc(col[i].GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "1", 6);
@@ -124,26 +124,26 @@ public class ps_19_1 : MonoBehaviour
                     string[] tSplit;
                     float f0 = 0;
                     string sString;
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
+                        f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                     }
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                     float f1 = 0;
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
+                        f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                     }
 
-                    sString = mg_b.GetInst().e( f0 + mg_b.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f ); // 원본 강화치 + 공격력 * 강화지 * 0.01
+                    sString = DataConverter.GetInst().e( f0 + DataConverter.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f ); // 원본 강화치 + 공격력 * 강화지 * 0.01
                     string health = col[i].transform.GetComponent<m_ctr>().SendHitFunc(col[i].transform.GetComponent<m_ctr>().view.viewID, sString, p_ctr.apply3()); // dmgType
                     if (health.Length > 0) {
-                        float healF = mg_b.GetInst().d_float(health) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
+                        float healF = DataConverter.GetInst().d_float(health) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
                         if (healF > 0) {
-                            p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healF));
+                            p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healF));
                         }
                     }
                     col[i].GetComponent<m_ctr>().SendHitSoundFunc(col[i].GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "1", 6);
@@ -166,8 +166,8 @@ public class ps_19_2 : MonoBehaviour
     void OnTriggerEnter(Collider col) {
         // Trigger events on remote copies are ignored so each hit is applied by the caster only.
         if (!p_ctr.view.isMine) { return; }
-        if (col.CompareTag("player") && !col.transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState == roomState.Playing) {
-            if ((col.transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)) {
+        if (col.CompareTag("player") && !col.transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing) {
+            if ((col.transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)) {
                 bool isPassive = false;
                 // isPassive is true when the target is in the owner's mark list filled by the
                 // projectile's SendPassive.
@@ -180,28 +180,28 @@ public class ps_19_2 : MonoBehaviour
                 string[] tSplit;
                 float f0 = 0;
                 string sString;
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
                     // Empowered field uses row 2 values with the level in sManager[3], while the
                     // normal heal below uses sManager[2].
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
                 } else {
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                 }
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                 float f1 = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
                 } else {
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                 }
 
-                sString = mg_b.GetInst().e(f0 + mg_b.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
+                sString = DataConverter.GetInst().e(f0 + DataConverter.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
                 string health = col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, sString, 1, p_ctr.apply3()); // dmgType
                 if (health.Length > 0) {
-                    float healF = mg_b.GetInst().d_float(health) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
+                    float healF = DataConverter.GetInst().d_float(health) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
                     if (healF > 0) {
-                        p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healF));
+                        p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healF));
                     }
                 }
                 col.GetComponent<p_ctr>().SendHitSoundFunc(col.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 2);
@@ -209,12 +209,12 @@ public class ps_19_2 : MonoBehaviour
                 // The mark is only read here; this code does not clear it, so the same marked
                 // target can shorten the cooldown on each new trigger entry.
                 if (isPassive) {
-                    tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",");
+                    tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",");
                     float coolTimeF = 0;
                     if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                        coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                        coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
                     } else {
-                        coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[0]);
+                        coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[0]);
                     }
                     // Only shortens a cooldown still running; the timer may drop below the current
                     // time, which only means the skill is ready.
@@ -239,37 +239,37 @@ public class ps_19_2 : MonoBehaviour
             string[] tSplit;
             float f0 = 0;
             string sString;
-            tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
+            tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
             if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
             } else {
-                f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
+                f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
             }
-            tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
+            tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
             float f1 = 0;
             if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
             } else {
-                f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
+                f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
             }
 
-            sString = mg_b.GetInst().e(f0 + mg_b.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
+            sString = DataConverter.GetInst().e(f0 + DataConverter.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
             string health = col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, sString, p_ctr.apply3()); // dmgType
             if (health.Length > 0) {
-                float healF = mg_b.GetInst().d_float(health) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
+                float healF = DataConverter.GetInst().d_float(health) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
                 if (healF > 0) {
-                    p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healF));
+                    p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healF));
                 }
             }
             col.GetComponent<m_ctr>().SendHitSoundFunc(col.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 2);
 
             if (isPassive) {
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",");
                 float coolTimeF = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[3]) - 1]);
+                    coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[3]) - 1]);
                 } else {
-                    coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[0]);
+                    coolTimeF = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",")[0]);
                 }
                 if (PhotonNetwork.time < p_ctr.skill[1].sTImer) { // 패시브 적중시 스킬 쿨감
                     p_ctr.skill[1].sTImer = p_ctr.skill[1].sTImer - coolTimeF;
@@ -299,7 +299,7 @@ public class ps_19_2 : MonoBehaviour
 
     void sound() {
         if (!p_ctr.GetComponent<p_19>().skin3Active) {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s2[0], transform.position, 1);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[19].s2[0], transform.position, 1);
 
             // Self-heal runs only for the owner: base value + cur_d() * ratio / 100, e.g. 40 + 300
             // * 10 / 100 = 70.
@@ -308,23 +308,23 @@ public class ps_19_2 : MonoBehaviour
                 string[] tSplit;
                 float f0 = 0;
                 string sString;
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",");
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
+                    f0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[skillIndex]), ",")[0]);
                 }
-                tSplit = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
+                tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",");
                 float f1 = 0;
                 if (tSplit.GetLength(0) > 1) { // 스킬별 강화
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[skillIndex]) - 1]);
                 } else {
-                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
+                    f1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[skillIndex]), ",")[0]);
                 }
 
                 // The existing comment's "heal amount" refers to cur_d(), which differs from the
                 // cur_d2() used for damage.
-                sString = mg_b.GetInst().e( f0 + mg_b.GetInst().d_float(p_ctr.cur_d()) * f1 * 0.01f ); // 원본 강화치 + 힐량 * 강화지 * 0.01
+                sString = DataConverter.GetInst().e( f0 + DataConverter.GetInst().d_float(p_ctr.cur_d()) * f1 * 0.01f ); // 원본 강화치 + 힐량 * 강화지 * 0.01
                 p_ctr.SendHealFunc(p_ctr.view.viewID, sString);
 
                 p_ctr.GetComponent<p_19>().photonView.RPC("SendSkill_2_hit", PhotonTargets.All, transform.position.x, transform.position.z);
@@ -332,7 +332,7 @@ public class ps_19_2 : MonoBehaviour
             obj.active = false;
             coll.enabled = false;
         } else {
-            AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[19].s2[1], transform.position, 1);
+            AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[19].s2[1], transform.position, 1);
             // Enabling the collider here, 0.05 s after activation, is what starts OnTriggerEnter
             // hits.
             obj.active = true;

@@ -27,14 +27,14 @@ public class ps_22_0 : MonoBehaviour {
     }
 
     void sound() {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[22].s0[0], transform.position);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[22].s0[0], transform.position);
     }
 
     void sound2() {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[22].s0[1], transform.position);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[22].s0[1], transform.position);
     }
 
     void sound3() {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[22].s0[2], transform.position);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[22].s0[2], transform.position);
     }
 }

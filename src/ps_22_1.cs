@@ -18,6 +18,6 @@ public class ps_22_1 : MonoBehaviour {
 
     void sound() {
         // Uses entry 4 of the s1 clip list, not entry 0.
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[22].s1[4], transform.position);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[22].s1[4], transform.position);
     }
 }

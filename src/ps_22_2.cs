@@ -22,51 +22,51 @@ public class ps_22_2 : MonoBehaviour {
         if(coll.CompareTag("player")) {
             // Skips the local player's own character.
             if(!coll.GetComponent<p_ctr>().view.isMine) {
-                if(mg_g.GetInst().roomState == roomState.Playing) {
+                if(GameManager.GetInst().roomState == roomState.Playing) {
                     // Team None counts as hostile to everyone; otherwise only other teams are hit.
-                    if(coll.transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+                    if(coll.transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
                         if(p_22 != null) {
                             if(p_22.p_ctr.view.isMine) {
                                 // Row 2 of the skill tables belongs to this skill.
                                 int _i = 2;
                                 // A table cell holds one value per skill level separated by
                                 // commas, or one value for every level.
-                                string[] ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
+                                string[] ss0 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
                                     ",");
                                 float damage_a = 0;
                                 if(ss0.GetLength(0) > 1) {
                                     // Skill level is 1-based, so level 3 of "10,20,30" picks 30; a
                                     // level past the list length throws.
-                                    damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
-                                        [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
+                                    damage_a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                                        [DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                                 }
                                 else {
-                                    damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                                    damage_a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
                                         [0]);
                                 }
-                                ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
+                                ss0 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
                                 float damage_b = 0;
                                 if(ss0.GetLength(0) > 1) {
-                                    damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
-                                        [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
+                                    damage_b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                                        [DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                                 }
                                 else {
-                                    damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                                    damage_b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
                                         [0]);
                                 }
 
                                 // Damage is the flat part plus a percentage of status[1]: a=50,
                                 // status=200, b=30 gives 50+60=110.
-                                string s = mg_b.GetInst().e(damage_a + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f);
+                                string s = DataConverter.GetInst().e(damage_a + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f);
                                 // An empty result means no damage was confirmed, so no heal
                                 // follows.
                                 string reulststr = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, s, 1, p_22.p_ctr.apply3());
                                 if(reulststr.Length > 0) {
                                     // status[6] is a percent of dealt damage: 110 dealt at 20
                                     // gives a heal of 22.
-                                    float healvalue = mg_b.GetInst().d_float(reulststr) * mg_b.GetInst().d_float(p_22.p_ctr.status[6].value[0]) / 100f;
+                                    float healvalue = DataConverter.GetInst().d_float(reulststr) * DataConverter.GetInst().d_float(p_22.p_ctr.status[6].value[0]) / 100f;
                                     if(healvalue > 0) {
-                                        p_22.p_ctr.SendHealFunc(p_22.p_ctr.view.viewID, mg_b.GetInst().e(healvalue));
+                                        p_22.p_ctr.SendHealFunc(p_22.p_ctr.view.viewID, DataConverter.GetInst().e(healvalue));
                                     }
                                 }
                                 coll.GetComponent<p_ctr>().SendHitSoundFunc(coll.GetComponent<p_ctr>().view.viewID,
@@ -77,8 +77,8 @@ public class ps_22_2 : MonoBehaviour {
                                     hitsw = true;
                                     // s2more is stored encoded, so it is compared with the encoded
                                     // "1" rather than plain text.
-                                    if(p_22.s2more.Equals(mg_b.GetInst().e("1"))) {
-                                        p_22.s2more = mg_b.GetInst().e("2");
+                                    if(p_22.s2more.Equals(DataConverter.GetInst().e("1"))) {
+                                        p_22.s2more = DataConverter.GetInst().e("2");
                                         // Follow-up is open for 4 s of network time; the second
                                         // timer runs out after 0.75 s.
                                         p_22.s2Timer = PhotonNetwork.time + 4.0;
@@ -100,42 +100,42 @@ public class ps_22_2 : MonoBehaviour {
                 // is checked here.
                 if(p_22.p_ctr.view.isMine) {
                     int _i = 2;
-                    string[] ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
+                    string[] ss0 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
                         ",");
                     float damage_a = 0;
                     if(ss0.GetLength(0) > 1) {
-                        damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
-                            [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
+                        damage_a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                            [DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                     }
                     else {
-                        damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                        damage_a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
                             [0]);
                     }
-                    ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
+                    ss0 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
                     float damage_b = 0;
                     if(ss0.GetLength(0) > 1) {
-                        damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
-                            [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
+                        damage_b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                            [DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                     }
                     else {
-                        damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                        damage_b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
                             [0]);
                     }
 
-                    string s = mg_b.GetInst().e(damage_a + mg_b.GetInst().d_float(p_22.p_ctr.status[1].value[0]) * damage_b * 0.01f);
+                    string s = DataConverter.GetInst().e(damage_a + DataConverter.GetInst().d_float(p_22.p_ctr.status[1].value[0]) * damage_b * 0.01f);
                     string reulststr = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, s, p_22.p_ctr.apply3());
                     if(reulststr.Length > 0) {
-                        float healvalue = mg_b.GetInst().d_float(reulststr) * mg_b.GetInst().d_float(p_22.p_ctr.status[6].value[0]) / 100f;
+                        float healvalue = DataConverter.GetInst().d_float(reulststr) * DataConverter.GetInst().d_float(p_22.p_ctr.status[6].value[0]) / 100f;
                         if(healvalue > 0) {
-                            p_22.p_ctr.SendHealFunc(p_22.p_ctr.view.viewID, mg_b.GetInst().e(healvalue));
+                            p_22.p_ctr.SendHealFunc(p_22.p_ctr.view.viewID, DataConverter.GetInst().e(healvalue));
                         }
                     }
                     coll.GetComponent<m_ctr>().SendHitSoundFunc(coll.GetComponent<m_ctr>().view.viewID,
                         Convert.ToInt32(p_22.p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
                     if(!hitsw) {
                         hitsw = true;
-                        if(p_22.s2more.Equals(mg_b.GetInst().e("1"))) {
-                            p_22.s2more = mg_b.GetInst().e("2");
+                        if(p_22.s2more.Equals(DataConverter.GetInst().e("1"))) {
+                            p_22.s2more = DataConverter.GetInst().e("2");
                             p_22.s2Timer = PhotonNetwork.time + 4.0;
                             p_22.s2Timer2 = PhotonNetwork.time + 0.75;
                         }
@@ -158,7 +158,7 @@ public class ps_22_2 : MonoBehaviour {
     }
 
     void sound() {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[22].s2[0], transform.position);
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[22].s2[1], transform.position);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[22].s2[0], transform.position);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[22].s2[1], transform.position);
     }
 }

@@ -39,7 +39,7 @@ public class ps_22_3 : MonoBehaviour {
     }
 
     void sound() {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[22].s3[0], transform.position);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[22].s3[0], transform.position);
     }
 
     /// <summary>
@@ -106,44 +106,44 @@ public class ps_22_3 : MonoBehaviour {
                         p_ctr.transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 
                         int _i = 3;
-                        string[] ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
+                        string[] ss0 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
                             ",");
                         float damage_a = 0;
                         if(ss0.GetLength(0) > 1) {
-                            damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
-                                [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
+                            damage_a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                                [DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                         }
                         else {
-                            damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                            damage_a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
                                 [0]);
                         }
-                        ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
+                        ss0 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
                         float damage_b = 0;
                         if(ss0.GetLength(0) > 1) {
-                            damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
-                                [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
+                            damage_b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                                [DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                         }
                         else {
-                            damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                            damage_b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
                                 [0]);
                         }
 
                         // Percent of the target's max_value0: a=10, status=100, b=20 gives 12, so
                         // 12% of 1000 is 120.
-                        string s = mg_b.GetInst().e(mg_b.GetInst().d_float(target.GetComponent<p_ctr>().max_value0()) * ((damage_a + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f) * 0.01f));
+                        string s = DataConverter.GetInst().e(DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().max_value0()) * ((damage_a + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f) * 0.01f));
                         // The hit sound is sent before the damage here, the reverse of the skill 2
                         // order.
                         target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "3", 2);
                         string reulststr = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, s, 1, p_ctr.apply3());
                         if(reulststr.Length > 0) {
-                            float healvalue = mg_b.GetInst().d_float(reulststr) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100f;
+                            float healvalue = DataConverter.GetInst().d_float(reulststr) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100f;
                             if(healvalue > 0) {
-                                p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healvalue));
+                                p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healvalue));
                             }
                         }
                         // Crowd control type_0 with value "5" comes after the damage and heal.
                         target.GetComponent<p_ctr>().SendccFunc(target.GetComponent<p_ctr>().view.viewID, ccType.type_0, "5");
-                        mg_g.GetInst().FuncAddParticle(36, target.GetComponent<p_ctr>().rootObj.transform.position, true);
+                        GameManager.GetInst().FuncAddParticle(36, target.GetComponent<p_ctr>().rootObj.transform.position, true);
                     }
                 }
                 else if(target.transform.tag == "Object") {
@@ -151,39 +151,39 @@ public class ps_22_3 : MonoBehaviour {
                     // branch does.
                     transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
                     int _i = 3;
-                    string[] ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
+                    string[] ss0 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]),
                         ",");
                     float damage_a = 0;
                     if(ss0.GetLength(0) > 1) {
-                        damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
-                            [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
+                        damage_a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                            [DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                     }
                     else {
-                        damage_a = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
+                        damage_a = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[_i]), ",")
                             [0]);
                     }
-                    ss0 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
+                    ss0 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",");
                     float damage_b = 0;
                     if(ss0.GetLength(0) > 1) {
-                        damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
-                            [mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[_i]) - 1]);
+                        damage_b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                            [DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[_i]) - 1]);
                     }
                     else {
-                        damage_b = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
+                        damage_b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[_i]), ",")
                             [0]);
                     }
 
-                    string s = mg_b.GetInst().e(mg_b.GetInst().d_float(target.GetComponent<m_ctr>().max_value0()) * ((damage_a + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f) * 0.01f));
+                    string s = DataConverter.GetInst().e(DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().max_value0()) * ((damage_a + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f) * 0.01f));
                     target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "3", 2);
                     string reulststr = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, s, p_ctr.apply3());
                     if(reulststr.Length > 0) {
-                        float healvalue = mg_b.GetInst().d_float(reulststr) * mg_b.GetInst().d_float(p_ctr.status[6].value[0]) / 100f;
+                        float healvalue = DataConverter.GetInst().d_float(reulststr) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100f;
                         if(healvalue > 0) {
-                            p_ctr.SendHealFunc(p_ctr.view.viewID, mg_b.GetInst().e(healvalue));
+                            p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healvalue));
                         }
                     }
                     target.GetComponent<m_ctr>().SendccFunc(target.GetComponent<m_ctr>().view.viewID, ccType.type_0, "5");
-                    mg_g.GetInst().FuncAddParticle(36, target.GetComponent<m_ctr>().rootObj.transform.position, true);
+                    GameManager.GetInst().FuncAddParticle(36, target.GetComponent<m_ctr>().rootObj.transform.position, true);
                 }
                 // Cleared after one hit so the strike resolves once, even when the target was the
                 // local player and nothing was dealt.

@@ -13,7 +13,7 @@ public class ps_23_0 : MonoBehaviour
     private void sound()
     {
         // Two clips layer at the effect position; the second plays at 0.4 volume under the first.
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[23].s0[0], transform.position, 1.0f);
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[23].s0[2], transform.position, 0.4f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[23].s0[0], transform.position, 1.0f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[23].s0[2], transform.position, 0.4f);
     }
 }

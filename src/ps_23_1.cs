@@ -12,6 +12,6 @@ public class ps_23_1 : MonoBehaviour
     private void sound()
     {
         // Plays the first clip of set s1 at full volume where the effect sits.
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[23].s1[0], transform.position, 1.0f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[23].s1[0], transform.position, 1.0f);
     }
 }

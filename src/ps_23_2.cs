@@ -12,8 +12,8 @@ public class ps_23_2 : MonoBehaviour
 
     private void sound()
     {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[23].s2[0], transform.position, 0.6f);
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[23].s2[2], transform.position, 0.3f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[23].s2[0], transform.position, 0.6f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[23].s2[2], transform.position, 0.3f);
 
         // Only the owning client sees pObj; on other clients it is hidden, so a reused instance
         // never keeps it from an earlier owner.

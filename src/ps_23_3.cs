@@ -13,11 +13,11 @@ public class ps_23_3 : MonoBehaviour
 
     private void sound()
     {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[23].s3[0], transform.position, 0.7f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[23].s3[0], transform.position, 0.7f);
     }
 
     private void sound2()
     {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[23].s3[1], transform.position, 0.7f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[23].s3[1], transform.position, 0.7f);
     }
 }

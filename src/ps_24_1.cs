@@ -14,6 +14,6 @@ public class ps_24_1 : MonoBehaviour
 
     void sound()
     {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[24].s1[0], transform.position, 1.0f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[24].s1[0], transform.position, 1.0f);
     }
 }

@@ -32,7 +32,7 @@ public class ps_24_2 : MonoBehaviour
 
     void sound()
     {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[24].s2[0], transform.position, 1.0f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[24].s2[0], transform.position, 1.0f);
     }
 
     void Update()
@@ -70,7 +70,7 @@ public class ps_24_2 : MonoBehaviour
                 {
                     // Index 2 selects this skill's row in each sv table.
                     int i = 2;
-                    string[] splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
+                    string[] splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
 
                     float d = 0;
 
@@ -79,30 +79,30 @@ public class ps_24_2 : MonoBehaviour
                     // throw.
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
+                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
                     }
 
 
-                    splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
+                    splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
 
                     float e = 0;
 
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
+                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
                     }
 
                     // Damage is a flat part plus a percentage of the owner's stat: flat 100, stat
                     // 200 and e of 30 give 100 + 200 * 30 * 0.01 = 160.
-                    string v = mg_b.GetInst().e(d + mg_b.GetInst().d_float(p_ctr.cur_d()) * e * 0.01f);
+                    string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_ctr.cur_d()) * e * 0.01f);
                     target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, v, 1, p_ctr.apply3());
                     target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 1);
                     // The first crowd control is sent before the passive check and before the
@@ -112,30 +112,30 @@ public class ps_24_2 : MonoBehaviour
                     p_ctr.GetComponent<p_24>().checkPassive(target.transform);
 
 
-                    splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[i]), ",");
+                    splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[i]), ",");
 
                     float f = 0;
 
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        f = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        f = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        f = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[i]), ",")[0]);
+                        f = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[i]), ",")[0]);
                     }
 
-                    splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[i]), ",");
+                    splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[i]), ",");
 
                     float g = 0;
 
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        g = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        g = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        g = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[i]), ",")[0]);
+                        g = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[i]), ",")[0]);
                     }
 
                     // The second crowd control carries both values as one "f/g" string, e.g.
@@ -146,34 +146,34 @@ public class ps_24_2 : MonoBehaviour
                 {
                     // Objects take only damage and the passive check, with no crowd control.
                     int i = 2;
-                    string[] splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
+                    string[] splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",");
 
                     float d = 0;
 
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
+                        d = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[i]), ",")[0]);
                     }
 
 
-                    splitPoint = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
+                    splitPoint = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",");
 
                     float e = 0;
 
                     if (splitPoint.GetLength(0) > 1)
                     {
-                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[i]) - 1]);
+                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[i]) - 1]);
                     }
                     else
                     {
-                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
+                        e = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[i]), ",")[0]);
                     }
 
-                    string v = mg_b.GetInst().e(d + mg_b.GetInst().d_float(p_ctr.cur_d()) * e * 0.01f);
+                    string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_ctr.cur_d()) * e * 0.01f);
                     target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, v, p_ctr.apply3());
                     target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 1);
 

@@ -16,6 +16,6 @@ public class ps_24_3 : MonoBehaviour
 
     void sound()
     {
-        AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[24].s3[0], transform.position, 1.0f);
+        AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[24].s3[0], transform.position, 1.0f);
     }
 }

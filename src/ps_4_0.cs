@@ -44,11 +44,11 @@ public class ps_4_0 : MonoBehaviour {
 
 	void sound() {
 		if(p_ctr.GetComponent<p_4>().sTimer[0] > PhotonNetwork.time) {	
-			AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[4].s0[2], transform.position, 1.0f);
+			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[4].s0[2], transform.position, 1.0f);
 		 	pObj.SetActive(true);
 		}
 		else {	
-			AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[4].s0[0], transform.position, 1.0f);
+			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[4].s0[0], transform.position, 1.0f);
 		 	pObj.SetActive(false);
 		}
 	}
@@ -85,34 +85,34 @@ public class ps_4_0 : MonoBehaviour {
 				// Each table cell is a comma list with one value per skill level; sManager[ii] is
 				// a 1-based level, so level 3 reads element 2. A single value is used at every
 				// level.
-				string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
+				string[] pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
 				float tap = 0;
 				if(pArray.GetLength(0)>1){
-					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
+					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
 				}
-				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
+				pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
 				float pap = 0;
 				if(pArray.GetLength(0)>1){
-					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
+					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
 				}
-				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
+				pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
 				float tt = 0;
 				if(pArray.GetLength(0)>1){
-					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
+					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
 				}
 				// Damage is flat value plus pap percent of status[1] plus tt percent of the
 				// target's missing hp. Example: tap 50, status 200, pap 30, missing 400, tt 10
 				// gives 50+60+40 = 150.
-				string demage = mg_b.GetInst().e( tap + mg_b.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f + (mg_b.GetInst().d_float(target.GetComponent<p_ctr>().max_value0())-mg_b.GetInst().d_float(target.GetComponent<p_ctr>().status[0].value[0]))*tt*.01f );
+				string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f + (DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().max_value0())-DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().status[0].value[0]))*tt*.01f );
 
 				string takeHeal = target.GetComponent<p_ctr>().SendHitFunc( target.GetComponent<p_ctr>().view.viewID,  demage, 1, p_ctr.apply3() );
 
@@ -120,10 +120,10 @@ public class ps_4_0 : MonoBehaviour {
 				// otherwise status[6] is a percent of that amount healed back, e.g. 150 at 20
 				// gives 30.
 				if(takeHeal.Length>0) {
-					float healDemage = mg_b.GetInst().d_float(takeHeal) * mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100;
+					float healDemage = DataConverter.GetInst().d_float(takeHeal) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100;
 
 					if(healDemage>0) {
-						p_ctr.SendHealFunc( p_ctr.view.viewID, 	mg_b.GetInst().e(healDemage) );
+						p_ctr.SendHealFunc( p_ctr.view.viewID, 	DataConverter.GetInst().e(healDemage) );
 					}
 				} 
 
@@ -134,39 +134,39 @@ public class ps_4_0 : MonoBehaviour {
 			 
 				int ii = 0;
 				 
-				string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
+				string[] pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
 				float tap = 0;
 				if(pArray.GetLength(0)>1){
-					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
+					tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
 				}
-				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
+				pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
 				float pap = 0;
 				if(pArray.GetLength(0)>1){
-					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
+					pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
 				}
-				pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
+				pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
 				float tt = 0;
 				if(pArray.GetLength(0)>1){
-					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 				}
 				else {
-					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
+					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
 				}
-				string demage = mg_b.GetInst().e( tap + mg_b.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f + (mg_b.GetInst().d_float(target.GetComponent<m_ctr>().max_value0())-mg_b.GetInst().d_float(target.GetComponent<m_ctr>().status[0].value[0]))*tt*.01f );
+				string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f + (DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().max_value0())-DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().status[0].value[0]))*tt*.01f );
 
 				string takeHeal = target.GetComponent<m_ctr>().SendHitFunc( target.GetComponent<m_ctr>().view.viewID, demage, p_ctr.apply3() );
 
 				if(takeHeal.Length>0) {
-					float healDemage = mg_b.GetInst().d_float(takeHeal) * mg_b.GetInst().d_float(p_ctr.status[6].value[0])/100;
+					float healDemage = DataConverter.GetInst().d_float(takeHeal) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100;
 
 					if(healDemage>0) {
-						p_ctr.SendHealFunc( p_ctr.view.viewID, 	mg_b.GetInst().e(healDemage) );
+						p_ctr.SendHealFunc( p_ctr.view.viewID, 	DataConverter.GetInst().e(healDemage) );
 					}
 				}
 

@@ -12,7 +12,7 @@ public class ps_4_2 : MonoBehaviour {
 		// Resetting the timer lets each activation hit again.
 		timer = 0;
 
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[4].s2[0], transform.position, 1.0f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[4].s2[0], transform.position, 1.0f);
 	}
 
 	void Start () {
@@ -37,55 +37,55 @@ public class ps_4_2 : MonoBehaviour {
 			Collider[] hitColliders = Physics.OverlapSphere(transform.position,2f);
 			foreach (Collider hit in hitColliders)  {
 				if(hit.CompareTag("player")) {
-				    if(!hit.transform.GetComponent<PhotonView>().isMine && mg_g.GetInst().roomState==roomState.Playing) {
+				    if(!hit.transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState==roomState.Playing) {
 						// Team 0 counts as hostile to everyone; otherwise only players on other
 						// teams are hit, and only while the room is playing.
-						if(hit.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != hit.transform.GetComponent<p_ctr>().team)
+						if(hit.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != hit.transform.GetComponent<p_ctr>().team)
 				        {
 							// Every collider found in the same frame is still processed, so all
 							// targets in range are hit in that one pass.
 							timer = .5f;
 				        	
 							int ii = 2;
-							string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
+							string[] pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
 							float tap = 0;
 							if(pArray.GetLength(0)>1){
-								tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+								tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 							}
 							else {
-								tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
+								tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
 							}
-							pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
+							pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
 							float pap = 0;
 							if(pArray.GetLength(0)>1){
-								pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+								pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 							}
 							else {
-								pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
+								pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
 							}
 
 							// Damage is a flat value plus pap percent of status[1]; e.g. tap 40,
 							// status 100, pap 50 gives 90.
-							string demage = mg_b.GetInst().e( tap + mg_b.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f );
+							string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f );
 							
 							hit.transform.GetComponent<p_ctr>().SendHitFunc( hit.transform.GetComponent<p_ctr>().view.viewID,  demage, 1, p_ctr.apply3() );
 							hit.GetComponent<p_ctr>().SendHitSoundFunc( hit.GetComponent<p_ctr>().view.viewID, 4, "S", "2" , 1 );
 
-							pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
+							pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
 							float ccTimer = 0;
 							if(pArray.GetLength(0)>1){
-								ccTimer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+								ccTimer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 							}
 							else {
-								ccTimer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
+								ccTimer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
 							}
-							pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[ii]), ",");
+							pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[ii]), ",");
 							float movePer = 0;
 							if(pArray.GetLength(0)>1){
-								movePer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+								movePer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 							}
 							else {
-								movePer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[ii]), ",")[0]);
+								movePer = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[ii]), ",")[0]);
 							}
 							// The slow is sent as "duration/percent" text, e.g. "1.5/30", under
 							// type_11.
@@ -100,24 +100,24 @@ public class ps_4_2 : MonoBehaviour {
 
 					int ii = 2;
 				        	
-					string[] pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
+					string[] pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",");
 					float tap = 0;
 					if(pArray.GetLength(0)>1){
-						tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+						tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 					}
 					else {
-						tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
+						tap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[ii]), ",")[0]);
 					}
-					pArray = System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
+					pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",");
 					float pap = 0;
 					if(pArray.GetLength(0)>1){
-						pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[ii])-1]);
+						pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[ii])-1]);
 					}
 					else {
-						pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
+						pap = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[ii]), ",")[0]);
 					}
 
-					string demage = mg_b.GetInst().e( tap + mg_b.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f );
+					string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f );
 							
 					hit.transform.GetComponent<m_ctr>().SendHitFunc( hit.transform.GetComponent<m_ctr>().view.viewID, demage, p_ctr.apply3() );
 					hit.GetComponent<m_ctr>().SendHitSoundFunc( hit.GetComponent<m_ctr>().view.viewID, 4, "S", "2" , 1 );

@@ -7,6 +7,6 @@ public class ps_4_3 : MonoBehaviour {
 	private p_ctr p_ctr;
 
 	void OnEnable () {
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[4].s3[0], transform.position, 1.0f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[4].s3[0], transform.position, 1.0f);
 	}
 }

@@ -24,7 +24,7 @@ public class ps_5_0 : MonoBehaviour
 			// Assumes the effect sits three levels below the caster's p_ctr in the hierarchy.
 			p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[5].s0[0], base.transform.position);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[5].s0[0], base.transform.position);
 	}
 
 	private void Update()
@@ -56,15 +56,15 @@ public class ps_5_0 : MonoBehaviour
 					timer = 0.5f;
 					// Each table entry is a comma list per skill level; with one entry it applies
 					// to every level, otherwise the level from sManager[0] picks it, 1-based.
-					string[] array2 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",");
+					string[] array2 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",");
 					float num = 0f;
-					num = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
-					array2 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",");
+					num = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[0]) - 1]));
+					array2 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",");
 					float num2 = 0f;
-					num2 = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
+					num2 = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[0]) - 1]));
 					// Damage is base plus a percentage of stat 1: base 100, stat 50, ratio 80
 					// gives 100 + 50 * 80 * 0.01 = 140.
-					string text = mg_b.GetInst().e(num + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * num2 * 0.01f);
+					string text = DataConverter.GetInst().e(num + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * num2 * 0.01f);
 					collider.transform.GetComponent<p_ctr>().SendHitFunc(collider.transform.GetComponent<p_ctr>().view.viewID, text, 1, p_ctr.apply3());
 					collider.GetComponent<p_ctr>().SendHitSoundFunc(collider.GetComponent<p_ctr>().view.viewID, 5, "S", "0", 1);
 					p_ctr.anim.Play("skill_0_1");
@@ -72,19 +72,19 @@ public class ps_5_0 : MonoBehaviour
 					p_ctr.state = 20;
 					p_ctr.rigid.velocity = Vector3.zero;
 					double value = 1.0;
-					if (mg_b.GetInst().d_double(p_ctr.status[7].value[0]) > 0.0)
+					if (DataConverter.GetInst().d_double(p_ctr.status[7].value[0]) > 0.0)
 					{
 						// Stat 7 cuts cooldown by its percentage, floored at 0.6: 25 gives 0.75,
 						// 50 gives 0.6.
-						value = 1.0 - mg_b.GetInst().d_double(p_ctr.status[7].value[0]) / 100.0;
+						value = 1.0 - DataConverter.GetInst().d_double(p_ctr.status[7].value[0]) / 100.0;
 						if (value < 0.6000000238418579)
 						{
 							value = 0.6000000238418579;
 						}
 					}
-					string[] array3 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",");
+					string[] array3 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",");
 					double num3 = 0.0;
-					num3 = ((array3.GetLength(0) <= 1) ? Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[0]) : Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
+					num3 = ((array3.GetLength(0) <= 1) ? Convert.ToDouble(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[0]) : Convert.ToDouble(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[0]) - 1]));
 					// Cooldown ends on the shared network clock, at 40% of the scaled cooldown: 10
 					// s with factor 0.75 gives 3 s.
 					p_ctr.skill[0].sTImer = PhotonNetwork.time + num3 * value * 0.4000000059604645;
@@ -97,13 +97,13 @@ public class ps_5_0 : MonoBehaviour
 						continue;
 					}
 					timer = 0.5f;
-					string[] array4 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",");
+					string[] array4 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",");
 					float num4 = 0f;
-					num4 = ((array4.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
-					array4 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",");
+					num4 = ((array4.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[0]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[0]) - 1]));
+					array4 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",");
 					float num5 = 0f;
-					num5 = ((array4.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[0]) : Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
-					string text2 = mg_b.GetInst().e(num4 + mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * num5 * 0.01f);
+					num5 = ((array4.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[0]) - 1]));
+					string text2 = DataConverter.GetInst().e(num4 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * num5 * 0.01f);
 					// Objects take the same damage through m_ctr, whose hit call has no extra
 					// count argument.
 					collider.transform.GetComponent<m_ctr>().SendHitFunc(collider.transform.GetComponent<m_ctr>().view.viewID, text2, p_ctr.apply3());
@@ -112,17 +112,17 @@ public class ps_5_0 : MonoBehaviour
 					p_ctr.state = 20;
 					p_ctr.rigid.velocity = Vector3.zero;
 					double value2 = 1.0;
-					if (mg_b.GetInst().d_double(p_ctr.status[7].value[0]) > 0.0)
+					if (DataConverter.GetInst().d_double(p_ctr.status[7].value[0]) > 0.0)
 					{
-						value2 = 1.0 - mg_b.GetInst().d_double(p_ctr.status[7].value[0]) / 100.0;
+						value2 = 1.0 - DataConverter.GetInst().d_double(p_ctr.status[7].value[0]) / 100.0;
 						if (value2 < 0.6000000238418579)
 						{
 							value2 = 0.6000000238418579;
 						}
 					}
-					string[] array5 = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",");
+					string[] array5 = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",");
 					double num6 = 0.0;
-					num6 = ((array5.GetLength(0) <= 1) ? Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[0]) : Convert.ToDouble(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[0]) - 1]));
+					num6 = ((array5.GetLength(0) <= 1) ? Convert.ToDouble(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[0]) : Convert.ToDouble(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sc[0]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[0]) - 1]));
 					p_ctr.skill[0].sTImer = PhotonNetwork.time + num6 * value2 * 0.4000000059604645;
 				}
 			}

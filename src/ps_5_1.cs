@@ -18,7 +18,7 @@ public class ps_5_1 : MonoBehaviour
 		{
 			p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[5].s1[0], base.transform.position);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[5].s1[0], base.transform.position);
 		// The coroutine runs on this component, so disabling this effect stops the attack.
 		StartCoroutine(p_ctr.GetComponent<p_5>().s_1_attack());
 	}

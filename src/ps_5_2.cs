@@ -13,6 +13,6 @@ public class ps_5_2 : MonoBehaviour
 		{
 			p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[5].s2[0], base.transform.position);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[5].s2[0], base.transform.position);
 	}
 }

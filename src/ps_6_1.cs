@@ -18,7 +18,7 @@ public class ps_6_1 : MonoBehaviour
 		timer = 0;
 		// Cached once; assumes the effect sits three levels below the object carrying p_ctr.
 		if (p_ctr == null) p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[6].s1[0], transform.position, 1.0f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[6].s1[0], transform.position, 1.0f);
 		StartCoroutine(p_ctr.GetComponent<p_6>().s_1_exit());
 	}
 
@@ -40,41 +40,41 @@ public class ps_6_1 : MonoBehaviour
 				{
 					if (col.transform.GetComponent<PhotonView>().isMine == false)
 					{
-						if (mg_g.GetInst().roomState == roomState.Playing)
+						if (GameManager.GetInst().roomState == roomState.Playing)
 						{
 							// Players with no team are always valid targets; otherwise only
 							// players on a different team from the local player.
-							if (col.transform.GetComponent<p_ctr>().team == team.none || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
+							if (col.transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
 							{
 								// Any hit restarts the 0.3 s cooldown, but the rest of this
 								// frame's colliders are still processed.
 								timer = 0.3f;
 								int lv = 1;
-								string[] valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",");
+								string[] valueStr = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",");
 								float value0 = 0;
 								// A comma list is indexed by skill level from sManager, one-based,
 								// so level 1 reads entry 0; a single value applies to every level.
-								if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
-								else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[0]);
-								valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",");
+								if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+								else value0 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[0]);
+								valueStr = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",");
 								float value1 = 0;
-								if (valueStr.GetLength(0) > 1) value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
-								else value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[0]);
+								if (valueStr.GetLength(0) > 1) value1 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+								else value1 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[0]);
 								// Damage per tick is (flat + max_value0 × percent / 100) / 6, for
 								// example (60 + 1000 × 12 / 100) / 6 = 30.
-								string sendData = mg_b.GetInst().e((value0 + (mg_b.GetInst().d_float(p_ctr.max_value0()) * value1 * 0.01f)) / 6);
+								string sendData = DataConverter.GetInst().e((value0 + (DataConverter.GetInst().d_float(p_ctr.max_value0()) * value1 * 0.01f)) / 6);
 								string bleeding = col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, sendData, 1, p_ctr.apply3());
 								// An empty result means no damage was registered, so no heal is
 								// sent.
 								if (bleeding.Length > 0)
 								{
-									valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",");
+									valueStr = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",");
 									value0 = 0;
-									if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
-									else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[0]);
+									if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+									else value0 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[0]);
 									// Heal is the returned amount times the sv2 percentage, for
 									// example 30 × 20 / 100 = 6.
-									sendData = mg_b.GetInst().e(mg_b.GetInst().d_float(bleeding) * value0 * 0.01f);
+									sendData = DataConverter.GetInst().e(DataConverter.GetInst().d_float(bleeding) * value0 * 0.01f);
 									p_ctr.SendHealFunc(p_ctr.view.viewID, sendData);
 								}
 								if (hitSound)
@@ -91,23 +91,23 @@ public class ps_6_1 : MonoBehaviour
 				{
 					timer = 0.3f;
 					int lv = 1;
-					string[] valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",");
+					string[] valueStr = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",");
 					float value0 = 0;
-					if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
-					else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[0]);
-					valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",");
+					if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+					else value0 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[lv]), ",")[0]);
+					valueStr = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",");
 					float value1 = 0;
-					if (valueStr.GetLength(0) > 1) value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
-					else value1 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[0]);
-					string sendData = mg_b.GetInst().e((value0 + (mg_b.GetInst().d_float(p_ctr.max_value0()) * value1 * 0.01f)) / 6);
+					if (valueStr.GetLength(0) > 1) value1 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+					else value1 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[0]);
+					string sendData = DataConverter.GetInst().e((value0 + (DataConverter.GetInst().d_float(p_ctr.max_value0()) * value1 * 0.01f)) / 6);
 					string bleeding = col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, sendData, p_ctr.apply3());
 					if (bleeding.Length > 0)
 					{
-						valueStr = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",");
+						valueStr = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",");
 						value0 = 0;
-						if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[lv]) - 1]);
-						else value0 = Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[0]);
-						sendData = mg_b.GetInst().e(mg_b.GetInst().d_float(bleeding) * value0 * 0.01f);
+						if (valueStr.GetLength(0) > 1) value0 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[lv]) - 1]);
+						else value0 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",")[0]);
+						sendData = DataConverter.GetInst().e(DataConverter.GetInst().d_float(bleeding) * value0 * 0.01f);
 						p_ctr.SendHealFunc(p_ctr.view.viewID, sendData);
 					}
 					if (hitSound)

@@ -11,6 +11,6 @@ public class ps_6_2 : MonoBehaviour
 	void OnEnable()
 	{
 		if (p_ctr == null) p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[6].s2[0], transform.position, 1.0f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[6].s2[0], transform.position, 1.0f);
 	}
 }

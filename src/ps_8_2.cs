@@ -15,6 +15,6 @@ public class ps_8_2 : MonoBehaviour
 			this.p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
 		// Sound-only effect; it never heals, so the owner lookup above is unused here.
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[8].s2[0], base.transform.position, 0.5f);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[8].s2[0], base.transform.position, 0.5f);
 	}
 }

@@ -18,7 +18,7 @@ public class ps_9_1 : MonoBehaviour
 			// breaks this lookup.
 			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[9].s1[0], transform.position);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[9].s1[0], transform.position);
 	}
 
 	// Update is called once per frame
@@ -47,10 +47,10 @@ public class ps_9_1 : MonoBehaviour
 			{
 				// Only remote players are hit, and only while the room is in the playing state.
 				if (col.CompareTag("player") && !col.transform.GetComponent<PhotonView>().isMine
-					&& mg_g.GetInst().roomState == roomState.Playing)
+					&& GameManager.GetInst().roomState == roomState.Playing)
 				{
 					// Team 0 counts as hostile to everyone; otherwise only other teams are hit.
-					if (col.transform.GetComponent<p_ctr>().team == 0 || mg_g.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
+					if (col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
 					{
 						// Every target found in the same frame is hit, since the cooldown only
 						// blocks later frames.
@@ -60,30 +60,30 @@ public class ps_9_1 : MonoBehaviour
 						int tmp = 1;
 						// The table value is either one number or a comma-separated list indexed
 						// by skill level, where level 1 maps to element 0.
-						string[] matData = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",");
+						string[] matData = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",");
 						float chrDmg1 = 0;
 						if (matData.GetLength(0) > 1)
 						{
-							chrDmg1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",")[((mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[tmp])) - 1)]);
+							chrDmg1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",")[((DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[tmp])) - 1)]);
 						}
 						else
 						{
-							chrDmg1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",")[0]);
+							chrDmg1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",")[0]);
 						}
 
-						matData = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",");
+						matData = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",");
 						float chrCo1 = 0;
 						if (matData.Length > 1)
 						{
-							chrCo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",")[((mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[tmp])) - 1)]);
+							chrCo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",")[((DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[tmp])) - 1)]);
 						}
 						else
 						{
-							chrCo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",")[0]);
+							chrCo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",")[0]);
 						}
 						// Damage is base plus attack times a percent coefficient, e.g. base 50,
 						// attack 200, coefficient 30 gives 50 + 200 * 30 * 0.01 = 110.
-						string f = mg_b.GetInst().e(chrDmg1 + (mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * chrCo1 * 0.01f));
+						string f = DataConverter.GetInst().e(chrDmg1 + (DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * chrCo1 * 0.01f));
 						
 
 						col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, f, 1, p_ctr.apply3());
@@ -102,28 +102,28 @@ public class ps_9_1 : MonoBehaviour
 					transform.LookAt(new Vector3(col.transform.position.x, transform.position.y, col.transform.position.z));
 					string tmpStr = transform.forward.x + "," + transform.forward.y + "," + transform.forward.z;
 					int tmp = 1;
-					string[] matData = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",");
+					string[] matData = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",");
 					float chrDmg1 = 0;
 					if (matData.GetLength(0) > 1)
 					{
-						chrDmg1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",")[((mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[tmp])) - 1)]);
+						chrDmg1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",")[((DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[tmp])) - 1)]);
 					}
 					else
 					{
-						chrDmg1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",")[0]);
+						chrDmg1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv0[tmp]), @",")[0]);
 					}
 
-					matData = Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",");
+					matData = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",");
 					float chrCo1 = 0;
 					if (matData.Length > 1)
 					{
-						chrCo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",")[((mg_b.GetInst().d_int(mg_g.GetInst().LocalPlayerController.sManager[tmp])) - 1)]);
+						chrCo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",")[((DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[tmp])) - 1)]);
 					}
 					else
 					{
-						chrCo1 = System.Convert.ToSingle(Regex.Split(mg_b.GetInst().d_string(tb.GetInst().ciList[(System.Convert.ToInt32(mg_g.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",")[0]);
+						chrCo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[(System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0]))].sv1[tmp]), @",")[0]);
 					}
-					string f = mg_b.GetInst().e(chrDmg1 + (mg_b.GetInst().d_float(p_ctr.status[1].value[0]) * chrCo1 * 0.01f));
+					string f = DataConverter.GetInst().e(chrDmg1 + (DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * chrCo1 * 0.01f));
 					
 
 					col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, f, p_ctr.apply3());

@@ -12,6 +12,6 @@ public class ps_9_2 : MonoBehaviour
 		{
 			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[9].s2[0], transform.position);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[9].s2[0], transform.position);
 	}
 }

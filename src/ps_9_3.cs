@@ -15,7 +15,7 @@ public class ps_9_3 : MonoBehaviour
 			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
 		}
 		timer = 0;
-		AudioSource.PlayClipAtPoint(mg_g.GetInst().effectChar[9].s3[0], transform.position);
+		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[9].s3[0], transform.position);
 	}
 
     // Update is called once per frame
@@ -30,7 +30,7 @@ public class ps_9_3 : MonoBehaviour
 			timer = PhotonNetwork.time + 1f;
 
 			// Each tick heals 0.083 times the buff value, e.g. a value of 120 heals about 10.
-			string tmpVal = mg_b.GetInst().e(mg_b.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c9_s3)) * 0.083f);
+			string tmpVal = DataConverter.GetInst().e(DataConverter.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c9_s3)) * 0.083f);
 
 			p_ctr.SendHealFunc(p_ctr.view.viewID, tmpVal);
 		}

@@ -65,23 +65,23 @@ public class rCraft : MonoBehaviour
 
 		// i moves only when a row is filled, so runes are packed into the first rows; rows are
 		// taken only where info[1] decodes to "0" and info[4] is empty.
-		for(int i = 0, ii = 0; ii < ui.GetInst().pivList.Count && i < list.GetLength(0) && !list[i].gameObject.active; ii++)
+		for(int i = 0, ii = 0; ii < UiManager.GetInst().pivList.Count && i < list.GetLength(0) && !list[i].gameObject.active; ii++)
 		{
-			if(mg_b.GetInst().d_string(ui.GetInst().pivList[ii].info[1]).Equals("0") && ui.GetInst().pivList[ii].info[4].Length == 0)
+			if(DataConverter.GetInst().d_string(UiManager.GetInst().pivList[ii].info[1]).Equals("0") && UiManager.GetInst().pivList[ii].info[4].Length == 0)
 			{
-				for(int j = 0; j < tb.GetInst().riList.Count; j++)
+				for(int j = 0; j < TableManager.GetInst().riList.Count; j++)
 				{
-					if(tb.GetInst().riList[j].bi[0].Equals(ui.GetInst().pivList[ii].info[2]))
+					if(TableManager.GetInst().riList[j].bi[0].Equals(UiManager.GetInst().pivList[ii].info[2]))
 					{
-						list[i].temp[0] = tb.GetInst().riList[j].bi[1];
+						list[i].temp[0] = TableManager.GetInst().riList[j].bi[1];
 						// iiopString is indexed by the decoded value of bi[4].
-						list[i].temp[1] = tb.GetInst().iiopString[mg_b.GetInst().d_int(tb.GetInst().riList[j].bi[4])] + tb.GetInst().riList[j].bi[3];
+						list[i].temp[1] = TableManager.GetInst().iiopString[DataConverter.GetInst().d_int(TableManager.GetInst().riList[j].bi[4])] + TableManager.GetInst().riList[j].bi[3];
 					}
 				}
 				// temp[2] keeps the encoded count and temp[3] the encoded sprite id; setInfo
 				// decodes them.
-				list[i].temp[2] = ui.GetInst().pivList[ii].info[3];
-				list[i].temp[3] = ui.GetInst().pivList[ii].info[2];
+				list[i].temp[2] = UiManager.GetInst().pivList[ii].info[3];
+				list[i].temp[3] = UiManager.GetInst().pivList[ii].info[2];
 
 				list[i].setInfo();
 				list[i].gameObject.active = true;
@@ -186,22 +186,22 @@ public class rCraft : MonoBehaviour
 				{
 					// set ensures a single click fills just one empty slot and takes just one from
 					// the count, e.g. 3 becomes 2.
-					if(!set && cSprite[ii].spriteName.Length == 0 && mg_b.GetInst().d_float(list[i].temp[2]) >= 1.0f)
+					if(!set && cSprite[ii].spriteName.Length == 0 && DataConverter.GetInst().d_float(list[i].temp[2]) >= 1.0f)
 					{
-						list[i].temp[2] = mg_b.GetInst().e(mg_b.GetInst().d_float(list[i].temp[2]) - 1.0f);
+						list[i].temp[2] = DataConverter.GetInst().e(DataConverter.GetInst().d_float(list[i].temp[2]) - 1.0f);
 
 						cSprite[ii].spriteName = list[i].sprite[0].spriteName;
 						cSprite[ii].GetComponent<rCraft_list>().temp[0] = list[i].temp[0];
 						cSprite[ii].GetComponent<rCraft_list>().temp[1] = list[i].temp[1];
 						// A slot always holds exactly one rune.
-						cSprite[ii].GetComponent<rCraft_list>().temp[2] = mg_b.GetInst().e("1");
+						cSprite[ii].GetComponent<rCraft_list>().temp[2] = DataConverter.GetInst().e("1");
 						cSprite[ii].GetComponent<rCraft_list>().temp[3] = list[i].temp[3];
 
 						cnSprite[ii].gameObject.active = false;
 
 						// Once the count reaches 0 the row is cleared and hidden, so the rune must
 						// be returned through the refill branch in craftOUT.
-						if(mg_b.GetInst().d_float(list[i].temp[2]) <= 0.0f)
+						if(DataConverter.GetInst().d_float(list[i].temp[2]) <= 0.0f)
 						{
 							list[i].temp[0] = string.Empty;
 							list[i].temp[1] = string.Empty;
@@ -227,7 +227,7 @@ public class rCraft : MonoBehaviour
 
 		cBtnManager();
 
-		mg_g.GetInst().gameSound(10);
+		GameManager.GetInst().gameSound(10);
 		Invoke("waitOff", 0.1f);
 	}
 
@@ -265,7 +265,7 @@ public class rCraft : MonoBehaviour
 
 				cnSprite[Convert.ToInt32(value)].gameObject.active = true;
 
-				list[i].temp[2] = mg_b.GetInst().e(mg_b.GetInst().d_float(list[i].temp[2]) + 1.0f);
+				list[i].temp[2] = DataConverter.GetInst().e(DataConverter.GetInst().d_float(list[i].temp[2]) + 1.0f);
 
 				list[i].setInfo();
 			}
@@ -304,7 +304,7 @@ public class rCraft : MonoBehaviour
 
 		cBtnManager();
 
-		mg_g.GetInst().gameSound(10);
+		GameManager.GetInst().gameSound(10);
 		Invoke("waitOff", 0.1f);
 	}
 
@@ -347,7 +347,7 @@ public class rCraft : MonoBehaviour
 		{
 			if(list[i].temp[3].Length > 0)
 			{
-				list[i].gameObject.name = mg_b.GetInst().d_string(list[i].temp[3]);
+				list[i].gameObject.name = DataConverter.GetInst().d_string(list[i].temp[3]);
 			}
 			else
 			{
@@ -368,7 +368,7 @@ public class rCraft : MonoBehaviour
 	/// </summary>
 	public void craftCheckOpen(string count)
 	{
-		if(tb.GetInst().csw[29])
+		if(TableManager.GetInst().csw[29])
 		{
 			return;
 		}
@@ -389,8 +389,8 @@ public class rCraft : MonoBehaviour
 		Dictionary<string, string> form = new Dictionary<string, string>();
 		form.Add("i1", rn);
 
-		tb.GetInst().helper.post(29, tb.GetInst().uList[29], form);
-		tb.GetInst().csw[29] = true;
+		TableManager.GetInst().helper.post(29, TableManager.GetInst().uList[29], form);
+		TableManager.GetInst().csw[29] = true;
 	}
 
 	public void craftCheckClose()
@@ -433,14 +433,14 @@ public class rCraft : MonoBehaviour
 		infoView(1);
 		craftCheckClose();
 
-		if(tb.GetInst().csw[30])
+		if(TableManager.GetInst().csw[30])
 		{
 			return;
 		}
 
 		Dictionary<string, string> form = new Dictionary<string, string>();
-		form.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-		form.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
+		form.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+		form.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
 		// All five slots are sent, empty ones as empty strings.
 		form.Add("i3", cSprite[0].spriteName);
 		form.Add("i4", cSprite[1].spriteName);
@@ -448,8 +448,8 @@ public class rCraft : MonoBehaviour
 		form.Add("i6", cSprite[3].spriteName);
 		form.Add("i7", cSprite[4].spriteName);
 
-		tb.GetInst().helper.post(30, tb.GetInst().uList[30], form);
-		tb.GetInst().csw[30] = true;
+		TableManager.GetInst().helper.post(30, TableManager.GetInst().uList[30], form);
+		TableManager.GetInst().csw[30] = true;
 	}
 
 	public void func_craft_result(JsonData json)
@@ -463,20 +463,20 @@ public class rCraft : MonoBehaviour
 		if(temp[0].Equals("craft"))
 		{
 			crSprite[0].spriteName = temp[1];
-			for(int i = 0; i < tb.GetInst().riList.Count; i++)
+			for(int i = 0; i < TableManager.GetInst().riList.Count; i++)
 			{
-				if(tb.GetInst().riList[i].bi[0].Equals(mg_b.GetInst().e(temp[1])))
+				if(TableManager.GetInst().riList[i].bi[0].Equals(DataConverter.GetInst().e(temp[1])))
 				{
-					crLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[1]);
-					crLabel[1].text = mg_b.GetInst().d_string(tb.GetInst().iiopString[mg_b.GetInst().d_int(tb.GetInst().riList[i].bi[4])]) + mg_b.GetInst().d_string(tb.GetInst().riList[i].bi[3]);
+					crLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[1]);
+					crLabel[1].text = DataConverter.GetInst().d_string(TableManager.GetInst().iiopString[DataConverter.GetInst().d_int(TableManager.GetInst().riList[i].bi[4])]) + DataConverter.GetInst().d_string(TableManager.GetInst().riList[i].bi[3]);
 				}
 			}
 
 			infoView(2);
 
-			mg_g.GetInst().gameSound(9);
+			GameManager.GetInst().gameSound(9);
 
-			ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+			UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
 			piv.GetInst().up_inven();
 		}
 		else if(temp[0].Equals("st"))

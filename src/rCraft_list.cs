@@ -14,10 +14,10 @@ public class rCraft_list : MonoBehaviour
 
 	public void setInfo()
 	{
-		label[0].text = mg_b.GetInst().d_string(temp[0]);
-		label[1].text = mg_b.GetInst().d_string(temp[1]);
-		label[2].text = "x" + mg_b.GetInst().d_string(temp[2]);
-		sprite[0].spriteName = mg_b.GetInst().d_string(temp[3]);
+		label[0].text = DataConverter.GetInst().d_string(temp[0]);
+		label[1].text = DataConverter.GetInst().d_string(temp[1]);
+		label[2].text = "x" + DataConverter.GetInst().d_string(temp[2]);
+		sprite[0].spriteName = DataConverter.GetInst().d_string(temp[3]);
 	}
 
 	public void set()

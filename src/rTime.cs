@@ -64,12 +64,12 @@ public class rTime : MonoBehaviour {
         int id = 38;
 		// csw[id] is set when the request is posted, so repeated calls are ignored while it stays
 		// set; nothing shown here clears it.
-		if (tb.GetInst ().csw [id]) {return;}
+		if (TableManager.GetInst ().csw [id]) {return;}
 		Dictionary<string,string> param = new Dictionary<string,string> ();
-		param.Add ("i1", mg_b.GetInst ().d_string (ui.GetInst ().info[0]));
-		param.Add ("i2", mg_b.GetInst ().d_string (ui.GetInst ().info[1]));
-		tb.GetInst ().helper.post (id, tb.GetInst ().uList[id], param);
-		tb.GetInst ().csw [id] = true;
+		param.Add ("i1", DataConverter.GetInst ().d_string (UiManager.GetInst ().info[0]));
+		param.Add ("i2", DataConverter.GetInst ().d_string (UiManager.GetInst ().info[1]));
+		TableManager.GetInst ().helper.post (id, TableManager.GetInst ().uList[id], param);
+		TableManager.GetInst ().csw [id] = true;
     }
 
 	public void func_rtc_result(JsonData json)
@@ -125,12 +125,12 @@ public class rTime : MonoBehaviour {
     public void Btn_reward_time()
     {
         int id = 39;
-        if (tb.GetInst().csw[id]) { return; }
+        if (TableManager.GetInst().csw[id]) { return; }
         Dictionary<string, string> param = new Dictionary<string, string>();
-        param.Add("i1", mg_b.GetInst().d_string(ui.GetInst().info[0]));
-        param.Add("i2", mg_b.GetInst().d_string(ui.GetInst().info[1]));
-        tb.GetInst().helper.post(id, tb.GetInst().uList[id], param);
-        tb.GetInst().csw[id] = true;
+        param.Add("i1", DataConverter.GetInst().d_string(UiManager.GetInst().info[0]));
+        param.Add("i2", DataConverter.GetInst().d_string(UiManager.GetInst().info[1]));
+        TableManager.GetInst().helper.post(id, TableManager.GetInst().uList[id], param);
+        TableManager.GetInst().csw[id] = true;
     }
 
     public void func_rt_result(JsonData json)
@@ -146,35 +146,35 @@ public class rTime : MonoBehaviour {
 
             if(data[1].Equals("1"))
             {
-                for (int i = 0; i < tb.GetInst().chestiList.Count; i++)
+                for (int i = 0; i < TableManager.GetInst().chestiList.Count; i++)
                 {
                     // Table keys are stored encoded, so the server id is encoded with e() before
                     // comparing.
-                    if (tb.GetInst().chestiList[i].bi[0].Equals(mg_b.GetInst().e(data[2])))
+                    if (TableManager.GetInst().chestiList[i].bi[0].Equals(DataConverter.GetInst().e(data[2])))
                     {
-                        rrLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().chestiList[i].bi[1]);
-                        rrSprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().chestiList[i].bi[0]);
+                        rrLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[i].bi[1]);
+                        rrSprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[i].bi[0]);
                         // Type "1" rewards use atlas[1] and type "2" rewards use atlas[2].
                         rrSprite[0].atlas = piv.GetInst().atlas[1];
 
-                        r_rrLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().chestiList[i].bi[1]);
-                        r_rrSprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().chestiList[i].bi[0]);
+                        r_rrLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[i].bi[1]);
+                        r_rrSprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().chestiList[i].bi[0]);
                         r_rrSprite[0].atlas = piv.GetInst().atlas[1];
                     }
                 }
             }
             else if (data[1].Equals("2"))
             {
-                for (int i = 0; i < tb.GetInst().siList.Count; i++)
+                for (int i = 0; i < TableManager.GetInst().siList.Count; i++)
                 {
-                    if (tb.GetInst().siList[i].bi[0].Equals(mg_b.GetInst().e(data[2])))
+                    if (TableManager.GetInst().siList[i].bi[0].Equals(DataConverter.GetInst().e(data[2])))
                     {
-                        rrLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().siList[i].bi[1]);
-                        rrSprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().siList[i].bi[0]);
+                        rrLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().siList[i].bi[1]);
+                        rrSprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().siList[i].bi[0]);
                         rrSprite[0].atlas = piv.GetInst().atlas[2];
 
-                        r_rrLabel[0].text = mg_b.GetInst().d_string(tb.GetInst().siList[i].bi[1]);
-                        r_rrSprite[0].spriteName = mg_b.GetInst().d_string(tb.GetInst().siList[i].bi[0]);
+                        r_rrLabel[0].text = DataConverter.GetInst().d_string(TableManager.GetInst().siList[i].bi[1]);
+                        r_rrSprite[0].spriteName = DataConverter.GetInst().d_string(TableManager.GetInst().siList[i].bi[0]);
                         r_rrSprite[0].atlas = piv.GetInst().atlas[2];
                     }
                 }
@@ -182,7 +182,7 @@ public class rTime : MonoBehaviour {
 
             this.open();
 
-            mg_g.GetInst().gameSound(11);
+            GameManager.GetInst().gameSound(11);
             this.comOFF();
         }
         else if (data[0].ToString().Equals("al"))
@@ -218,7 +218,7 @@ public class rTime : MonoBehaviour {
         // still exploring.
         if (obj[0].active || r_obj[0].active)
         {
-            if (tb.GetInst().adState[0].Equals(mg_b.GetInst().e("1")))
+            if (TableManager.GetInst().adState[0].Equals(DataConverter.GetInst().e("1")))
             {
                 if (Advertisement.IsReady())
                 {
@@ -282,7 +282,7 @@ public class rTime : MonoBehaviour {
             {
                 PhotonNetwork.Disconnect();
             }
-            else if (PhotonNetwork.room != null && mg_g.GetInst().roomState == roomState.End && showad == false)
+            else if (PhotonNetwork.room != null && GameManager.GetInst().roomState == roomState.End && showad == false)
             {
                 PhotonNetwork.Disconnect();
             }

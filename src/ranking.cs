@@ -38,7 +38,7 @@ public class ranking : MonoBehaviour {
 	/// csw[19] is pending. Other tabs' flags do not block.
 	/// </summary>
 	public void receiveRanking() {
-		if(tb.GetInst().csw[9] || tb.GetInst().csw[19]) {return;}
+		if(TableManager.GetInst().csw[9] || TableManager.GetInst().csw[19]) {return;}
 		for(int i=0;i<list.GetLength(0);i++) {
 			list[i].gameObject.active = false;
 			list[i].obj[0].active = false;
@@ -48,36 +48,36 @@ public class ranking : MonoBehaviour {
 		cObj.active = false;
 
 		if(tabIndex == 0) {
-			tb.GetInst().helper.get(9,tb.GetInst().uList[9]);
-			tb.GetInst().csw[9] = true;
+			TableManager.GetInst().helper.get(9,TableManager.GetInst().uList[9]);
+			TableManager.GetInst().csw[9] = true;
 		}
 		else if(tabIndex == 1) {
-			tb.GetInst().helper.get(19,tb.GetInst().uList[19]);
-			tb.GetInst().csw[19] = true;
+			TableManager.GetInst().helper.get(19,TableManager.GetInst().uList[19]);
+			TableManager.GetInst().csw[19] = true;
 		}
 		else if(tabIndex == 2) {
-			tb.GetInst().helper.get(41,tb.GetInst().uList[41]);
-			tb.GetInst().csw[41] = true;
+			TableManager.GetInst().helper.get(41,TableManager.GetInst().uList[41]);
+			TableManager.GetInst().csw[41] = true;
 		}
 		else if(tabIndex == 3) {
-			tb.GetInst().helper.get(42,tb.GetInst().uList[42]);
-			tb.GetInst().csw[42] = true;
+			TableManager.GetInst().helper.get(42,TableManager.GetInst().uList[42]);
+			TableManager.GetInst().csw[42] = true;
 		}
 		else if(tabIndex == 4) {
-			tb.GetInst().helper.get(43,tb.GetInst().uList[43]);
-			tb.GetInst().csw[43] = true;
+			TableManager.GetInst().helper.get(43,TableManager.GetInst().uList[43]);
+			TableManager.GetInst().csw[43] = true;
 		}
 		else if(tabIndex == 5) {
-			tb.GetInst().helper.get(44,tb.GetInst().uList[44]);
-			tb.GetInst().csw[44] = true;
+			TableManager.GetInst().helper.get(44,TableManager.GetInst().uList[44]);
+			TableManager.GetInst().csw[44] = true;
 		}
 		else if(tabIndex == 6) {
-			tb.GetInst().helper.get(52,tb.GetInst().uList[52]);
-			tb.GetInst().csw[52] = true;
+			TableManager.GetInst().helper.get(52,TableManager.GetInst().uList[52]);
+			TableManager.GetInst().csw[52] = true;
 		}
 		else if(tabIndex == 7) {
-			tb.GetInst().helper.get(53,tb.GetInst().uList[53]);
-			tb.GetInst().csw[53] = true;
+			TableManager.GetInst().helper.get(53,TableManager.GetInst().uList[53]);
+			TableManager.GetInst().csw[53] = true;
 		}
 		else if(tabIndex == 8) {
 			cObj.active = true;
@@ -86,8 +86,8 @@ public class ranking : MonoBehaviour {
 			}
 		}
 		else if(tabIndex == 9) {
-			tb.GetInst().helper.get(77,tb.GetInst().uList[77]);
-			tb.GetInst().csw[77] = true;
+			TableManager.GetInst().helper.get(77,TableManager.GetInst().uList[77]);
+			TableManager.GetInst().csw[77] = true;
 		}
 
 		// Scrolls back to the top. The offset and position must match the panel's initial layout.
@@ -101,7 +101,7 @@ public class ranking : MonoBehaviour {
 	/// </summary>
 	public void tabManager(string value) {
 		if(tabIndex.ToString().Equals(value)){return;}
-		if(tb.GetInst().csw[9] || tb.GetInst().csw[19]) {return;}
+		if(TableManager.GetInst().csw[9] || TableManager.GetInst().csw[19]) {return;}
 		for(int i=0;i<tabLabel.GetLength(0);i++) {
 			if(i.ToString().Equals(value)) {
 				tabLabel[i].color = new Color(1f,1f,1f);
@@ -123,15 +123,15 @@ public class ranking : MonoBehaviour {
 			if(i < json.Count) {
 				JsonData j = json[i];
 				GetInst().list[i].temp[0] = j[0].ToString();
-				GetInst().list[i].label[0].text = mg_b.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label[0].text = DataConverter.GetInst().d_string(j[1].ToString());
 				// tierCode's result is used both as the sprite name and, parsed as an int, as the
 				// index into tColor. It must therefore be numeric text within tColor's range.
-				GetInst().list[i].label[0].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[3].ToString()))];
-				GetInst().list[i].sprite[0].spriteName = tb.GetInst().tierCode(j[3].ToString());
+				GetInst().list[i].label[0].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[3].ToString()))];
+				GetInst().list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(j[3].ToString());
 				GetInst().list[i].label[1].text = (i+1) + "위";
-				GetInst().list[i].label[1].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[3].ToString()))];
-				GetInst().list[i].label[2].text = mg_b.GetInst().d_string(j[3].ToString()) + " LP";
-				GetInst().list[i].label[2].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[3].ToString()))];
+				GetInst().list[i].label[1].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[3].ToString()))];
+				GetInst().list[i].label[2].text = DataConverter.GetInst().d_string(j[3].ToString()) + " LP";
+				GetInst().list[i].label[2].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[3].ToString()))];
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[0].active = true;
 			}
@@ -150,13 +150,13 @@ public class ranking : MonoBehaviour {
 			if(i < json.Count) {
 				JsonData j = json[i];
 				GetInst().list[i].temp[0] = j[0].ToString();
-				GetInst().list[i].label[0].text = mg_b.GetInst().d_string(j[1].ToString());
-				GetInst().list[i].label[0].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].sprite[0].spriteName = tb.GetInst().tierCode(j[2].ToString());
+				GetInst().list[i].label[0].text = DataConverter.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label[0].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(j[2].ToString());
 				GetInst().list[i].label[1].text = (i+1) + "위";
-				GetInst().list[i].label[1].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].label[2].text = mg_b.GetInst().d_string(j[3].ToString()) + " XP";
-				GetInst().list[i].label[2].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[1].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[2].text = DataConverter.GetInst().d_string(j[3].ToString()) + " XP";
+				GetInst().list[i].label[2].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[0].active = true;
 			}
@@ -174,13 +174,13 @@ public class ranking : MonoBehaviour {
 			if(i < json.Count) {
 				JsonData j = json[i];
 				GetInst().list[i].temp[0] = j[0].ToString();
-				GetInst().list[i].label[0].text = mg_b.GetInst().d_string(j[1].ToString());
-				GetInst().list[i].label[0].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].sprite[0].spriteName = tb.GetInst().tierCode(j[2].ToString());
+				GetInst().list[i].label[0].text = DataConverter.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label[0].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(j[2].ToString());
 				GetInst().list[i].label[1].text = (i+1) + "위";
-				GetInst().list[i].label[1].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].label[2].text = mg_b.GetInst().d_string(j[3].ToString()) + " 회";
-				GetInst().list[i].label[2].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[1].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[2].text = DataConverter.GetInst().d_string(j[3].ToString()) + " 회";
+				GetInst().list[i].label[2].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[0].active = true;
 			}
@@ -198,13 +198,13 @@ public class ranking : MonoBehaviour {
 			if(i < json.Count) {
 				JsonData j = json[i];
 				GetInst().list[i].temp[0] = j[0].ToString();
-				GetInst().list[i].label[0].text = mg_b.GetInst().d_string(j[1].ToString());
-				GetInst().list[i].label[0].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].sprite[0].spriteName = tb.GetInst().tierCode(j[2].ToString());
+				GetInst().list[i].label[0].text = DataConverter.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label[0].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(j[2].ToString());
 				GetInst().list[i].label[1].text = (i+1) + "위";
-				GetInst().list[i].label[1].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].label[2].text = mg_b.GetInst().d_string(j[3].ToString()) + " 회";
-				GetInst().list[i].label[2].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[1].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[2].text = DataConverter.GetInst().d_string(j[3].ToString()) + " 회";
+				GetInst().list[i].label[2].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[0].active = true;
 			}
@@ -222,13 +222,13 @@ public class ranking : MonoBehaviour {
 			if(i < json.Count) {
 				JsonData j = json[i];
 				GetInst().list[i].temp[0] = j[0].ToString();
-				GetInst().list[i].label[0].text = mg_b.GetInst().d_string(j[1].ToString());
-				GetInst().list[i].label[0].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].sprite[0].spriteName = tb.GetInst().tierCode(j[2].ToString());
+				GetInst().list[i].label[0].text = DataConverter.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label[0].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(j[2].ToString());
 				GetInst().list[i].label[1].text = (i+1) + "위";
-				GetInst().list[i].label[1].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].label[2].text = mg_b.GetInst().d_string(j[3].ToString()) + " IP";
-				GetInst().list[i].label[2].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[1].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[2].text = DataConverter.GetInst().d_string(j[3].ToString()) + " IP";
+				GetInst().list[i].label[2].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[0].active = true;
 			}
@@ -246,13 +246,13 @@ public class ranking : MonoBehaviour {
 			if(i < json.Count) {
 				JsonData j = json[i];
 				GetInst().list[i].temp[0] = j[0].ToString();
-				GetInst().list[i].label[0].text = mg_b.GetInst().d_string(j[1].ToString());
-				GetInst().list[i].label[0].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].sprite[0].spriteName = tb.GetInst().tierCode(j[2].ToString());
+				GetInst().list[i].label[0].text = DataConverter.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label[0].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(j[2].ToString());
 				GetInst().list[i].label[1].text = (i+1) + "위";
-				GetInst().list[i].label[1].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].label[2].text = mg_b.GetInst().d_string(j[3].ToString()) + " 개 보유";
-				GetInst().list[i].label[2].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[1].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[2].text = DataConverter.GetInst().d_string(j[3].ToString()) + " 개 보유";
+				GetInst().list[i].label[2].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[0].active = true;
 			}
@@ -270,13 +270,13 @@ public class ranking : MonoBehaviour {
 			if(i < json.Count) {
 				JsonData j = json[i];
 				GetInst().list[i].temp[0] = j[0].ToString();
-				GetInst().list[i].label[0].text = mg_b.GetInst().d_string(j[1].ToString());
-				GetInst().list[i].label[0].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].sprite[0].spriteName = tb.GetInst().tierCode(j[2].ToString());
+				GetInst().list[i].label[0].text = DataConverter.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label[0].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(j[2].ToString());
 				GetInst().list[i].label[1].text = (i+1) + "위";
-				GetInst().list[i].label[1].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].label[2].text = mg_b.GetInst().d_string(j[3].ToString()) + " RP";
-				GetInst().list[i].label[2].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[1].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[2].text = DataConverter.GetInst().d_string(j[3].ToString()) + " RP";
+				GetInst().list[i].label[2].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[0].active = true;
 			}
@@ -294,13 +294,13 @@ public class ranking : MonoBehaviour {
 			if(i < json.Count) {
 				JsonData j = json[i];
 				GetInst().list[i].temp[0] = j[0].ToString();
-				GetInst().list[i].label[0].text = mg_b.GetInst().d_string(j[1].ToString());
-				GetInst().list[i].label[0].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].sprite[0].spriteName = tb.GetInst().tierCode(j[2].ToString());
+				GetInst().list[i].label[0].text = DataConverter.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label[0].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(j[2].ToString());
 				GetInst().list[i].label[1].text = (i+1) + "위";
-				GetInst().list[i].label[1].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].label[2].text = "Lv." + tb.GetInst().cul_user_lv(j[3].ToString());
-				GetInst().list[i].label[2].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[1].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[2].text = "Lv." + TableManager.GetInst().cul_user_lv(j[3].ToString());
+				GetInst().list[i].label[2].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[0].active = true;
 			}
@@ -318,13 +318,13 @@ public class ranking : MonoBehaviour {
 			if(i < json.Count) {
 				JsonData j = json[i];
 				GetInst().list[i].temp[0] = j[0].ToString();
-				GetInst().list[i].label[0].text = mg_b.GetInst().d_string(j[1].ToString());
-				GetInst().list[i].label[0].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].sprite[0].spriteName = tb.GetInst().tierCode(j[2].ToString());
+				GetInst().list[i].label[0].text = DataConverter.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label[0].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].sprite[0].spriteName = TableManager.GetInst().tierCode(j[2].ToString());
 				GetInst().list[i].label[1].text = (i+1) + "위";
-				GetInst().list[i].label[1].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
-				GetInst().list[i].label[2].text = mg_b.GetInst().d_string(j[3].ToString()) + " XP";
-				GetInst().list[i].label[2].color = mg_g.GetInst().tColor[System.Convert.ToInt32(tb.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[1].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
+				GetInst().list[i].label[2].text = DataConverter.GetInst().d_string(j[3].ToString()) + " XP";
+				GetInst().list[i].label[2].color = GameManager.GetInst().tColor[System.Convert.ToInt32(TableManager.GetInst().tierCode(j[2].ToString()))];
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[0].active = true;
 			}
@@ -347,11 +347,11 @@ public class ranking : MonoBehaviour {
 				if(i>=0 && i<3){c = Color.yellow;}
 				else if(i>=3 && i<10){c = new Color(0.8f,0.8f,0.8f);}
 				else if(i>=10 && i<30){c = new Color(0.91f,0.7f,0.254f);}
-				GetInst().list[i].label2[0].text = "Lv." + tb.GetInst().clan_lv(j[2].ToString()) + " " + mg_b.GetInst().d_string(j[1].ToString());
+				GetInst().list[i].label2[0].text = "Lv." + TableManager.GetInst().clan_lv(j[2].ToString()) + " " + DataConverter.GetInst().d_string(j[1].ToString());
 				GetInst().list[i].label2[0].color = c;
 				GetInst().list[i].label2[1].text = (i+1) + "위";
 				GetInst().list[i].label2[1].color = c;
-				GetInst().list[i].label2[2].text = mg_b.GetInst().d_string(j[3].ToString()) + " CP";
+				GetInst().list[i].label2[2].text = DataConverter.GetInst().d_string(j[3].ToString()) + " CP";
 				GetInst().list[i].label2[2].color = c;
 				GetInst().list[i].gameObject.active = true;
 				GetInst().list[i].obj[1].active = true;

@@ -12,11 +12,11 @@ public class ranking_champ_list : MonoBehaviour {
 	/// the others. It clears the rows and resets the scroll, matching receiveRanking.
 	/// </summary>
 	public void view_champ_rank(ranking_champ_list value) {
-		if(tb.GetInst().csw[54]) {return;}
+		if(TableManager.GetInst().csw[54]) {return;}
 		Dictionary<string,string> d = new Dictionary<string,string>();
 		d.Add("i1",value.gameObject.name);
-		tb.GetInst().helper.post(54,tb.GetInst().uList[54],d);
-		tb.GetInst().csw[54] = true;
+		TableManager.GetInst().helper.post(54,TableManager.GetInst().uList[54],d);
+		TableManager.GetInst().csw[54] = true;
 		for(int i=0;i<ranking.GetInst().clist.GetLength(0);i++) {
 			ranking.GetInst().clist[i].sprite[0].alpha = 0.3f;
 		}

@@ -31,12 +31,12 @@ public class review : MonoBehaviour {
     
 	public void attend_check() {
 		int id = 26;
-		if (tb.GetInst ().csw [id]) {return;}
+		if (TableManager.GetInst ().csw [id]) {return;}
 		Dictionary<string,string> param = new Dictionary<string,string> ();
-		param.Add ("i1", mg_b.GetInst ().d_string (ui.GetInst ().info[0]));
-		param.Add ("i2", mg_b.GetInst ().d_string (ui.GetInst ().info[1]));
-		tb.GetInst ().helper.post (id, tb.GetInst ().uList[id], param);
-		tb.GetInst ().csw [id] = true;
+		param.Add ("i1", DataConverter.GetInst ().d_string (UiManager.GetInst ().info[0]));
+		param.Add ("i2", DataConverter.GetInst ().d_string (UiManager.GetInst ().info[1]));
+		TableManager.GetInst ().helper.post (id, TableManager.GetInst ().uList[id], param);
+		TableManager.GetInst ().csw [id] = true;
 	}
 
 	public void func_ac_result(JsonData json)
@@ -66,12 +66,12 @@ public class review : MonoBehaviour {
         }
 
 		int id = 27;
-		if (tb.GetInst ().csw [id]) {return;}
+		if (TableManager.GetInst ().csw [id]) {return;}
 		Dictionary<string,string> param = new Dictionary<string,string> ();
-		param.Add ("i1", mg_b.GetInst().d_string (ui.GetInst ().info[0]));
-		param.Add ("i2", mg_b.GetInst ().d_string (ui.GetInst ().info[1]));
-		tb.GetInst ().helper.post (id, tb.GetInst ().uList[id], param);
-		tb.GetInst ().csw [id] = true;
+		param.Add ("i1", DataConverter.GetInst().d_string (UiManager.GetInst ().info[0]));
+		param.Add ("i2", DataConverter.GetInst ().d_string (UiManager.GetInst ().info[1]));
+		TableManager.GetInst ().helper.post (id, TableManager.GetInst ().uList[id], param);
+		TableManager.GetInst ().csw [id] = true;
 	}
 
 	public void func_a_result(JsonData json)
@@ -85,7 +85,7 @@ public class review : MonoBehaviour {
             // asked again.
             this.sprite[0].alpha = 0.3f;
             this.sprite[1].gameObject.active = false;
-            ui.GetInst().syncInfo(0, 1, 0, 0, 0);
+            UiManager.GetInst().syncInfo(0, 1, 0, 0, 0);
 
             Application.OpenURL("market://details?id=com.example.game");
         }

@@ -70,7 +70,7 @@ public class rl : MonoBehaviour {
 	/// A champion must be chosen first. lobby is empty, so no properties are exposed to the lobby.
 	/// </summary>
 	public void createRoom() {
-		if(ui.GetInst().cTemp.Length == 0) {
+		if(UiManager.GetInst().cTemp.Length == 0) {
 			msg_mg.GetInst().room_base("출전하실 챔피언을 선택해 주세요.",Color.yellow);
 			return;
 		}

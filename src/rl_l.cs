@@ -9,7 +9,7 @@ public class rl_l : MonoBehaviour {
 	/// label[0] holds the room name.
 	/// </summary>
 	public void enter() {
-		if(ui.GetInst().cTemp.Length == 0) {
+		if(UiManager.GetInst().cTemp.Length == 0) {
 			msg_mg.GetInst().room_base("출전하실 챔피언을 선택해 주세요.",Color.yellow);
 			return;
 		}

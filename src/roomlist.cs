@@ -49,7 +49,7 @@ public class roomlist : MonoBehaviour {
 	
 	public void createRoom() {
 	    
-	    if(ui.GetInst().cTemp.Length == 0) {
+	    if(UiManager.GetInst().cTemp.Length == 0) {
 	        msg_mg.GetInst().room_base("출전하실 챔피언을 선택해 주세요.", Color.yellow);
 	        return;
 	    }
@@ -190,7 +190,7 @@ public class roomlist : MonoBehaviour {
 	    
 	    string[] temp = System.Text.RegularExpressions.Regex.Split(board.GetInst().selectChampSprite[1].spriteName, "_");
 	    
-	    if(mg_b.GetInst().d_int(ui.GetInst().cinfo[System.Convert.ToInt32(temp[0])].info[0]) < mg_b.GetInst().d_int(tb.GetInst().cmiList[1].exp)) {
+	    if(DataConverter.GetInst().d_int(UiManager.GetInst().cinfo[System.Convert.ToInt32(temp[0])].info[0]) < DataConverter.GetInst().d_int(TableManager.GetInst().cmiList[1].exp)) {
 	        msg_mg.GetInst().room_base("출전 챔피언의 숙련도가 Lv.1 부터 랭크게임 입장이 가능합니다.", Color.yellow);
 	        return;
 	    }
@@ -198,7 +198,7 @@ public class roomlist : MonoBehaviour {
 	        msg_mg.GetInst().room_base(dTimer.ToString("#0") + "초 후 랭크게임 입장이 가능합니다.", Color.yellow);
 	        return;
 	    }
-	    if(ui.GetInst().cTemp.Length == 0) {
+	    if(UiManager.GetInst().cTemp.Length == 0) {
 	        msg_mg.GetInst().room_base("출전하실 챔피언을 선택해 주세요.", Color.yellow);
 	        return;
 	    }
@@ -214,10 +214,10 @@ public class roomlist : MonoBehaviour {
 	    for(int i = 0; i < room.GetLength(0); i++)
 		{
 			if(room[i].customProperties["State"].ToString().Equals("0")) {
-			    if(ui.GetInst().info[5].Length > 0) {
+			    if(UiManager.GetInst().info[5].Length > 0) {
 				    if(room[i].customProperties["Mode"].ToString().Equals("rGame")) {
-				        if(System.Convert.ToSingle(room[i].customProperties["LP_UP"].ToString()) <= mg_b.GetInst().d_float(ui.GetInst().info[5])) {
-				            if(System.Convert.ToSingle(room[i].customProperties["LP_DOWN"].ToString()) >= mg_b.GetInst().d_float(ui.GetInst().info[5])) {
+				        if(System.Convert.ToSingle(room[i].customProperties["LP_UP"].ToString()) <= DataConverter.GetInst().d_float(UiManager.GetInst().info[5])) {
+				            if(System.Convert.ToSingle(room[i].customProperties["LP_DOWN"].ToString()) >= DataConverter.GetInst().d_float(UiManager.GetInst().info[5])) {
 								if(room[i].playerCount < room[i].maxPlayers) {
 							        randRoom.Add(room[i].name);
 							    }

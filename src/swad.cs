@@ -31,14 +31,14 @@ public class swad : MonoBehaviour {
         obj[0].SetActive(true);
 
 
-        if (tb.GetInst().csw[34])
+        if (TableManager.GetInst().csw[34])
         {
             return;
         }
 
         Dictionary<string, string> dataPost = new Dictionary<string, string>();
-        tb.GetInst().helper.get(34, tb.GetInst().uList[34]);
-        tb.GetInst().csw[34] = true;
+        TableManager.GetInst().helper.get(34, TableManager.GetInst().uList[34]);
+        TableManager.GetInst().csw[34] = true;
     }
 	
     public void close()
@@ -52,9 +52,9 @@ public class swad : MonoBehaviour {
         for (int i = 0; i < json.Count; i++)
         {
             JsonData tempJd = json[i];
-            list[i].label[0].text = mg_b.GetInst().d_string(tempJd[0].ToString());
-            list[i].label[1].text = mg_b.GetInst().d_string(tempJd[1].ToString());
-            list[i].url = mg_b.GetInst().d_string(tempJd[2].ToString());
+            list[i].label[0].text = DataConverter.GetInst().d_string(tempJd[0].ToString());
+            list[i].label[1].text = DataConverter.GetInst().d_string(tempJd[1].ToString());
+            list[i].url = DataConverter.GetInst().d_string(tempJd[2].ToString());
             list[i].gameObject.SetActive(true);
         }
     }

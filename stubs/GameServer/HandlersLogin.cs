@@ -40,7 +40,7 @@ namespace GameServer
 
 			// 2: i1 id, i2 password. [noexist or pw, message to show] (no such id, wrong password),
 			// or the account row ok, id, password, IP, nickname, exp, LP, uid, RP, chat-ban seconds
-			// left: fields 1..8 are ui.info[0..7]. syncInfo sends it again to refresh the state.
+			// left: fields 1..8 are UiManager.info[0..7]. syncInfo sends it again to refresh the state.
 			handlers[2] = f =>
 			{
 				Account a = State.Find(F(f, "i1"));
@@ -51,7 +51,7 @@ namespace GameServer
 			};
 
 			// 7: the same credentials; row 0 "ok" (or "fail"), row 1 the champion mastery exp by
-			// champion index (ui.cinfo[i].info[0]).
+			// champion index (UiManager.cinfo[i].info[0]).
 			handlers[7] = f =>
 			{
 				Account a = Auth(f);

@@ -2,8 +2,6 @@
 // The class keeps the name under which it is defined; the other name is an alias of it.
 
 // Managers and controllers
-global using p_ctr = PlayerController;
-global using m_ctr = MobController;
 global using KeyInput = key;
 global using StoreManager = it;
 global using InventoryManager = iv;

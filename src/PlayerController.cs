@@ -898,7 +898,7 @@ public class PlayerController : Photon.MonoBehaviour {
             GameManager.GetInst().ccBorderTA.enabled = true;
         }
 
-        //잠금 상태에서는 m_ctr의 w가 작동하지 않는다.
+        //잠금 상태에서는 MobController의 w가 작동하지 않는다.
         if(bLock[0])
             return;
 

@@ -9,7 +9,7 @@ public class m_sync : Photon.MonoBehaviour
 {
     public Rigidbody rigid;
 
-    public m_ctr anim;
+    public MobController anim;
 
     private float lastSynchronizationTime;
     private float syncDelay;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class p_0 : Photon.MonoBehaviour
 {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 	public GameObject[] sObj;
 	public double[] sTimer;
 	bool[] sObjsw;
@@ -28,7 +28,7 @@ public class p_0 : Photon.MonoBehaviour
 	public GameObject[] meshObj;
 	void Start()
 	{
-		p_ctr = transform.GetComponent<p_ctr>();
+		p_ctr = transform.GetComponent<PlayerController>();
 		sObjsw = new bool[sObj.GetLength(0)];
 		btnsw = new bool[3];
 		sTimer = new double[sObj.GetLength(0)];
@@ -181,24 +181,24 @@ public class p_0 : Photon.MonoBehaviour
 	void s_A_excute()
     {
 		if(target != null) {
-			if(target.transform.tag == "player" && target.transform.GetComponent<p_ctr>().view.isMine == false)
+			if(target.transform.tag == "player" && target.transform.GetComponent<PlayerController>().view.isMine == false)
 			{
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
-				string value = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, p_ctr.status[1].value[0], 1, p_ctr.apply3());
+				string value = target.GetComponent<PlayerController>().SendHitFunc(target.GetComponent<PlayerController>().view.viewID, p_ctr.status[1].value[0], 1, p_ctr.apply3());
 				if(value.Length > 0) {
 					float num1 = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
 					if(num1 > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num1)); }
 				}
-				target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, 0, "A", string.Empty, 1);
+				target.GetComponent<PlayerController>().SendHitSoundFunc(target.GetComponent<PlayerController>().view.viewID, 0, "A", string.Empty, 1);
 			}
 			else if(target.transform.tag == "Object") {
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
-				string value = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, p_ctr.status[1].value[0], p_ctr.apply3());
+				string value = target.GetComponent<MobController>().SendHitFunc(target.GetComponent<MobController>().view.viewID, p_ctr.status[1].value[0], p_ctr.apply3());
 				if(value.Length > 0) {
 					float num1 = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
 					if(num1 > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num1)); }
 				}
-				target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, 0, "A", string.Empty, 1);
+				target.GetComponent<MobController>().SendHitSoundFunc(target.GetComponent<MobController>().view.viewID, 0, "A", string.Empty, 1);
 			}
 		}
 		if(p_ctr.state == st_type.state_attack) { p_ctr.state = st_type.state_idle; }
@@ -233,7 +233,7 @@ public class p_0 : Photon.MonoBehaviour
     {
 		target = p_ctr.targetSearch(1.7f);
 		if(target != null) {
-			if(target.transform.tag == "player" && target.transform.GetComponent<p_ctr>().view.isMine == false)
+			if(target.transform.tag == "player" && target.transform.GetComponent<PlayerController>().view.isMine == false)
 			{
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 1;
@@ -242,13 +242,13 @@ public class p_0 : Photon.MonoBehaviour
 				st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
 				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
 				string value0 = DataConverter.GetInst().e(num0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * num1 * 0.01f);
-				string value = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, value0, 1, p_ctr.apply3());
+				string value = target.GetComponent<PlayerController>().SendHitFunc(target.GetComponent<PlayerController>().view.viewID, value0, 1, p_ctr.apply3());
 				if(value.Length > 0) {
 					float num = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
 					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num)); }
 				}
-				target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, 0, "S", "1", 1);
-				target.transform.GetComponent<p_ctr>().SendccFunc(target.transform.GetComponent<p_ctr>().view.viewID, ccType.type_2, string.Empty);
+				target.GetComponent<PlayerController>().SendHitSoundFunc(target.GetComponent<PlayerController>().view.viewID, 0, "S", "1", 1);
+				target.transform.GetComponent<PlayerController>().SendccFunc(target.transform.GetComponent<PlayerController>().view.viewID, ccType.type_2, string.Empty);
 
 			}
 			else if(target.transform.tag == "Object") {
@@ -259,12 +259,12 @@ public class p_0 : Photon.MonoBehaviour
 				st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
 				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
 				string value0 = DataConverter.GetInst().e(num0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * num1 * 0.01f);
-				string value = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, value0, p_ctr.apply3());
+				string value = target.GetComponent<MobController>().SendHitFunc(target.GetComponent<MobController>().view.viewID, value0, p_ctr.apply3());
 				if(value.Length > 0) {
 					float num = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
 					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num)); }
 				}
-				target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, 0, "S", "1", 1);
+				target.GetComponent<MobController>().SendHitSoundFunc(target.GetComponent<MobController>().view.viewID, 0, "S", "1", 1);
 			}
 		}
 		if(p_ctr.state == st_type.state_skill_1) { p_ctr.state = st_type.state_idle; }
@@ -298,7 +298,7 @@ public class p_0 : Photon.MonoBehaviour
     {
 		target = p_ctr.targetSearch(2.5f);
 		if(target != null) {
-			if(target.transform.tag == "player" && target.transform.GetComponent<p_ctr>().view.isMine == false)
+			if(target.transform.tag == "player" && target.transform.GetComponent<PlayerController>().view.isMine == false)
 			{
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 				int in0 = 3;
@@ -306,14 +306,14 @@ public class p_0 : Photon.MonoBehaviour
 				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
 				st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
 				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
-				string value0 = DataConverter.GetInst().e(num0 + (DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().max_value0()) - DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().status[0].value[0])) * num1 * 0.01f);
-				string value = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, value0, 1, p_ctr.apply3());
+				string value0 = DataConverter.GetInst().e(num0 + (DataConverter.GetInst().d_float(target.GetComponent<PlayerController>().max_value0()) - DataConverter.GetInst().d_float(target.GetComponent<PlayerController>().status[0].value[0])) * num1 * 0.01f);
+				string value = target.GetComponent<PlayerController>().SendHitFunc(target.GetComponent<PlayerController>().view.viewID, value0, 1, p_ctr.apply3());
 				if(value.Length > 0) {
 					float num = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
 					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num)); }
 				}
-				target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, 0, "S", "1", 1);
-				target.GetComponent<p_ctr>().photonView.RPC("SendHitParticle", PhotonTargets.All, target.GetComponent<p_ctr>().view.viewID, 0, 3.0f);
+				target.GetComponent<PlayerController>().SendHitSoundFunc(target.GetComponent<PlayerController>().view.viewID, 0, "S", "1", 1);
+				target.GetComponent<PlayerController>().photonView.RPC("SendHitParticle", PhotonTargets.All, target.GetComponent<PlayerController>().view.viewID, 0, 3.0f);
 			}
 			else if(target.transform.tag == "Object") {
 				transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
@@ -322,15 +322,15 @@ public class p_0 : Photon.MonoBehaviour
 				float num0 = 0.0f; if(st0.GetLength(0)>1) { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num0 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[in0]),",")[0]); }
 				st0 = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",");
 				float num1 = 0.0f; if(st0.GetLength(0)>1) { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[in0])-1]); } else { num1 = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[in0]),",")[0]); }
-				string value0 = DataConverter.GetInst().e(num0 + (DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().max_value0()) - DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().status[0].value[0])) * num1 * 0.01f);
+				string value0 = DataConverter.GetInst().e(num0 + (DataConverter.GetInst().d_float(target.GetComponent<MobController>().max_value0()) - DataConverter.GetInst().d_float(target.GetComponent<MobController>().status[0].value[0])) * num1 * 0.01f);
 				if(DataConverter.GetInst().d_float(value0) > 2000.0f) { value0 = DataConverter.GetInst().e("2000"); }
-				string value = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, value0, p_ctr.apply3());
+				string value = target.GetComponent<MobController>().SendHitFunc(target.GetComponent<MobController>().view.viewID, value0, p_ctr.apply3());
 				if(value.Length > 0) {
 					float num = DataConverter.GetInst().d_float(value) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100.0f;
 					if(num > 0) { p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(num)); }
 				}
-				target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, 0, "S", "1", 1);
-				target.GetComponent<m_ctr>().photonView.RPC("SendHitParticle", PhotonTargets.All, target.GetComponent<m_ctr>().view.viewID, 0, 3.0f);
+				target.GetComponent<MobController>().SendHitSoundFunc(target.GetComponent<MobController>().view.viewID, 0, "S", "1", 1);
+				target.GetComponent<MobController>().photonView.RPC("SendHitParticle", PhotonTargets.All, target.GetComponent<MobController>().view.viewID, 0, 3.0f);
 			}
 		}
 		if(p_ctr.state == st_type.state_skill_3) { p_ctr.state = st_type.state_idle; }

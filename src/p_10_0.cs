@@ -16,7 +16,7 @@ public class pp_10_0 : MonoBehaviour {
 /// </summary>
 public class ps_10_0 : MonoBehaviour {
 
-    private p_ctr p_ctr;
+    private PlayerController p_ctr;
     private float timer;
     private bool hitSound;
 
@@ -27,7 +27,7 @@ public class ps_10_0 : MonoBehaviour {
         {
             // Assumes the effect sits three levels below the character that owns p_ctr; a
             // different hierarchy leaves p_ctr null.
-            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+            p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
         }
         //skill sound
         if (p_ctr.anim.GetFloat("skill_0_count") == 0.97f)
@@ -71,7 +71,7 @@ public class ps_10_0 : MonoBehaviour {
 		foreach( Collider c in col) {
 			if(c.CompareTag("player") && !c.transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing){
                 //team mode attack
-                if(c.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != c.transform.GetComponent<p_ctr>().team)
+                if(c.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != c.transform.GetComponent<PlayerController>().team)
                 {
 
                     timer = 0.5f;
@@ -114,20 +114,20 @@ public class ps_10_0 : MonoBehaviour {
 
 
 
-                    c.transform.GetComponent<p_ctr>().SendHitFunc(c.transform.GetComponent<p_ctr>().view.viewID, q, 1, p_ctr.apply3());
+                    c.transform.GetComponent<PlayerController>().SendHitFunc(c.transform.GetComponent<PlayerController>().view.viewID, q, 1, p_ctr.apply3());
 
                     // Only the first target gets the hit sound; clearing the flag keeps later
                     // targets silent.
                     if (hitSound)
                     {
-                        c.GetComponent<p_ctr>().SendHitSoundFunc(c.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0", 3);
+                        c.GetComponent<PlayerController>().SendHitSoundFunc(c.GetComponent<PlayerController>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0", 3);
                         hitSound = false;
                     }
 
                     // s0Count 2 means this is the third strike, which also stuns the target.
                     if (p_ctr.GetComponent<p_10>().s0Count >= 2)
                     {
-                        c.transform.GetComponent<p_ctr>().SendccFunc(c.transform.GetComponent<p_ctr>().view.viewID, ccType.type_1, string.Empty);
+                        c.transform.GetComponent<PlayerController>().SendccFunc(c.transform.GetComponent<PlayerController>().view.viewID, ccType.type_1, string.Empty);
                     }
                 }
             }
@@ -173,18 +173,18 @@ public class ps_10_0 : MonoBehaviour {
 
 
                 //object_ctr
-                c.transform.GetComponent<m_ctr>().SendHitFunc(c.transform.GetComponent<m_ctr>().view.viewID, q, p_ctr.apply3());
+                c.transform.GetComponent<MobController>().SendHitFunc(c.transform.GetComponent<MobController>().view.viewID, q, p_ctr.apply3());
 
                 if (hitSound)
                 {
-                    c.GetComponent<m_ctr>().SendHitSoundFunc(c.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0", 3);
+                    c.GetComponent<MobController>().SendHitSoundFunc(c.GetComponent<MobController>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0", 3);
                     hitSound = false;
                 }
 
 
                 if (p_ctr.GetComponent<p_10>().s0Count >= 2)
                 {
-                    c.transform.GetComponent<m_ctr>().SendccFunc(c.transform.GetComponent<m_ctr>().view.viewID, ccType.type_1, string.Empty);
+                    c.transform.GetComponent<MobController>().SendccFunc(c.transform.GetComponent<MobController>().view.viewID, ccType.type_1, string.Empty);
                 }
 
                 

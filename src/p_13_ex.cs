@@ -30,7 +30,7 @@ public class pp_13_3 : MonoBehaviour {
 		// Only the owning client applies damage, so each hit is sent once across the room; the
 		// sounds still play on every client.
 		if(p_13.Controller.view.isMine && target != null){
-			if(target.transform.tag == "player" && !target.transform.GetComponent<p_ctr>().view.isMine){
+			if(target.transform.tag == "player" && !target.transform.GetComponent<PlayerController>().view.isMine){
 				int sk = 3;
 				string[] split_temp;
 
@@ -58,7 +58,7 @@ public class pp_13_3 : MonoBehaviour {
 				// in ps_13_2 added to this mark.
 				string temp = DataConverter.GetInst().e(skill_0 + DataConverter.GetInst().d_float(p_13.Controller.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
 
-				string temp2 = target.transform.GetComponent<p_ctr>().SendHitFunc(target.transform.GetComponent<p_ctr>().view.viewID, temp, 1, p_13.Controller.apply3());
+				string temp2 = target.transform.GetComponent<PlayerController>().SendHitFunc(target.transform.GetComponent<PlayerController>().view.viewID, temp, 1, p_13.Controller.apply3());
 				if(temp2.Length > 0){
 					// Heal equals the dealt damage times status[6] as a percent, e.g. 150 dealt
 					// with value 20 heals 30. An empty result from SendHitFunc means no heal is
@@ -88,7 +88,7 @@ public class pp_13_3 : MonoBehaviour {
 				else{ skill_2 = System.Convert.ToSingle(split_temp[0]); }
 				string temp = DataConverter.GetInst().e(skill_0 + DataConverter.GetInst().d_float(p_13.Controller.cur_d()) * skill_1 * 0.01f + dmgTemp * skill_2 * 0.01f);
 
-				string temp2 = target.transform.GetComponent<m_ctr>().SendHitFunc(target.transform.GetComponent<m_ctr>().view.viewID, temp, p_13.Controller.apply3());
+				string temp2 = target.transform.GetComponent<MobController>().SendHitFunc(target.transform.GetComponent<MobController>().view.viewID, temp, p_13.Controller.apply3());
 				if(temp2.Length > 0){
 					float l = DataConverter.GetInst().d_float(temp2) * DataConverter.GetInst().d_float(p_13.Controller.status[6].value[0]) / 100;
 					if(l > 0){
@@ -120,10 +120,10 @@ public class ps_13_1 : MonoBehaviour {
 /// makes the shadows cast and hits everything within 1.8 units.
 /// </summary>
 public class ps_13_2 : MonoBehaviour {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 	void OnEnable(){
 		// Expects this effect to sit three levels below the caster holding p_ctr and p_13.
-		p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+		p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		Invoke("sound", 0.08f);
 		for(int i=0; i<p_ctr.GetComponent<p_13>().SkillOneShadows.Count; i++){
 			p_ctr.GetComponent<p_13>().SkillOneShadows[i].sObj[0].active = false;
@@ -149,7 +149,7 @@ public class ps_13_2 : MonoBehaviour {
 						if(GameManager.GetInst().roomState == roomState.Playing){
 							// Players with no team are always hit; others only when on a different
 							// team from the local player.
-							if(h.transform.GetComponent<p_ctr>().team == teamState.none || GameManager.GetInst().LocalPlayerController.team != h.transform.GetComponent<p_ctr>().team){
+							if(h.transform.GetComponent<PlayerController>().team == teamState.none || GameManager.GetInst().LocalPlayerController.team != h.transform.GetComponent<PlayerController>().team){
 								int sk = 2;
 								string[] split_temp;
 
@@ -165,7 +165,7 @@ public class ps_13_2 : MonoBehaviour {
 
 								string temp = DataConverter.GetInst().e(skill_0 + DataConverter.GetInst().d_float(p_ctr.cur_d()) * skill_1 * 0.01f);
 
-								string temp2 = h.transform.GetComponent<p_ctr>().SendHitFunc(h.transform.GetComponent<p_ctr>().view.viewID, temp, 1, p_ctr.apply3());
+								string temp2 = h.transform.GetComponent<PlayerController>().SendHitFunc(h.transform.GetComponent<PlayerController>().view.viewID, temp, 1, p_ctr.apply3());
 								if(temp2.Length > 0){
 									float l = DataConverter.GetInst().d_float(temp2) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
 									if(l > 0){
@@ -192,7 +192,7 @@ public class ps_13_2 : MonoBehaviour {
 								if(split_temp.GetLength(0)>1){ skill_2 = System.Convert.ToSingle(split_temp[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[sk]) - 1]); }
 								else{ skill_2 = System.Convert.ToSingle(split_temp[0]); }
 
-								h.transform.GetComponent<p_ctr>().SendccFunc(h.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, skill_0 +"/"+ skill_2);
+								h.transform.GetComponent<PlayerController>().SendccFunc(h.transform.GetComponent<PlayerController>().view.viewID, ccType.type_11, skill_0 +"/"+ skill_2);
 							}
 						}
 					}
@@ -215,7 +215,7 @@ public class ps_13_2 : MonoBehaviour {
 
 					string temp = DataConverter.GetInst().e(skill_0 + DataConverter.GetInst().d_float(p_ctr.cur_d()) * skill_1 * 0.01f);
 
-					string temp2 = h.transform.GetComponent<m_ctr>().SendHitFunc(h.transform.GetComponent<m_ctr>().view.viewID, temp, p_ctr.apply3());
+					string temp2 = h.transform.GetComponent<MobController>().SendHitFunc(h.transform.GetComponent<MobController>().view.viewID, temp, p_ctr.apply3());
 					if(temp2.Length > 0){
 						float l = DataConverter.GetInst().d_float(temp2) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
 						if(l > 0){
@@ -237,10 +237,10 @@ public class ps_13_2 : MonoBehaviour {
 /// then sends the hit to all clients.
 /// </summary>
 public class ps_13_3 : MonoBehaviour {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 	public Transform target;
 	void OnEnable(){
-		p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+		p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		Invoke("sound", 0.08f);
 	}
 	void sound(){
@@ -268,12 +268,12 @@ public class ps_13_3 : MonoBehaviour {
 				// Reaching the target sets the timer to zero, and the hit is sent every frame the
 				// target stays set and in range.
 				p_ctr.GetComponent<p_13>().sTimer[3] = 0;
-				if(target.transform.tag == "player" && !target.transform.GetComponent<p_ctr>().view.isMine){
+				if(target.transform.tag == "player" && !target.transform.GetComponent<PlayerController>().view.isMine){
 					// The first argument tells receivers the target kind: 1 for a player, 2 for an
 					// object.
-					p_ctr.GetComponent<p_13>().photonView.RPC("SendSkill_3_hit", PhotonTargets.All, 1, target.GetComponent<p_ctr>().view.viewID);
+					p_ctr.GetComponent<p_13>().photonView.RPC("SendSkill_3_hit", PhotonTargets.All, 1, target.GetComponent<PlayerController>().view.viewID);
 				}else if(target.transform.tag == "Object"){
-					p_ctr.GetComponent<p_13>().photonView.RPC("SendSkill_3_hit", PhotonTargets.All, 2, target.GetComponent<m_ctr>().view.viewID);
+					p_ctr.GetComponent<p_13>().photonView.RPC("SendSkill_3_hit", PhotonTargets.All, 2, target.GetComponent<MobController>().view.viewID);
 				}
 			}
 		}

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 public class p_5 : Photon.MonoBehaviour
 {
-	public p_ctr p_ctr;         //가져오기(m3+1+5)
+	public PlayerController p_ctr;         //가져오기(m3+1+5)
     public GameObject[] sObj;   //스킬 (관측 목적)
     public double[] sTimer;     //스킬 (추가)(m1)
     bool[] sObjsw;              //스킬 (켬/끔 구분)(m3sm1)
@@ -48,7 +48,7 @@ public class p_5 : Photon.MonoBehaviour
 
     void Start()
 	{
-		p_ctr = transform.GetComponent<p_ctr> ();
+		p_ctr = transform.GetComponent<PlayerController> ();
         sObjsw = new bool[sObj.GetLength(0)];
         btnsw = new bool[3];
         sTimer = new double[sObj.GetLength(0)];
@@ -243,7 +243,7 @@ public class p_5 : Photon.MonoBehaviour
 	void s_A_excute(){
             if (target != null)
             {
-                if (target.transform.tag == "player" && !target.transform.GetComponent<p_ctr>().view.isMine)
+                if (target.transform.tag == "player" && !target.transform.GetComponent<PlayerController>().view.isMine)
                 {
                     //타인 판별						--개인
                     transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
@@ -252,8 +252,8 @@ public class p_5 : Photon.MonoBehaviour
 					// max_value0 to base damage. Example: base 50, max_value0 1000, buff value 2
 					// gives 50 + 1000*2*0.01 = 70.
 					if(p_ctr.bfCheck(bf_type.type_c5_s3).Length>0){
-						hit = DataConverter.GetInst().e(DataConverter.GetInst().d_float(p_ctr.status[1].value[0])+(DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().max_value0())*DataConverter.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
-						target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"S","3",1);
+						hit = DataConverter.GetInst().e(DataConverter.GetInst().d_float(p_ctr.status[1].value[0])+(DataConverter.GetInst().d_float(target.GetComponent<PlayerController>().max_value0())*DataConverter.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
+						target.GetComponent<PlayerController>().SendHitSoundFunc(target.GetComponent<PlayerController>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"S","3",1);
 						// s_3 sets the count to 3, so empowered hits land at counts 3, 2, 1 and 0;
 						// the fourth consumes the buff, provided it has not expired first.
 						if(s_3_count <= 0){
@@ -262,10 +262,10 @@ public class p_5 : Photon.MonoBehaviour
 							s_3_count -= 1;
 						}
 					}else{
-						target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"A","",1);
+						target.GetComponent<PlayerController>().SendHitSoundFunc(target.GetComponent<PlayerController>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"A","",1);
                     
 					}
-					string effect = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, hit, 1,p_ctr.apply3());
+					string effect = target.GetComponent<PlayerController>().SendHitFunc(target.GetComponent<PlayerController>().view.viewID, hit, 1,p_ctr.apply3());
 					// A non-empty result from SendHitFunc is the damage actually dealt; status[6]
 					// is a percentage returned as healing. Example: 70 dealt with status[6] 10
 					// heals 7.
@@ -282,17 +282,17 @@ public class p_5 : Photon.MonoBehaviour
                     transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
                     string hit = p_ctr.status[1].value[0];
 					if(p_ctr.bfCheck(bf_type.type_c5_s3).Length>0){
-						hit = DataConverter.GetInst().e(DataConverter.GetInst().d_float(p_ctr.status[1].value[0])+(DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().max_value0())*DataConverter.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
-						target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"S","3",1);
+						hit = DataConverter.GetInst().e(DataConverter.GetInst().d_float(p_ctr.status[1].value[0])+(DataConverter.GetInst().d_float(target.GetComponent<MobController>().max_value0())*DataConverter.GetInst().d_float(p_ctr.bfCheck(bf_type.type_c5_s3))*0.01f));
+						target.GetComponent<MobController>().SendHitSoundFunc(target.GetComponent<MobController>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"S","3",1);
 						if(s_3_count <= 0){
 							p_ctr.bfRemove(bf_type.type_c5_s3);
 						}else{
 							s_3_count -= 1;
 						}
 					}else{
-						target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"A","",1);
+						target.GetComponent<MobController>().SendHitSoundFunc(target.GetComponent<MobController>().view.viewID,System.Convert.ToInt32(p_ctr.PlayerInfo[0]),"A","",1);
 					}
-					string effect = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, hit,p_ctr.apply3());
+					string effect = target.GetComponent<MobController>().SendHitFunc(target.GetComponent<MobController>().view.viewID, hit,p_ctr.apply3());
 					if(effect.Length>0){
 						float heal = DataConverter.GetInst().d_float(effect)*DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100f;
 						if(heal > 0){
@@ -384,7 +384,7 @@ public class p_5 : Photon.MonoBehaviour
 	}
 	void s_2_excute(){
 		if (target != null) {
-			if (target.transform.tag == "player" && !target.transform.GetComponent<p_ctr> ().view.isMine) {
+			if (target.transform.tag == "player" && !target.transform.GetComponent<PlayerController> ().view.isMine) {
 				//타인 판별						--개인
 				transform.LookAt (new Vector3 (target.transform.position.x, transform.position.y, target.transform.position.z));
                 int sIndex = 2;
@@ -416,7 +416,7 @@ public class p_5 : Photon.MonoBehaviour
                 // status[1] 80 gives 100 + 80*50*0.01 = 140.
                 string hit = DataConverter.GetInst().e(sTempValue0 + (DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * sTempValue1 * 0.01f));
 
-				string effect = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, hit,1,true);
+				string effect = target.GetComponent<PlayerController>().SendHitFunc(target.GetComponent<PlayerController>().view.viewID, hit,1,true);
 				if(effect.Length>0){
 					float heal = DataConverter.GetInst().d_float(effect)*DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100f;
 					if(heal > 0){
@@ -426,7 +426,7 @@ public class p_5 : Photon.MonoBehaviour
 				
 				// The hit sound is sent after damage here, unlike the basic attack, which sends it
 				// first.
-				target.GetComponent<p_ctr> ().SendHitSoundFunc (target.GetComponent<p_ctr> ().view.viewID, System.Convert.ToInt32 (p_ctr.PlayerInfo [0]), "S", "2", 1);
+				target.GetComponent<PlayerController> ().SendHitSoundFunc (target.GetComponent<PlayerController> ().view.viewID, System.Convert.ToInt32 (p_ctr.PlayerInfo [0]), "S", "2", 1);
                 sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",");
                 float sTempValue2 = 0;
                 if (sTemp.GetLength(0) > 1)
@@ -450,7 +450,7 @@ public class p_5 : Photon.MonoBehaviour
 
                 // The crowd control amount is passed as "sv2/sv3" text; turrets in the branch
                 // below receive no crowd control.
-                target.transform.GetComponent<p_ctr> ().SendccFunc (target.transform.GetComponent<p_ctr> ().view.viewID, ccType.type_11,sTempValue2+"/"+sTempValue3);
+                target.transform.GetComponent<PlayerController> ().SendccFunc (target.transform.GetComponent<PlayerController> ().view.viewID, ccType.type_11,sTempValue2+"/"+sTempValue3);
 			}else if (target.transform.tag == "Object") {
 				//환경판별(포탑)
 				transform.LookAt (new Vector3 (target.transform.position.x, transform.position.y, target.transform.position.z));
@@ -476,14 +476,14 @@ public class p_5 : Photon.MonoBehaviour
                     sTempValue1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
                 }
                 string hit = DataConverter.GetInst().e(sTempValue0 + (DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * sTempValue1 * 0.01f));
-                string effect = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, hit,true);
+                string effect = target.GetComponent<MobController>().SendHitFunc(target.GetComponent<MobController>().view.viewID, hit,true);
 				if(effect.Length>0){
 					float heal = DataConverter.GetInst().d_float(effect)*DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100f;
 					if(heal > 0){
 						p_ctr.SendHealFunc(p_ctr.view.viewID,DataConverter.GetInst().e(heal));
 					}
 				}
-				target.GetComponent<m_ctr> ().SendHitSoundFunc (target.GetComponent<m_ctr> ().view.viewID, System.Convert.ToInt32 (p_ctr.PlayerInfo [0]), "S", "2", 1);
+				target.GetComponent<MobController> ().SendHitSoundFunc (target.GetComponent<MobController> ().view.viewID, System.Convert.ToInt32 (p_ctr.PlayerInfo [0]), "S", "2", 1);
 			}
 		}
 		if(p_ctr.state == 12)p_ctr.state = 0;
@@ -578,8 +578,8 @@ public class p_5 : Photon.MonoBehaviour
 						sInfo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
 					}
 					string dTemp0 = DataConverter.GetInst().e(sInfo0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * sInfo1 * 0.01f);
-					target.transform.GetComponent<p_ctr>().SendHitFunc(target.transform.GetComponent<p_ctr>().view.viewID, dTemp0,1,p_ctr.apply3());
-					target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID,5,"S","1",1);
+					target.transform.GetComponent<PlayerController>().SendHitFunc(target.transform.GetComponent<PlayerController>().view.viewID, dTemp0,1,p_ctr.apply3());
+					target.GetComponent<PlayerController>().SendHitSoundFunc(target.GetComponent<PlayerController>().view.viewID,5,"S","1",1);
 					sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[sIndex]), ",");
 					float sInfo2 = 0;
 					if (sTemp.GetLength(0) > 1)
@@ -596,7 +596,7 @@ public class p_5 : Photon.MonoBehaviour
 					}else{
 						sInfo3 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv3[sIndex]), ",")[0]);
 					}
-					target.transform.GetComponent<p_ctr>().SendccFunc(target.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, sInfo2 + "/" + sInfo3);
+					target.transform.GetComponent<PlayerController>().SendccFunc(target.transform.GetComponent<PlayerController>().view.viewID, ccType.type_11, sInfo2 + "/" + sInfo3);
 				}else if(target.CompareTag("Object")){
 					int sIndex = 1;
 					String[] sTemp = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[sIndex]), ",");
@@ -616,8 +616,8 @@ public class p_5 : Photon.MonoBehaviour
 						sInfo1 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[sIndex]), ",")[0]);
 					}
 					string dTemp0 = DataConverter.GetInst().e(sInfo0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * sInfo1 * 0.01f);
-					target.transform.GetComponent<m_ctr>().SendHitFunc(target.transform.GetComponent<m_ctr>().view.viewID, dTemp0,p_ctr.apply3());
-					target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID,5,"S","1",1);
+					target.transform.GetComponent<MobController>().SendHitFunc(target.transform.GetComponent<MobController>().view.viewID, dTemp0,p_ctr.apply3());
+					target.GetComponent<MobController>().SendHitSoundFunc(target.GetComponent<MobController>().view.viewID,5,"S","1",1);
 				}
 			}
         }

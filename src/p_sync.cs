@@ -7,7 +7,7 @@ using UnityEngine;
 public class p_sync : Photon.MonoBehaviour
 {
     public Rigidbody rigidbody;
-    public p_ctr anim;
+    public PlayerController anim;
 
     private float lastSynchronizationTime = 0f;
     private float syncDelay = 0f;

@@ -37,7 +37,7 @@ public class pb_16_0 : MonoBehaviour {
 			// client.
 			if(p_16 != null && p_16.Controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
 				// Team 0 is hit whatever the local team is.
-				if((int)coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+				if((int)coll.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
 					int e = 0;
 					string[] str = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv0[e]), ",");
 					float a = 0;
@@ -56,7 +56,7 @@ public class pb_16_0 : MonoBehaviour {
 					// Damage is a plus status[1] times b percent: a = 20, status 100, b = 50 gives
 					// 20 + 100 * 50 * 0.01 = 70.
 					string c = DataConverter.GetInst().e(a + DataConverter.GetInst().d_float(p_16.Controller.status[1].value[0]) * b * 0.01f);
-					string ss = (string) coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, c, 1, p_16.Controller.apply3());
+					string ss = (string) coll.GetComponent<PlayerController>().SendHitFunc(coll.GetComponent<PlayerController>().view.viewID, c, 1, p_16.Controller.apply3());
 					// An empty result means nothing to heal from; otherwise the owner heals
 					// status[6] percent of it, e.g. 70 * 10 / 100 = 7.
 					if(ss.Length > 0) {
@@ -65,8 +65,8 @@ public class pb_16_0 : MonoBehaviour {
 							p_16.Controller.SendHealFunc(p_16.Controller.view.viewID, DataConverter.GetInst().e(d));
 						}
 					}
-					coll.GetComponent<p_ctr>().SendHitSoundFunc(coll.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_16.Controller.PlayerInfo[0]), "S", "0", 1);
-					GameManager.GetInst().FuncAddParticle(18, coll.GetComponent<p_ctr>().rootObj.transform.position, true);
+					coll.GetComponent<PlayerController>().SendHitSoundFunc(coll.GetComponent<PlayerController>().view.viewID, Convert.ToInt32(p_16.Controller.PlayerInfo[0]), "S", "0", 1);
+					GameManager.GetInst().FuncAddParticle(18, coll.GetComponent<PlayerController>().rootObj.transform.position, true);
 				}
 			}
 		}else if(coll.CompareTag("Object")) {
@@ -87,15 +87,15 @@ public class pb_16_0 : MonoBehaviour {
 					b = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[fd]), ",")[0]);
 				}
 				string c = DataConverter.GetInst().e(a + DataConverter.GetInst().d_float(p_16.Controller.status[1].value[0]) * b * 0.01f);
-				string ss = (string) coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, c, p_16.Controller.apply3());
+				string ss = (string) coll.GetComponent<MobController>().SendHitFunc(coll.GetComponent<MobController>().view.viewID, c, p_16.Controller.apply3());
 				if(ss.Length > 0) {
 					float d = DataConverter.GetInst().d_float(ss) * DataConverter.GetInst().d_float(p_16.Controller.status[6].value[0])/100;
 					if(d > 0) {
 						p_16.Controller.SendHealFunc(p_16.Controller.view.viewID, DataConverter.GetInst().e(d));
 					}
 				}
-				coll.GetComponent<m_ctr>().SendHitSoundFunc(coll.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_16.Controller.PlayerInfo[0]), "S", "0", 1);
-				GameManager.GetInst().FuncAddParticle(18, coll.GetComponent<m_ctr>().rootObj.transform.position, true);
+				coll.GetComponent<MobController>().SendHitSoundFunc(coll.GetComponent<MobController>().view.viewID, Convert.ToInt32(p_16.Controller.PlayerInfo[0]), "S", "0", 1);
+				GameManager.GetInst().FuncAddParticle(18, coll.GetComponent<MobController>().rootObj.transform.position, true);
 			}
 		}
 	}

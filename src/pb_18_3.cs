@@ -33,7 +33,7 @@ public class pb_18_3 : MonoBehaviour {
 			if(p_18 != null && p_18.playerController.view.isMine && GameManager.GetInst().roomState == roomState.Playing){
 				// Team 0 targets are hit regardless of team; otherwise only players of another
 				// team are hit.
-				if(coll.transform.GetComponent<p_ctr> ().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr> ().team)
+				if(coll.transform.GetComponent<PlayerController> ().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController> ().team)
 				{
 					int setv = 3;
 					float base0 = 0f;
@@ -58,7 +58,7 @@ public class pb_18_3 : MonoBehaviour {
 					float dd0 = DataConverter.GetInst().d_float (p_18.playerController.status [1].value [0]) * (float)rate1 * 0.01f;
 					float dd = (float)base0 + dd0;
 
-					string hit = coll.GetComponent<p_ctr> ().SendHitFunc (coll.GetComponent<p_ctr> ().view.viewID, DataConverter.GetInst().e(dd), 1, p_18.playerController.apply3());
+					string hit = coll.GetComponent<PlayerController> ().SendHitFunc (coll.GetComponent<PlayerController> ().view.viewID, DataConverter.GetInst().e(dd), 1, p_18.playerController.apply3());
 
 					if(hit.Length > 0) {
 						// Healing is the damage returned by the hit times status[6] percent, e.g.
@@ -68,7 +68,7 @@ public class pb_18_3 : MonoBehaviour {
 							p_18.playerController.SendHealFunc (p_18.playerController.view.viewID, DataConverter.GetInst().e(rr));
 						}
 					}
-					coll.GetComponent<p_ctr> ().SendHitSoundFunc (coll.GetComponent<p_ctr> ().view.viewID, Convert.ToInt32(p_18.playerController.PlayerInfo[0]), "S", "3", 2);
+					coll.GetComponent<PlayerController> ().SendHitSoundFunc (coll.GetComponent<PlayerController> ().view.viewID, Convert.ToInt32(p_18.playerController.PlayerInfo[0]), "S", "3", 2);
 					p_18.s_3_excute_1 ();
 				}
 			}
@@ -94,7 +94,7 @@ public class pb_18_3 : MonoBehaviour {
 
 				float dd0 = DataConverter.GetInst().d_float (p_18.playerController.status [1].value [0]) * (float)rate1 * 0.01f;
 				float dd = (float)base0 + dd0;
-				string hit = coll.GetComponent<m_ctr> ().SendHitFunc (coll.GetComponent<m_ctr> ().view.viewID, DataConverter.GetInst().e(dd), p_18.playerController.apply3());
+				string hit = coll.GetComponent<MobController> ().SendHitFunc (coll.GetComponent<MobController> ().view.viewID, DataConverter.GetInst().e(dd), p_18.playerController.apply3());
 
 				if(hit.Length > 0) {
 					float rr = DataConverter.GetInst().d_float(hit) * DataConverter.GetInst().d_float(p_18.playerController.status[6].value[0]) / 100f;
@@ -103,7 +103,7 @@ public class pb_18_3 : MonoBehaviour {
 					}
 				}
 
-				coll.GetComponent<m_ctr> ().SendHitSoundFunc (coll.GetComponent<m_ctr> ().view.viewID, Convert.ToInt32(p_18.playerController.PlayerInfo[0]), "S", "3", 2);
+				coll.GetComponent<MobController> ().SendHitSoundFunc (coll.GetComponent<MobController> ().view.viewID, Convert.ToInt32(p_18.playerController.PlayerInfo[0]), "S", "3", 2);
 			}
 		}
 	}

@@ -26,7 +26,7 @@ public class pb_19_0 : MonoBehaviour
 		// else is ignored once hit is set.
 		if(hit == true) return;
 
-		if(coll.CompareTag("player") && p_19.Controller != coll.GetComponent<p_ctr>()) 
+		if(coll.CompareTag("player") && p_19.Controller != coll.GetComponent<PlayerController>()) 
 		{
 
 			// Only the owner's client computes the hit, so each hit is sent once. Every client
@@ -34,7 +34,7 @@ public class pb_19_0 : MonoBehaviour
 			if(p_19 != null && p_19.Controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
 				// Team 0 is always hittable. Other players are hit only when they are on a
 				// different team from the local player.
-				if(coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+				if(coll.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
 					int num = 0;
 					// With several comma-separated values, the entry is picked by the skill level
 					// in sManager[0] minus one. A single value is used as it is.
@@ -57,7 +57,7 @@ public class pb_19_0 : MonoBehaviour
 					// the sum is 10 + 50*20*0.01 = 20, and at distance 2 this gives 40.
 					string damage = DataConverter.GetInst().e((tempbaseAtk + DataConverter.GetInst().d_float(p_19.Controller.status[1].value[0])*tempweight*0.01f)*distanceW);
 
-					string tempmana = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID , damage, 1, p_19.Controller.apply3());
+					string tempmana = coll.GetComponent<PlayerController>().SendHitFunc(coll.GetComponent<PlayerController>().view.viewID , damage, 1, p_19.Controller.apply3());
 					
 					// An empty result from SendHitFunc means there is nothing to heal from.
 					// Otherwise the owner heals by status[6] percent of that value.
@@ -69,10 +69,10 @@ public class pb_19_0 : MonoBehaviour
 						}
 					}
 
-					coll.GetComponent<p_ctr>().SendHitSoundFunc(coll.GetComponent<p_ctr>().view.viewID , System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S" , "0",1);
+					coll.GetComponent<PlayerController>().SendHitSoundFunc(coll.GetComponent<PlayerController>().view.viewID , System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S" , "0",1);
 					
 					
-					p_19.photonView.RPC("SendPassive", PhotonTargets.All, 1 , coll.GetComponent<p_ctr>().view.viewID);
+					p_19.photonView.RPC("SendPassive", PhotonTargets.All, 1 , coll.GetComponent<PlayerController>().view.viewID);
 				}	
 			}
 
@@ -99,7 +99,7 @@ public class pb_19_0 : MonoBehaviour
 				if(distanceW > 3) distanceW = 3;
 				string damage = DataConverter.GetInst().e((tempbaseAtk + DataConverter.GetInst().d_float(p_19.Controller.status[1].value[0])*tempweight*0.01f)*distanceW);
 				
-				string tempmana = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID , damage, p_19.Controller.apply3());
+				string tempmana = coll.GetComponent<MobController>().SendHitFunc(coll.GetComponent<MobController>().view.viewID , damage, p_19.Controller.apply3());
 				
 				if(tempmana.Length > 0){
 					float tempmanaf = DataConverter.GetInst().d_float(tempmana) * DataConverter.GetInst().d_float(p_19.Controller.status[6].value[0]) / 100;
@@ -109,9 +109,9 @@ public class pb_19_0 : MonoBehaviour
 					}
 				}
 				
-				coll.GetComponent<m_ctr>().SendHitSoundFunc(coll.GetComponent<m_ctr>().view.viewID , System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S" , "0",1);
+				coll.GetComponent<MobController>().SendHitSoundFunc(coll.GetComponent<MobController>().view.viewID , System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S" , "0",1);
 								
-				p_19.photonView.RPC("SendPassive", PhotonTargets.All, 2 , coll.GetComponent<m_ctr>().view.viewID);
+				p_19.photonView.RPC("SendPassive", PhotonTargets.All, 2 , coll.GetComponent<MobController>().view.viewID);
 			}
 
 			hit = true;

@@ -53,7 +53,7 @@ public class pb_23_0 : MonoBehaviour {
 
 			if (p_23 != null && p_23.Controller.view.isMine && GameManager.GetInst ().roomState == roomState.Playing) {
 				// Team 0 is treated as hostile to everyone; otherwise only other teams are hit.
-				if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+				if (coll.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
 
 					int i = 0;
 					// Each skill value is a comma list with one entry per skill level, picked by
@@ -84,7 +84,7 @@ public class pb_23_0 : MonoBehaviour {
 					// Damage is base plus a percent of status[1]: base 50, status 40, scale 60
 					// gives 50 + 40*60*0.01 = 74.
 					string damage = DataConverter.GetInst ().e (value2 + DataConverter.GetInst ().d_float (p_23.Controller.status [1].value [0]) * value3 * 0.01f);
-					string vampAttack = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, damage, 1, p_23.Controller.apply3());
+					string vampAttack = coll.GetComponent<PlayerController>().SendHitFunc(coll.GetComponent<PlayerController>().view.viewID, damage, 1, p_23.Controller.apply3());
 
 					// A non-empty result from the hit is used as the amount for lifesteal, healed
 					// at status[6] percent: 74 with 20 gives 14.8.
@@ -94,7 +94,7 @@ public class pb_23_0 : MonoBehaviour {
 							p_23.Controller.SendHealFunc (p_23.Controller.view.viewID, DataConverter.GetInst ().e (heal));
 					}
 
-					coll.GetComponent<p_ctr> ().SendHitSoundFunc (coll.GetComponent<p_ctr> ().view.viewID, Convert.ToInt32 (p_23.Controller.PlayerInfo [0]), "S", "0", 3);
+					coll.GetComponent<PlayerController> ().SendHitSoundFunc (coll.GetComponent<PlayerController> ().view.viewID, Convert.ToInt32 (p_23.Controller.PlayerInfo [0]), "S", "0", 3);
 					GameManager.GetInst ().FuncAddParticle (39, coll.transform.position, true);
 					hitList.Add (coll.gameObject);
 
@@ -102,7 +102,7 @@ public class pb_23_0 : MonoBehaviour {
 
 					// The sv2 value is sent negated as a type_8 effect, after damage and passive
 					// checks.
-					coll.transform.GetComponent<p_ctr>().SendccFunc(coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_8, DataConverter.GetInst().e(- value4));
+					coll.transform.GetComponent<PlayerController>().SendccFunc(coll.transform.GetComponent<PlayerController>().view.viewID, ccType.type_8, DataConverter.GetInst().e(- value4));
 				}
 			}
 		}else if(coll.CompareTag("Object")){
@@ -135,7 +135,7 @@ public class pb_23_0 : MonoBehaviour {
 				}
 
 				string damage = DataConverter.GetInst ().e (value2 + DataConverter.GetInst ().d_float (p_23.Controller.status [1].value [0]) * value3 * 0.01f);
-				string vampAttack = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, damage, p_23.Controller.apply3());
+				string vampAttack = coll.GetComponent<MobController>().SendHitFunc(coll.GetComponent<MobController>().view.viewID, damage, p_23.Controller.apply3());
 
 				if (vampAttack.Length > 0) {
 					float heal = DataConverter.GetInst ().d_float (vampAttack) * DataConverter.GetInst ().d_float (p_23.Controller.status [6].value [0]) / 100f;
@@ -143,7 +143,7 @@ public class pb_23_0 : MonoBehaviour {
 						p_23.Controller.SendHealFunc (p_23.Controller.view.viewID, DataConverter.GetInst ().e (heal));
 				}
 
-				coll.GetComponent<m_ctr> ().SendHitSoundFunc (coll.GetComponent<m_ctr> ().view.viewID, Convert.ToInt32 (p_23.Controller.PlayerInfo [0]), "S", "0", 3);
+				coll.GetComponent<MobController> ().SendHitSoundFunc (coll.GetComponent<MobController> ().view.viewID, Convert.ToInt32 (p_23.Controller.PlayerInfo [0]), "S", "0", 3);
 				GameManager.GetInst ().FuncAddParticle (39, coll.transform.position, true);
 				hitList.Add (coll.gameObject);
 

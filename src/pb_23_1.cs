@@ -52,7 +52,7 @@ public class pb_23_1 : MonoBehaviour {
 				if(coll.CompareTag("player")){
 					if (!coll.transform.GetComponent<PhotonView> ().isMine && GameManager.GetInst ().roomState == roomState.Playing) {
 
-						if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+						if (coll.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
 
 							int i = 1;
 							string[] sv_sp2 = Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",");
@@ -62,7 +62,7 @@ public class pb_23_1 : MonoBehaviour {
 							} else {
 								value2 = Convert.ToSingle (Regex.Split (DataConverter.GetInst ().d_string (TableManager.GetInst ().ciList [Convert.ToInt32 (GameManager.GetInst ().LocalPlayerController.PlayerInfo [0])].sv1 [i]), ",") [0]);
 							}
-							coll.transform.GetComponent<p_ctr>().SendccFunc(coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_8, DataConverter.GetInst().e(- value2));
+							coll.transform.GetComponent<PlayerController>().SendccFunc(coll.transform.GetComponent<PlayerController>().view.viewID, ccType.type_8, DataConverter.GetInst().e(- value2));
 						}
 					}
 				}

@@ -31,7 +31,7 @@ public class pb_24_0 : MonoBehaviour
         if (hit) return;
 
         // Touching the caster's own player neither hits nor removes the projectile.
-        if(coll.CompareTag("player") && p_24.controller != coll.GetComponent<p_ctr>())
+        if(coll.CompareTag("player") && p_24.controller != coll.GetComponent<PlayerController>())
         {
             // Damage runs only on the caster's client and only while the room is Playing; other
             // clients just mark the hit and remove their copy.
@@ -39,7 +39,7 @@ public class pb_24_0 : MonoBehaviour
             {
                 // Team 0 is treated as hostile to everyone, so it is always hit; otherwise only
                 // players on another team than the local one qualify.
-                if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
+                if (coll.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)
                 {
                     // Splash radius 1.5 around the struck target, which includes the target
                     // itself, so it takes damage through this loop.
@@ -51,7 +51,7 @@ public class pb_24_0 : MonoBehaviour
                         // the splash.
                         if (col.CompareTag("player") && col.transform.GetComponent<PhotonView>().isMine == false && GameManager.GetInst().roomState == roomState.Playing)
                         {
-                            if (col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
+                            if (col.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team)
                             {
                                 int index = 0;
 
@@ -86,7 +86,7 @@ public class pb_24_0 : MonoBehaviour
                                 // 200 and tmpV1 30 give 50 + 200 × 30 × 0.01 = 110.
                                 string k = DataConverter.GetInst().e(tmpV0 + (DataConverter.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
 
-                                string res = col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, k, 1, this.p_24.controller.apply3());
+                                string res = col.transform.GetComponent<PlayerController>().SendHitFunc(col.transform.GetComponent<PlayerController>().view.viewID, k, 1, this.p_24.controller.apply3());
 
                                 // An empty result means no damage was reported, so no heal is
                                 // sent.
@@ -116,7 +116,7 @@ public class pb_24_0 : MonoBehaviour
 
                                 // Crowd control of type_10 is sent with its strength read per
                                 // level from sv2.
-                                col.transform.GetComponent<p_ctr>().SendccFunc(col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_10, DataConverter.GetInst().e(tmpV2));
+                                col.transform.GetComponent<PlayerController>().SendccFunc(col.transform.GetComponent<PlayerController>().view.viewID, ccType.type_10, DataConverter.GetInst().e(tmpV2));
                             }
                         }
 
@@ -152,7 +152,7 @@ public class pb_24_0 : MonoBehaviour
 
                             string k = DataConverter.GetInst().e(tmpV0 + (DataConverter.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
 
-                            string res = col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, k, this.p_24.controller.apply3());
+                            string res = col.transform.GetComponent<MobController>().SendHitFunc(col.transform.GetComponent<MobController>().view.viewID, k, this.p_24.controller.apply3());
                             if (res.Length > 0)
                             {
                                 float drainRate = DataConverter.GetInst().d_float(res) * DataConverter.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
@@ -167,7 +167,7 @@ public class pb_24_0 : MonoBehaviour
 
                     // Hit sound, hit effect RPC and passive check fire once per impact on the
                     // struck target, not once per splash victim.
-                    coll.GetComponent<p_ctr>().SendHitSoundFunc(coll.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(this.p_24.controller.PlayerInfo[0]), "S", "0", 2);
+                    coll.GetComponent<PlayerController>().SendHitSoundFunc(coll.GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32(this.p_24.controller.PlayerInfo[0]), "S", "0", 2);
 
                     // The effect is raised 0.5 above the target position and sent to every client.
                     this.p_24.photonView.RPC("SendSkill_0_hit", PhotonTargets.All, new object[] { coll.transform.position.x, coll.transform.position.y + 0.5f, coll.transform.position.z });
@@ -191,7 +191,7 @@ public class pb_24_0 : MonoBehaviour
                 {
                     if (col.CompareTag("player") && col.transform.GetComponent<PhotonView>().isMine == false && GameManager.GetInst().roomState == roomState.Playing)
                     {
-                        if (col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
+                        if (col.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team)
                         {
                             int index = 0;
 
@@ -221,7 +221,7 @@ public class pb_24_0 : MonoBehaviour
 
                             string k = DataConverter.GetInst().e(tmpV0 + (DataConverter.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
 
-                            string res = col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, k, 1, this.p_24.controller.apply3());
+                            string res = col.transform.GetComponent<PlayerController>().SendHitFunc(col.transform.GetComponent<PlayerController>().view.viewID, k, 1, this.p_24.controller.apply3());
 
                             if (res.Length > 0)
                             {
@@ -245,7 +245,7 @@ public class pb_24_0 : MonoBehaviour
                                 tmpV2 = System.Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[index]), ",")[0]);
                             }
 
-                            col.transform.GetComponent<p_ctr>().SendccFunc(col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_10, DataConverter.GetInst().e(tmpV2));
+                            col.transform.GetComponent<PlayerController>().SendccFunc(col.transform.GetComponent<PlayerController>().view.viewID, ccType.type_10, DataConverter.GetInst().e(tmpV2));
                         }
                     }
 
@@ -279,7 +279,7 @@ public class pb_24_0 : MonoBehaviour
 
                         string k = DataConverter.GetInst().e(tmpV0 + (DataConverter.GetInst().d_float(this.p_24.controller.cur_d2()) * tmpV1 * 0.01f));
 
-                        string res = col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, k, this.p_24.controller.apply3());
+                        string res = col.transform.GetComponent<MobController>().SendHitFunc(col.transform.GetComponent<MobController>().view.viewID, k, this.p_24.controller.apply3());
                         if (res.Length > 0)
                         {
                             float drainRate = DataConverter.GetInst().d_float(res) * DataConverter.GetInst().d_float(this.p_24.controller.status[6].value[0]) / 100;
@@ -292,8 +292,8 @@ public class pb_24_0 : MonoBehaviour
                     }
                 }
 
-                // The struck object must carry m_ctr for the sound call to work.
-                coll.GetComponent<m_ctr>().SendHitSoundFunc(coll.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(this.p_24.controller.PlayerInfo[0]), "S", "0", 2);
+                // The struck object must carry MobController for the sound call to work.
+                coll.GetComponent<MobController>().SendHitSoundFunc(coll.GetComponent<MobController>().view.viewID, System.Convert.ToInt32(this.p_24.controller.PlayerInfo[0]), "S", "0", 2);
 
                 this.p_24.photonView.RPC("SendSkill_0_hit", PhotonTargets.All, new object[] { coll.transform.position.x, coll.transform.position.y + 0.5f, coll.transform.position.z });
 

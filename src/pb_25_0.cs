@@ -13,7 +13,7 @@ public class pb_25_0 : MonoBehaviour
     void OnTriggerEnter(Collider coll)
     {
         // The caster's own collider is excluded so the zone never hits its owner.
-        if (coll.CompareTag("player") && p_25.controller != coll.GetComponent<p_ctr>())
+        if (coll.CompareTag("player") && p_25.controller != coll.GetComponent<PlayerController>())
         {
             // Damage is sent only from the caster's own client while the room is playing, so each
             // hit is applied once.
@@ -21,7 +21,7 @@ public class pb_25_0 : MonoBehaviour
             {
                 // Team 0 is treated as hostile to everyone; otherwise only players on another team
                 // are hit.
-                if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
+                if (coll.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)
                 {
                     // Index 0 selects skill 0's row in each sv table.
                     int i = 0;
@@ -56,7 +56,7 @@ public class pb_25_0 : MonoBehaviour
                     // the caster.
                     string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
 
-                    string s = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, v, 1, p_25.controller.apply3());
+                    string s = coll.GetComponent<PlayerController>().SendHitFunc(coll.GetComponent<PlayerController>().view.viewID, v, 1, p_25.controller.apply3());
 
                     // An empty result means no damage was recorded, so no heal is attempted.
                     if (s.Length > 0)
@@ -108,7 +108,7 @@ public class pb_25_0 : MonoBehaviour
 
                 string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
 
-                string s = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, v, p_25.controller.apply3());
+                string s = coll.GetComponent<MobController>().SendHitFunc(coll.GetComponent<MobController>().view.viewID, v, p_25.controller.apply3());
 
                 if (s.Length > 0)
                 {

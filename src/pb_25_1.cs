@@ -30,7 +30,7 @@ public class pb_25_1 : MonoBehaviour
             return;
         }
 
-        if (coll.CompareTag("player") && p_25.controller != coll.GetComponent<p_ctr>())
+        if (coll.CompareTag("player") && p_25.controller != coll.GetComponent<PlayerController>())
         {
             // Set on every client so the projectile stops, while only the owner sends the RPC.
             hit = true;
@@ -38,7 +38,7 @@ public class pb_25_1 : MonoBehaviour
 
             if (p_25 != null && p_25.controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing)
             {
-                if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
+                if (coll.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)
                 {
                     p_25.photonView.RPC("SendSkill_1_hit", PhotonTargets.All, transform.position.x, transform.position.y, transform.position.z, transform.eulerAngles.y);
                 }

@@ -27,11 +27,11 @@ public class pb_25_3 : MonoBehaviour
             return;
         }
 
-        if (coll.CompareTag("player") && p_25.controller != coll.GetComponent<p_ctr>())
+        if (coll.CompareTag("player") && p_25.controller != coll.GetComponent<PlayerController>())
         {
             if (p_25 != null && p_25.controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing)
             {
-                if (coll.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)
+                if (coll.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)
                 {
                     // Index 3 selects skill 3's row in each sv table.
                     int i = 3;
@@ -63,7 +63,7 @@ public class pb_25_3 : MonoBehaviour
                     }
                     string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
 
-                    string s = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, v, 1, p_25.controller.apply3());
+                    string s = coll.GetComponent<PlayerController>().SendHitFunc(coll.GetComponent<PlayerController>().view.viewID, v, 1, p_25.controller.apply3());
 
                     if (s.Length > 0)
                     {
@@ -75,7 +75,7 @@ public class pb_25_3 : MonoBehaviour
                         }
                     }
 
-                    coll.GetComponent<p_ctr>().SendHitSoundFunc(coll.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_25.controller.PlayerInfo[0]), "S", "3", 1);
+                    coll.GetComponent<PlayerController>().SendHitSoundFunc(coll.GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32(p_25.controller.PlayerInfo[0]), "S", "3", 1);
                     // The hit effect reaches all clients, but damage, heal and sound are sent only
                     // from the owner's client.
                     p_25.photonView.RPC("SendSkill_3_hit", PhotonTargets.All, transform.position.x, transform.position.y, transform.position.z);
@@ -122,7 +122,7 @@ public class pb_25_3 : MonoBehaviour
 
                 string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_25.controller.status[1].value[0]) * e * 0.01f);
 
-                string s = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, v, p_25.controller.apply3());
+                string s = coll.GetComponent<MobController>().SendHitFunc(coll.GetComponent<MobController>().view.viewID, v, p_25.controller.apply3());
 
                 if (s.Length > 0)
                 {
@@ -134,7 +134,7 @@ public class pb_25_3 : MonoBehaviour
                     }
                 }
 
-                coll.GetComponent<m_ctr>().SendHitSoundFunc(coll.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_25.controller.PlayerInfo[0]), "S", "3", 1);
+                coll.GetComponent<MobController>().SendHitSoundFunc(coll.GetComponent<MobController>().view.viewID, System.Convert.ToInt32(p_25.controller.PlayerInfo[0]), "S", "3", 1);
                 p_25.photonView.RPC("SendSkill_3_hit", PhotonTargets.All, transform.position.x, transform.position.y, transform.position.z);
             }
 

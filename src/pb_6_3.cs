@@ -31,7 +31,7 @@ public class pb_6_3 : MonoBehaviour
 		{
 			// Players count only during play, when remote, and either on team 0 or on another team
 			// than the local player.
-			if (target.transform.tag == "player" && !target.transform.GetComponent<p_ctr>().view.isMine && GameManager.GetInst().roomState == roomState.Playing && (target.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != target.transform.GetComponent<p_ctr>().team))
+			if (target.transform.tag == "player" && !target.transform.GetComponent<PlayerController>().view.isMine && GameManager.GetInst().roomState == roomState.Playing && (target.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != target.transform.GetComponent<PlayerController>().team))
 			{
 				// Faces the target on the horizontal plane only, keeping its own height.
 				base.transform.LookAt(new Vector3(target.transform.position.x, base.transform.position.y, target.transform.position.z));
@@ -44,7 +44,7 @@ public class pb_6_3 : MonoBehaviour
 				float num3 = 0f;
 				num3 = ((array.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num]) - 1]));
 				string value = DataConverter.GetInst().e(num2 + DataConverter.GetInst().d_float(p_6.Controller.status[1].value[0]) * num3 * 0.01f);
-				string text = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, value, 1, p_6.Controller.apply3());
+				string text = target.GetComponent<PlayerController>().SendHitFunc(target.GetComponent<PlayerController>().view.viewID, value, 1, p_6.Controller.apply3());
 				// An empty result means no damage was reported, so no heal follows.
 				if (text.Length > 0)
 				{
@@ -56,7 +56,7 @@ public class pb_6_3 : MonoBehaviour
 						p_6.Controller.SendHealFunc(p_6.Controller.view.viewID, DataConverter.GetInst().e(num4));
 					}
 				}
-				target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_6.Controller.PlayerInfo[0]), "S", "3", 1);
+				target.GetComponent<PlayerController>().SendHitSoundFunc(target.GetComponent<PlayerController>().view.viewID, Convert.ToInt32(p_6.Controller.PlayerInfo[0]), "S", "3", 1);
 			}
 			else if (target.transform.tag == "Object")
 			{
@@ -69,7 +69,7 @@ public class pb_6_3 : MonoBehaviour
 				float num7 = 0f;
 				num7 = ((array2.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num5]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[num5]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[num5]) - 1]));
 				string value2 = DataConverter.GetInst().e(num6 + DataConverter.GetInst().d_float(p_6.Controller.status[1].value[0]) * num7 * 0.01f);
-				string text2 = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, value2, p_6.Controller.apply3());
+				string text2 = target.GetComponent<MobController>().SendHitFunc(target.GetComponent<MobController>().view.viewID, value2, p_6.Controller.apply3());
 				if (text2.Length > 0)
 				{
 					float num8 = DataConverter.GetInst().d_float(text2) * DataConverter.GetInst().d_float(p_6.Controller.status[6].value[0]) / 100f;
@@ -78,7 +78,7 @@ public class pb_6_3 : MonoBehaviour
 						p_6.Controller.SendHealFunc(p_6.Controller.view.viewID, DataConverter.GetInst().e(num8));
 					}
 				}
-				target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_6.Controller.PlayerInfo[0]), "S", "3", 1);
+				target.GetComponent<MobController>().SendHitSoundFunc(target.GetComponent<MobController>().view.viewID, Convert.ToInt32(p_6.Controller.PlayerInfo[0]), "S", "3", 1);
 			}
 		}
 	}

@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 public class pp_12_3 : MonoBehaviour {
 
 	public Animator anim;
-	public p_ctr p_ctr;
+	public PlayerController p_ctr;
 	public Transform target;
 
 	/// <summary>
@@ -48,7 +48,7 @@ public class pp_12_3 : MonoBehaviour {
 						
 						// Team 0 counts as hostile to everyone; otherwise only players on a
 						// different team than the local player are hit.
-						if( col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team ) {
+						if( col.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team ) {
 
 							// Row 3 of the per-skill tables holds this skill's values.
 							int k = 3;
@@ -75,11 +75,11 @@ public class pp_12_3 : MonoBehaviour {
 							// Damage is the flat value plus pp percent of the caster's cur_d
 							// value, for example 100 + 200 * 50 * 0.01 = 200.
 							string sp = DataConverter.GetInst().e ( dd + (DataConverter.GetInst().d_float(p_ctr.cur_d()) * pp * 0.01f) );
-							col.transform.GetComponent<p_ctr>().SendHitFunc( col.transform.GetComponent<p_ctr>().view.viewID, sp , 1, p_ctr.apply3() );
+							col.transform.GetComponent<PlayerController>().SendHitFunc( col.transform.GetComponent<PlayerController>().view.viewID, sp , 1, p_ctr.apply3() );
 
 							// type_1 is sent right after the hit, before the type_11 effect, whose
 							// parameters are sent as "ss/dt".
-							col.transform.GetComponent<p_ctr>().SendccFunc( col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_1, "" );
+							col.transform.GetComponent<PlayerController>().SendccFunc( col.transform.GetComponent<PlayerController>().view.viewID, ccType.type_1, "" );
 
 
 							strs = Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," );
@@ -98,7 +98,7 @@ public class pp_12_3 : MonoBehaviour {
 								dt = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv3[k]), "," ) [0]);
 							}
 
-							col.transform.GetComponent<p_ctr>().SendccFunc( col.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, ss+"/"+dt );
+							col.transform.GetComponent<PlayerController>().SendccFunc( col.transform.GetComponent<PlayerController>().view.viewID, ccType.type_11, ss+"/"+dt );
 						}
 					}
 				}
@@ -128,9 +128,9 @@ public class pp_12_3 : MonoBehaviour {
 					}
 
 					string sp = DataConverter.GetInst().e ( dd + (DataConverter.GetInst().d_float(p_ctr.cur_d()) * pp * 0.01f) );
-					col.transform.GetComponent<m_ctr>().SendHitFunc( col.transform.GetComponent<m_ctr>().view.viewID, sp , p_ctr.apply3() );
+					col.transform.GetComponent<MobController>().SendHitFunc( col.transform.GetComponent<MobController>().view.viewID, sp , p_ctr.apply3() );
 
-					col.transform.GetComponent<m_ctr>().SendccFunc( col.transform.GetComponent<m_ctr>().view.viewID, ccType.type_1, "" );
+					col.transform.GetComponent<MobController>().SendccFunc( col.transform.GetComponent<MobController>().view.viewID, ccType.type_1, "" );
 
 
 				}

@@ -12,7 +12,7 @@ using UnityEngine.Networking;
 /// overlaps.
 /// </summary>
 public class pp_15_3_piece : MonoBehaviour {
-    public p_ctr p_ctr;
+    public PlayerController p_ctr;
     public pp_15_3 pp_15_3;
 
     void OnTriggerEnter( Collider coll ) {
@@ -28,10 +28,10 @@ public class pp_15_3_piece : MonoBehaviour {
         // Damage, lifesteal and hit sounds are sent only from the owner's client. Other clients
         // only see the visual and the close, so a hit is not counted once per client.
         if ((p_ctr != null) && (p_ctr.view.isMine)) {
-            if (coll.CompareTag( "player" ) && (!coll.GetComponent<p_ctr>().view.isMine) && (GameManager.GetInst().roomState == roomState.Playing)) {
+            if (coll.CompareTag( "player" ) && (!coll.GetComponent<PlayerController>().view.isMine) && (GameManager.GetInst().roomState == roomState.Playing)) {
                 // A target with team.none is always hit. Otherwise it is hit only when its team
                 // differs from the local player's team.
-                if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)) {
+                if ((coll.transform.GetComponent<PlayerController>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)) {
                     {
                         int idx = 3;
                         // Each skill value string is a comma list with one entry per level. A
@@ -66,8 +66,8 @@ public class pp_15_3_piece : MonoBehaviour {
                         // Damage is base + attack × value1% + missing health × value2%. For
                         // example, value0 10, attack 200 with value1 50, and missing health 400
                         // with value2 5 gives 10 + 100 + 20 = 130.
-                        string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f + (DataConverter.GetInst().d_float( coll.GetComponent<p_ctr>().max_value0() ) - DataConverter.GetInst().d_float( coll.GetComponent<p_ctr>().status[0].value[0] )) * value2 * 0.01f );
-                        string dd = coll.GetComponent<p_ctr>().SendHitFunc( coll.GetComponent<p_ctr>().view.viewID, damage, 1, p_ctr.apply3() );
+                        string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f + (DataConverter.GetInst().d_float( coll.GetComponent<PlayerController>().max_value0() ) - DataConverter.GetInst().d_float( coll.GetComponent<PlayerController>().status[0].value[0] )) * value2 * 0.01f );
+                        string dd = coll.GetComponent<PlayerController>().SendHitFunc( coll.GetComponent<PlayerController>().view.viewID, damage, 1, p_ctr.apply3() );
                         // An empty result means no damage was applied, so no heal follows.
                         if (dd.Length > 0) {
                             // Lifesteal heals by the damage actually dealt times status[6]
@@ -78,11 +78,11 @@ public class pp_15_3_piece : MonoBehaviour {
                                 p_ctr.SendHealFunc( p_ctr.view.viewID, DataConverter.GetInst().e( heal ) );
                             }
                         }
-                        coll.GetComponent<p_ctr>().SendHitSoundFunc( coll.GetComponent<p_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
+                        coll.GetComponent<PlayerController>().SendHitSoundFunc( coll.GetComponent<PlayerController>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
                     }
                 }
             }
-            // Objects take no team check. They use m_ctr, whose SendHitFunc takes one argument
+            // Objects take no team check. They use MobController, whose SendHitFunc takes one argument
             // fewer than the player version.
             if (coll.CompareTag( "Object" )) {
                 {
@@ -113,15 +113,15 @@ public class pp_15_3_piece : MonoBehaviour {
 
                     // Same formula as for players, with missing health read from the object's own
                     // max and current value.
-                    string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f + (DataConverter.GetInst().d_float( coll.GetComponent<m_ctr>().max_value0() ) - DataConverter.GetInst().d_float( coll.GetComponent<m_ctr>().status[0].value[0] )) * value2 * 0.01f );
-                    string dd = coll.GetComponent<m_ctr>().SendHitFunc( coll.GetComponent<m_ctr>().view.viewID, damage, p_ctr.apply3() );
+                    string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f + (DataConverter.GetInst().d_float( coll.GetComponent<MobController>().max_value0() ) - DataConverter.GetInst().d_float( coll.GetComponent<MobController>().status[0].value[0] )) * value2 * 0.01f );
+                    string dd = coll.GetComponent<MobController>().SendHitFunc( coll.GetComponent<MobController>().view.viewID, damage, p_ctr.apply3() );
                     if (dd.Length > 0) {
                         float heal = DataConverter.GetInst().d_float( dd ) * DataConverter.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
                         if (heal > 0.0f) {
                             p_ctr.SendHealFunc( p_ctr.view.viewID, DataConverter.GetInst().e( heal ) );
                         }
                     }
-                    coll.GetComponent<m_ctr>().SendHitSoundFunc( coll.GetComponent<m_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
+                    coll.GetComponent<MobController>().SendHitSoundFunc( coll.GetComponent<MobController>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
                 }
             }
         }

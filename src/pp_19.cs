@@ -55,7 +55,7 @@ public class pp_19_1 : MonoBehaviour
             // Valid player target: not our own view, room in Playing state, and either teamless or
             // on a different team from the local player.
             if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing)&&(
-                col[i].transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<p_ctr>().team)) {
+                col[i].transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<PlayerController>().team)) {
                 int skillIndex = 1;
                 string[] tSplit;
                 float f0 = 0;
@@ -80,14 +80,14 @@ public class pp_19_1 : MonoBehaviour
                 // Damage = base value + attack * ratio / 100; e.g. f0 = 50, attack 200, f1 = 30
                 // gives 50 + 60 = 110. The result is encoded with e() before sending.
                 sString = DataConverter.GetInst().e(f0 + DataConverter.GetInst().d_float(p_19.Controller.status[1].value[0]) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
-                string health = col[i].transform.GetComponent<p_ctr>().SendHitFunc(col[i].transform.GetComponent<p_ctr>().view.viewID, sString, 1, p_19.Controller.apply3()); // dmgType
+                string health = col[i].transform.GetComponent<PlayerController>().SendHitFunc(col[i].transform.GetComponent<PlayerController>().view.viewID, sString, 1, p_19.Controller.apply3()); // dmgType
                 if (hitSound) {
-                    col[i].GetComponent<p_ctr>().SendHitSoundFunc(col[i].GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S", "1", 2);
+                    col[i].GetComponent<PlayerController>().SendHitSoundFunc(col[i].GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S", "1", 2);
                     // Effects and the mark are sent to all clients; type 1 in SendPassive marks a
                     // player, type 2 below marks an object.
                     p_19.photonView.RPC("SendSkill_1_hit", PhotonTargets.All, transform.position.x, transform.position.z);
 
-                    p_19.photonView.RPC("SendPassive", PhotonTargets.All, 1, col[i].GetComponent<p_ctr>().view.viewID);
+                    p_19.photonView.RPC("SendPassive", PhotonTargets.All, 1, col[i].GetComponent<PlayerController>().view.viewID);
                     hitSound = false;
                 }
                 // removeObj runs inside the loop, but hitSound is already false, so the next
@@ -95,8 +95,8 @@ public class pp_19_1 : MonoBehaviour
                 removeObj();
             }
 
-            // Objects are hit without the room-state or team check used for players, and use m_ctr
-            // rather than p_ctr.
+            // Objects are hit without the room-state or team check used for players, and use MobController
+            // rather than PlayerController.
             if (col[i].CompareTag("Object")) { // 스킬별 강화
                 int skillIndex = 1;
                 string[] tSplit;
@@ -117,12 +117,12 @@ public class pp_19_1 : MonoBehaviour
                 }
 
                 sString = DataConverter.GetInst().e( f0 + DataConverter.GetInst().d_float(p_19.Controller.status[1].value[0]) * f1 * 0.01f ); // 원본 강화치 + 공격력 * 강화지 * 0.01
-                string health = col[i].transform.GetComponent<m_ctr>().SendHitFunc(col[i].transform.GetComponent<m_ctr>().view.viewID, sString, p_19.Controller.apply3()); // dmgType
+                string health = col[i].transform.GetComponent<MobController>().SendHitFunc(col[i].transform.GetComponent<MobController>().view.viewID, sString, p_19.Controller.apply3()); // dmgType
                 if (hitSound) {
-                    col[i].GetComponent<m_ctr>().SendHitSoundFunc(col[i].GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S", "1", 2);
+                    col[i].GetComponent<MobController>().SendHitSoundFunc(col[i].GetComponent<MobController>().view.viewID, System.Convert.ToInt32(p_19.Controller.PlayerInfo[0]), "S", "1", 2);
                     hitSound = false;
                     p_19.photonView.RPC("SendSkill_1_hit", PhotonTargets.All, transform.position.x, transform.position.z);
-                    p_19.photonView.RPC("SendPassive", PhotonTargets.All, 2, col[i].GetComponent<m_ctr>().view.viewID);
+                    p_19.photonView.RPC("SendPassive", PhotonTargets.All, 2, col[i].GetComponent<MobController>().view.viewID);
                 }
                 removeObj();
             }

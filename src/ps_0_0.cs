@@ -7,7 +7,7 @@ using System;
 /// </summary>
 public class ps_0_0 : MonoBehaviour
 {
-    p_ctr p_ctr;
+    PlayerController p_ctr;
 
     private float timer = 0;
     private bool hitSound = false;
@@ -16,7 +16,7 @@ public class ps_0_0 : MonoBehaviour
     {
         // The owning p_ctr sits three levels up the hierarchy; moving this object in the prefab
         // breaks this lookup.
-        p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+        p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
     }
 
     void Update()
@@ -53,7 +53,7 @@ public class ps_0_0 : MonoBehaviour
                     {
                         // Team 0 targets are always hittable; otherwise only players on a
                         // different team than the local player.
-                        if (hitTarget.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != hitTarget.transform.GetComponent<p_ctr>().team)
+                        if (hitTarget.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != hitTarget.transform.GetComponent<PlayerController>().team)
                         {
                             // Setting the timer here does not stop the loop, so every target in
                             // the same overlap is still hit this frame.
@@ -89,7 +89,7 @@ public class ps_0_0 : MonoBehaviour
                             // status[1] = 200, t1 = 60 gives 50 + 200 * 60 * 0.01 = 170.
                             string changeDamageString = DataConverter.GetInst().e(t0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * t1 * 0.01f);
 
-                            string SendHitReturn = hitTarget.transform.GetComponent<p_ctr>().SendHitFunc(hitTarget.transform.GetComponent<p_ctr>().view.viewID, changeDamageString, 1, p_ctr.apply3());
+                            string SendHitReturn = hitTarget.transform.GetComponent<PlayerController>().SendHitFunc(hitTarget.transform.GetComponent<PlayerController>().view.viewID, changeDamageString, 1, p_ctr.apply3());
                             // An empty return means no damage value came back, so no lifesteal is
                             // applied.
                             if (SendHitReturn.Length > 0)
@@ -107,14 +107,14 @@ public class ps_0_0 : MonoBehaviour
                             // because the flag is cleared here.
                             if (hitSound == true)
                             {
-                                hitTarget.GetComponent<p_ctr>().SendHitSoundFunc(hitTarget.GetComponent<p_ctr>().view.viewID, 0, "S", "0", 1);
+                                hitTarget.GetComponent<PlayerController>().SendHitSoundFunc(hitTarget.GetComponent<PlayerController>().view.viewID, 0, "S", "0", 1);
                                 hitSound = false;
                             }
                         }
                     }
                 }
 
-                // Objects are hit regardless of team or owner and use m_ctr instead of p_ctr, with
+                // Objects are hit regardless of team or owner and use MobController instead of PlayerController, with
                 // the same damage and lifesteal formula.
                 if (hitTarget.CompareTag("Object"))
                 {
@@ -145,7 +145,7 @@ public class ps_0_0 : MonoBehaviour
                     }
                     string changeDamageString = DataConverter.GetInst().e(t0 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * t1 * 0.01f);
 
-                    string SendHitReturn = hitTarget.transform.GetComponent<m_ctr>().SendHitFunc(hitTarget.transform.GetComponent<m_ctr>().view.viewID, changeDamageString, p_ctr.apply3());
+                    string SendHitReturn = hitTarget.transform.GetComponent<MobController>().SendHitFunc(hitTarget.transform.GetComponent<MobController>().view.viewID, changeDamageString, p_ctr.apply3());
                     if (SendHitReturn.Length > 0)
                     {
                         float healValue = DataConverter.GetInst().d_float(SendHitReturn) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100;
@@ -157,7 +157,7 @@ public class ps_0_0 : MonoBehaviour
 
                     if (hitSound == true)
                     {
-                        hitTarget.GetComponent<m_ctr>().SendHitSoundFunc(hitTarget.GetComponent<m_ctr>().view.viewID, 0, "S", "0", 1);
+                        hitTarget.GetComponent<MobController>().SendHitSoundFunc(hitTarget.GetComponent<MobController>().view.viewID, 0, "S", "0", 1);
                         hitSound = false;
                     }
                 }

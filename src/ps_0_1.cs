@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ps_0_1 : MonoBehaviour
 {
-    p_ctr p_ctr;
+    PlayerController p_ctr;
 
     void OnTriggerEnter(Collider coll)
     {
@@ -23,7 +23,7 @@ public class ps_0_1 : MonoBehaviour
                 if (coll.transform.GetComponent<PhotonView>().isMine == false)
                 {
                     transform.LookAt(new Vector3(coll.transform.position.x, transform.position.y, coll.transform.position.z));
-                    coll.transform.GetComponent<p_ctr>().SendHitFunc(coll.transform.GetComponent<p_ctr>().view.viewID, p_ctr.status[1].value[0], 1, p_ctr.apply3());
+                    coll.transform.GetComponent<PlayerController>().SendHitFunc(coll.transform.GetComponent<PlayerController>().view.viewID, p_ctr.status[1].value[0], 1, p_ctr.apply3());
                 }
             }
         }
@@ -32,6 +32,6 @@ public class ps_0_1 : MonoBehaviour
     void Start()
     {
         // The owner is two levels up here, unlike skill 0's three.
-        p_ctr = transform.parent.parent.GetComponent<p_ctr>();
+        p_ctr = transform.parent.parent.GetComponent<PlayerController>();
     }
 }

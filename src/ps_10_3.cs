@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class ps_10_3 : MonoBehaviour {
 
-    private p_ctr p_ctr;
+    private PlayerController p_ctr;
 
     void OnEnable()
     {
         if (p_ctr == null)
         {
-            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+            p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
         }
         // The 0.1 second delay lets the clips start slightly after the effect appears.
         Invoke("sound", 0.1f);

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 /// </summary>
 public class ps_12_0 : MonoBehaviour {
 
-	public p_ctr p_ctr;
+	public PlayerController p_ctr;
 
 	private float timer;
 
@@ -18,7 +18,7 @@ public class ps_12_0 : MonoBehaviour {
 		timer = 0;
 		// Falls back to the p_ctr three levels up, so the effect must stay nested at that depth.
 		if (p_ctr == null) {
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s0[0], transform.position, 1.0f );
 		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s0[2], transform.position, 0.15f );
@@ -54,7 +54,7 @@ public class ps_12_0 : MonoBehaviour {
 
 					if( !(col.transform.GetComponent <PhotonView> ().isMine) && GameManager.GetInst().roomState == roomState.Playing ) {
 						
-						if( col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team ) {
+						if( col.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team ) {
 
 							// The timer is set before the damage is computed, which ends the scan
 							// for this frame and later frames.
@@ -115,7 +115,7 @@ public class ps_12_0 : MonoBehaviour {
 									s1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [0]);
 								}
 
-								mh = mh + d1 + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p1 * 0.01f) + ( ( DataConverter.GetInst().d_float(col.GetComponent<p_ctr>().max_value0())- DataConverter.GetInst().d_float(col.GetComponent<p_ctr>().status[0].value[0]) ) * (s1 * 0.01f ) );
+								mh = mh + d1 + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p1 * 0.01f) + ( ( DataConverter.GetInst().d_float(col.GetComponent<PlayerController>().max_value0())- DataConverter.GetInst().d_float(col.GetComponent<PlayerController>().status[0].value[0]) ) * (s1 * 0.01f ) );
 							}
 
 							// Total = mh + d + p percent of status[1]; status[1] is counted once
@@ -123,17 +123,17 @@ public class ps_12_0 : MonoBehaviour {
 							string sp = DataConverter.GetInst().e ( mh + d + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p * 0.01f) );
 
 
-							col.transform.GetComponent<p_ctr>().SendHitFunc( col.transform.GetComponent<p_ctr>().view.viewID, sp , 1, p_ctr.apply3() );
+							col.transform.GetComponent<PlayerController>().SendHitFunc( col.transform.GetComponent<PlayerController>().view.viewID, sp , 1, p_ctr.apply3() );
 
 							// The hit sound is keyed by the local player's character index with
 							// the code "S" and the value "0".
-							col.GetComponent<p_ctr>().SendHitSoundFunc (col.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] ), "S", "0", 1 );
+							col.GetComponent<PlayerController>().SendHitSoundFunc (col.GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] ), "S", "0", 1 );
 
 						}
 					}
 				}
 
-				// Objects use the same formula through m_ctr but are hit without the team or room
+				// Objects use the same formula through MobController but are hit without the team or room
 				// state checks.
 				if (col.CompareTag ("Object") == true) {
 
@@ -187,14 +187,14 @@ public class ps_12_0 : MonoBehaviour {
 							s1 = System.Convert.ToSingle ( Regex.Split ( DataConverter.GetInst().d_string(TableManager.GetInst().ciList[ System.Convert.ToInt32 (GameManager.GetInst().LocalPlayerController.PlayerInfo[0]) ].sv2[k]), "," ) [0]);
 						}
 
-						mh = mh + d1 + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p1 * 0.01f) + ( ( DataConverter.GetInst().d_float(col.GetComponent<m_ctr>().max_value0())- DataConverter.GetInst().d_float(col.GetComponent<m_ctr>().status[0].value[0]) ) * (s1 * 0.01f ) );
+						mh = mh + d1 + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p1 * 0.01f) + ( ( DataConverter.GetInst().d_float(col.GetComponent<MobController>().max_value0())- DataConverter.GetInst().d_float(col.GetComponent<MobController>().status[0].value[0]) ) * (s1 * 0.01f ) );
 					}
 
 					string sp = DataConverter.GetInst().e ( mh + d + (DataConverter.GetInst().d_float ( p_ctr.status[1].value[0] ) * p * 0.01f) );
 
-					col.transform.GetComponent<m_ctr>().SendHitFunc( col.transform.GetComponent<m_ctr>().view.viewID, sp , p_ctr.apply3() );
+					col.transform.GetComponent<MobController>().SendHitFunc( col.transform.GetComponent<MobController>().view.viewID, sp , p_ctr.apply3() );
 
-					col.GetComponent<m_ctr>().SendHitSoundFunc (col.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] ), "S", "0", 1 );
+					col.GetComponent<MobController>().SendHitSoundFunc (col.GetComponent<MobController>().view.viewID, System.Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] ), "S", "0", 1 );
 				}
 
 			}

@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class ps_12_2 : MonoBehaviour {
 
-	public p_ctr p_ctr;
+	public PlayerController p_ctr;
 
 	void OnEnable () {
 		// p_ctr is looked up from the great-grandparent but is not used in this class.
 		if (p_ctr == null) {
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		Invoke ("sound",0.2f);
 		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s2[2], transform.position, 0.2f );

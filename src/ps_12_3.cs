@@ -5,11 +5,11 @@ using UnityEngine;
 /// </summary>
 public class ps_12_3 : MonoBehaviour {
 
-	public p_ctr p_ctr;
+	public PlayerController p_ctr;
 
 	void OnEnable () {
 		if (p_ctr == null) {
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		AudioSource.PlayClipAtPoint ( GameManager.GetInst().effectChar[12].s3[0], transform.position, 0.5f );
 	}

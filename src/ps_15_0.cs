@@ -12,7 +12,7 @@ using UnityEngine.Networking;
 /// player or Object within 0.6 units once per enable.
 /// </summary>
 public class ps_15_0 : MonoBehaviour {
-    private p_ctr p_ctr;
+    private PlayerController p_ctr;
     /// <summary>
     /// Tracks targets already hit in this activation, so overlap checks on later frames don't hit
     /// them again. It is cleared on each enable for the owner only.
@@ -23,7 +23,7 @@ public class ps_15_0 : MonoBehaviour {
         if (p_ctr == null) {
             // The owner's p_ctr is three levels up the hierarchy and is looked up once. It is
             // cached across re-enables.
-            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+            p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
         }
 
         // Sound is delayed slightly, presumably so the animator stage float has been set before it
@@ -64,7 +64,7 @@ public class ps_15_0 : MonoBehaviour {
                 // The player check reads ownership from the collider's PhotonView, not from
                 // p_ctr.view.
                 if (coll.CompareTag( "player" ) && (!coll.transform.GetComponent<PhotonView>().isMine) && (GameManager.GetInst().roomState == roomState.Playing)) {
-                    if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)) {
+                    if ((coll.transform.GetComponent<PlayerController>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)) {
                         {
                             int idx = 0;
                             string[] dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
@@ -84,7 +84,7 @@ public class ps_15_0 : MonoBehaviour {
                             }
 
                             string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
-                            string dd = coll.transform.GetComponent<p_ctr>().SendHitFunc( coll.transform.GetComponent<p_ctr>().view.viewID, damage, 1, p_ctr.apply3() );
+                            string dd = coll.transform.GetComponent<PlayerController>().SendHitFunc( coll.transform.GetComponent<PlayerController>().view.viewID, damage, 1, p_ctr.apply3() );
                             if (dd.Length > 0) {
                                 float heal = DataConverter.GetInst().d_float( dd ) * DataConverter.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
                                 if (heal > 0.0f) {
@@ -95,9 +95,9 @@ public class ps_15_0 : MonoBehaviour {
                             // The hit sound variant depends on the stage. Any stage other than
                             // exactly 0.2 or 0.3 sends no hit sound, though damage is still dealt.
                             if (p_ctr.anim.GetFloat( "skill_0_count" ) == 0.2f) {
-                                coll.GetComponent<p_ctr>().SendHitSoundFunc( coll.GetComponent<p_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 1 );
+                                coll.GetComponent<PlayerController>().SendHitSoundFunc( coll.GetComponent<PlayerController>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 1 );
                             } else if (p_ctr.anim.GetFloat( "skill_0_count" ) == 0.3f) {
-                                coll.GetComponent<p_ctr>().SendHitSoundFunc( coll.GetComponent<p_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
+                                coll.GetComponent<PlayerController>().SendHitSoundFunc( coll.GetComponent<PlayerController>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
                             }
 
                             // Only the targets that pass the checks are recorded. Allies and
@@ -128,7 +128,7 @@ public class ps_15_0 : MonoBehaviour {
                         }
 
                         string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
-                        string dd = coll.transform.GetComponent<m_ctr>().SendHitFunc( coll.transform.GetComponent<m_ctr>().view.viewID, damage, p_ctr.apply3() );
+                        string dd = coll.transform.GetComponent<MobController>().SendHitFunc( coll.transform.GetComponent<MobController>().view.viewID, damage, p_ctr.apply3() );
                         if (dd.Length > 0) {
                             float heal = DataConverter.GetInst().d_float( dd ) * DataConverter.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
                             if (heal > 0.0f) {
@@ -137,9 +137,9 @@ public class ps_15_0 : MonoBehaviour {
                         }
 
                         if (p_ctr.anim.GetFloat( "skill_0_count" ) == 0.2f) {
-                            coll.GetComponent<m_ctr>().SendHitSoundFunc( coll.GetComponent<m_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 1 );
+                            coll.GetComponent<MobController>().SendHitSoundFunc( coll.GetComponent<MobController>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 1 );
                         } else if (p_ctr.anim.GetFloat( "skill_0_count" ) == 0.3f) {
-                            coll.GetComponent<m_ctr>().SendHitSoundFunc( coll.GetComponent<m_ctr>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
+                            coll.GetComponent<MobController>().SendHitSoundFunc( coll.GetComponent<MobController>().view.viewID, Convert.ToInt32( p_ctr.PlayerInfo[0] ), "S", "0", 3 );
                         }
 
                         hitObj.Add( coll.gameObject );

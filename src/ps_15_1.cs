@@ -11,11 +11,11 @@ using UnityEngine.Networking;
 /// type_4 to each enemy player or Object within 2.2 units.
 /// </summary>
 public class ps_15_1 : MonoBehaviour {
-    private p_ctr p_ctr;
+    private PlayerController p_ctr;
 
     void OnEnable() {
         if (p_ctr == null) {
-            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+            p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
         }
 
         // Sound and hit happen once, 0.05 seconds after enable, so each activation hits each
@@ -32,7 +32,7 @@ public class ps_15_1 : MonoBehaviour {
                 Collider[] hitColliders = Physics.OverlapSphere( transform.position, 2.20f );
                 foreach (Collider coll in hitColliders) {
                     if (coll.CompareTag( "player" ) && (!coll.transform.GetComponent<PhotonView>().isMine) && (GameManager.GetInst().roomState == roomState.Playing)) {
-                        if ((coll.transform.GetComponent<p_ctr>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team)) {
+                        if ((coll.transform.GetComponent<PlayerController>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)) {
                             {
                                 int idx = 1;
                                 string[] dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );
@@ -54,7 +54,7 @@ public class ps_15_1 : MonoBehaviour {
                                 // Base + attack × value1%. For example, value0 50 with attack 200
                                 // at value1 30 gives 110. Missing health is not used.
                                 string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
-                                string dd = coll.transform.GetComponent<p_ctr>().SendHitFunc( coll.transform.GetComponent<p_ctr>().view.viewID, damage, 1, p_ctr.apply3() );
+                                string dd = coll.transform.GetComponent<PlayerController>().SendHitFunc( coll.transform.GetComponent<PlayerController>().view.viewID, damage, 1, p_ctr.apply3() );
                                 if (dd.Length > 0) {
                                     float heal = DataConverter.GetInst().d_float( dd ) * DataConverter.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
                                     if (heal > 0.0f) {
@@ -63,7 +63,7 @@ public class ps_15_1 : MonoBehaviour {
                                 }
 
                                 // After damage, the stun is sent with the encoded value "1".
-                                coll.transform.GetComponent<p_ctr>().SendccFunc( coll.transform.GetComponent<p_ctr>().view.viewID, ccType.type_4, DataConverter.GetInst().e( "1" ) );
+                                coll.transform.GetComponent<PlayerController>().SendccFunc( coll.transform.GetComponent<PlayerController>().view.viewID, ccType.type_4, DataConverter.GetInst().e( "1" ) );
                             }
                         }
                     }
@@ -88,7 +88,7 @@ public class ps_15_1 : MonoBehaviour {
                             }
 
                             string damage = DataConverter.GetInst().e( value0 + DataConverter.GetInst().d_float( p_ctr.cur_d2() ) * value1 * 0.01f );
-                            string dd = coll.transform.GetComponent<m_ctr>().SendHitFunc( coll.transform.GetComponent<m_ctr>().view.viewID, damage, p_ctr.apply3() );
+                            string dd = coll.transform.GetComponent<MobController>().SendHitFunc( coll.transform.GetComponent<MobController>().view.viewID, damage, p_ctr.apply3() );
                             if (dd.Length > 0) {
                                 float heal = DataConverter.GetInst().d_float( dd ) * DataConverter.GetInst().d_float( p_ctr.status[6].value[0] ) / 100.0f;
                                 if (heal > 0.0f) {
@@ -97,7 +97,7 @@ public class ps_15_1 : MonoBehaviour {
                             }
 
                             // Objects also receive the same cc after damage.
-                            coll.transform.GetComponent<m_ctr>().SendccFunc( coll.transform.GetComponent<m_ctr>().view.viewID, ccType.type_4, DataConverter.GetInst().e( "1" ) );
+                            coll.transform.GetComponent<MobController>().SendccFunc( coll.transform.GetComponent<MobController>().view.viewID, ccType.type_4, DataConverter.GetInst().e( "1" ) );
                         }
                     }
                 }

@@ -9,13 +9,13 @@ using PhotonHashtable = ExitGames.Client.Photon.Hashtable;
 /// per enable from skill-level values.
 /// </summary>
 public class ps_15_2 : MonoBehaviour {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 	
 	private void OnEnable() {
 		if(p_ctr == null) {
 			// The owning character sits three levels above this effect in the hierarchy; changing
 			// the prefab nesting breaks this lookup.
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		Invoke("sound", 0.05f);
 		Invoke("sound2", 0.2f);

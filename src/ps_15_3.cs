@@ -4,11 +4,11 @@ using UnityEngine;
 /// Skill effect that only plays one sound shortly after it is enabled.
 /// </summary>
 public class ps_15_3 : MonoBehaviour {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 	
 	private void OnEnable() {
 		if(p_ctr == null) {
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		Invoke("sound", 0.05f);
 	}

@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public class ps_18_2 : MonoBehaviour
 {
-	private p_ctr p_ctr = null;
+	private PlayerController p_ctr = null;
 
 	private void OnEnable()
 	{
-		if(p_ctr == null) p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+		if(p_ctr == null) p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 
 		Invoke("sound",0.05f);
 	}

@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public class ps_19_0 : MonoBehaviour
 {
-    p_ctr p_ctr;
+    PlayerController p_ctr;
 
     void OnEnable() {
         // Assumes the effect is nested three levels under the hero that owns p_ctr; the lookup is
         // cached across pool reuse.
-        if (p_ctr == null) { p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>(); }
+        if (p_ctr == null) { p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>(); }
         Invoke("sound", 0.05f);
     }
 
@@ -31,11 +31,11 @@ public class ps_19_0 : MonoBehaviour
 /// </summary>
 public class ps_19_1 : MonoBehaviour
 {
-    p_ctr p_ctr;
+    PlayerController p_ctr;
     public GameObject[] pObj;
 
     void OnEnable() {
-        if (p_ctr == null) { p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>(); }
+        if (p_ctr == null) { p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>(); }
         Invoke("sound", 0.05f);
         Invoke("sound2", 0.35f);
 
@@ -81,7 +81,7 @@ public class ps_19_1 : MonoBehaviour
             Collider[] col = Physics.OverlapSphere(transform.position, 1.3f);
             for (int i = 0; i < col.Length; i++) {
                 if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing) && (
-                   col[i].transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<p_ctr>().team)) {
+                   col[i].transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<PlayerController>().team)) {
                     int skillIndex = 1;
                     string[] tSplit;
                     float f0 = 0;
@@ -105,7 +105,7 @@ public class ps_19_1 : MonoBehaviour
                     // Uses cur_d2() for the attack term, where the projectile reads status[1]
                     // directly.
                     sString = DataConverter.GetInst().e(f0 + DataConverter.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
-                    string health = col[i].transform.GetComponent<p_ctr>().SendHitFunc(col[i].transform.GetComponent<p_ctr>().view.viewID, sString, 1, p_ctr.apply3()); // dmgType
+                    string health = col[i].transform.GetComponent<PlayerController>().SendHitFunc(col[i].transform.GetComponent<PlayerController>().view.viewID, sString, 1, p_ctr.apply3()); // dmgType
                     
                     // An empty reply from SendHitFunc means no heal; otherwise the heal is a
                     // percentage of the returned value, e.g. 110 dealt * 20 / 100 = 22.
@@ -116,7 +116,7 @@ public class ps_19_1 : MonoBehaviour
                             p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healF));
                         }
                     }
-                    col[i].GetComponent<p_ctr>().SendHitSoundFunc(col[i].GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "1", 6);
+                    col[i].GetComponent<PlayerController>().SendHitSoundFunc(col[i].GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "1", 6);
                 }
 
                 if (col[i].CompareTag("Object")) { // 스킬별 강화
@@ -139,14 +139,14 @@ public class ps_19_1 : MonoBehaviour
                     }
 
                     sString = DataConverter.GetInst().e( f0 + DataConverter.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f ); // 원본 강화치 + 공격력 * 강화지 * 0.01
-                    string health = col[i].transform.GetComponent<m_ctr>().SendHitFunc(col[i].transform.GetComponent<m_ctr>().view.viewID, sString, p_ctr.apply3()); // dmgType
+                    string health = col[i].transform.GetComponent<MobController>().SendHitFunc(col[i].transform.GetComponent<MobController>().view.viewID, sString, p_ctr.apply3()); // dmgType
                     if (health.Length > 0) {
                         float healF = DataConverter.GetInst().d_float(health) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
                         if (healF > 0) {
                             p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healF));
                         }
                     }
-                    col[i].GetComponent<m_ctr>().SendHitSoundFunc(col[i].GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "1", 6);
+                    col[i].GetComponent<MobController>().SendHitSoundFunc(col[i].GetComponent<MobController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "1", 6);
                 }
             }
         }
@@ -159,7 +159,7 @@ public class ps_19_1 : MonoBehaviour
 /// </summary>
 public class ps_19_2 : MonoBehaviour
 {
-    p_ctr p_ctr;
+    PlayerController p_ctr;
     public GameObject obj;
     public BoxCollider coll;
 
@@ -167,7 +167,7 @@ public class ps_19_2 : MonoBehaviour
         // Trigger events on remote copies are ignored so each hit is applied by the caster only.
         if (!p_ctr.view.isMine) { return; }
         if (col.CompareTag("player") && !col.transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing) {
-            if ((col.transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)) {
+            if ((col.transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team)) {
                 bool isPassive = false;
                 // isPassive is true when the target is in the owner's mark list filled by the
                 // projectile's SendPassive.
@@ -197,14 +197,14 @@ public class ps_19_2 : MonoBehaviour
                 }
 
                 sString = DataConverter.GetInst().e(f0 + DataConverter.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
-                string health = col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, sString, 1, p_ctr.apply3()); // dmgType
+                string health = col.transform.GetComponent<PlayerController>().SendHitFunc(col.transform.GetComponent<PlayerController>().view.viewID, sString, 1, p_ctr.apply3()); // dmgType
                 if (health.Length > 0) {
                     float healF = DataConverter.GetInst().d_float(health) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
                     if (healF > 0) {
                         p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healF));
                     }
                 }
-                col.GetComponent<p_ctr>().SendHitSoundFunc(col.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 2);
+                col.GetComponent<PlayerController>().SendHitSoundFunc(col.GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 2);
 
                 // The mark is only read here; this code does not clear it, so the same marked
                 // target can shorten the cooldown on each new trigger entry.
@@ -254,14 +254,14 @@ public class ps_19_2 : MonoBehaviour
             }
 
             sString = DataConverter.GetInst().e(f0 + DataConverter.GetInst().d_float(p_ctr.cur_d2()) * f1 * 0.01f); // 원본 강화치 + 공격력 * 강화지 * 0.01
-            string health = col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, sString, p_ctr.apply3()); // dmgType
+            string health = col.transform.GetComponent<MobController>().SendHitFunc(col.transform.GetComponent<MobController>().view.viewID, sString, p_ctr.apply3()); // dmgType
             if (health.Length > 0) {
                 float healF = DataConverter.GetInst().d_float(health) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100; // 힐량 = 입은 대미지 * 힐량
                 if (healF > 0) {
                     p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healF));
                 }
             }
-            col.GetComponent<m_ctr>().SendHitSoundFunc(col.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 2);
+            col.GetComponent<MobController>().SendHitSoundFunc(col.GetComponent<MobController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 2);
 
             if (isPassive) {
                 tSplit = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv4[skillIndex]), ",");
@@ -283,7 +283,7 @@ public class ps_19_2 : MonoBehaviour
     /// mode.
     /// </summary>
     void OnEnable() {
-        if (p_ctr == null) { p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>(); }
+        if (p_ctr == null) { p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>(); }
         Invoke("sound", 0.05f);
         obj.active = false;
         coll.enabled = false;

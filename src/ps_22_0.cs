@@ -5,14 +5,14 @@ using UnityEngine;
 /// p_ctr and p_22.
 /// </summary>
 public class ps_22_0 : MonoBehaviour {
-    private p_ctr p_ctr;
+    private PlayerController p_ctr;
     private p_22 p_22;
 
     void OnEnable() {
         if (p_ctr == null) {
             // Looked up once on first enable, since the object is re-enabled each time the skill
             // plays.
-            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+            p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
             p_22 = p_ctr.GetComponent<p_22>();
         }
 

@@ -4,12 +4,12 @@ using UnityEngine;
 /// Plays one delayed sound each time this effect is enabled.
 /// </summary>
 public class ps_22_1 : MonoBehaviour {
-    private p_ctr p_ctr;
+    private PlayerController p_ctr;
     private p_22 p_22;
 
     void OnEnable() {
         if (p_ctr == null) {
-            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+            p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
             p_22 = p_ctr.GetComponent<p_22>();
         }
 

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 /// open the follow-up window.
 /// </summary>
 public class ps_22_2 : MonoBehaviour {
-    private p_ctr p_ctr;
+    private PlayerController p_ctr;
     private p_22 p_22;
 
     private bool hitsw = false;
@@ -21,10 +21,10 @@ public class ps_22_2 : MonoBehaviour {
 
         if(coll.CompareTag("player")) {
             // Skips the local player's own character.
-            if(!coll.GetComponent<p_ctr>().view.isMine) {
+            if(!coll.GetComponent<PlayerController>().view.isMine) {
                 if(GameManager.GetInst().roomState == roomState.Playing) {
                     // Team None counts as hostile to everyone; otherwise only other teams are hit.
-                    if(coll.transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<p_ctr>().team) {
+                    if(coll.transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
                         if(p_22 != null) {
                             if(p_22.p_ctr.view.isMine) {
                                 // Row 2 of the skill tables belongs to this skill.
@@ -60,7 +60,7 @@ public class ps_22_2 : MonoBehaviour {
                                 string s = DataConverter.GetInst().e(damage_a + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f);
                                 // An empty result means no damage was confirmed, so no heal
                                 // follows.
-                                string reulststr = coll.GetComponent<p_ctr>().SendHitFunc(coll.GetComponent<p_ctr>().view.viewID, s, 1, p_22.p_ctr.apply3());
+                                string reulststr = coll.GetComponent<PlayerController>().SendHitFunc(coll.GetComponent<PlayerController>().view.viewID, s, 1, p_22.p_ctr.apply3());
                                 if(reulststr.Length > 0) {
                                     // status[6] is a percent of dealt damage: 110 dealt at 20
                                     // gives a heal of 22.
@@ -69,7 +69,7 @@ public class ps_22_2 : MonoBehaviour {
                                         p_22.p_ctr.SendHealFunc(p_22.p_ctr.view.viewID, DataConverter.GetInst().e(healvalue));
                                     }
                                 }
-                                coll.GetComponent<p_ctr>().SendHitSoundFunc(coll.GetComponent<p_ctr>().view.viewID,
+                                coll.GetComponent<PlayerController>().SendHitSoundFunc(coll.GetComponent<PlayerController>().view.viewID,
                                     Convert.ToInt32(p_22.p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
                                 // hitsw limits the follow-up change to the first hit of each cast,
                                 // even if several targets are struck.
@@ -92,7 +92,7 @@ public class ps_22_2 : MonoBehaviour {
             }
         }
 
-        // Objects take the same formula but use m_ctr, whose SendHitFunc has no extra flag
+        // Objects take the same formula but use MobController, whose SendHitFunc has no extra flag
         // argument.
         if(coll.CompareTag("Object")) {
             if(p_22 != null) {
@@ -123,14 +123,14 @@ public class ps_22_2 : MonoBehaviour {
                     }
 
                     string s = DataConverter.GetInst().e(damage_a + DataConverter.GetInst().d_float(p_22.p_ctr.status[1].value[0]) * damage_b * 0.01f);
-                    string reulststr = coll.GetComponent<m_ctr>().SendHitFunc(coll.GetComponent<m_ctr>().view.viewID, s, p_22.p_ctr.apply3());
+                    string reulststr = coll.GetComponent<MobController>().SendHitFunc(coll.GetComponent<MobController>().view.viewID, s, p_22.p_ctr.apply3());
                     if(reulststr.Length > 0) {
                         float healvalue = DataConverter.GetInst().d_float(reulststr) * DataConverter.GetInst().d_float(p_22.p_ctr.status[6].value[0]) / 100f;
                         if(healvalue > 0) {
                             p_22.p_ctr.SendHealFunc(p_22.p_ctr.view.viewID, DataConverter.GetInst().e(healvalue));
                         }
                     }
-                    coll.GetComponent<m_ctr>().SendHitSoundFunc(coll.GetComponent<m_ctr>().view.viewID,
+                    coll.GetComponent<MobController>().SendHitSoundFunc(coll.GetComponent<MobController>().view.viewID,
                         Convert.ToInt32(p_22.p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
                     if(!hitsw) {
                         hitsw = true;
@@ -148,7 +148,7 @@ public class ps_22_2 : MonoBehaviour {
 
     void OnEnable() {
         if(p_ctr == null) {
-            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+            p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
             p_22 = p_ctr.GetComponent<p_22>();
         }
         // Reset on every enable so each cast can trigger the follow-up once.

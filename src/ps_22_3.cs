@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 /// it and shows a particle.
 /// </summary>
 public class ps_22_3 : MonoBehaviour {
-    private p_ctr p_ctr;
+    private PlayerController p_ctr;
     private p_22 p_22;
 
     /// <summary>
@@ -21,7 +21,7 @@ public class ps_22_3 : MonoBehaviour {
         // Cleared each cast; target is set from outside before the dash begins.
         target = null;
         if(p_ctr == null) {
-            p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+            p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
             p_22 = p_ctr.GetComponent<p_22>();
         }
 
@@ -101,7 +101,7 @@ public class ps_22_3 : MonoBehaviour {
             }
             else {
                 if(target.transform.tag == "player") {
-                    if(!target.transform.GetComponent<p_ctr>().view.isMine) {
+                    if(!target.transform.GetComponent<PlayerController>().view.isMine) {
                         // Turns only on the horizontal plane by keeping this effect's own height.
                         p_ctr.transform.LookAt(new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z));
 
@@ -130,11 +130,11 @@ public class ps_22_3 : MonoBehaviour {
 
                         // Percent of the target's max_value0: a=10, status=100, b=20 gives 12, so
                         // 12% of 1000 is 120.
-                        string s = DataConverter.GetInst().e(DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().max_value0()) * ((damage_a + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f) * 0.01f));
+                        string s = DataConverter.GetInst().e(DataConverter.GetInst().d_float(target.GetComponent<PlayerController>().max_value0()) * ((damage_a + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f) * 0.01f));
                         // The hit sound is sent before the damage here, the reverse of the skill 2
                         // order.
-                        target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "3", 2);
-                        string reulststr = target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, s, 1, p_ctr.apply3());
+                        target.GetComponent<PlayerController>().SendHitSoundFunc(target.GetComponent<PlayerController>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "3", 2);
+                        string reulststr = target.GetComponent<PlayerController>().SendHitFunc(target.GetComponent<PlayerController>().view.viewID, s, 1, p_ctr.apply3());
                         if(reulststr.Length > 0) {
                             float healvalue = DataConverter.GetInst().d_float(reulststr) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100f;
                             if(healvalue > 0) {
@@ -142,8 +142,8 @@ public class ps_22_3 : MonoBehaviour {
                             }
                         }
                         // Crowd control type_0 with value "5" comes after the damage and heal.
-                        target.GetComponent<p_ctr>().SendccFunc(target.GetComponent<p_ctr>().view.viewID, ccType.type_0, "5");
-                        GameManager.GetInst().FuncAddParticle(36, target.GetComponent<p_ctr>().rootObj.transform.position, true);
+                        target.GetComponent<PlayerController>().SendccFunc(target.GetComponent<PlayerController>().view.viewID, ccType.type_0, "5");
+                        GameManager.GetInst().FuncAddParticle(36, target.GetComponent<PlayerController>().rootObj.transform.position, true);
                     }
                 }
                 else if(target.transform.tag == "Object") {
@@ -173,17 +173,17 @@ public class ps_22_3 : MonoBehaviour {
                             [0]);
                     }
 
-                    string s = DataConverter.GetInst().e(DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().max_value0()) * ((damage_a + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f) * 0.01f));
-                    target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "3", 2);
-                    string reulststr = target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, s, p_ctr.apply3());
+                    string s = DataConverter.GetInst().e(DataConverter.GetInst().d_float(target.GetComponent<MobController>().max_value0()) * ((damage_a + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * damage_b * 0.01f) * 0.01f));
+                    target.GetComponent<MobController>().SendHitSoundFunc(target.GetComponent<MobController>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "3", 2);
+                    string reulststr = target.GetComponent<MobController>().SendHitFunc(target.GetComponent<MobController>().view.viewID, s, p_ctr.apply3());
                     if(reulststr.Length > 0) {
                         float healvalue = DataConverter.GetInst().d_float(reulststr) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0]) / 100f;
                         if(healvalue > 0) {
                             p_ctr.SendHealFunc(p_ctr.view.viewID, DataConverter.GetInst().e(healvalue));
                         }
                     }
-                    target.GetComponent<m_ctr>().SendccFunc(target.GetComponent<m_ctr>().view.viewID, ccType.type_0, "5");
-                    GameManager.GetInst().FuncAddParticle(36, target.GetComponent<m_ctr>().rootObj.transform.position, true);
+                    target.GetComponent<MobController>().SendccFunc(target.GetComponent<MobController>().view.viewID, ccType.type_0, "5");
+                    GameManager.GetInst().FuncAddParticle(36, target.GetComponent<MobController>().rootObj.transform.position, true);
                 }
                 // Cleared after one hit so the strike resolves once, even when the target was the
                 // local player and nothing was dealt.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ps_23_2 : MonoBehaviour
 {
-    public p_ctr p_ctr;
+    public PlayerController p_ctr;
     public GameObject pObj;
 
     private void OnEnable()

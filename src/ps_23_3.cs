@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ps_23_3 : MonoBehaviour
 {
-    public p_ctr p_ctr;
+    public PlayerController p_ctr;
 
     private void OnEnable()
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ps_24_0 : MonoBehaviour
 {
-    public p_ctr p_ctr;
+    public PlayerController p_ctr;
 
     void OnEnable()
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ps_24_2 : MonoBehaviour
 {
-    public p_ctr p_ctr;
+    public PlayerController p_ctr;
     public Transform target;
     public bool hit = false;
 
@@ -66,7 +66,7 @@ public class ps_24_2 : MonoBehaviour
 
                 // Only enemy players owned by another client are damaged; a target owned by this
                 // client is skipped.
-                if (target.CompareTag("player") && target.GetComponent<p_ctr>().view.isMine == false)
+                if (target.CompareTag("player") && target.GetComponent<PlayerController>().view.isMine == false)
                 {
                     // Index 2 selects this skill's row in each sv table.
                     int i = 2;
@@ -103,11 +103,11 @@ public class ps_24_2 : MonoBehaviour
                     // Damage is a flat part plus a percentage of the owner's stat: flat 100, stat
                     // 200 and e of 30 give 100 + 200 * 30 * 0.01 = 160.
                     string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_ctr.cur_d()) * e * 0.01f);
-                    target.GetComponent<p_ctr>().SendHitFunc(target.GetComponent<p_ctr>().view.viewID, v, 1, p_ctr.apply3());
-                    target.GetComponent<p_ctr>().SendHitSoundFunc(target.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 1);
+                    target.GetComponent<PlayerController>().SendHitFunc(target.GetComponent<PlayerController>().view.viewID, v, 1, p_ctr.apply3());
+                    target.GetComponent<PlayerController>().SendHitSoundFunc(target.GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 1);
                     // The first crowd control is sent before the passive check and before the
                     // second, parameterised crowd control.
-                    target.transform.GetComponent<p_ctr>().SendccFunc(target.transform.GetComponent<p_ctr>().view.viewID, ccType.type_0, string.Empty);
+                    target.transform.GetComponent<PlayerController>().SendccFunc(target.transform.GetComponent<PlayerController>().view.viewID, ccType.type_0, string.Empty);
 
                     p_ctr.GetComponent<p_24>().checkPassive(target.transform);
 
@@ -140,7 +140,7 @@ public class ps_24_2 : MonoBehaviour
 
                     // The second crowd control carries both values as one "f/g" string, e.g.
                     // "1.5/20".
-                    target.transform.GetComponent<p_ctr>().SendccFunc(target.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, f + "/" + g);
+                    target.transform.GetComponent<PlayerController>().SendccFunc(target.transform.GetComponent<PlayerController>().view.viewID, ccType.type_11, f + "/" + g);
                 }
                 else if (target.CompareTag("Object"))
                 {
@@ -174,8 +174,8 @@ public class ps_24_2 : MonoBehaviour
                     }
 
                     string v = DataConverter.GetInst().e(d + DataConverter.GetInst().d_float(p_ctr.cur_d()) * e * 0.01f);
-                    target.GetComponent<m_ctr>().SendHitFunc(target.GetComponent<m_ctr>().view.viewID, v, p_ctr.apply3());
-                    target.GetComponent<m_ctr>().SendHitSoundFunc(target.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 1);
+                    target.GetComponent<MobController>().SendHitFunc(target.GetComponent<MobController>().view.viewID, v, p_ctr.apply3());
+                    target.GetComponent<MobController>().SendHitSoundFunc(target.GetComponent<MobController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "2", 1);
 
                     p_ctr.GetComponent<p_24>().checkPassive(target.transform);
                 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ps_24_3 : MonoBehaviour
 {
-    public p_ctr p_ctr;
+    public PlayerController p_ctr;
     public Animator anim;
 
     void OnEnable()

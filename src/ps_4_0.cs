@@ -6,7 +6,7 @@ using System;
 /// on arrival applies damage once and ends the skill.
 /// </summary>
 public class ps_4_0 : MonoBehaviour {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 
 	public Transform target;
 
@@ -16,7 +16,7 @@ public class ps_4_0 : MonoBehaviour {
 		if(p_ctr==null) {
 			// The effect sits three levels below the caster, so the controller is found by walking
 			// up the hierarchy once and cached for later enables.
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 
 		// The sound is delayed so sTimer[0] is read a moment after enabling, which picks the clip
@@ -80,7 +80,7 @@ public class ps_4_0 : MonoBehaviour {
 		}
 		else if(target!=null) {
 			// Dead targets (hp bar at 0) are skipped, but the skill still ends below.
-			if(target.CompareTag("player") && target.GetComponent<p_ctr>().bar_hp.value>0f) {
+			if(target.CompareTag("player") && target.GetComponent<PlayerController>().bar_hp.value>0f) {
 				int ii = 0;
 				// Each table cell is a comma list with one value per skill level; sManager[ii] is
 				// a 1-based level, so level 3 reads element 2. A single value is used at every
@@ -112,9 +112,9 @@ public class ps_4_0 : MonoBehaviour {
 				// Damage is flat value plus pap percent of status[1] plus tt percent of the
 				// target's missing hp. Example: tap 50, status 200, pap 30, missing 400, tt 10
 				// gives 50+60+40 = 150.
-				string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f + (DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().max_value0())-DataConverter.GetInst().d_float(target.GetComponent<p_ctr>().status[0].value[0]))*tt*.01f );
+				string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f + (DataConverter.GetInst().d_float(target.GetComponent<PlayerController>().max_value0())-DataConverter.GetInst().d_float(target.GetComponent<PlayerController>().status[0].value[0]))*tt*.01f );
 
-				string takeHeal = target.GetComponent<p_ctr>().SendHitFunc( target.GetComponent<p_ctr>().view.viewID,  demage, 1, p_ctr.apply3() );
+				string takeHeal = target.GetComponent<PlayerController>().SendHitFunc( target.GetComponent<PlayerController>().view.viewID,  demage, 1, p_ctr.apply3() );
 
 				// SendHitFunc returns an empty string when there is nothing to heal from;
 				// otherwise status[6] is a percent of that amount healed back, e.g. 150 at 20
@@ -127,10 +127,10 @@ public class ps_4_0 : MonoBehaviour {
 					}
 				} 
 
-				target.GetComponent<p_ctr>().SendHitSoundFunc( target.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0" , 3 );
+				target.GetComponent<PlayerController>().SendHitSoundFunc( target.GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0" , 3 );
 				 
 			}
-			else if(target.CompareTag("Object") && target.GetComponent<m_ctr>().bar_hp.value>0f) {
+			else if(target.CompareTag("Object") && target.GetComponent<MobController>().bar_hp.value>0f) {
 			 
 				int ii = 0;
 				 
@@ -158,9 +158,9 @@ public class ps_4_0 : MonoBehaviour {
 				else {
 					tt = System.Convert.ToSingle(System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",")[0]);
 				}
-				string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f + (DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().max_value0())-DataConverter.GetInst().d_float(target.GetComponent<m_ctr>().status[0].value[0]))*tt*.01f );
+				string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f + (DataConverter.GetInst().d_float(target.GetComponent<MobController>().max_value0())-DataConverter.GetInst().d_float(target.GetComponent<MobController>().status[0].value[0]))*tt*.01f );
 
-				string takeHeal = target.GetComponent<m_ctr>().SendHitFunc( target.GetComponent<m_ctr>().view.viewID, demage, p_ctr.apply3() );
+				string takeHeal = target.GetComponent<MobController>().SendHitFunc( target.GetComponent<MobController>().view.viewID, demage, p_ctr.apply3() );
 
 				if(takeHeal.Length>0) {
 					float healDemage = DataConverter.GetInst().d_float(takeHeal) * DataConverter.GetInst().d_float(p_ctr.status[6].value[0])/100;
@@ -170,7 +170,7 @@ public class ps_4_0 : MonoBehaviour {
 					}
 				}
 
-				target.GetComponent<m_ctr>().SendHitSoundFunc( target.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0", 3 );
+				target.GetComponent<MobController>().SendHitSoundFunc( target.GetComponent<MobController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "S", "0", 3 );
 			}
 
 			// Clearing the target first stops this branch from running again next frame.

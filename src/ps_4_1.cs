@@ -6,11 +6,11 @@ using System;
 /// the owning client.
 /// </summary>
 public class ps_4_1 : MonoBehaviour {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 	
 	void OnEnable () {
 		if(p_ctr==null) {
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[4].s1[0], transform.position, 1.0f);

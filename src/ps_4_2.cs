@@ -5,7 +5,7 @@ using UnityEngine;
 /// within 2 units of this effect.
 /// </summary>
 public class ps_4_2 : MonoBehaviour {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 	float timer;
 
 	void OnEnable () {
@@ -16,7 +16,7 @@ public class ps_4_2 : MonoBehaviour {
 	}
 
 	void Start () {
-		p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+		p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 	}
 
 	void Update () {
@@ -40,7 +40,7 @@ public class ps_4_2 : MonoBehaviour {
 				    if(!hit.transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState==roomState.Playing) {
 						// Team 0 counts as hostile to everyone; otherwise only players on other
 						// teams are hit, and only while the room is playing.
-						if(hit.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != hit.transform.GetComponent<p_ctr>().team)
+						if(hit.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != hit.transform.GetComponent<PlayerController>().team)
 				        {
 							// Every collider found in the same frame is still processed, so all
 							// targets in range are hit in that one pass.
@@ -68,8 +68,8 @@ public class ps_4_2 : MonoBehaviour {
 							// status 100, pap 50 gives 90.
 							string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f );
 							
-							hit.transform.GetComponent<p_ctr>().SendHitFunc( hit.transform.GetComponent<p_ctr>().view.viewID,  demage, 1, p_ctr.apply3() );
-							hit.GetComponent<p_ctr>().SendHitSoundFunc( hit.GetComponent<p_ctr>().view.viewID, 4, "S", "2" , 1 );
+							hit.transform.GetComponent<PlayerController>().SendHitFunc( hit.transform.GetComponent<PlayerController>().view.viewID,  demage, 1, p_ctr.apply3() );
+							hit.GetComponent<PlayerController>().SendHitSoundFunc( hit.GetComponent<PlayerController>().view.viewID, 4, "S", "2" , 1 );
 
 							pArray = System.Text.RegularExpressions.Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[System.Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[ii]), ",");
 							float ccTimer = 0;
@@ -89,7 +89,7 @@ public class ps_4_2 : MonoBehaviour {
 							}
 							// The slow is sent as "duration/percent" text, e.g. "1.5/30", under
 							// type_11.
-							hit.transform.GetComponent<p_ctr>().SendccFunc(hit.transform.GetComponent<p_ctr>().view.viewID, ccType.type_11, ccTimer+"/"+movePer);
+							hit.transform.GetComponent<PlayerController>().SendccFunc(hit.transform.GetComponent<PlayerController>().view.viewID, ccType.type_11, ccTimer+"/"+movePer);
 
 				        }
 					}
@@ -119,8 +119,8 @@ public class ps_4_2 : MonoBehaviour {
 
 					string demage = DataConverter.GetInst().e( tap + DataConverter.GetInst().d_float(p_ctr.status[1].value[0])*pap*.01f );
 							
-					hit.transform.GetComponent<m_ctr>().SendHitFunc( hit.transform.GetComponent<m_ctr>().view.viewID, demage, p_ctr.apply3() );
-					hit.GetComponent<m_ctr>().SendHitSoundFunc( hit.GetComponent<m_ctr>().view.viewID, 4, "S", "2" , 1 );
+					hit.transform.GetComponent<MobController>().SendHitFunc( hit.transform.GetComponent<MobController>().view.viewID, demage, p_ctr.apply3() );
+					hit.GetComponent<MobController>().SendHitSoundFunc( hit.GetComponent<MobController>().view.viewID, 4, "S", "2" , 1 );
 				}
 			}
 		}

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class ps_5_0 : MonoBehaviour
 {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 
 	private float timer;
 
@@ -22,7 +22,7 @@ public class ps_5_0 : MonoBehaviour
 		if (p_ctr == null)
 		{
 			// Assumes the effect sits three levels below the caster's p_ctr in the hierarchy.
-			p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = base.transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[5].s0[0], base.transform.position);
 	}
@@ -65,8 +65,8 @@ public class ps_5_0 : MonoBehaviour
 					// Damage is base plus a percentage of stat 1: base 100, stat 50, ratio 80
 					// gives 100 + 50 * 80 * 0.01 = 140.
 					string text = DataConverter.GetInst().e(num + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * num2 * 0.01f);
-					collider.transform.GetComponent<p_ctr>().SendHitFunc(collider.transform.GetComponent<p_ctr>().view.viewID, text, 1, p_ctr.apply3());
-					collider.GetComponent<p_ctr>().SendHitSoundFunc(collider.GetComponent<p_ctr>().view.viewID, 5, "S", "0", 1);
+					collider.transform.GetComponent<PlayerController>().SendHitFunc(collider.transform.GetComponent<PlayerController>().view.viewID, text, 1, p_ctr.apply3());
+					collider.GetComponent<PlayerController>().SendHitSoundFunc(collider.GetComponent<PlayerController>().view.viewID, 5, "S", "0", 1);
 					p_ctr.anim.Play("skill_0_1");
 					// Switching state and zeroing velocity stops the dash at the point of impact.
 					p_ctr.state = 20;
@@ -104,10 +104,10 @@ public class ps_5_0 : MonoBehaviour
 					float num5 = 0f;
 					num5 = ((array4.GetLength(0) <= 1) ? Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[0]) : Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[0]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[0]) - 1]));
 					string text2 = DataConverter.GetInst().e(num4 + DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * num5 * 0.01f);
-					// Objects take the same damage through m_ctr, whose hit call has no extra
+					// Objects take the same damage through MobController, whose hit call has no extra
 					// count argument.
-					collider.transform.GetComponent<m_ctr>().SendHitFunc(collider.transform.GetComponent<m_ctr>().view.viewID, text2, p_ctr.apply3());
-					collider.GetComponent<m_ctr>().SendHitSoundFunc(collider.GetComponent<m_ctr>().view.viewID, 5, "S", "0", 1);
+					collider.transform.GetComponent<MobController>().SendHitFunc(collider.transform.GetComponent<MobController>().view.viewID, text2, p_ctr.apply3());
+					collider.GetComponent<MobController>().SendHitSoundFunc(collider.GetComponent<MobController>().view.viewID, 5, "S", "0", 1);
 					p_ctr.anim.Play("skill_0_1");
 					p_ctr.state = 20;
 					p_ctr.rigid.velocity = Vector3.zero;

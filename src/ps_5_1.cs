@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ps_5_1 : MonoBehaviour
 {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 
 	private float timer;
 
@@ -16,7 +16,7 @@ public class ps_5_1 : MonoBehaviour
 		timer = 0f;
 		if (p_ctr == null)
 		{
-			p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = base.transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[5].s1[0], base.transform.position);
 		// The coroutine runs on this component, so disabling this effect stops the attack.

@@ -5,13 +5,13 @@ using UnityEngine;
 /// </summary>
 public class ps_5_3 : MonoBehaviour
 {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 
 	private void OnEnable()
 	{
 		if (p_ctr == null)
 		{
-			p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = base.transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[5].s3[0], base.transform.position);
 	}

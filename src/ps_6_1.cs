@@ -9,7 +9,7 @@ using LitJson;
 /// </summary>
 public class ps_6_1 : MonoBehaviour
 {
-	p_ctr p_ctr;
+	PlayerController p_ctr;
 	float timer;
 	bool hitSound;
 
@@ -17,7 +17,7 @@ public class ps_6_1 : MonoBehaviour
 	{
 		timer = 0;
 		// Cached once; assumes the effect sits three levels below the object carrying p_ctr.
-		if (p_ctr == null) p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+		if (p_ctr == null) p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[6].s1[0], transform.position, 1.0f);
 		StartCoroutine(p_ctr.GetComponent<p_6>().s_1_exit());
 	}
@@ -44,7 +44,7 @@ public class ps_6_1 : MonoBehaviour
 						{
 							// Players with no team are always valid targets; otherwise only
 							// players on a different team from the local player.
-							if (col.transform.GetComponent<p_ctr>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
+							if (col.transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team)
 							{
 								// Any hit restarts the 0.3 s cooldown, but the rest of this
 								// frame's colliders are still processed.
@@ -63,7 +63,7 @@ public class ps_6_1 : MonoBehaviour
 								// Damage per tick is (flat + max_value0 × percent / 100) / 6, for
 								// example (60 + 1000 × 12 / 100) / 6 = 30.
 								string sendData = DataConverter.GetInst().e((value0 + (DataConverter.GetInst().d_float(p_ctr.max_value0()) * value1 * 0.01f)) / 6);
-								string bleeding = col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, sendData, 1, p_ctr.apply3());
+								string bleeding = col.transform.GetComponent<PlayerController>().SendHitFunc(col.transform.GetComponent<PlayerController>().view.viewID, sendData, 1, p_ctr.apply3());
 								// An empty result means no damage was registered, so no heal is
 								// sent.
 								if (bleeding.Length > 0)
@@ -79,7 +79,7 @@ public class ps_6_1 : MonoBehaviour
 								}
 								if (hitSound)
 								{
-									col.GetComponent<p_ctr>().SendHitSoundFunc(col.GetComponent<p_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
+									col.GetComponent<PlayerController>().SendHitSoundFunc(col.GetComponent<PlayerController>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
 									hitSound = false;
 								}
 							}
@@ -100,7 +100,7 @@ public class ps_6_1 : MonoBehaviour
 					if (valueStr.GetLength(0) > 1) value1 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[DataConverter.GetInst().d_int(GameManager.GetInst().LocalPlayerController.sManager[lv]) - 1]);
 					else value1 = Convert.ToSingle(Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv1[lv]), ",")[0]);
 					string sendData = DataConverter.GetInst().e((value0 + (DataConverter.GetInst().d_float(p_ctr.max_value0()) * value1 * 0.01f)) / 6);
-					string bleeding = col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, sendData, p_ctr.apply3());
+					string bleeding = col.transform.GetComponent<MobController>().SendHitFunc(col.transform.GetComponent<MobController>().view.viewID, sendData, p_ctr.apply3());
 					if (bleeding.Length > 0)
 					{
 						valueStr = Regex.Split(DataConverter.GetInst().d_string(TableManager.GetInst().ciList[Convert.ToInt32(GameManager.GetInst().LocalPlayerController.PlayerInfo[0])].sv2[lv]), ",");
@@ -112,7 +112,7 @@ public class ps_6_1 : MonoBehaviour
 					}
 					if (hitSound)
 					{
-						col.GetComponent<m_ctr>().SendHitSoundFunc(col.GetComponent<m_ctr>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
+						col.GetComponent<MobController>().SendHitSoundFunc(col.GetComponent<MobController>().view.viewID, Convert.ToInt32(p_ctr.PlayerInfo[0]), "A", string.Empty, 1);
 						hitSound = false;
 					}
 				}

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ps_8_1 : MonoBehaviour
 {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 
 	public ps_8_1()
 	{
@@ -19,7 +19,7 @@ public class ps_8_1 : MonoBehaviour
 		{
 			// Cached on first enable; the owner component sits three levels up the hierarchy, so
 			// reparenting the effect breaks this lookup.
-			this.p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
+			this.p_ctr = base.transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[8].s1[0], base.transform.position, 1f);
 		// Only the local owner computes and sends the heal, so each cast heals once rather than

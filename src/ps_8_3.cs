@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class ps_8_3 : MonoBehaviour
 {
-	private p_ctr p_ctr;
+	private PlayerController p_ctr;
 
 	public ps_8_3()
 	{
@@ -13,7 +13,7 @@ public class ps_8_3 : MonoBehaviour
 	{
 		if (this.p_ctr == null)
 		{
-			this.p_ctr = base.transform.parent.parent.parent.GetComponent<p_ctr>();
+			this.p_ctr = base.transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[8].s3[0], base.transform.position, 0.5f);
 		if (this.p_ctr.view.isMine)

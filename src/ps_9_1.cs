@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ps_9_1 : MonoBehaviour
 {
-	p_ctr p_ctr;
+	PlayerController p_ctr;
 	float timer;
 	bool hitSound;
 	private void OnEnable()
@@ -16,7 +16,7 @@ public class ps_9_1 : MonoBehaviour
 		{
 			// The effect sits three levels below the character root, so moving it in the hierarchy
 			// breaks this lookup.
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[9].s1[0], transform.position);
 	}
@@ -50,7 +50,7 @@ public class ps_9_1 : MonoBehaviour
 					&& GameManager.GetInst().roomState == roomState.Playing)
 				{
 					// Team 0 counts as hostile to everyone; otherwise only other teams are hit.
-					if (col.transform.GetComponent<p_ctr>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<p_ctr>().team)
+					if (col.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team)
 					{
 						// Every target found in the same frame is hit, since the cooldown only
 						// blocks later frames.
@@ -86,11 +86,11 @@ public class ps_9_1 : MonoBehaviour
 						string f = DataConverter.GetInst().e(chrDmg1 + (DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * chrCo1 * 0.01f));
 						
 
-						col.transform.GetComponent<p_ctr>().SendHitFunc(col.transform.GetComponent<p_ctr>().view.viewID, f, 1, p_ctr.apply3());
+						col.transform.GetComponent<PlayerController>().SendHitFunc(col.transform.GetComponent<PlayerController>().view.viewID, f, 1, p_ctr.apply3());
 
 						if (hitSound)
 						{
-							col.GetComponent<p_ctr>().SendHitSoundFunc(col.GetComponent<p_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "A");
+							col.GetComponent<PlayerController>().SendHitSoundFunc(col.GetComponent<PlayerController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "A");
 							hitSound = false;
 						}
 					}
@@ -126,10 +126,10 @@ public class ps_9_1 : MonoBehaviour
 					string f = DataConverter.GetInst().e(chrDmg1 + (DataConverter.GetInst().d_float(p_ctr.status[1].value[0]) * chrCo1 * 0.01f));
 					
 
-					col.transform.GetComponent<m_ctr>().SendHitFunc(col.transform.GetComponent<m_ctr>().view.viewID, f, p_ctr.apply3());
+					col.transform.GetComponent<MobController>().SendHitFunc(col.transform.GetComponent<MobController>().view.viewID, f, p_ctr.apply3());
 					if (hitSound)
 					{
-						col.GetComponent<m_ctr>().SendHitSoundFunc(col.GetComponent<m_ctr>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "A");
+						col.GetComponent<MobController>().SendHitSoundFunc(col.GetComponent<MobController>().view.viewID, System.Convert.ToInt32(p_ctr.PlayerInfo[0]), "A");
 						hitSound = false;
 					}
 				}

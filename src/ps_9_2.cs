@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class ps_9_2 : MonoBehaviour
 {
-	p_ctr p_ctr;
+	PlayerController p_ctr;
 	private void OnEnable()
 	{
         if (p_ctr == null)
 		{
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[9].s2[0], transform.position);
 	}

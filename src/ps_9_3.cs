@@ -3,7 +3,7 @@ using UnityEngine;
 public class ps_9_3 : MonoBehaviour
 {
 
-	p_ctr p_ctr;
+	PlayerController p_ctr;
 	double timer;
 	/// <summary>
 	/// Resetting the timer lets the first heal happen on the next owner update.
@@ -12,7 +12,7 @@ public class ps_9_3 : MonoBehaviour
 	{
         if (p_ctr == null)
 		{
-			p_ctr = transform.parent.parent.parent.GetComponent<p_ctr>();
+			p_ctr = transform.parent.parent.parent.GetComponent<PlayerController>();
 		}
 		timer = 0;
 		AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[9].s3[0], transform.position);

@@ -23,13 +23,11 @@ global using p_24 = PlayerSkills3;
 global using p_25 = PlayerSkills4;
 
 // Projectiles and effects
-global using pb_10_1 = TargetedBullet;
 global using BulletController2 = pb_6_3;
 global using SkillProjectile = ps_4_0;
 global using ParticleEffect = pp_12_3;
 global using ShadowDamageTracker = pp_13_3;
 global using Skill3Projectile = ps_13_3;
-global using pp_15_3 = SkillThreeHitEffect;
 global using Skill0Bullet = pb_16_0;
 global using SkillThreeBullet = pb_18_3;
 global using SkillBullet2 = pb_19_0;
@@ -40,7 +38,6 @@ global using SkillOneBullet = pb_23_1;
 global using SkillThreeBullet2 = pb_23_3;
 global using BulletSkill0 = pb_24_0;
 global using ParticleSkill2 = ps_24_2;
-global using pb_24_a_passive = PassiveBulletController;
 global using PlayerBullet0 = pb_25_0;
 global using PlayerBullet1 = pb_25_1;
 global using PlayerBullet3 = pb_25_3;

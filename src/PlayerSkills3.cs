@@ -382,14 +382,14 @@ public class PlayerSkills3 : Photon.MonoBehaviour {
 			temp.transform.position = bulletPosition[0].position;
 			temp.transform.rotation = Quaternion.Euler(new Vector3(0,transform.eulerAngles.y,0));
 			
-			temp.GetComponent<pb_24_a_passive>().target = targetTemp;
+			temp.GetComponent<PassiveBulletController>().target = targetTemp;
 			if(targetTemp.CompareTag("player")){
-				temp.GetComponent<pb_24_a_passive>().hitPosition = targetTemp.GetComponent<PlayerController>().rootObj;
+				temp.GetComponent<PassiveBulletController>().hitPosition = targetTemp.GetComponent<PlayerController>().rootObj;
 			}else if(targetTemp.CompareTag("Object")){
-				temp.GetComponent<pb_24_a_passive>().hitPosition = targetTemp.GetComponent<MobController>().rootObj.transform;
+				temp.GetComponent<PassiveBulletController>().hitPosition = targetTemp.GetComponent<MobController>().rootObj.transform;
 			}
 			
-			temp.GetComponent<pb_24_a_passive>().Skill = this;
+			temp.GetComponent<PassiveBulletController>().Skill = this;
 		}
 	}	
 	

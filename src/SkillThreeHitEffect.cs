@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Character 15's skill 3 follow-up strike (short name pp_15_3). Character15Controller.SendSkill_3_hit
+/// Character 15's skill 3 follow-up strike. Character15Controller.SendSkill_3_hit
 /// takes it from GameManager.addPool[16] with the caster's yaw and returns it after 2 s. Its
 /// pp_15_3_piece children fly out from their starting places and do the hitting; this hands them
 /// p_ctr and itself, and close() puts them all away when one runs into an enemy remover.

@@ -21,7 +21,7 @@ public class pb_18_3 : MonoBehaviour {
 	{
 		// Blockers tagged "remover" destroy the projectile only when their owner's team differs
 		// from the local player's team; friendly blockers are ignored.
-		if(coll.CompareTag("remover") && coll.GetComponent<pb_10_1> ().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet> ().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
 			AudioSource.PlayClipAtPoint( GameManager.GetInst().effectChar[10].s1[1] , transform.position , 1f );
 			GameManager.GetInst().FuncAddParticle (2, transform.position, true);
 

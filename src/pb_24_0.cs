@@ -16,9 +16,9 @@ public class pb_24_0 : MonoBehaviour
     void OnTriggerEnter(Collider coll)
     {
         // An enemy-team remover destroys the projectile even after it has hit, because this check
-        // runs before the hit guard; the collider must carry pb_10_1 or GetComponent returns null
+        // runs before the hit guard; the collider must carry TargetedBullet or GetComponent returns null
         // here.
-        if (coll.CompareTag("remover") && coll.GetComponent<pb_10_1>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
         {
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
             GameManager.GetInst().FuncAddParticle(2, transform.position, true);

@@ -13,13 +13,13 @@ using UnityEngine.Networking;
 /// </summary>
 public class pp_15_3_piece : MonoBehaviour {
     public PlayerController p_ctr;
-    public pp_15_3 pp_15_3;
+    public SkillThreeHitEffect pp_15_3;
 
     void OnTriggerEnter( Collider coll ) {
         // Only a remover belonging to a team other than the local player's closes the piece. The
         // check runs on every client, so each copy closes on its own. The remover must carry
-        // pb_10_1 with a linked p_ctr, or the GetComponent chain throws.
-        if ((coll.CompareTag( "remover" )) && (coll.GetComponent<pb_10_1>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)) {
+        // TargetedBullet with a linked p_ctr, or the GetComponent chain throws.
+        if ((coll.CompareTag( "remover" )) && (coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)) {
             AudioSource.PlayClipAtPoint( GameManager.GetInst().effectChar[10].s1[1], transform.position, 1 );
             GameManager.GetInst().FuncAddParticle( 2, transform.position, true );
             pp_15_3.close();

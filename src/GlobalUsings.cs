@@ -41,7 +41,3 @@ global using ParticleSkill2 = ps_24_2;
 global using PlayerBullet0 = pb_25_0;
 global using PlayerBullet1 = pb_25_1;
 global using PlayerBullet3 = pb_25_3;
-
-// Team enum
-global using team = TeamSide;
-global using teamState = TeamSide;

@@ -149,7 +149,7 @@ public class ps_13_2 : MonoBehaviour {
 						if(GameManager.GetInst().roomState == roomState.Playing){
 							// Players with no team are always hit; others only when on a different
 							// team from the local player.
-							if(h.transform.GetComponent<PlayerController>().team == teamState.none || GameManager.GetInst().LocalPlayerController.team != h.transform.GetComponent<PlayerController>().team){
+							if(h.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != h.transform.GetComponent<PlayerController>().team){
 								int sk = 2;
 								string[] split_temp;
 

@@ -29,9 +29,9 @@ public class pp_15_3_piece : MonoBehaviour {
         // only see the visual and the close, so a hit is not counted once per client.
         if ((p_ctr != null) && (p_ctr.view.isMine)) {
             if (coll.CompareTag( "player" ) && (!coll.GetComponent<PlayerController>().view.isMine) && (GameManager.GetInst().roomState == roomState.Playing)) {
-                // A target with team.none is always hit. Otherwise it is hit only when its team
+                // A target with TeamSide.none is always hit. Otherwise it is hit only when its team
                 // differs from the local player's team.
-                if ((coll.transform.GetComponent<PlayerController>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)) {
+                if ((coll.transform.GetComponent<PlayerController>().team == TeamSide.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)) {
                     {
                         int idx = 3;
                         // Each skill value string is a comma list with one entry per level. A

@@ -55,7 +55,7 @@ public class pp_19_1 : MonoBehaviour
             // Valid player target: not our own view, room in Playing state, and either teamless or
             // on a different team from the local player.
             if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing)&&(
-                col[i].transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<PlayerController>().team)) {
+                col[i].transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<PlayerController>().team)) {
                 int skillIndex = 1;
                 string[] tSplit;
                 float f0 = 0;

@@ -64,7 +64,7 @@ public class ps_15_0 : MonoBehaviour {
                 // The player check reads ownership from the collider's PhotonView, not from
                 // p_ctr.view.
                 if (coll.CompareTag( "player" ) && (!coll.transform.GetComponent<PhotonView>().isMine) && (GameManager.GetInst().roomState == roomState.Playing)) {
-                    if ((coll.transform.GetComponent<PlayerController>().team == team.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)) {
+                    if ((coll.transform.GetComponent<PlayerController>().team == TeamSide.none) || (GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team)) {
                         {
                             int idx = 0;
                             string[] dv0 = Regex.Split( DataConverter.GetInst().d_string( TableManager.GetInst().ciList[Convert.ToInt32( GameManager.GetInst().LocalPlayerController.PlayerInfo[0] )].sv0[idx] ), "," );

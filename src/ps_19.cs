@@ -81,7 +81,7 @@ public class ps_19_1 : MonoBehaviour
             Collider[] col = Physics.OverlapSphere(transform.position, 1.3f);
             for (int i = 0; i < col.Length; i++) {
                 if ((col[i].CompareTag("player") && !col[i].transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing) && (
-                   col[i].transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<PlayerController>().team)) {
+                   col[i].transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != col[i].transform.GetComponent<PlayerController>().team)) {
                     int skillIndex = 1;
                     string[] tSplit;
                     float f0 = 0;
@@ -167,7 +167,7 @@ public class ps_19_2 : MonoBehaviour
         // Trigger events on remote copies are ignored so each hit is applied by the caster only.
         if (!p_ctr.view.isMine) { return; }
         if (col.CompareTag("player") && !col.transform.GetComponent<PhotonView>().isMine && GameManager.GetInst().roomState == roomState.Playing) {
-            if ((col.transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team)) {
+            if ((col.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team)) {
                 bool isPassive = false;
                 // isPassive is true when the target is in the owner's mark list filled by the
                 // projectile's SendPassive.

@@ -24,7 +24,7 @@ public class ps_22_2 : MonoBehaviour {
             if(!coll.GetComponent<PlayerController>().view.isMine) {
                 if(GameManager.GetInst().roomState == roomState.Playing) {
                     // Team None counts as hostile to everyone; otherwise only other teams are hit.
-                    if(coll.transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
+                    if(coll.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
                         if(p_22 != null) {
                             if(p_22.p_ctr.view.isMine) {
                                 // Row 2 of the skill tables belongs to this skill.

@@ -44,7 +44,7 @@ public class ps_6_1 : MonoBehaviour
 						{
 							// Players with no team are always valid targets; otherwise only
 							// players on a different team from the local player.
-							if (col.transform.GetComponent<PlayerController>().team == team.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team)
+							if (col.transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != col.transform.GetComponent<PlayerController>().team)
 							{
 								// Any hit restarts the 0.3 s cooldown, but the rest of this
 								// frame's colliders are still processed.

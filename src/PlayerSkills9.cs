@@ -55,8 +55,8 @@ public class PlayerSkills9 : Photon.MonoBehaviour {
 
 	/// <summary>
 	/// Turns on only the chosen skin, moves each skill effect under that skin's anchor, and points
-	/// the controller and p_sync at that skin's animator, mesh and root. value must be a valid
-	/// index into anim, meshObj, rootObj and positionList.
+	/// the controller at that skin's animator, mesh and root, and p_sync at the controller. value
+	/// must be a valid index into anim, meshObj, rootObj and positionList.
 	/// </summary>
 	private void setSkin (int value) {
 		for (int i = 0; i < skinList.GetLength(0); i++) {

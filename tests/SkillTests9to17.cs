@@ -438,7 +438,7 @@ public class SkillTests9to17
 		Assert.Equal(564, Match.Hp(enemy));
 		Press("Q", 1);
 		Assert.Equal(564, Match.Hp(enemy));
-		Engine.Run(10);   // ready again, for longer than the silence lasts
+		Engine.Run(10);   // Q is ready again
 		PhotonStandIn.RpcFrom(bob, me.view, "Sendcc", me.view.viewID, 3, "2");
 		Assert.Equal("침묵", Game.Get<msg_mg>().detailLabel.text);
 		Press("Q", 1);

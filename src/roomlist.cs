@@ -117,7 +117,7 @@ public class roomlist : MonoBehaviour {
 	    
 	    for(int i = 0; i < room.GetLength(0); i++) {
 	        
-			if(room[i].customProperties["State"].ToString().Equals("0")) {
+			if(System.Convert.ToString(room[i].customProperties["State"]).Equals("0")) {
 			      
 			    if(room[i].customProperties["Mode"].ToString().Equals("nGame")) {
 			        if(!room[i].open) {
@@ -213,7 +213,7 @@ public class roomlist : MonoBehaviour {
 	    
 	    for(int i = 0; i < room.GetLength(0); i++)
 		{
-			if(room[i].customProperties["State"].ToString().Equals("0")) {
+			if(System.Convert.ToString(room[i].customProperties["State"]).Equals("0")) {
 			    if(UiManager.GetInst().info[5].Length > 0) {
 				    if(room[i].customProperties["Mode"].ToString().Equals("rGame")) {
 				        if(System.Convert.ToSingle(room[i].customProperties["LP_UP"].ToString()) <= DataConverter.GetInst().d_float(UiManager.GetInst().info[5])) {

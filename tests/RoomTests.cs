@@ -59,6 +59,7 @@ public class RoomTests
 		PhotonStandIn.AddRoom("비밀방#10004", 6, Props("nGame", "1234"), Expose, 1);
 		PhotonStandIn.AddRoom("Room#10005", 6, Props("rGame"), Expose, 1);
 		PhotonStandIn.AddRoom("전투중#10006", 6, Props("nGame", state: "1"), Expose, 2);
+		PhotonStandIn.AddRoom("Room#10007", 10, null, null, 1);   // made by rl.createRoom: no properties, so not listed
 		game.Do("board.openStart", "board.nGame");
 
 		roomlist_list[] rows = Game.Get<roomlist>().list;
@@ -70,7 +71,7 @@ public class RoomTests
 		Assert.True(rows[2].obj[2].activeSelf);
 		Assert.True(rows[3].obj[1].activeSelf);
 		Assert.Equal(new[] { 4, 1 }, Game.Get<roomlist>().roomCount.Take(2));
-		Assert.Equal("6", Game.Get<roomlist>().roomCountLabel.text);
+		Assert.Equal("7", Game.Get<roomlist>().roomCountLabel.text);
 	}
 
 	[Fact]
@@ -143,6 +144,7 @@ public class RoomTests
 	{
 		using Game game = new Game();
 		Lobby(game, MasteryLv1);
+		PhotonStandIn.AddRoom("Room#30002", 10, null, null, 1);   // rl.createRoom's: passed over
 		PhotonStandIn.AddRoom("Room#30003", 6, Props("rGame"), Expose, 1);
 		game.Do("ch_mg.select 0", "board.openStart", "board.rGame", "wait 1");
 		Assert.Equal("Room#30003", PhotonNetwork.room.name);

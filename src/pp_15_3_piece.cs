@@ -16,10 +16,10 @@ public class pp_15_3_piece : MonoBehaviour {
     public SkillThreeHitEffect pp_15_3;
 
     void OnTriggerEnter( Collider coll ) {
-        // Only a remover belonging to a team other than the local player's closes the piece. The
+        // Only a remover belonging to a team other than the caster's closes the piece. The
         // check runs on every client, so each copy closes on its own. The remover must carry
         // TargetedBullet with a linked p_ctr, or the GetComponent chain throws.
-        if ((coll.CompareTag( "remover" )) && (coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)) {
+        if ((coll.CompareTag( "remover" )) && (coll.GetComponent<TargetedBullet>().Source.Controller.team != p_ctr.team)) {
             AudioSource.PlayClipAtPoint( GameManager.GetInst().effectChar[10].s1[1], transform.position, 1 );
             GameManager.GetInst().FuncAddParticle( 2, transform.position, true );
             pp_15_3.close();

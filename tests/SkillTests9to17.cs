@@ -143,6 +143,23 @@ public class SkillTests9to17
 		Assert.Equal(0, me.state);
 	}
 
+	// bob (character 15) sends his skill-3 strike at alice (character 10) through her wall: on her client too the wall, an
+	// enemy's remover to him, ends it.
+	[Fact]
+	public void Character15sStrikeEndsOnTheEnemysWallOnHerClientToo()
+	{
+		using Game game = new Game();
+		PlayerController me = Match.Start(game, 10, 15, out PlayerController enemy, out PhotonPlayer bob);
+		me.SendxpFunc(D.e("1000"));
+		game.Do("key.btn_sp 1");
+		Press("W", 0.2f);
+		PhotonStandIn.RpcFrom(bob, enemy.view, "SendSkill_3_hit", me.transform.eulerAngles.y + 180, enemy.transform.position.x, enemy.transform.position.z);
+		GameObject strike = GameManager.GetInst().addPool[16].particleObj.Cast<GameObject>().Single();
+		Engine.Run(0.5f);
+		Assert.True(strike.activeSelf);
+		Assert.False(strike.GetComponent<SkillThreeHitEffect>().pieces[0].gameObject.activeSelf);
+	}
+
 	[Fact]
 	public void Character11ChainsABeamHealsUnderCoverAndSpeedsHerAttacksWithABonusEveryFourthHit()
 	{

@@ -7,7 +7,7 @@ public class Bullet : MonoBehaviour {
     public bool HasHit = false;
     public float speed = 10f;
 	void OnTriggerEnter(Collider coll) {
-        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != Skill.Controller.team){
 
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position);
             GameManager.GetInst().FuncAddParticle(2, transform.position,true);

@@ -9,10 +9,10 @@ public class BulletController : MonoBehaviour {
 
 	void OnTriggerEnter(Collider coll){
 		
-		// A remover from a team other than the local player's destroys the bullet.
+		// A remover from a team other than the caster's destroys the bullet.
 		if (coll.CompareTag ("remover")) {
 			{
-				if (coll.GetComponent<TargetedBullet> ().Source.Controller.team != GameManager.GetInst ().LocalPlayerController.team) {
+				if (coll.GetComponent<TargetedBullet> ().Source.Controller.team != Skill.controller.team) {
 					AudioSource.PlayClipAtPoint (GameManager.GetInst ().effectChar [10].s1 [1],
 						transform.position, 1f);
 					GameManager.GetInst ().FuncAddParticle (2, transform.position, true);

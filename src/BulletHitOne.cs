@@ -18,9 +18,9 @@ public class BulletHitOne : MonoBehaviour
     {
         if (coll.CompareTag("remover"))
         {
-            // A blocker fired by the local player's team is ignored. A blocker from any other team
+            // A blocker fired by the shooter's team is ignored. A blocker from any other team
             // removes this bullet with a sound and a particle.
-            if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+            if(coll.GetComponent<TargetedBullet>().Source.Controller.team != Shooter.Controller.team)
             {
                 AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], this.gameObject.transform.position, 1);
                 GameManager.GetInst().FuncAddParticle(2, this.gameObject.transform.position, true);

@@ -17,9 +17,9 @@ public class DamageProjectile : MonoBehaviour {
 
 	void OnTriggerEnter(Collider coll) {
 
-		// An interceptor from a team other than the local player's cancels this bullet with a
+		// An interceptor from a team other than the shooter's cancels this bullet with a
 		// sound and a particle effect.
-		if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+		if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != skill.Controller.team) {
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
 			GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 			removeObj();

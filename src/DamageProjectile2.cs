@@ -18,8 +18,8 @@ public class DamageProjectile2 : MonoBehaviour {
 	public float speed = 10;
 	void OnTriggerEnter(Collider coll) {
 		// An enemy-team "remover" collider destroys the projectile. The team is compared with the
-		// local player's team, not the caster's.
-		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+		// caster's team.
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != caster.Controller.team) {
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1],transform.position,1);
 			GameManager.GetInst().FuncAddParticle(2,transform.position,true);
 			removeObj();

@@ -9,9 +9,9 @@ public class DirectBullet : MonoBehaviour {
     public float speed = 10;
 
     void OnTriggerEnter(Collider coll) {
-        // A hit on another source's projectile tagged "remover" whose team differs from the local
-        // player's removes this one. The checks below still run in the same call.
-        if(coll.CompareTag("remover") && coll.transform.GetComponent<TargetedBullet>().Source.gameObject != Source.gameObject && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+        // A hit on another source's projectile tagged "remover" whose team differs from the
+        // shooter's removes this one. The checks below still run in the same call.
+        if(coll.CompareTag("remover") && coll.transform.GetComponent<TargetedBullet>().Source.gameObject != Source.gameObject && coll.GetComponent<TargetedBullet>().Source.Controller.team != Source.Controller.team) {
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1);
             GameManager.GetInst().FuncAddParticle(2, transform.position, true);
             

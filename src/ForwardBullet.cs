@@ -13,9 +13,9 @@ public class ForwardBullet : MonoBehaviour {
 	void OnTriggerEnter(Collider coll){
 		
 		// An interceptor destroys this bullet only when the interceptor's team differs from the
-		// local player's team.
+		// owner's team.
 		if (coll.CompareTag ("remover")){
-			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != Owner.Character.team) {
 				AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
 				GameManager.GetInst().FuncAddParticle(2,transform.position,true);			
 				removeObj();

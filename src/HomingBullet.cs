@@ -31,9 +31,9 @@ public class HomingBullet : MonoBehaviour
     //--------------------------------------------------------------------------------------------------
     private void OnTriggerEnter(Collider coll)
     {
-        // Only a remover whose source team differs from the local player's team destroys this
+        // Only a remover whose source team differs from the caster's team destroys this
         // bullet.
-        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != Skill.Player.team)
         {
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
             GameManager.GetInst().FuncAddParticle(2, this.transform.position, true);

@@ -13,7 +13,7 @@ public class HomingBullet3 : MonoBehaviour {
 	void OnTriggerEnter(Collider coll){
 		
 		if (coll.CompareTag ("remover")){
-			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != Owner.Character.team) {
 				AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
 				GameManager.GetInst().FuncAddParticle(2,transform.position,true);			
 				removeObj();

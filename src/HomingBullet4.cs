@@ -12,9 +12,9 @@ public class HomingBullet4 : MonoBehaviour {
 
 	void OnTriggerEnter(Collider coll) 
 	{
-		// A remover from a team other than the local player's destroys the bullet, and the checks
+		// A remover from a team other than the shooter's destroys the bullet, and the checks
 		// below still run.
-		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != shooter.Controller.team)
 		{
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
 			GameManager.GetInst().FuncAddParticle(2, transform.position, true);

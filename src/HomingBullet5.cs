@@ -12,7 +12,7 @@ public class HomingBullet5 : MonoBehaviour {
     {
         if (coll.CompareTag("remover"))
         {
-            if (coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+            if (coll.GetComponent<TargetedBullet>().Source.Controller.team != OwnerSkill.Controller.team)
             {
                 AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position);                
                 GameManager.GetInst().FuncAddParticle(2, transform.position);

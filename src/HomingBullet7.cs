@@ -18,8 +18,8 @@ public class HomingBullet7 : MonoBehaviour {
     void OnTriggerEnter(Collider coll) {
 
         if(coll.CompareTag("remover")) {
-            // A remover from a team other than the local player's destroys this shot.
-            if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+            // A remover from a team other than the caster's destroys this shot.
+            if(coll.GetComponent<TargetedBullet>().Source.Controller.team != Owner.playerController.team) {
                 AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1);
                 GameManager.GetInst().FuncAddParticle(2, transform.position, true); //particle
                 removeObj();

@@ -18,7 +18,7 @@ public class HomingProjectile2 : MonoBehaviour
     {
         if (coll.CompareTag("remover"))
         {
-            if (coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+            if (coll.GetComponent<TargetedBullet>().Source.Controller.team != Owner.playerController.team)
             {
                 AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1);
                 GameManager.GetInst().FuncAddParticle(2, transform.position, true);

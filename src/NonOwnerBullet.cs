@@ -15,7 +15,7 @@ public class NonOwnerBullet : MonoBehaviour
 	void OnTriggerEnter(Collider coll)
     {
 
-		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != Weapon.Character.team)
 		{
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
 			GameManager.GetInst().FuncAddParticle(2, transform.position, true);

@@ -11,7 +11,7 @@ public class PassiveBulletController : MonoBehaviour {
 
 		if (coll.CompareTag ("remover")) {
 			{
-				if (coll.GetComponent<TargetedBullet> ().Source.Controller.team != GameManager.GetInst ().LocalPlayerController.team) {
+				if (coll.GetComponent<TargetedBullet> ().Source.Controller.team != Skill.controller.team) {
 					AudioSource.PlayClipAtPoint (GameManager.GetInst ().effectChar [10].s1 [1],
 						transform.position, 1f);
 					GameManager.GetInst ().FuncAddParticle (2, transform.position, true);

@@ -17,8 +17,8 @@ public class Projectile : MonoBehaviour
         if (coll.CompareTag("remover"))
         {
             // A barrier removes the shot only when the barrier's source is on a different team
-            // from the local player.
-            if (coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+            // from the caster.
+            if (coll.GetComponent<TargetedBullet>().Source.Controller.team != Owner.playerController.team)
             {
                 AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1);
                 GameManager.GetInst().FuncAddParticle(2, transform.position, true);

@@ -15,7 +15,7 @@ public class Projectile2 : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider coll){
 		//remover
-		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != owner.Controller.team){
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1],transform.position,1);
 			GameManager.GetInst().FuncAddParticle(2,transform.position,true);
 			

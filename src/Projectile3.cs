@@ -22,12 +22,12 @@ public class Projectile3 : MonoBehaviour
     void OnTriggerEnter(Collider coll)
     {
 
-        // A "remover" collider whose source is on a different team from the local player destroys
+        // A "remover" collider whose source is on a different team from the caster destroys
         // the shot. Execution continues, but the target check below returns unless the remover is
         // also the target.
         if (coll.CompareTag("remover"))
         {
-            if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+            if(coll.GetComponent<TargetedBullet>().Source.Controller.team != Owner.Control.team)
             {
                 AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1F);
                 GameManager.GetInst().FuncAddParticle(2, transform.position, true);

@@ -15,8 +15,8 @@ public class Projectile8 : MonoBehaviour {
     public float speed = 10f;
 
     void OnTriggerEnter(Collider coll) {
-        // A remover owned by a team other than the local player's cancels this projectile.
-        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+        // A remover owned by a team other than the caster's cancels this projectile.
+        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != Caster.playerController.team) {
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
             GameManager.GetInst().FuncAddParticle(2, transform.position, true);
             removeObj();

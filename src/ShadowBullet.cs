@@ -15,9 +15,9 @@ public class ShadowBullet : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter (Collider coll) {
-		// A remover whose source is not on the local player's team cancels this bolt, with a sound
+		// A remover whose source is not on the caster's team cancels this bolt, with a sound
 		// and a particle at its position.
-		if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+		if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != Controller.Controller.team){
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
 			GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 			removeObj();

@@ -14,7 +14,7 @@ public class Skill0Bullet2 : MonoBehaviour {
 
 	void OnTriggerEnter(Collider coll) {
 		// An enemy team's remover destroys the wave.
-		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != p_22.p_ctr.team) {
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1);
 			GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 			removeObj();

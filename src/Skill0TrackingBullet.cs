@@ -21,7 +21,7 @@ public class Skill0TrackingBullet : MonoBehaviour {
 
 	void OnTriggerEnter(Collider coll) {
 		// An enemy team's remover cuts the hook off.
-		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != p_22.p_ctr.team) {
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1);
 			GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 			removeObj();

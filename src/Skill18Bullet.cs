@@ -16,7 +16,7 @@ public class Skill18Bullet : MonoBehaviour {
 		// An enemy-team "remover" destroys this bullet with a sound and particle. There is no
 		// return here, so the target check below still runs in the same call.
 		if(coll.CompareTag("remover")){
-			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != skill.playerController.team){
 				AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position,1f);
 				GameManager.GetInst().FuncAddParticle(2,transform.position,true);
 				removeObj();

@@ -18,9 +18,9 @@ public class SkillBullet : MonoBehaviour {
 	void OnTriggerEnter(Collider coll) {
 		if(coll.CompareTag("remover")){
 			// Objects tagged "remover" must carry a TargetedBullet with a Source. This bullet is
-			// pulled back only when that blocker's owner is on a different team from the local
-			// player. The check runs whatever the value of hit.
-			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+			// pulled back only when that blocker's owner is on a different team from the
+			// shooter. The check runs whatever the value of hit.
+			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != Skill.Player.team){
 				AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position,1);
 				GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 				removeObj();

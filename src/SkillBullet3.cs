@@ -14,10 +14,10 @@ public class SkillBullet3 : MonoBehaviour {
     public bool hasHit;
 
     void OnTriggerEnter(Collider coll) {
-        // A remover from a team other than the local player's returns the bullet to the pool.
+        // A remover from a team other than the caster's returns the bullet to the pool.
         // Execution continues, and the target check below then ends it unless the remover is the
         // target.
-        if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+        if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != ownerSkill.controller.team) {
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
             GameManager.GetInst().FuncAddParticle(2, transform.position, true);
             removeObj();

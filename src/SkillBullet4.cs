@@ -13,9 +13,9 @@ public class SkillBullet4 : MonoBehaviour
 	{
 		if(coll.CompareTag("remover"))
 		{
-			// A remover from a team other than the local player's cancels this bullet with a sound
+			// A remover from a team other than the caster's cancels this bullet with a sound
 			// and a particle.
-			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != attackSkill.Control.team)
 			{
 				AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1],transform.position,1);
 				GameManager.GetInst().FuncAddParticle(2,transform.position,true);

@@ -14,9 +14,9 @@ public class StraightBullet : MonoBehaviour
 	
 	void OnTriggerEnter(Collider coll)
     {
-		// A "remover" whose source team differs from the local player's cancels this bullet. Every
+		// A "remover" whose source team differs from the shooter's cancels this bullet. Every
 		// collider with that tag must carry a TargetedBullet, or this line throws.
-		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != Weapon.Character.team)
 		{
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
 			GameManager.GetInst().FuncAddParticle(2, transform.position, true);

@@ -18,7 +18,7 @@ public class WolfProjectile : MonoBehaviour {
 	public GameObject[] wObj;
 	public float speed = 10;
     void OnTriggerEnter(Collider coll) {
-		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != caster.Controller.team) {
 			AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1],transform.position,1);
 			GameManager.GetInst().FuncAddParticle(2,transform.position,true);
 			removeObj();

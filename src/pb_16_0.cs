@@ -26,7 +26,7 @@ public class pb_16_0 : MonoBehaviour {
 	private void OnTriggerEnter(Collider coll) {
 		if(coll.CompareTag("remover")) {
 			// Only an enemy team's remover destroys this projectile.
-			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team) {
+			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != p_16.Controller.team) {
 				AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1);
 				GameManager.GetInst().FuncAddParticle(2, transform.position, true);
 				removeObj();

@@ -20,8 +20,8 @@ public class pb_18_3 : MonoBehaviour {
 	void OnTriggerEnter(Collider coll)
 	{
 		// Blockers tagged "remover" destroy the projectile only when their owner's team differs
-		// from the local player's team; friendly blockers are ignored.
-		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet> ().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+		// from the caster's team; the caster's team's blockers are ignored.
+		if(coll.CompareTag("remover") && coll.GetComponent<TargetedBullet> ().Source.Controller.team != p_18.playerController.team){
 			AudioSource.PlayClipAtPoint( GameManager.GetInst().effectChar[10].s1[1] , transform.position , 1f );
 			GameManager.GetInst().FuncAddParticle (2, transform.position, true);
 

@@ -13,10 +13,10 @@ public class HomingProjectileA : MonoBehaviour
     public float speed = 10f;
     void OnTriggerEnter(Collider coll)
     {
-        // A remover whose source team differs from the local player's cancels the projectile with
+        // A remover whose source team differs from the caster's cancels the projectile with
         // a block sound and particle. removeObj has already cleared HasHit and cancelled timers
         // when the target checks below run.
-        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != Skill.controller.team)
         {
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], this.transform.position, 1);
             GameManager.GetInst().FuncAddParticle(2, this.transform.position, true);
@@ -184,7 +184,7 @@ public class HomingProjectileB : MonoBehaviour
     public float speed = 10f;
     void OnTriggerEnter(Collider coll)
     {
-        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != Skill.controller.team)
         {
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], this.transform.position, 1);
             GameManager.GetInst().FuncAddParticle(2, this.transform.position, true);

@@ -28,7 +28,7 @@ public class pb_23_0 : MonoBehaviour {
 	/// </summary>
 	private void OnTriggerEnter(Collider coll){
 		if(coll.CompareTag("remover")){
-			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team){
+			if(coll.GetComponent<TargetedBullet>().Source.Controller.team != p_23.Controller.team){
 				AudioSource.PlayClipAtPoint (GameManager.GetInst().effectChar[10].s1[1], transform.position, 1f);
 				GameManager.GetInst ().FuncAddParticle (2, transform.position, true);
 				removeObj ();

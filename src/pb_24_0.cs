@@ -18,7 +18,7 @@ public class pb_24_0 : MonoBehaviour
         // An enemy-team remover destroys the projectile even after it has hit, because this check
         // runs before the hit guard; the collider must carry TargetedBullet or GetComponent returns null
         // here.
-        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != p_24.controller.team)
         {
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
             GameManager.GetInst().FuncAddParticle(2, transform.position, true);

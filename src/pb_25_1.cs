@@ -16,7 +16,7 @@ public class pb_25_1 : MonoBehaviour
     {
         // An enemy "remover" destroys the projectile; a hostile check runs even if it has already
         // hit.
-        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != GameManager.GetInst().LocalPlayerController.team)
+        if (coll.CompareTag("remover") && coll.GetComponent<TargetedBullet>().Source.Controller.team != p_25.controller.team)
         {
             AudioSource.PlayClipAtPoint(GameManager.GetInst().effectChar[10].s1[1], transform.position, 1.0f);
             GameManager.GetInst().FuncAddParticle(2, transform.position, true);

@@ -34,8 +34,8 @@ public class pb_16_0 : MonoBehaviour {
 		}
 		if(coll.CompareTag("player")) {
 			// Only the owner's client applies damage, so each hit is sent once and not once per
-			// client.
-			if(p_16 != null && p_16.Controller.view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
+			// client; the owner's own character, met at launch and on the way back, is not hit.
+			if(p_16 != null && p_16.Controller.view.isMine && !coll.GetComponent<PlayerController>().view.isMine && GameManager.GetInst().roomState == roomState.Playing) {
 				// Team 0 is hit whatever the local team is.
 				if((int)coll.transform.GetComponent<PlayerController>().team == 0 || GameManager.GetInst().LocalPlayerController.team != coll.transform.GetComponent<PlayerController>().team) {
 					int e = 0;

@@ -44,8 +44,8 @@ public class p_0 : Photon.MonoBehaviour
 			setSkin(System.Convert.ToInt32(p_ctr.PlayerInfo[4]));
 		}
 		bool sw0 = false;
-		if(p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.attack")
-		||p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_1")) {
+		if(p_ctr.anim != null && (p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.attack")
+		||p_ctr.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_1"))) {
 			sw0 = true;
 		} else {
 			sw0 = false;

@@ -27,7 +27,7 @@ public class SkillZeroHitEffect : MonoBehaviour
                 {
                     if (GameManager.GetInst().roomState == roomState.Playing)
                     {
-                        // A player is hit when on the red team or on a different team from the
+                        // A player is hit when on no team or on a different team from the
                         // local player, and only while the room is playing.
                         if (c[i].transform.GetComponent<PlayerController>().team == TeamSide.none || GameManager.GetInst().LocalPlayerController.team != c[i].transform.GetComponent<PlayerController>().team)
                         {

@@ -109,7 +109,7 @@ public class Character15Controller : Photon.MonoBehaviour
         }
 
         bool temp = false;
-        if (Controller.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_0"))
+        if (Controller.anim != null && Controller.anim.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("Base Layer.skill_0"))
         {
             temp = true;
         }
